@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace AC
+{
+	public class AdditiveHole : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace AC
+{
+    [System.Serializable]
+    public class DebugManager : ScriptableObject
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace AC
+{
+    [Serializable]
+    public class ImageData : RememberData
+    {
+        public string ImageName;
+    }
+}

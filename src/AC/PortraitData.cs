@@ -1,0 +1,10 @@
+using System;
+
+namespace AC
+{
+    [Serializable]
+    public class PortraitData : RememberData
+    {
+        public string PortraitImageName;
+    }
+}

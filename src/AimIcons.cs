@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AimIcons {
+    public Sprite Normal;
+    public Sprite Select;
+}

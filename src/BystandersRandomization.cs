@@ -1,0 +1,33 @@
+using System.Collections.Generic;
+using System.Linq;
+using AC;
+using UnityEngine;
+
+public class BystandersRandomization : MonoBehaviour
+{
+    public int MinBystanders = 2;
+    public List<BystanderGroup> BystanderGroups = new List<BystanderGroup>();
+
+    private void OnEnable()
+    {
+        KickStarter.eventManager.OnStartScene += RandomizeBystanders;
+    }
+
+    private void OnDisable()
+    {
+        KickStarter.eventManager.OnStartScene -= RandomizeBystanders;
+    }
+
+    private void RandomizeBystanders()
+    {
+        int bystandersLeft = Random.Range(MinBystanders, BystanderGroups.Sum(x => x.MaxCount));
+
+        while (bystandersLeft > 0)
+        {
+            if (BystanderGroups.GetRandomElement().ShowBystander())
+            {
+                bystandersLeft--;
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class EditUpperCaseCallback : EditInputCallback
+{
+	public override string OnInputChanged(string input)
+	{
+		return input.ToUpper();
+	}
+}

@@ -1,0 +1,66 @@
+using AC;
+using System.Linq;
+using System.Collections.Generic;
+using System;
+using UnityEngine.UI;
+using UnityEngine;
+
+/// <summary>
+/// Controls current state of the ExitArrow
+/// Keeps track of current menus connected to ExitArrow
+/// </summary>
+public class ExitArrowState : MonoBehaviour {
+    private Menu arrowMenu;
+    private List<ExitArrowMenu> activeMenus = new List<ExitArrowMenu>();
+
+    public event Action ExitArrowClicked;
+    public static ExitArrowState Instance { get; private set; }
+
+    public bool IsTopMostMenu(ExitArrowMenu thisMenu) {
+        return activeMenus.Count > 0 && activeMenus[0] == thisMenu;
+    }
+
+
+    void OnEnable() {
+        Instance = this;
+        arrowMenu = PlayerMenus.GetMenuWithName("ReturnArrow");
+        KickStarter.eventManager.OnMenuElementClick += OnMenuElementClick;
+    }
+
+    void OnDisable() {
+        Instance = null;
+        if (KickStarter.eventManager) {
+            KickStarter.eventManager.OnMenuElementClick -= OnMenuElementClick;
+        }
+    }
+
+    void OnMenuElementClick(Menu _menu, MenuElement _element, int _slot, int buttonPressed) {
+        if (_menu != arrowMenu)
+            return;
+
+        ExitArrowClicked?.Invoke();
+    }
+
+    public void MenuEnabled(ExitArrowMenu menu) {
+        activeMenus = activeMenus.Append(menu).OrderByDescending(x => x.NavigationOrder).ToList();
+        UpdateArrowState();
+    }
+
+    public void MenuDisabled(ExitArrowMenu menu) {
+        activeMenus.Remove(menu);
+        UpdateArrowState();
+    }
+
+    public void UpdateArrowState() {
+        bool isActiveMenuEnabled = activeMenus.Count > 0 ? activeMenus[0].IsVisible : false;
+        if (isActiveMenuEnabled) {
+            arrowMenu.TurnOn();
+        } else
+            arrowMenu.TurnOff();
+    }
+
+    public Button GetArrowButton() {
+        var menuButton = arrowMenu.elements[0] as MenuButton;
+        return menuButton?.uiButton;
+    }
+}

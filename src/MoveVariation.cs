@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class MoveVariation : MonoBehaviour
+{
+    public abstract ObjectMoveToPoint.Move VariateMovement(ObjectMoveToPoint.Move move);
+}

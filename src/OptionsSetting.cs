@@ -1,0 +1,4 @@
+public interface OptionsSetting
+{
+    void ResetToDefault();
+}

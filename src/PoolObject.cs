@@ -1,0 +1,4 @@
+public interface PoolObject
+{
+    bool IsComplete();
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RopeSegment : MonoBehaviour
+{
+    public HingeJoint2D Joint;
+    public SpriteRenderer SpriteRenderer;
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+[System.Serializable]
+public class ScalingLevels
+{
+    public string SpriteName;
+    public List<float> Levels;
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ShowVersion : MonoBehaviour
+{
+	Text versionText;
+
+	void Start()
+	{
+		string testString = Application.version;
+		if (testString.Contains("#") == false) { testString = "#0000"; } //If no build number add zeros.
+		versionText = GetComponent<Text>();
+		versionText.text = "v. " + "1.0.3" + "." + testString.Split('#')[1] + " " + GetDemoText();
+		versionText.enabled = false;
+	}
+
+	void OnGUI()
+	{
+		versionText.enabled = AC.KickStarter.sceneSettings.IsMenuScene();
+	}
+
+	static string GetDemoText()
+	{
+        AC.GVar isDemoVariable = AC.GlobalVariables.GetVariable("IsDemo");
+        AC.GVar isAlternateDemoVariable = AC.GlobalVariables.GetVariable("AltDemo");
+		if (isDemoVariable != null && isDemoVariable.BooleanValue)
+        {
+            return "Demo — PRE-RELEASE, NOT REPRESENTATIVE OF FINAL GAME";
+        }
+        else if (isAlternateDemoVariable != null && isAlternateDemoVariable.BooleanValue)
+        {
+            return "Demo (Day 1)";
+        }
+
+        return "";
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections;
+
+public interface TextBottomAnimation
+{
+    void Show();
+
+    IEnumerator StartAnimation();
+
+}

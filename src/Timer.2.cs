@@ -1,0 +1,4 @@
+public interface Timer
+{
+    TimerData UpdateTime();
+}
