@@ -28,7 +28,7 @@ public class ActionGetDirection : Action
 	public override void AssignValues (List<ActionParameter> parameters)
 	{
 		directionParameter = GetParameterWithID (parameters, directionParameterID);
-		character.LoadRuntime (parameters, updateConstantID: true);
+		character.LoadRuntime (parameters, forceLoad: true);
 		
 		base.AssignValues (parameters);
 	}

@@ -32,7 +32,7 @@ public enum GroundType
 
 public enum TimeOfDay { DayTime, NightTime, AnyTime }
 
-public enum Weather { [System.ComponentModel.Description("Rainy")] Rainy, [System.ComponentModel.Description("Cloudy")] Cloudy, [System.ComponentModel.Description("Night")] Night, Count }
+public enum Weather { [System.ComponentModel.Description("Rainy")] Rainy, [System.ComponentModel.Description("Cloudy")] Cloudy, [System.ComponentModel.Description("Night")] Night, Count, [System.ComponentModel.Description("Sunny")] Sunny }
 
 public enum MemoryFilterMode
 {

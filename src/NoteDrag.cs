@@ -69,7 +69,19 @@ public class NoteDrag : MonoBehaviour
 
 	public void BeginDrag(NotebookButton note)
 	{
-    }
+		noteBeingDragged = note;
+		NoteText.text = DraggedNoteText;
+		noteFader.FadeIn(0f);
+		NotebookSlider.MoveOut(0f);
+		TearSound.Play();
+		ToDisableOnDrag.ForEach(delegate (Image x)
+		{
+			x.raycastTarget = false;
+		});
+		notebookMenu.ignoreMouseClicks = true;
+		hotspotMenu.isLocked = true;
+		Notebook.GetInstance().DragStarted();
+	}
 
 	public void EndDrag(NotebookButton note)
 	{

@@ -4,6 +4,7 @@ using SyverioUtilities.Localisation;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 
 public class NotebookButton : Button, IDragHandler, IBeginDragHandler, IEndDragHandler
 {

@@ -3,6 +3,7 @@ using HeathenEngineering.UIX;
 using SyverioUtilities;
 using UnityEngine;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 
 public class NotebookSizing : MonoBehaviour
 {

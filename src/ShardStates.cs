@@ -9,7 +9,7 @@ public class ShardStates : MonoBehaviour
             return;
         
         var shardFader = shardObject.GetComponent<ImageFader>();
-        shardFader.Fade(FadeType.fadeOut, fadeTime, waitUntilFinish: true);
+        shardFader.Fade(FadeType.fadeOut, fadeTime, waitUntilUnpaused: true);
     }
     
     public void FadeInShard(GameObject shardObject, float fadeTime)
@@ -19,6 +19,6 @@ public class ShardStates : MonoBehaviour
         
         var shardFader = shardObject.GetComponent<ImageFader>();
         shardFader.gameObject.SetActive(true);
-        shardFader.Fade(FadeType.fadeIn, fadeTime, waitUntilFinish: true);
+        shardFader.Fade(FadeType.fadeIn, fadeTime, waitUntilUnpaused: true);
     }
 }

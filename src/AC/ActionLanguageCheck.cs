@@ -6,7 +6,7 @@ namespace AC
 	[System.Serializable]
 	public class ActionLanguageCheck : ActionCheck
 	{
-		private string expectedLanguageName;
+		public string expectedLanguageName;
 		
 		public ActionLanguageCheck ()
 		{

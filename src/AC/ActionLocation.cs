@@ -15,7 +15,7 @@ namespace AC
 	    public bool bPopup;
 
 		// Animation
-		private TextBottomAnimation animation;
+		private TextTypewriterAnimation animation;
 
         public int TransID = -1;
 		private string newLocationText = "New location added";

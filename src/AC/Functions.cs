@@ -50,7 +50,9 @@ public enum eCodeResult
 	CorrectPrefixValidSuffix = 4,
 	IncorrectData = 5,
 	FullyCorrect = 6,
-	NUM_CODE_RESULTS = 7
+	SequenceCorrect = 7,
+	WrongSequence = 8,
+	NUM_CODE_RESULTS = 9
 }
 
 public enum eNoteType

@@ -1,4 +1,0 @@
-public interface Timer
-{
-    TimerData UpdateTime();
-}

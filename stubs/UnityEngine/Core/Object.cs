@@ -1,0 +1,288 @@
+// Stand-in for Unity's UnityEngine.Object, GameObject, Component, Behaviour, MonoBehaviour and ScriptableObject (engine stand-in; see README).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public enum HideFlags { None = 0, HideInHierarchy = 1, DontSave = 52, HideAndDontSave = 61 }
+
+    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+    public partial class Object
+    {
+        internal static int nextID;
+        internal int instanceID = ++nextID;
+        internal bool destroyed;
+
+        public string name { get; set; } = "";
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() { return instanceID; }
+
+        public override string ToString() { return name + " (" + GetType().Name + ")"; }
+        public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
+        public override int GetHashCode() { return instanceID; }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = a is null || a.destroyed, bNull = b is null || b.destroyed;
+            if (aNull || bNull)
+            {
+                return aNull && bNull;
+            }
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) { return !(a == b); }
+        public static implicit operator bool(Object o) { return o != null; }
+
+        public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, false, null); }
+        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, false, null); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Clone(original, parent, worldPositionStays, null); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, null, false, position, rotation); }
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, true, position, rotation); }
+        public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, null); }
+
+        public static void Destroy(Object obj, float t = 0f) { Engine.QueueDestroy(obj, t); }
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false) { Engine.DestroyNow(obj); }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null)
+            {
+                go.transform.root.gameObject.dontDestroy = true;
+            }
+        }
+
+        public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object { return FindObjectsOfType<T>(includeInactive).FirstOrDefault(); }
+        public static Object FindObjectOfType(Type type, bool includeInactive = false) { return FindObjectsOfType(type, includeInactive).FirstOrDefault(); }
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object { return FindObjectsOfType(typeof(T), includeInactive).Cast<T>().ToArray(); }
+
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
+        {
+            var found = new List<Object>();
+            foreach (GameObject go in Engine.objects.ToArray())
+            {
+                if (go.destroyed || (!includeInactive && !go.activeInHierarchy))
+                {
+                    continue;
+                }
+                if (type.IsInstanceOfType(go))
+                {
+                    found.Add(go);
+                }
+                found.AddRange(go.components.Where(c => !c.destroyed && type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour b) || b.enabled)));
+            }
+            found.AddRange(Engine.assets.Where(a => !a.destroyed && type.IsInstanceOfType(a)));
+            return found.ToArray();
+        }
+    }
+
+    public partial class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool dontDestroy;
+        internal bool active = true;
+
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public Transform transform { get; internal set; }
+        public GameObject gameObject { get { return this; } }
+        public bool activeSelf { get { return active; } }
+        public bool activeInHierarchy { get { return !destroyed && active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public SceneManagement.Scene scene { get { return SceneManagement.SceneManager.GetActiveScene(); } }
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            bool rect = components.Contains(typeof(RectTransform));
+            transform = rect ? new RectTransform() : new Transform();
+            transform.gameObject = this;
+            this.components.Add(transform);
+            Engine.objects.Add(this);
+            foreach (Type t in components.Where(t => t != typeof(RectTransform)))
+            {
+                AddComponent(t);
+            }
+        }
+
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
+        {
+            if (type == typeof(RectTransform) || type == typeof(Transform))
+            {
+                if (type == typeof(RectTransform) && !(transform is RectTransform))
+                {
+                    transform.ReplaceWith(new RectTransform());
+                }
+                return transform;
+            }
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                {
+                    if (t != null && GetComponent(t) == null)
+                    {
+                        AddComponent(t);
+                    }
+                }
+            }
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.gameObject = this;
+            c.name = name;
+            components.Add(c);
+            if (activeInHierarchy)
+            {
+                Engine.Awaken(c);
+                if (c is Behaviour b && b.enabled)
+                {
+                    Engine.Call(c, "OnEnable");
+                }
+            }
+            return c;
+        }
+
+        public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.Descendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray(); }
+        public T GetComponentInParent<T>(bool includeInactive = false) { return GetComponentsInParent<T>(includeInactive).FirstOrDefault(); }
+
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                if (includeInactive || t.gameObject.activeInHierarchy)
+                {
+                    list.AddRange(t.gameObject.GetComponents<T>());
+                }
+            }
+            return list.ToArray();
+        }
+
+        public bool CompareTag(string tag) { return this.tag == tag; }
+
+        public void SetActive(bool value)
+        {
+            if (value == active)
+            {
+                return;
+            }
+            bool wasActive = activeInHierarchy;
+            active = value;
+            if (wasActive != activeInHierarchy)
+            {
+                Engine.ChangeActive(this, !wasActive);
+            }
+        }
+
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            foreach (Component c in components.ToArray())
+            {
+                Engine.Call(c, methodName, value);
+            }
+        }
+
+        public static GameObject Find(string name)
+        {
+            if (name.Contains("/"))
+            {
+                string[] parts = name.Trim('/').Split('/');
+                GameObject root = Find(parts[0]);
+                Transform t = root == null ? null : root.transform.Find(string.Join("/", parts.Skip(1)));
+                return parts.Length == 1 ? root : t == null ? null : t.gameObject;
+            }
+            return Engine.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
+        }
+
+        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray(); }
+    }
+
+    public partial class Component : Object
+    {
+        public GameObject gameObject { get; internal set; }
+        public Transform transform { get { return gameObject.transform; } }
+        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
+        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
+        public bool TryGetComponent<T>(out T component) { return gameObject.TryGetComponent(out component); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
+        public T GetComponentInParent<T>(bool includeInactive = false) { return gameObject.GetComponentInParent<T>(includeInactive); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObject.GetComponentsInParent<T>(includeInactive); }
+        public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
+        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessage(methodName, value, options); }
+    }
+
+    public partial class Behaviour : Component
+    {
+        bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (value == isEnabled)
+                {
+                    return;
+                }
+                isEnabled = value;
+                if (gameObject != null && gameObject.activeInHierarchy && !destroyed)
+                {
+                    Engine.Awaken(this);
+                    Engine.Call(this, value ? "OnEnable" : "OnDisable");
+                }
+            }
+        }
+
+        public bool isActiveAndEnabled { get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; } }
+    }
+
+    public partial class MonoBehaviour : Behaviour
+    {
+        public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
+        public Coroutine StartCoroutine(string methodName) { return Engine.StartCoroutine(this, (IEnumerator)Engine.Call(this, methodName), methodName); }
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(c => c == routine); }
+        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(c => c.owner == this && c.routine == routine); }
+        public void StopCoroutine(string methodName) { Engine.StopCoroutines(c => c.owner == this && c.methodName == methodName); }
+        public void StopAllCoroutines() { Engine.StopCoroutines(c => c.owner == this); }
+
+        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, -1f); }
+        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, at = Time.time + time, repeat = repeatRate }); }
+        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
+        public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
+        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
+
+        public static void print(object message) { Debug.Log(message); }
+    }
+
+    public partial class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
+
+        public static ScriptableObject CreateInstance(Type type)
+        {
+            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            Engine.assets.Add(so);
+            Engine.Call(so, "Awake");
+            Engine.Call(so, "OnEnable");
+            return so;
+        }
+    }
+}
