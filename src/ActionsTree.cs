@@ -7,6 +7,7 @@
  */
 using AC;
 using System;
+using Action = AC.Action;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

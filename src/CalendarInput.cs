@@ -3,6 +3,7 @@ using AC;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 
 public class CalendarInput : CallAL
 {

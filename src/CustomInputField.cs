@@ -1,5 +1,6 @@
 using AC;
 using System;
+using Action = System.Action;
 using System.Collections;
 using System.Linq;
 using UnityEngine;

@@ -2,6 +2,7 @@ using AC;
 using DG.Tweening;
 using Rewired.Utils.Libraries.TinyJson;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 using UnityEngine;
 
 /// <summary>

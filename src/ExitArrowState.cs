@@ -2,7 +2,9 @@ using AC;
 using System.Linq;
 using System.Collections.Generic;
 using System;
+using Action = System.Action;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 using UnityEngine;
 
 /// <summary>

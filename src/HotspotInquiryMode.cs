@@ -1,6 +1,7 @@
 using AC;
 using UnityEngine;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 
 public class HotspotInquiryMode : MonoBehaviour
 {

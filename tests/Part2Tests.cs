@@ -1,8 +1,12 @@
 // Jobs of ../shared/jobs/part2.md.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Threading;
+using PowerTools;
 using Rewired;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Part2Tests : EngineTest
@@ -72,5 +76,261 @@ public class Part2Tests : EngineTest
 
 		ReInput.Host.SetButton ("Interact", true, ControllerType.Mouse);
 		Assert.Equal (ControllerMappings.Controller.XboxOne, ControllerMappings.GetController ());
+	}
+
+	static Sprite MakeSprite (string name, int width = 4, int height = 4)
+	{
+		var sprite = Sprite.Create (new Texture2D (width, height) { name = name }, new Rect (0f, 0f, width, height), new Vector2 (0.5f, 0f));
+		sprite.name = name;
+		return sprite;
+	}
+
+	static List<string> CaptureLog ()
+	{
+		var log = new List<string> ();
+		Application.logMessageReceived += (text, stack, type) => log.Add (type + ": " + text);
+		return log;
+	}
+
+	[Fact]
+	public void J_Cameras ()
+	{
+		var log = CaptureLog ();
+		Assert.Null (Cameras.GetCamRender ());
+		Assert.Null (Cameras.GetCamScroll ());
+		Assert.Equal (new[] { "Error: ERROR: Failed to find CamRender! Make sure the default camera prefab is correctly set up in scene." }, log);
+
+		var first = new GameObject ("CamMain").AddComponent<Camera> ();
+		Assert.Same (first, Cameras.GetCamMain ());
+		first.name = "Renamed";
+		Assert.Same (first, Cameras.GetCamMain ());
+
+		// Once the cached camera is destroyed it is looked up again.
+		var second = new GameObject ("CamMain").AddComponent<Camera> ();
+		UnityEngine.Object.Destroy (first.gameObject);
+		Engine.Frame ();
+		Assert.Same (second, Cameras.GetCamMain ());
+	}
+
+	[Fact]
+	public void J_ChainSwing ()
+	{
+		var go = new GameObject ("Chain");
+		go.transform.position = new Vector3 (2f, 3f, 0f);
+		var renderer = go.AddComponent<SpriteRenderer> ();
+		renderer.sprite = MakeSprite ("Chain", 8, 64);
+		var swing = go.AddComponent<ChainSwing> ();
+		swing.Strength = 2f;
+		swing.Frequency = 3f;
+		swing.TimeOffset = 0.5f;
+		Engine.Frames (10);
+
+		Material material = renderer.material;
+		Assert.Equal (2f * Mathf.Sin (Time.time * 3f + 2.5f), material.GetFloat ("_Wind"), 4);
+		Assert.Equal (new Vector4 (2f, 3f, 0f, 0f), material.GetVector ("_Origin"));
+		Assert.Equal (0.64f, material.GetFloat ("_Height"), 4);
+	}
+
+	[Fact]
+	public void J_SpriteScaleLevels ()
+	{
+		var levels = ScriptableObject.CreateInstance<CharacterSpriteScalingLevels> ();
+		var walk = MakeSprite ("KathyWalk01");
+		levels.SetScalingLevels (walk, new List<float> { 0.6f, 0.8f, 1f });
+
+		Assert.Equal (0.8f, levels.GetClosestLevel (walk, 0.85f));
+		Assert.Equal (1f, levels.GetClosestLevel (walk, 0.95f));
+		// Below the lowest level, and for a sprite without levels, the scale is kept.
+		Assert.Equal (0.5f, levels.GetClosestLevel (walk, 0.5f));
+		Assert.Equal (0.85f, levels.GetClosestLevel (MakeSprite ("KathyRun01"), 0.85f));
+	}
+
+	[Fact]
+	public void J_CopyFollow ()
+	{
+		var target = new GameObject ("Target").transform;
+		target.position = new Vector3 (5f, 2f, 0f);
+		var follower = new GameObject ("Follower");
+		follower.transform.position = new Vector3 (1f, 1f, 1f);
+		var copy = follower.AddComponent<CopyPosition> ();
+		copy.target = target;
+		copy.offsetLocalPosition = true;
+		copy.copySettings = new CopySettings { X = false };
+
+		var nodes = new GameObject ("Body").AddComponent<SpriteAnimNodes> ();
+		nodes.transform.position = new Vector3 (10f, 0f, 0f);
+		nodes.SetPositionRaw (3, new Vector2 (50f, 100f));
+		var hand = new GameObject ("Hand").AddComponent<CopyAnimNode> ();
+		hand.transform.position = new Vector3 (0f, 0f, 4f);
+		hand.Target = nodes;
+		hand.NodeIndex = 3;
+		hand.CopySettings = new CopySettings { Z = false };
+		Engine.Frame ();
+
+		// The local position of Start, (1,1,1), is added to the target's; X stays.
+		Assert.Equal (new Vector3 (1f, 3f, 1f), follower.transform.position);
+		Assert.Equal (new Vector3 (10.5f, 1f, 4f), hand.transform.position);
+
+		hand.NodeIndex = SpriteAnimNodes.NUM_NODES;
+		hand.transform.position = Vector3.zero;
+		Engine.Frame ();
+		Assert.Equal (Vector3.zero, hand.transform.position);
+	}
+
+	[Fact]
+	public void J_CopyFollow_SpritesTextStateAndSize ()
+	{
+		var source = new GameObject ("Source").AddComponent<SpriteRenderer> ();
+		source.sprite = MakeSprite ("Lamp");
+		source.enabled = false;
+		var shadow = new GameObject ("Shadow");
+		var shadowRenderer = shadow.AddComponent<SpriteRenderer> ();
+		shadow.AddComponent<CopySprite> ().OtherImage = source;
+		var state = shadow.AddComponent<CopyEnabledState> ();
+		state.copyFrom = source;
+		state.copyTo = shadow.AddComponent<Animator> ();
+
+		var icon = new GameObject ("Icon").AddComponent<Image> ();
+		icon.sprite = MakeSprite ("Key");
+		var iconCopy = new GameObject ("IconCopy");
+		var iconCopyImage = iconCopy.AddComponent<Image> ();
+		iconCopy.AddComponent<CopyImageReference> ().otherImage = icon;
+
+		var label = new GameObject ("Label").AddComponent<Text> ();
+		label.text = "Hello";
+		var echo = new GameObject ("Echo").AddComponent<CopyText> ();
+		echo.target = label;
+
+		var parent = new GameObject ("Panel", typeof (RectTransform)).GetComponent<RectTransform> ();
+		parent.sizeDelta = new Vector2 (300f, 200f);
+		var background = new GameObject ("Background", typeof (RectTransform));
+		background.transform.SetParent (parent);
+		background.GetComponent<RectTransform> ().sizeDelta = new Vector2 (10f, 20f);
+		background.AddComponent<CopyParentSize> ().CopyWidth = true;
+		var fill = new GameObject ("Fill", typeof (RectTransform));
+		fill.transform.SetParent (parent);
+		var element = fill.AddComponent<LayoutElement> ();
+		fill.AddComponent<CopyParentSize> ().CopyHeight = true;
+		Engine.Frame ();
+
+		Assert.Same (source.sprite, shadowRenderer.sprite);
+		Assert.False (state.copyTo.enabled);
+		Assert.Same (icon.sprite, iconCopyImage.sprite);
+		Assert.Equal ("Hello", echo.GetComponent<Text> ().text);
+		Assert.Equal (new Vector2 (300f, 20f), background.GetComponent<RectTransform> ().sizeDelta);
+		// With a layout element the size goes to its preferred size instead.
+		Assert.Equal (200f, element.preferredHeight);
+		Assert.Equal (-1f, element.preferredWidth);
+	}
+
+	[Fact]
+	public void J_DebugReload ()
+	{
+		string folder = Path.Combine (Directory.GetCurrentDirectory (), "RuntimeLoad");
+		Directory.CreateDirectory (folder);
+		try
+		{
+			// A PNG header of a 32x64 image.
+			var png = new byte[24];
+			new byte[] { 0x89, (byte) 'P', (byte) 'N', (byte) 'G' }.CopyTo (png, 0);
+			png[19] = 32;
+			png[23] = 64;
+			File.WriteAllBytes (Path.Combine (folder, "Door.png"), png);
+
+			var door = new GameObject ("Door").AddComponent<SpriteRenderer> ();
+			var original = MakeSprite ("Door", 32, 64);
+			door.sprite = original;
+			var window = new GameObject ("Window").AddComponent<SpriteRenderer> ();
+			window.sprite = MakeSprite ("Window");
+			var log = CaptureLog ();
+
+			new GameObject ("Debug").AddComponent<DebugFileReload> ().ReloadFromDisk ();
+			window.gameObject.AddComponent<DebugTextureReload> ();
+			Engine.Frames (3);
+
+			Assert.Equal ("Door (Disk)", door.sprite.name);
+			Assert.Equal ("Door (Disk)", door.sprite.texture.name);
+			Assert.Equal (new Vector2 (16f, 0f), door.sprite.pivot);
+			Assert.Null (window.GetComponent<DebugFileReload> ());
+			Assert.Single (log, l => l.StartsWith ("Log: Unable to reload Window at "));
+
+			// Putting the original sprite back gets the loaded copy again.
+			var reloaded = door.sprite;
+			door.sprite = original;
+			Engine.Frame ();
+			Assert.Same (reloaded, door.sprite);
+		}
+		finally
+		{
+			Directory.Delete (folder, true);
+		}
+	}
+
+	[Fact]
+	public void J_DotsProgress ()
+	{
+		var left = new GameObject ("Title", typeof (RectTransform)).GetComponent<RectTransform> ();
+		left.localPosition = new Vector3 (10f, 5f, 0f);
+		left.sizeDelta = new Vector2 (200f, 30f);
+		var text = new GameObject ("Dots").AddComponent<Text> ();
+		text.gameObject.SetActive (false);
+		var dots = text.gameObject.AddComponent<DotsProgress> ();
+		dots.TextToTheLeft = left;
+		text.gameObject.SetActive (true);
+		Assert.Equal (new Vector3 (110f, 5f, 0f), text.rectTransform.localPosition);
+
+		dots.StartProgress ();
+		Assert.Equal (".", text.text);
+		Engine.Frames (3, 0.2f);
+		Assert.Equal ("..", text.text);
+		Engine.Frames (3, 0.2f);
+		Assert.Equal ("...", text.text);
+		Engine.Frames (3, 0.2f);
+		Assert.Equal (".", text.text);
+
+		dots.StopProgress ();
+		Engine.Frames (4, 0.15f);
+		Assert.Equal ("", text.text);
+	}
+
+	[Fact]
+	public void J_DotsProgress_RealtimeRunsWhilePaused ()
+	{
+		var text = new GameObject ("Dots").AddComponent<Text> ();
+		text.gameObject.SetActive (false);
+		var dots = text.gameObject.AddComponent<DotsProgress> ();
+		dots.TextToTheLeft = new GameObject ("Title", typeof (RectTransform)).GetComponent<RectTransform> ();
+		text.gameObject.SetActive (true);
+		Time.timeScale = 0f;
+
+		dots.StartProgress ();
+		Engine.Frames (4, 0.15f);
+		Assert.Equal (".", text.text);
+
+		dots.RunRealtime = true;
+		dots.StartProgress ();
+		Engine.Frames (4, 0.15f);
+		Assert.Equal ("..", text.text);
+	}
+
+	[Fact]
+	public void J_EvenSpacing ()
+	{
+		var group = new GameObject ("Tabs").AddComponent<EvenlySpaceChildrenGroup> ();
+		group.GetComponent<RectTransform> ().sizeDelta = new Vector2 (500f, 30f);
+		foreach (float width in new[] { 40f, 60f })
+		{
+			var child = new GameObject ("Tab", typeof (RectTransform));
+			child.transform.SetParent (group.transform);
+			var element = child.AddComponent<LayoutElement> ();
+			element.preferredWidth = width;
+			element.preferredHeight = 100f - width;
+		}
+		Engine.Frame ();
+		Assert.Equal (new Vector2 (60f, 30f), group.cellSize);
+
+		group.SpaceDirection = EvenlySpaceChildrenGroup.SpacingAxis.Vertical;
+		Engine.Frame ();
+		Assert.Equal (new Vector2 (500f, 60f), group.cellSize);
 	}
 }

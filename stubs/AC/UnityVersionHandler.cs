@@ -11,6 +11,11 @@ namespace AC
 			Cursor.visible = state;
 		}
 
+		public static LocalVariables GetLocalVariablesOfGameObject (GameObject gameObject)
+		{
+			return gameObject != null ? KickStarter.localVariables : null;
+		}
+
 		public static string GetCurrentSceneName ()
 		{
 			return SceneManager.GetActiveScene ().name;

@@ -50,6 +50,7 @@ namespace UnityEngine.UI
         internal static void Run()
         {
             Canvas.UpdateRootRects();
+            LayoutGroup.CheckChildren();
             LayoutRebuilder.RebuildPending();
             Graphic.RebuildDirty();
         }

@@ -365,8 +365,50 @@ namespace UnityEngine.UI
             }
         }
 
-        protected override void OnEnable() { base.OnEnable(); SetDirty(); }
-        protected override void OnDisable() { LayoutRebuilder.MarkLayoutForRebuild(rectTransform); base.OnDisable(); }
+        static readonly List<LayoutGroup> s_Enabled = new List<LayoutGroup>();
+        int m_ChildrenSignature;
+
+        static LayoutGroup()
+        {
+            Engine.Resetting += () => s_Enabled.Clear();
+        }
+
+        // Once a frame: a group whose children were added, removed, reordered, shown or hidden lays them out again.
+        internal static void CheckChildren()
+        {
+            foreach (LayoutGroup g in s_Enabled.ToArray())
+            {
+                if (g == null || !g.IsActive())
+                {
+                    continue;
+                }
+                int signature = 17;
+                foreach (Transform child in g.transform)
+                {
+                    signature = signature * 31 + child.GetInstanceID() * (child.gameObject.activeSelf ? 1 : -1);
+                }
+                if (signature != g.m_ChildrenSignature)
+                {
+                    g.m_ChildrenSignature = signature;
+                    g.SetDirty();
+                }
+            }
+        }
+
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+            s_Enabled.Add(this);
+            SetDirty();
+        }
+
+        protected override void OnDisable()
+        {
+            s_Enabled.Remove(this);
+            LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
+            base.OnDisable();
+        }
+
         protected override void OnRectTransformDimensionsChange() { SetDirty(); }
     }
 
