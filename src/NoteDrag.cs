@@ -1,6 +1,5 @@
 using AC;
 using System.Collections.Generic;
-using SyverioUtilities;
 using UnityEngine;
 using UnityEngine.UI;
 

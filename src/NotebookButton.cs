@@ -1,6 +1,4 @@
 using AC;
-using SyverioUtilities;
-using SyverioUtilities.Localisation;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using AC;
 using HeathenEngineering.UIX;
-using SyverioUtilities;
 using UnityEngine;
 using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;

@@ -366,9 +366,16 @@ namespace UnityEngine
             return copy;
         }
 
-        static void RemapFields(object target, Dictionary<object, object> map)
+        // Serializable plain classes (UnityEvents, data records) are copied, as Unity's serialization copies them.
+        static bool IsSerializableData(object value)
         {
-            for (Type t = target.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+            Type t = value.GetType();
+            return t.IsClass && t.IsSerializable && !(value is Object) && !(value is string) && !(value is Delegate) && !(value is IList);
+        }
+
+        static void RemapFields(object target, Dictionary<object, object> map, int depth = 0)
+        {
+            for (Type t = target.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
@@ -376,6 +383,12 @@ namespace UnityEngine
                     if (value != null && map.TryGetValue(value, out object mapped))
                     {
                         f.SetValue(target, mapped);
+                    }
+                    else if (value != null && depth < 8 && IsSerializableData(value))
+                    {
+                        object copy = memberwiseClone.Invoke(value, null);
+                        RemapFields(copy, map, depth + 1);
+                        f.SetValue(target, copy);
                     }
                     else if (value is IList list && !(value is Array a && a.Rank > 1) && !f.FieldType.IsValueType)
                     {

@@ -17,7 +17,10 @@ namespace UnityEngine
         internal int instanceID = ++nextID;
         internal bool destroyed;
 
-        public string name { get; set; } = "";
+        string m_Name = "";
+        // A component's name is its GameObject's name, as in Unity.
+        public string name { get { return NameOwner.m_Name; } set { NameOwner.m_Name = value; } }
+        internal virtual Object NameOwner { get { return this; } }
         public HideFlags hideFlags { get; set; }
 
         public int GetInstanceID() { return instanceID; }
@@ -215,6 +218,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Transform transform { get { return gameObject.transform; } }
+        internal override Object NameOwner { get { return (Object)gameObject ?? this; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
