@@ -1,9 +1,12 @@
 // Jobs of ../shared/jobs/part1.md.
+using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using AC;
 using PowerTools;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;
 using Xunit;
@@ -240,5 +243,992 @@ public class Part1Tests : EngineTest
 		button.interactable = true;
 		Engine.Frame ();
 		Assert.Equal (Color.white, text.color);
+	}
+
+	static List<string> CaptureLog ()
+	{
+		var log = new List<string> ();
+		Application.logMessageReceived += (text, stack, type) => log.Add (type + ": " + text);
+		return log;
+	}
+
+	// A step that counts its runs.
+	class Count : AC.Action
+	{
+		public int Runs;
+		public override float Run () { Runs++; return 0f; }
+	}
+
+	// A menu on its own canvas, with a UI object named after each element (an Image for a panel, a Button with a Text otherwise).
+	static Menu MakeMenu (string title, params MenuElement[] elements)
+	{
+		var canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
+		foreach (MenuElement element in elements)
+		{
+			var ui = new GameObject (element.title, typeof (RectTransform));
+			ui.transform.SetParent (canvas.transform);
+			if (element is MenuPanel)
+			{
+				ui.AddComponent<Image> ();
+				continue;
+			}
+			ui.AddComponent<Button> ();
+			var label = new GameObject ("Text", typeof (RectTransform));
+			label.transform.SetParent (ui.transform);
+			label.AddComponent<Text> ();
+			if (element is MenuLabel)
+			{
+				ui.AddComponent<Text> ();
+			}
+		}
+		var menu = ScriptableObject.CreateInstance<Menu> ();
+		menu.title = title;
+		menu.canvas = canvas;
+		menu.elements.AddRange (elements);
+		KickStarter.menuManager.menus.Add (menu);
+		return menu;
+	}
+
+	[Fact]
+	public void J_ImageFader ()
+	{
+		KickStarter.CreateGameEngine ();
+		var shard = new GameObject ("Shard");
+		var image = shard.AddComponent<Image> ();
+		var glow = new GameObject ("Glow").AddComponent<Image> ();
+		glow.transform.SetParent (shard.transform);
+		shard.SetActive (false);
+		var fader = shard.AddComponent<ImageFader> ();
+		fader.image = image;
+		fader.affectChildren = true;
+		shard.SetActive (true);
+		// The fade runs on unscaled time, so a paused game still fades.
+		Time.timeScale = 0f;
+
+		fader.Fade (FadeType.fadeIn, 1f, waitUntilUnpaused: true);
+		Engine.Frames (30, 1f / 60f);
+		Assert.True (fader.isFading);
+		Assert.InRange (image.color.a, 0.4f, 0.6f);
+		Assert.Equal (image.color.a, glow.color.a);
+		Assert.True (Engine.RunUntil (() => !fader.isFading, 40));
+		Assert.Equal (1f, image.color.a);
+		Assert.Equal (1f, glow.color.a);
+
+		fader.Fade (FadeType.fadeOut, 0f);
+		Assert.Equal (0f, image.color.a);
+		Assert.Equal (0f, glow.color.a);
+	}
+
+	[Fact]
+	public void J_InvStash ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.inventoryManager.items.AddRange (new[] { new InvItem (3, "Key"), new InvItem (7, "Map"), new InvItem (9, "Coin") });
+		KickStarter.runtimeInventory.Add (3);
+		KickStarter.runtimeInventory.Add (7);
+		var stash = new GameObject ("Stash").AddComponent<InventoryStash> ();
+		stash.invData = new InventoryData ();
+
+		stash.StashInventory ();
+		Assert.Equal (new[] { 3, 7 }, stash.invData.lInvIDs);
+		Assert.Empty (KickStarter.runtimeInventory.localItems);
+
+		// A second stash keeps the first; a save and load keep the record.
+		KickStarter.runtimeInventory.Add (9);
+		stash.StashInventory ();
+		stash.LoadData (stash.SaveData ());
+		Assert.Equal (new[] { 3, 7 }, stash.invData.lInvIDs);
+
+		stash.RetrieveInventory ();
+		Assert.Equal (new[] { 3, 7 }, KickStarter.runtimeInventory.localItems.ConvertAll (i => i.id));
+		Assert.Null (stash.invData.lInvIDs);
+	}
+
+	[Fact]
+	public void J_RememberEnabled ()
+	{
+		var door = new GameObject ("Door");
+		door.SetActive (false);
+		var remember = door.AddComponent<RememberEnabled> ();
+		remember.startState = AC_OnOff.Off;
+		door.SetActive (true);
+		// Without AC's engine the hiding waits for its state handler.
+		Engine.Frame ();
+		Assert.True (door.activeSelf);
+		KickStarter.CreateGameEngine ();
+		Engine.Frame ();
+		Assert.False (door.activeSelf);
+
+		string saved = remember.SaveData ();
+		door.SetActive (true);
+		remember.LoadData (saved);
+		Assert.False (door.activeSelf);
+
+		door.SetActive (true);
+		remember.savePrevented = true;
+		saved = remember.SaveData ();
+		remember.savePrevented = false;
+		door.SetActive (false);
+		remember.LoadData (saved);
+		Assert.False (door.activeSelf);
+	}
+
+	[Fact]
+	public void J_RememberText ()
+	{
+		KickStarter.CreateGameEngine ();
+		var label = ScriptableObject.CreateInstance<MenuLabel> ();
+		label.title = "Title";
+		var menu = MakeMenu ("Journal", label);
+		menu.TurnOn (false);
+		label.label = "Hi";
+		label.lineID = 5;
+		label.color = new Color (1f, 0f, 0f, 1f);
+		var go = new GameObject ("TitleText");
+		var remember = go.AddComponent<RememberText> ();
+		remember.MenuName = "Journal";
+		remember.LabelName = "Title";
+		string saved = remember.SaveData ();
+
+		label.label = "Bye";
+		label.lineID = 6;
+		label.color = Color.white;
+		remember.LoadData (saved);
+		Assert.Equal ("Hi", label.label);
+		Assert.Equal (5, label.lineID);
+		Assert.Equal (new Color (1f, 0f, 0f, 1f), label.color);
+		Assert.Equal ("Hi", label.uiText.text);
+
+		var log = CaptureLog ();
+		remember.LabelName = "Missing";
+		remember.SaveData ();
+		Assert.Equal (new[] { "Warning: Unable to save rememberable text for TitleText" }, log);
+	}
+
+	[Fact]
+	public void J_RememberTint ()
+	{
+		var go = new GameObject ("Lamp");
+		var renderer = go.AddComponent<SpriteRenderer> ();
+		var tintMap = go.AddComponent<FollowTintMap> ();
+		var remember = go.AddComponent<RememberTint> ();
+		renderer.color = new Color (1f, 0.5f, 0.5f, 1f);
+		string saved = remember.SaveData ();
+
+		renderer.color = Color.white;
+		tintMap.enabled = false;
+		remember.LoadData (saved);
+		Assert.Equal (new Color (1f, 0.5f, 0.5f, 1f), renderer.color);
+		Assert.True (tintMap.enabled);
+	}
+
+	[Fact]
+	public void J_SaveVersion ()
+	{
+		Assert.True (new SaveVersion ("1.5").IsNewerThan (new SaveVersion ("1.4")));
+		Assert.True (new SaveVersion ("2.0").IsNewerThan (new SaveVersion ("1.9")));
+		Assert.False (new SaveVersion ("1.4").IsNewerThan (new SaveVersion ("1.4")));
+		Assert.False (new SaveVersion ("1.9").IsNewerThan (new SaveVersion ("2.0")));
+		Assert.Equal ("1.5", new SaveVersion ("1.5").ToString ());
+		Assert.ThrowsAny<Exception> (() => new SaveVersion ("2"));
+
+		KickStarter.CreateGameEngine ();
+		var date = new DateTime (2024, 3, 9, 14, 30, 0);
+		KickStarter.settingsManager.saveTimeDisplay = SaveTimeDisplay.CustomFormat;
+		KickStarter.settingsManager.customSaveFormat = "yyyy";
+		Assert.Equal (" (2024)", SaveFileHandler_Common.GetTimeString (date));
+		KickStarter.settingsManager.saveTimeDisplay = SaveTimeDisplay.TimeAndDate;
+		Assert.Equal (" (" + date.ToShortDateString () + " " + date.ToShortTimeString () + ")", SaveFileHandler_Common.GetTimeString (date));
+		KickStarter.settingsManager.saveTimeDisplay = SaveTimeDisplay.None;
+		Assert.Equal ("", SaveFileHandler_Common.GetTimeString (date));
+	}
+
+	[Fact]
+	public void J_RuntimeALCopy ()
+	{
+		KickStarter.CreateGameEngine ();
+		var source = new GameObject ("Source").AddComponent<ActionList> ();
+		var step = ScriptableObject.CreateInstance<Count> ();
+		step.name = "Count";
+		source.actions.Add (step);
+		source.actionListType = ActionListType.RunInBackground;
+		source.useParameters = true;
+		source.parameters.Add (new ActionParameter (4) { parameterType = ParameterType.Integer, intValue = 8 });
+		var copy = new GameObject ("Copy").AddComponent<SceneRuntimeActionList> ();
+
+		copy.CopyFrom (source);
+		Assert.False (copy.isSkippable);
+		Assert.True (copy.isDuplicateCopy);
+		Assert.Equal (8, copy.GetParameter (4).intValue);
+		Assert.NotSame (source.parameters[0], copy.parameters[0]);
+		var clone = Assert.IsType<Count> (copy.actions[0]);
+		Assert.NotSame (step, clone);
+		Assert.Equal ("Count", clone.name);
+
+		copy.Interact ();
+		Assert.Equal (1, clone.Runs);
+		Assert.Equal (0, step.Runs);
+	}
+
+	[Fact]
+	public void J_SpeechPath ()
+	{
+		var manager = ScriptableObject.CreateInstance<SpeechManagerCustom> ();
+		manager.AutoSpeechFolder = "Speech/";
+
+		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndName (new SpeechLine (12, "CharKathy", "Hello"), ""));
+		Assert.Equal ("", manager.GetAutoAssetPathAndName (new SpeechLine (3, "", "Narration"), ""));
+	}
+
+	[Fact]
+	public void J_VarPreset ()
+	{
+		var vars = new List<GVar> { new GVar (4) { val = 2 }, new GVar (5) { textVal = "rose" } };
+		var preset = new VarPreset (vars, new[] { 0, 1 });
+		Assert.Equal (2, preset.ID);
+		Assert.Equal (2, preset.GetPresetValue (4).val);
+		Assert.Null (preset.GetPresetValue (99));
+
+		// Syncing drops values of removed variables and adds new ones.
+		preset.UpdateCollection (new List<GVar> { vars[1], new GVar (6) { val = 9 } });
+		Assert.Equal (new[] { 5, 6 }, preset.presetValues.ConvertAll (v => v.id));
+	}
+
+	[Fact]
+	public void J_VarConnection ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.Add (new GVar (4) { label = "Day", val = 3 });
+		var holder = new GameObject ("Computer");
+		holder.AddComponent<ConstantID> ().constantID = 55;
+		var variables = holder.AddComponent<Variables> ();
+		variables.vars.Add (new GVar (1) { label = "Power", val = 1 });
+
+		Assert.Equal (3, new VariableConnection { location = VariableLocation.Global, variableID = 4 }.GetVariable ().val);
+		var component = new VariableConnection { location = VariableLocation.Component, variableID = 1, componentVariablesID = 55 };
+		Assert.Equal ("Power", component.GetVariable ().label);
+		Assert.Same (variables, component.Copy ().runtimeComponentVariables);
+		var bad = new VariableConnection { location = (VariableLocation) 99 };
+		Assert.Equal ("Unknown variable location: 99", Assert.Throws<Exception> (() => bad.GetVariable ()).Message);
+	}
+
+	[Fact]
+	public void J_ComponentVars ()
+	{
+		KickStarter.CreateGameEngine ();
+		var variables = new GameObject ("Computer").AddComponent<Variables> ();
+		var power = new GVar (3) { label = "Power", type = VariableType.Integer, val = 1 };
+		variables.vars.Add (power);
+		Engine.Frame ();
+
+		Assert.Same (power, variables.GetVariable (3));
+		Assert.Same (power, variables.GetVariable (3, VariableType.Integer));
+		Assert.Null (variables.GetVariable (3, VariableType.Boolean));
+		Assert.Null (variables.GetVariable (4));
+		Assert.Same (power, variables.GetVariable ("Power"));
+	}
+
+	[Fact]
+	public void J_WaitInAction ()
+	{
+		var wait = new WaitInAction (0.5f);
+		Assert.Equal (0.5f, wait.Time);
+		Assert.False (wait.PlayedWait);
+		wait.Start ();
+		Assert.True (wait.PlayedWait);
+		Assert.True (wait.JustFinished);
+		wait.Complete ();
+		Assert.True (wait.PlayedWait);
+		Assert.False (wait.JustFinished);
+		wait.Reset ();
+		Assert.False (wait.PlayedWait);
+
+		Assert.True (new WaitInAction (0f).PlayedWait);
+	}
+
+	[Fact]
+	public void J_GetDirection ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = new GameObject ("Kathy").AddComponent<NPC> ();
+		kathy.SetLookDirection (Vector3.left, true);
+		var get = ScriptableObject.CreateInstance<ActionGetDirection> ();
+		get.directionParameterID = 1;
+		get.character.Object = kathy;
+		var list = new GameObject ("Facing").AddComponent<ActionList> ();
+		list.actions.Add (get);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (1) { parameterType = ParameterType.String });
+
+		list.Interact ();
+		Assert.Equal ("L", list.GetParameter (1).stringValue);
+		kathy.SetLookDirection (Vector3.up, true);
+		list.Interact ();
+		Assert.Equal ("U", list.GetParameter (1).stringValue);
+	}
+
+	[Fact (Skip = "src fault: ActionsTree.GenerateTree (faults.md)")]
+	public void J_ActionsTree ()
+	{
+		var a = ScriptableObject.CreateInstance<Count> ();
+		var b = ScriptableObject.CreateInstance<ActionTodo> ();
+		var c = ScriptableObject.CreateInstance<ActionDebug> ();
+		var actions = new List<AC.Action> { a, b, c };
+		c.endings.Add (new ActionEnd (a, actions));
+		var log = CaptureLog ();
+
+		var tree = ActionsTree.GenerateTree (actions);
+		tree.PrintTree ();
+		Assert.Equal ("Log: 0 - Count\n  1 - ActionTodo\n    2 - ActionDebug\n     RECURSING TO 0 - Count\n", log[0]);
+		Assert.Same (c, Assert.Single (tree.FindNodeChildren<ActionDebug> ()).Action);
+		Assert.Same (b, tree.FindNodeChild<ActionTodo> ().Action);
+	}
+
+	[Fact]
+	public void J_BootProgress ()
+	{
+		KickStarter.CreateGameEngine ();
+		var computer = new GameObject ("Computer");
+		computer.SetActive (false);
+		var variables = computer.AddComponent<Variables> ();
+		variables.vars.Add (new GVar (0) { label = "BootTimeElapsed", type = VariableType.Float });
+		variables.vars.Add (new GVar (1) { label = "IsLoadingDecryption", type = VariableType.Boolean });
+		var boot = computer.AddComponent<BootupProgress> ();
+		boot.ComputerVariables = variables;
+		computer.SetActive (true);
+
+		boot.StartBoot ();
+		Assert.True (variables.GetVariable ("IsLoadingDecryption").BooleanValue);
+		Engine.Frames (10, 0.5f);
+		Assert.Equal (5f, variables.GetVariable ("BootTimeElapsed").FloatValue, 3);
+		Engine.Frames (60, 0.5f);
+		Assert.Equal (30f, variables.GetVariable ("BootTimeElapsed").FloatValue);
+
+		boot.EndBoot ();
+		boot.Reset ();
+		Engine.Frame ();
+		Assert.Equal (0f, variables.GetVariable ("BootTimeElapsed").FloatValue);
+	}
+
+	[Fact]
+	public void J_CallAL ()
+	{
+		KickStarter.CreateGameEngine ();
+		var step = ScriptableObject.CreateInstance<Count> ();
+		var asset = ScriptableObject.CreateInstance<ActionListAsset> ();
+		asset.actions.Add (step);
+		var scene = new GameObject ("SceneList").AddComponent<Cutscene> ();
+		var sceneStep = ScriptableObject.CreateInstance<Count> ();
+		scene.actions.Add (sceneStep);
+		scene.useParameters = true;
+		scene.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.GameObject });
+
+		var button = ScriptableObject.CreateInstance<MenuButton> ();
+		button.title = "Open";
+		button.isClickable = true;
+		MakeMenu ("Desk", button).TurnOn (false);
+		var click = new GameObject ("Drawer").AddComponent<CallALOnClick> ();
+		click.ALToRun = asset;
+		click.MenuName = "Desk";
+		click.ElementName = "Open";
+		Engine.Frame ();
+		button.ProcessClick (PlayerMenus.GetMenuWithName ("Desk"), 0, MouseState.SingleClick);
+		Assert.Equal (1, step.Runs);
+		CallALOnClick.IgnoreOnceFor = "Drawer";
+		button.ProcessClick (PlayerMenus.GetMenuWithName ("Desk"), 0, MouseState.SingleClick);
+		button.ProcessClick (PlayerMenus.GetMenuWithName ("Desk"), 0, MouseState.SingleClick);
+		Assert.Equal (2, step.Runs);
+
+		var pass = new GameObject ("Note");
+		pass.SetActive (false);
+		pass.AddComponent<CallALOnEnablePassObj> ().SceneALToRun = scene;
+		pass.SetActive (true);
+		Assert.Equal (1, sceneStep.Runs);
+		Assert.Same (pass, scene.GetParameter (0).gameObject);
+
+		var empty = new GameObject ("Empty").AddComponent<CallAL> ();
+		Assert.Equal ("No AL or SceneAL set for CallAL Empty", Assert.Throws<Exception> (() => empty.Call ()).Message);
+	}
+
+	[Fact (Skip = "stub fault: Component.name (faults.md)")]
+	public void J_IdleNavCheck ()
+	{
+		KickStarter.CreateGameEngine ();
+		var floor = new GameObject ("NavMesh");
+		floor.AddComponent<PolygonCollider2D> ().points = new[] { new Vector2 (-5f, -5f), new Vector2 (5f, -5f), new Vector2 (5f, 5f), new Vector2 (-5f, 5f) };
+		floor.AddComponent<NavigationMesh> ();
+		var andrea = new GameObject ("Andrea").AddComponent<NPC> ();
+		andrea.transform.localScale = new Vector3 (2f, 2f, 1f);
+		andrea.SetLookDirection (Vector3.left, true);
+		var checks = new GameObject ("IdleChecks").transform;
+		checks.SetParent (andrea.transform, false);
+		var point = new GameObject ("L").transform;
+		point.SetParent (checks, false);
+		point.localPosition = new Vector3 (0.5f, 0f, 0f);
+		andrea.IdleCollisionChecks = checks;
+		var check = new IdleNavmeshCheck (andrea);
+
+		Assert.True (check.AllowIdle ());
+		// The point is one unit to the right (scaled by 2): past the edge at 5.
+		andrea.transform.position = new Vector3 (4.5f, 0f, 0f);
+		Assert.False (check.AllowIdle ());
+		andrea.transform.position = new Vector3 (3.5f, 0f, 0f);
+		Assert.True (check.AllowIdle ());
+
+		andrea.IdleCollisionChecks = null;
+		andrea.transform.position = new Vector3 (4.5f, 0f, 0f);
+		Assert.True (new IdleNavmeshCheck (andrea).AllowIdle ());
+	}
+
+	[Fact]
+	public void J_MenuElements ()
+	{
+		KickStarter.CreateGameEngine ();
+		var panel = ScriptableObject.CreateInstance<MenuPanel> ();
+		panel.title = "Drawer";
+		panel.children = new List<string> { "Pen", "Ink" };
+		var pen = ScriptableObject.CreateInstance<MenuCustomSelectable> ();
+		pen.title = "Pen";
+		var ink = ScriptableObject.CreateInstance<MenuLabel> ();
+		ink.title = "Ink";
+		var menu = MakeMenu ("Desk", panel, pen, ink);
+		menu.TurnOn (false);
+		var penObject = pen.selectable.gameObject;
+		Assert.Same (penObject, pen.GetObjectToSelect ());
+		Assert.Same (panel.panel.gameObject, panel.GetObjectToSelect ());
+
+		panel.Hide (0f);
+		Assert.False (panel.IsVisible);
+		Assert.False (pen.IsVisible);
+		Assert.False (ink.IsVisible);
+		menu.TurnOn (false);
+		Assert.False (penObject.activeSelf);
+		Assert.Null (pen.GetObjectToSelect ());
+
+		panel.Show (0f);
+		Assert.True (pen.IsVisible);
+		Assert.True (ink.IsVisible);
+
+		var log = CaptureLog ();
+		panel.children.Add ("Stamp");
+		panel.Hide (0f);
+		Assert.Contains ("Error: Panel child Stamp cannot be found!", log);
+	}
+
+	class Music : SoundtrackEngine
+	{
+		public static List<MusicStorage> Tracks;
+		protected override int MaxChannels => 2;
+		protected override string AssetBundlePath => "music";
+		protected override List<MusicStorage> Storages => Tracks;
+	}
+
+	[Fact (Skip = "stub fault: Component.name (faults.md)")]
+	public void J_Soundtrack ()
+	{
+		string folder = System.IO.Path.Combine (Application.streamingAssetsPath, "music");
+		System.IO.Directory.CreateDirectory (folder);
+		System.IO.File.WriteAllBytes (System.IO.Path.Combine (folder, "Theme.ogg"), new byte[16]);
+		try
+		{
+			KickStarter.CreateGameEngine ();
+			Music.Tracks = new List<MusicStorage> { new MusicStorage (5, "Theme"), new MusicStorage (6, "Lost") };
+			var prefab = new GameObject ("ChannelPrefab");
+			prefab.AddComponent<AudioSource> ();
+			prefab.AddComponent<Soundtrack> ();
+			var log = CaptureLog ();
+			var music = new GameObject ("Music");
+			music.SetActive (false);
+			music.AddComponent<Music> ().ChannelPrefab = prefab;
+			music.SetActive (true);
+			Engine.Frame ();
+			var engine = music.GetComponent<Music> ();
+
+			Assert.Equal (0f, engine.StopAll (1f));
+			Assert.Equal ("Theme", Music.Tracks[0].audioClip.name);
+			Assert.Contains ("Warning: Failed loading clip'Lost'", log);
+			Assert.Equal (2f, engine.Play (5, 1, true, false, 2f));
+			Assert.Equal (new[] { "Channel0", "Channel1" }, new[] { music.transform.GetChild (0).name, music.transform.GetChild (1).name });
+			Assert.True (engine.IsPlaying (5, 1));
+			Assert.False (engine.IsPlaying (5, 0));
+			Assert.StartsWith ("Requested channel index 2 is greater than", Assert.Throws<Exception> (() => engine.Play (5, 2, true, false, 0f)).Message);
+		}
+		finally
+		{
+			System.IO.Directory.Delete (folder, true);
+		}
+	}
+
+	[Fact]
+	public void J_HookEnd ()
+	{
+		var andrea = new GameObject ("Andrea").AddComponent<NPC> ();
+		andrea.transform.localScale = new Vector3 (0.8f, 0.8f, 1f);
+		var hook = new GameObject ("Hook").transform;
+		hook.localPosition = new Vector3 (2f, 1f, 0f);
+		var adjust = new GameObject ("HookEnd").AddComponent<AdjustHookEndAccordingToScale> ();
+		adjust.Andrea = andrea;
+		adjust.Elements = new[] { hook };
+
+		adjust.Adjust ();
+		Assert.Equal (2f, hook.localPosition.x);
+		Assert.Equal (0.9f, hook.localPosition.y, 4);
+	}
+
+	[Fact]
+	public void J_BikeShadow ()
+	{
+		var start = new GameObject ("Start").transform;
+		var end = new GameObject ("End").transform;
+		end.position = new Vector3 (100f, 0f, 0f);
+		var animated = new GameObject ("Animated").AddComponent<SpriteRenderer> ();
+		animated.color = new Color (1f, 1f, 1f, 0.8f);
+		var still = new GameObject ("Static").AddComponent<SpriteRenderer> ();
+		still.color = new Color (1f, 1f, 1f, 0.6f);
+		var pole = new GameObject ("Pole").transform;
+		pole.position = new Vector3 (25f, 0f, 0f);
+		var hidden = new GameObject ("HiddenPole").transform;
+		hidden.position = new Vector3 (50f, 0f, 0f);
+		hidden.gameObject.SetActive (false);
+		var shadow = new GameObject ("BikeShadow").AddComponent<BikeShadowMovement> ();
+		shadow.StartPoint = start;
+		shadow.EndPoint = end;
+		shadow.AnimatedShadow = animated;
+		shadow.StaticShadow = still;
+		shadow.LightPoles = new List<Transform> { hidden, pole };
+		for (int i = 0; i < 5; i++)
+		{
+			shadow.ShadowSprites.Add (MakeSprite ("Shadow" + i));
+		}
+		Engine.Frame ();
+
+		Assert.Equal ("Shadow1", animated.sprite.name);
+		Assert.Equal (0.4f, animated.color.a, 4);
+		Assert.Equal (0.3f, still.color.a, 4);
+
+		// Out of range: nothing changes.
+		pole.position = new Vector3 (120f, 0f, 0f);
+		Engine.Frame ();
+		Assert.Equal ("Shadow1", animated.sprite.name);
+		Assert.Equal (0.4f, animated.color.a, 4);
+	}
+
+	static LocalVariables MakeLocals (params GVar[] vars)
+	{
+		var locals = new GameObject ("LocalVariables").AddComponent<LocalVariables> ();
+		locals.localVars.AddRange (vars);
+		return locals;
+	}
+
+	static CallAL MakeCall (string name, out Count step)
+	{
+		var list = new GameObject (name + "List").AddComponent<Cutscene> ();
+		step = ScriptableObject.CreateInstance<Count> ();
+		list.actions.Add (step);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.Integer });
+		var call = new GameObject (name).AddComponent<CallAL> ();
+		call.SceneALToRun = list;
+		return call;
+	}
+
+	[Fact]
+	public void J_AndreaAttack ()
+	{
+		KickStarter.CreateGameEngine ();
+		var attacking = new GVar (3) { label = "AndreaAttacking", type = VariableType.Boolean };
+		var fight = new GVar (1) { label = "AndreaFightActive", type = VariableType.Boolean };
+		MakeLocals (fight, new GVar (2) { label = "AndreaHitByVent", type = VariableType.Boolean }, attacking);
+		var player = new GameObject ("Kathy").AddComponent<Player> ();
+		player.transform.position = new Vector3 (0.6f, 0f, 0f);
+		var andrea = new GameObject ("Andrea");
+		andrea.SetActive (false);
+		var attack = andrea.AddComponent<AndreaAttack> ();
+		attack.Attack = MakeCall ("Attack", out Count step);
+		andrea.SetActive (true);
+		andrea.transform.position = new Vector3 (0f, 0.3f, 0f);
+
+		Engine.Frame ();
+		Assert.Equal (0, step.Runs);
+		fight.BooleanValue = true;
+		// Heights count double: (0,0.6) against (0.6,0) is 0.85 away, within 1.
+		Engine.Frame ();
+		Assert.True (attacking.BooleanValue);
+		Assert.Equal (1, step.Runs);
+		Engine.Frame ();
+		Assert.Equal (1, step.Runs);
+
+		attack.Reset ();
+		andrea.transform.position = new Vector3 (0f, 0.5f, 0f);
+		Engine.Frame ();
+		Assert.False (attacking.BooleanValue);
+	}
+
+	[Fact]
+	public void J_AndreaCracks ()
+	{
+		KickStarter.CreateGameEngine ();
+		var body = new GameObject ("AndreaBody").transform;
+		body.localScale = new Vector3 (0.8f, 0.8f, 1f);
+		var andrea = new GameObject ("Andrea").AddComponent<SpriteRenderer> ();
+		andrea.transform.SetParent (body);
+		andrea.sprite = MakeSprite ("AndreaWalk03");
+		var flames = new GameObject ("Flames").AddComponent<ParticleSystem> ();
+		flames.Stop (true, ParticleSystemStopBehavior.StopEmittingAndClear);
+		var steam = new GameObject ("Steam").AddComponent<ParticleSystem> ();
+		var overlay = new GameObject ("Cracks");
+		overlay.SetActive (false);
+		var cracks = overlay.AddComponent<AndreaCracks> ();
+		cracks.CharacterSprite = andrea;
+		cracks.CrackFlames = flames;
+		cracks.CrackSteam = steam;
+		cracks.CrackSprites = new List<Sprite> { MakeSprite ("AndreaCracksWalk03"), MakeSprite ("AndreaCracksWalkCrop03") };
+		overlay.SetActive (true);
+		var renderer = overlay.GetComponent<SpriteRenderer> ();
+		andrea.flipX = true;
+
+		Engine.Frames (20);
+		Assert.Equal ("AndreaCracksWalk03", renderer.sprite.name);
+		Assert.True (renderer.flipX);
+		Assert.True (flames.isEmitting);
+		Assert.Equal ("AndreaCracksWalkCrop03", flames.shape.sprite.name);
+		Assert.Equal (0.8f, flames.shape.scale.x, 4);
+		Assert.Equal (1f, overlay.GetComponent<SpriteFader> ().GetAlpha (), 3);
+
+		andrea.sprite = MakeSprite ("AndreaIdle01");
+		Engine.Frames (20);
+		Assert.Null (renderer.sprite);
+		Assert.False (flames.isEmitting);
+		Assert.Equal (0f, overlay.GetComponent<SpriteFader> ().GetAlpha (), 3);
+	}
+
+	[Fact]
+	public void J_QuizAnswer ()
+	{
+		KickStarter.CreateGameEngine ();
+		var field = ScriptableObject.CreateInstance<MenuLabel> ();
+		field.title = "Answer1";
+		MakeMenu ("QuizForm", field).TurnOn (false);
+		var objective = new ObjectiveInstance { Objective = new Objective { ID = 1, Title = "Quiz1" }, CurrentState = new ObjectiveState { Label = "Correct" } };
+		KickStarter.runtimeObjectives.objectives.Add (objective);
+		var background = new GameObject ("Background").AddComponent<Image> ();
+		background.color = new Color (0.2f, 0.3f, 0.4f, 1f);
+		var icon = new GameObject ("Icon").AddComponent<Image> ();
+		var row = new GameObject ("Row");
+		row.SetActive (false);
+		var answer = row.AddComponent<AnswerState> ();
+		answer.ObjectiveName = "Quiz1";
+		answer.InputFieldName = "Answer1";
+		answer.InputFieldBackground = background;
+		answer.RandyAnswerIcon = icon;
+		answer.UncheckedIcon = MakeSprite ("Unchecked");
+		answer.WrongIcon = MakeSprite ("Wrong");
+		answer.CorrectIcon = MakeSprite ("Correct");
+		row.SetActive (true);
+		Engine.Frame ();
+
+		Assert.Same (answer.CorrectIcon, icon.sprite);
+		Assert.False (field.IsVisible);
+		Assert.Equal (0f, background.color.a);
+
+		objective.CurrentState = new ObjectiveState { Label = "Wrong" };
+		KickStarter.eventManager.Call_OnFinishLoading ();
+		Assert.Same (answer.WrongIcon, icon.sprite);
+		Assert.True (field.IsVisible);
+		Assert.Equal (new Color (0.2f, 0.3f, 0.4f, 1f), background.color);
+
+		KickStarter.runtimeObjectives.objectives.Clear ();
+		row.SetActive (false);
+		row.SetActive (true);
+		Assert.Same (answer.UncheckedIcon, icon.sprite);
+	}
+
+	[Fact]
+	public void J_BIOSOption ()
+	{
+		KickStarter.CreateGameEngine ();
+		var list = new GameObject ("EditList").AddComponent<Cutscene> ();
+		var step = ScriptableObject.CreateInstance<Count> ();
+		list.actions.Add (step);
+		var option = new GameObject ("BootOrder");
+		option.SetActive (false);
+		option.AddComponent<CallAL> ().SceneALToRun = list;
+		var bios = option.AddComponent<BIOSCallALOnEditOption> ();
+		option.SetActive (true);
+		Engine.Frame ();
+
+		bios.OnMove (new AxisEventData (EventSystem.current) { moveDir = MoveDirection.Up });
+		bios.OnMove (new AxisEventData (EventSystem.current) { moveDir = MoveDirection.Down });
+		Assert.Equal (2, step.Runs);
+		bios.OnMove (new AxisEventData (EventSystem.current) { moveDir = MoveDirection.Left });
+		bios.OnPointerClick (new PointerEventData (EventSystem.current));
+		Assert.Equal (2, step.Runs);
+	}
+
+	[Fact]
+	public void J_BikeWeather ()
+	{
+		KickStarter.CreateGameEngine ();
+		var day = new GVar (0) { label = "g_Day", val = 5 };
+		var weather = new GVar (1) { label = "g_Weather", val = (int) Weather.Rainy };
+		KickStarter.variablesManager.vars.AddRange (new[] { day, weather });
+		var bike = new GameObject ("Bike");
+		bike.SetActive (false);
+		var anim = bike.AddComponent<SpriteAnim> ();
+		var clips = new AnimationClip[6];
+		for (int i = 0; i < 6; i++)
+		{
+			clips[i] = new AnimationClip { name = "Clip" + i };
+		}
+		var weatherAnim = bike.AddComponent<BikeWeatherAnimation> ();
+		weatherAnim.RainyBeforeCrash = clips[0];
+		weatherAnim.CloudyBeforeCrash = clips[1];
+		weatherAnim.NightBeforeCrash = clips[2];
+		weatherAnim.RainyAfterCrash = clips[3];
+		weatherAnim.CloudyAfterCrash = clips[4];
+		weatherAnim.NightAfterCrash = clips[5];
+		bike.SetActive (true);
+
+		KickStarter.eventManager.Call_OnStartScene ();
+		Assert.Same (clips[3], anim.DefaultAnim);
+
+		// A clip already playing switches to the new default.
+		anim.Play (clips[0]);
+		GlobalVariables.SetIntegerValue (0, 4);
+		GlobalVariables.SetIntegerValue (1, (int) Weather.Night);
+		KickStarter.eventManager.Call_OnFinishLoading ();
+		Assert.Same (clips[2], anim.DefaultAnim);
+		Assert.Same (clips[2], anim.CurrentClip);
+	}
+
+	[Fact]
+	public void J_HotspotButton ()
+	{
+		KickStarter.CreateGameEngine ();
+		var use = new GameObject ("UseList").AddComponent<Interaction> ();
+		var useStep = ScriptableObject.CreateInstance<Count> ();
+		use.actions.Add (useStep);
+		var give = new GameObject ("GiveList").AddComponent<Interaction> ();
+		var giveStep = ScriptableObject.CreateInstance<Count> ();
+		give.actions.Add (giveStep);
+		var element = ScriptableObject.CreateInstance<MenuButton> ();
+		element.title = "Drawer";
+		element.isClickable = true;
+		var menu = MakeMenu ("Desk", element);
+		menu.TurnOn (false);
+		var drawer = element.uiButton.gameObject;
+		drawer.SetActive (false);
+		UnityEngine.Object.DestroyImmediate (element.uiButton);
+		drawer.AddComponent<CustomButton> ();
+		var hotspot = drawer.AddComponent<Hotspot> ();
+		hotspot.useButtons.Add (new AC.Button { interaction = use });
+		hotspot.invButtons.Add (new AC.Button { interaction = give, invID = 2 });
+		drawer.AddComponent<ButtonInvHandler> ().canvas = menu.canvas;
+		drawer.SetActive (true);
+		Engine.Frame ();
+
+		element.ProcessClick (menu, 0, MouseState.SingleClick);
+		Engine.Frame ();
+		Assert.Equal (1, useStep.Runs);
+
+		// With a controller and an item held, the item is used on it instead.
+		KickStarter.inventoryManager.items.Add (new InvItem (2, "Key"));
+		KickStarter.runtimeInventory.Add (2, selectAfter: true);
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		element.ProcessClick (menu, 0, MouseState.SingleClick);
+		Engine.Frame ();
+		Assert.Equal (1, useStep.Runs);
+		Assert.Equal (1, giveStep.Runs);
+	}
+
+	[Fact]
+	public void J_Bystanders ()
+	{
+		KickStarter.CreateGameEngine ();
+		var placed = new List<float> ();
+		var people = new List<GameObject> ();
+		var groups = new List<BystanderGroup> ();
+		foreach (int size in new[] { 3, 2 })
+		{
+			var bystanders = new GameObject ("Bystanders");
+			var placements = new GameObject ("Placements");
+			for (int i = 0; i < size; i++)
+			{
+				var person = new GameObject ("Person");
+				person.transform.SetParent (bystanders.transform);
+				person.transform.position = new Vector3 (0f, 2f, 0f);
+				people.Add (person);
+				var spot = new GameObject ("Spot");
+				spot.transform.SetParent (placements.transform);
+				spot.transform.position = new Vector3 (10f * people.Count, 7f, 0f);
+				placed.Add (spot.transform.position.x);
+			}
+			var groupObject = new GameObject ("Group");
+			groupObject.SetActive (false);
+			var group = groupObject.AddComponent<BystanderGroup> ();
+			group.BystandersParent = bystanders;
+			group.PlacementsParent = placements;
+			groupObject.SetActive (true);
+			groups.Add (group);
+		}
+		var random = new GameObject ("Randomizer").AddComponent<BystandersRandomization> ();
+		random.BystanderGroups = groups;
+
+		KickStarter.eventManager.Call_OnStartScene ();
+		var shown = people.FindAll (p => p.activeSelf);
+		Assert.InRange (shown.Count, 2, 4);
+		Assert.All (shown, p => Assert.Contains (p.transform.position.x, placed));
+		Assert.All (shown, p => Assert.Equal (2f, p.transform.position.y));
+		Assert.Equal (shown.Count, new HashSet<float> (shown.ConvertAll (p => p.transform.position.x)).Count);
+	}
+
+	[Fact]
+	public void J_AnimEvents ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = new GameObject ("Kathy").AddComponent<Player> ();
+		var sfx = new GameObject ("SFX");
+		sfx.transform.SetParent (kathy.transform);
+		var sound = sfx.AddComponent<Sound> ();
+		var body = new GameObject ("Body");
+		body.transform.SetParent (kathy.transform);
+		body.SetActive (false);
+		body.AddComponent<SpriteRenderer> ();
+		var anim = body.AddComponent<SpriteAnim> ();
+		var events = body.AddComponent<AnimEvents> ();
+		body.SetActive (true);
+		var animator = body.GetComponent<Animator> ();
+		anim.Play (new AnimationClip { name = "Idle" });
+
+		events.RandomDelay ("0.5-1.5");
+		Assert.Equal (0f, animator.speed);
+		Engine.Frames (16, 0.025f);
+		Assert.Equal (0f, animator.speed);
+		Engine.Frames (50, 0.025f);
+		Assert.Equal (1f, animator.speed);
+
+		var log = CaptureLog ();
+		events.RandomDelay ("abc");
+		Assert.Equal (new[] { "Error: RandomDelay unreadable: abc" }, log);
+		// No pauses for the player during a cutscene.
+		KickStarter.eventManager.Call_OnEnterGameState (GameState.Cutscene);
+		events.RandomDelay ("0.5-1.5");
+		Assert.Equal (1f, animator.speed);
+
+		// Volume 0 means full volume, times the clip's entry in the volume table.
+		var zippo = AudioClip.Create ("aZippo_lighter", 4410, 1, 44100, false);
+		events.PlaySound (new AnimationEvent { objectReferenceParameter = zippo });
+		Assert.Equal (0.3f, sound.relativeVolume, 4);
+		Assert.Same (zippo, sfx.GetComponent<AudioSource> ().clip);
+		Assert.True (sfx.GetComponent<AudioSource> ().isPlaying);
+		events.PlaySound (new AnimationEvent { objectReferenceParameter = zippo, floatParameter = 2f });
+		Assert.Equal (0.6f, sound.relativeVolume, 4);
+	}
+
+	[Fact]
+	public void J_Altar ()
+	{
+		KickStarter.CreateGameEngine ();
+		MakeLocals (new GVar (1) { label = "AltarPart", val = 0 });
+		var setup = new GameObject ("Setup1").AddComponent<AltarSetup> ();
+		setup.SlotsParent = new GameObject ("Slots").transform;
+		setup.Background = MakeSprite ("AltarBack1");
+		for (int i = 0; i < 3; i++)
+		{
+			var slot = new GameObject ("Slot" + i).transform;
+			slot.SetParent (setup.SlotsParent);
+			slot.localPosition = new Vector3 (10f * i, 0f, 0f);
+			var rest = new GameObject ("Rest").transform;
+			rest.SetParent (slot);
+			rest.localPosition = new Vector3 (0f, 1f, 0f);
+		}
+		var names = new[] { "Piece_P1_A", "Piece_P1_B", "Piece_P1_C", "Piece_P2_A" };
+		var elements = new List<MenuElement> ();
+		foreach (string title in new[] { "Inspect", "ReturnArea" }.Concat (names))
+		{
+			var button = ScriptableObject.CreateInstance<MenuButton> ();
+			button.title = title;
+			button.isClickable = true;
+			elements.Add (button);
+		}
+		var slots = ScriptableObject.CreateInstance<MenuSlotCollection> ();
+		slots.title = "Slots";
+		slots.isClickable = true;
+		slots.numSlots = 4;
+		slots.uiSlots = new UISlot[4];
+		for (int i = 0; i < 4; i++)
+		{
+			slots.uiSlots[i] = new UISlot { uiButton = new GameObject ("SlotButton" + i, typeof (RectTransform)).AddComponent<Button> () };
+		}
+		elements.Add (slots);
+		var menu = MakeMenu ("OtherworldAltar", elements.ToArray ());
+		menu.LoadUnityUI ();
+		var pieces = new List<AltarPiece> ();
+		for (int i = 0; i < names.Length; i++)
+		{
+			var pieceObject = ((MenuButton) menu.GetElementWithName (names[i])).uiButton.gameObject;
+			pieceObject.SetActive (false);
+			pieceObject.transform.localPosition = new Vector3 (0f, -5f - i, 0f);
+			pieceObject.AddComponent<ConstantID> ().constantID = 100 + i;
+			var fader = pieceObject.AddComponent<ImageFader> ();
+			fader.image = pieceObject.AddComponent<Image> ();
+			var piece = pieceObject.AddComponent<AltarPiece> ();
+			piece.Selection = fader;
+			pieces.Add (piece);
+			pieceObject.SetActive (true);
+		}
+		menu.TurnOn (false);
+		var altarObject = new GameObject ("Altar");
+		altarObject.SetActive (false);
+		var altar = altarObject.AddComponent<AltarPieceManager> ();
+		altar.Setups = new[] { setup };
+		altar.Background = new GameObject ("Background").AddComponent<Image> ();
+		altar.ReturnArea = new GameObject ("Return").AddComponent<Image> ();
+		altar.SlotClickedAL = MakeCall ("SlotClicked", out Count slotClicked);
+		altar.MovedAL = MakeCall ("Moved", out Count moved);
+		altarObject.SetActive (true);
+		Engine.Frame ();
+
+		altar.LoadPart (1);
+		Assert.Equal (1, LocalVariables.GetIntegerValue ("AltarPart"));
+		Assert.Equal ("AltarBack1", altar.Background.sprite.name);
+		Assert.False (slots.uiSlots[3].uiButton.gameObject.activeSelf);
+		Assert.False (menu.GetElementWithName ("Piece_P2_A").IsVisible);
+		MenuElement Element (string title) => menu.GetElementWithName (title);
+		void Click (string title, int slot = 0) => Element (title).ProcessClick (menu, slot, MouseState.SingleClick);
+
+		Click ("Piece_P1_A");
+		Assert.Equal (1f, pieces[0].Selection.GetAlpha ());
+		Assert.True (Element ("Inspect").IsVisible);
+		Click ("Slots", 0);
+		Assert.Equal (1, moved.Runs);
+		Assert.Equal (new Vector3 (0f, 1f, 0f), pieces[0].transform.localPosition);
+		Assert.Equal (0f, pieces[0].Selection.GetAlpha ());
+		Assert.Contains ("\"SlotPieces\":[100,-1,-1]", altar.SaveData ().Replace (" ", ""));
+
+		Click ("Slots", 1);
+		Assert.Equal (1, slotClicked.Runs);
+		Assert.Equal (1, ((ActionList) altar.SlotClickedAL.SceneALToRun).GetParameter (0).intValue);
+
+		// C into slot 1, then B swapped in for it: B goes to the slot and C back to its start.
+		Click ("Piece_P1_C");
+		Click ("Slots", 1);
+		Assert.False (altar.ArePiecesInCorrectOrder ());
+		Click ("Piece_P1_C");
+		Click ("Piece_P1_B");
+		Assert.Equal (new Vector3 (10f, 1f, 0f), pieces[1].transform.localPosition);
+		Assert.Equal (new Vector3 (0f, -7f, 0f), pieces[2].transform.localPosition);
+		Click ("Piece_P1_C");
+		Click ("Slots", 2);
+		Assert.True (altar.ArePiecesInCorrectOrder ());
+
+		// A save puts the pieces back in their slots when the part loads again.
+		string saved = altar.SaveData ();
+		altar.Reset ();
+		Assert.False (altar.ArePiecesInCorrectOrder ());
+		altar.LoadData (saved, true);
+		altar.LoadPart (1);
+		Assert.True (altar.ArePiecesInCorrectOrder ());
+		Assert.Equal (new Vector3 (20f, 1f, 0f), pieces[2].transform.localPosition);
 	}
 }

@@ -3,9 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading;
+using AC;
 using PowerTools;
 using Rewired;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -332,5 +334,228 @@ public class Part2Tests : EngineTest
 		group.SpaceDirection = EvenlySpaceChildrenGroup.SpacingAxis.Vertical;
 		Engine.Frame ();
 		Assert.Equal (new Vector2 (500f, 60f), group.cellSize);
+	}
+
+	// A step that counts its runs.
+	class Count : AC.Action
+	{
+		public int Runs;
+		public override float Run () { Runs++; return 0f; }
+	}
+
+	// A scene list with one counting step and an integer parameter 0, run by the given CallAL.
+	static T WithList<T> (T call, out Count step) where T : CallAL
+	{
+		var list = new GameObject (call.name + "List").AddComponent<Cutscene> ();
+		step = ScriptableObject.CreateInstance<Count> ();
+		list.actions.Add (step);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.Integer });
+		call.SceneALToRun = list;
+		return call;
+	}
+
+	static T AddInactive<T> (string name) where T : Component
+	{
+		var go = new GameObject (name);
+		go.SetActive (false);
+		return go.AddComponent<T> ();
+	}
+
+	[Fact]
+	public void J_CallALEvents ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = new GameObject ("Kathy").AddComponent<NPC> ();
+		var andrea = new GameObject ("Andrea").AddComponent<NPC> ();
+		var onAny = WithList (AddInactive<CallALOnStartSpeech> ("AnyStart"), out Count anyStart);
+		var onKathy = WithList (AddInactive<CallALOnStopSpeech> ("KathyStop"), out Count kathyStop);
+		onKathy.CharToRunFor = kathy;
+		onAny.gameObject.SetActive (true);
+		onKathy.gameObject.SetActive (true);
+
+		KickStarter.dialog.StartDialog (andrea, "Hello");
+		KickStarter.dialog.StartDialog (kathy, "Hi");
+		KickStarter.dialog.KillDialog (true, true);
+		Assert.Equal (2, anyStart.Runs);
+		Assert.Equal (1, kathyStop.Runs);
+
+		var doubleClick = WithList (new GameObject ("Icon").AddComponent<CallALOnUnityDoubleClick> (), out Count clicked);
+		doubleClick.OnPointerClick (new PointerEventData (EventSystem.current) { clickCount = 1 });
+		doubleClick.OnPointerClick (new PointerEventData (EventSystem.current) { clickCount = 2 });
+		Assert.Equal (1, clicked.Runs);
+
+		// A watched variable counts only once the scene has started.
+		var variables = new GameObject ("Computer").AddComponent<Variables> ();
+		var power = new GVar (1) { label = "Power" };
+		variables.vars.AddRange (new[] { power, new GVar (2) { label = "Fan" } });
+		var watch = WithList (AddInactive<CallALOnVariableChanged> ("Watch"), out Count changed);
+		watch.Variables = variables;
+		watch.VariableName = "Power";
+		watch.gameObject.SetActive (true);
+		var scene = new GameObject ("SceneSettings").AddComponent<SceneSettings> ();
+		KickStarter.eventManager.Call_OnVariableChange (power);
+		Assert.Equal (0, changed.Runs);
+		Engine.Frame ();
+		KickStarter.eventManager.Call_OnVariableChange (power);
+		KickStarter.eventManager.Call_OnVariableChange (variables.vars[1]);
+		Assert.Equal (1, changed.Runs);
+	}
+
+	[Fact]
+	public void J_CallALTimer ()
+	{
+		KickStarter.CreateGameEngine ();
+		var conversation = new GameObject ("DefaultConversation").AddComponent<Conversation> ();
+		conversation.options.AddRange (new[] { new ButtonDialog (1, "Yes"), new ButtonDialog (2, "No"), new ButtonDialog (3, "Bye") });
+		conversation.Interact ();
+		var menuCanvas = new GameObject ("ConversationCanvas", typeof (RectTransform)).AddComponent<Canvas> ();
+		var menu = ScriptableObject.CreateInstance<Menu> ();
+		menu.title = "Conversation";
+		menu.canvas = menuCanvas;
+		KickStarter.menuManager.menus.Add (menu);
+		PlayerMenus.GetMenuWithName ("Conversation").TurnOn (false);
+		var timer = WithList (AddInactive<CallALOnTimer> ("Timer"), out Count step);
+		timer.TimeUntilCall = 2f;
+		timer.gameObject.SetActive (true);
+
+		Engine.Frames (19, 0.1f);
+		Assert.Equal (0, step.Runs);
+		timer.ResetTimer ();
+		Engine.Frames (19, 0.1f);
+		Assert.Equal (0, step.Runs);
+		Engine.Frames (2, 0.1f);
+		Assert.Equal (1, step.Runs);
+		Assert.False (timer.gameObject.activeSelf);
+		// No option was picked, so the last one ends the talk.
+		Assert.Equal (2, conversation.lastOption);
+		Assert.True (conversation.options[2].hasBeenChosen);
+		Assert.False (menu.IsEnabled ());
+	}
+
+	[Fact]
+	public void J_CanvasFade ()
+	{
+		var panel = new GameObject ("Panel");
+		panel.SetActive (false);
+		var fader = panel.AddComponent<CanvasFader> ();
+		fader.FadeTime = 2f;
+		var fadeIn = panel.AddComponent<CanvasFadeIn> ();
+		var fadeOut = panel.AddComponent<CanvasFadeOut> ();
+		panel.SetActive (true);
+		Engine.Frame ();
+		var group = panel.GetComponent<CanvasGroup> ();
+		group.alpha = 0.5f;
+
+		// From half way, the fade in has one second left.
+		fadeIn.Run ();
+		Engine.Frames (5, 0.1f);
+		Assert.Equal (0.75f, group.alpha, 2);
+		Assert.False (fadeIn.IsFinished ());
+		Engine.Frames (6, 0.1f);
+		Assert.Equal (1f, group.alpha);
+		Assert.True (fadeIn.IsFinished ());
+
+		fadeOut.Run ();
+		Engine.Frames (5, 0.1f);
+		Assert.Equal (0.75f, group.alpha, 2);
+		fadeOut.Skip ();
+		Assert.Equal (0f, group.alpha);
+		Assert.True (fadeOut.IsFinished ());
+		fadeIn.Skip ();
+		Assert.Equal (1f, group.alpha);
+	}
+
+	[Fact]
+	public void J_AnyKey ()
+	{
+		KickStarter.CreateGameEngine ();
+		var held = new HashSet<string> ();
+		KickStarter.playerInput.InputGetButtonDelegate = name => held.Contains (name);
+		var prompt = AddInactive<CheckAnyKey> ("PressAnyKey");
+		prompt.gameObject.AddComponent<Image> ();
+		prompt.ignoredButton = "Menu";
+		prompt.actionList = WithList (new GameObject ("Start").AddComponent<CallAL> (), out Count step);
+		prompt.gameObject.SetActive (true);
+
+		held.Add ("Menu");
+		Engine.SetKey (KeyCode.Escape, true);
+		Engine.Frame ();
+		Assert.Equal (0, step.Runs);
+		held.Clear ();
+		Engine.Frame ();
+		Assert.Equal (1, step.Runs);
+		// It fires once.
+		Engine.Frame ();
+		Assert.Equal (1, step.Runs);
+
+		var again = AddInactive<CheckAnyKey> ("Return");
+		again.actionList = prompt.actionList;
+		again.gameObject.SetActive (true);
+		var element = ScriptableObject.CreateInstance<MenuButton> ();
+		element.title = "Return";
+		KickStarter.eventManager.Call_OnMenuElementClick (ScriptableObject.CreateInstance<Menu> (), element, 0, 1);
+		Assert.Equal (2, step.Runs);
+	}
+
+	[Fact]
+	public void J_ChineseMargin ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.speechManager.languages = new List<string> { "English", "Chinese" };
+		var rect = new GameObject ("Subtitle", typeof (RectTransform)).AddComponent<ChineseTextMargin> ().GetComponent<RectTransform> ();
+		Assert.Equal (new Vector2 (0.5f, 0.05f), rect.pivot);
+
+		Options.SetLanguage (1);
+		Assert.Equal (new Vector2 (0.5f, -0.1f), rect.pivot);
+		Options.SetLanguage (0);
+		Assert.Equal (new Vector2 (0.5f, 0.05f), rect.pivot);
+	}
+
+	[Fact]
+	public void J_CinematicCursor ()
+	{
+		KickStarter.CreateGameEngine ();
+		var cinematic = new GameObject ("Cinematic").AddComponent<CinematicsCursorVisibility> ();
+		Engine.Frame ();
+		Assert.True (KickStarter.stateHandler.CursorIsOff);
+
+		KickStarter.stateHandler.gameState = GameState.Paused;
+		Assert.False (KickStarter.stateHandler.CursorIsOff);
+		KickStarter.stateHandler.gameState = GameState.Normal;
+		Assert.True (KickStarter.stateHandler.CursorIsOff);
+
+		cinematic.gameObject.SetActive (false);
+		Assert.False (KickStarter.stateHandler.CursorIsOff);
+		cinematic.gameObject.SetActive (true);
+		UnityEngine.Object.Destroy (cinematic.gameObject);
+		Engine.Frame ();
+		Assert.False (KickStarter.stateHandler.CursorIsOff);
+	}
+
+	[Fact]
+	public void J_Clock ()
+	{
+		KickStarter.CreateGameEngine ();
+		var text = new GameObject ("ClockText").AddComponent<Text> ();
+		var variables = new GameObject ("Vars").AddComponent<Variables> ();
+		var minutes = new GVar (1) { label = "MinutesElapsed", val = 30 };
+		variables.vars.Add (minutes);
+		var clock = AddInactive<Clock> ("Clock");
+		clock.ClockText = text;
+		clock.Variables = variables;
+		clock.StartClockTime = "9:00";
+		clock.EndClockTime = "12:00";
+		clock.gameObject.SetActive (true);
+		Engine.Frame ();
+		Assert.Equal ("9:30", text.text);
+		Assert.Equal (30, minutes.val);
+
+		// A loaded save past the end loops back one hour.
+		minutes.val = 200;
+		KickStarter.eventManager.Call_OnFinishLoading ();
+		Engine.Frame ();
+		Assert.Equal ("11:20", text.text);
+		Assert.Equal (140, minutes.val);
 	}
 }

@@ -379,6 +379,11 @@ namespace AC
         public void EndList(ActionList list)
         {
             if (list == null) return;
+            if (list.AreActionsRunning())
+            {
+                list.Kill(); // stops it, then comes back here to drop it from the records
+                return;
+            }
             if (activeLists.RemoveAll(a => a.actionList == list) == 0)
             {
                 KickStarter.actionListAssetManager.Remove(list);

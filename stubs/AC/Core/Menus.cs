@@ -8,8 +8,6 @@ using UnityEngine.UI;
 
 namespace AC
 {
-    /** Game-added marker for components whose menu text is refreshed on their own (nothing calls into it). */
-    public partial interface IMenuDynamicText { }
 
     /** AC's menus asset: the menus the game has. */
     public partial class MenuManager : ScriptableObject
