@@ -17,6 +17,11 @@ public static class Program
         SaveSystem.SaveFileHandler = new SaveFileHandler_FurySdk();
         Console.WriteLine("AC: " + acEngine.name + ", game state " + KickStarter.stateHandler.gameState + ", saves through " + SaveSystem.SaveFileHandler.GetType().Name);
 
+        // The scene's "GameEngine" object, where the game's code finds the Notebook.
+        new GameObject("GameEngine").AddComponent<Notebook>();
+        Engine.Frame();
+        Console.WriteLine("Notebook found: " + (Notebook.GetInstance() != null) + ", state " + KickStarter.stateHandler.gameState);
+
         var loader = new GameObject("SplashLoader");
         loader.AddComponent<LoadSplashScreen>();
 

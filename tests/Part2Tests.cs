@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using AC;
+using DrariRel;
 using PowerTools;
 using Rewired;
 using UnityEngine;
@@ -557,5 +558,235 @@ public class Part2Tests : EngineTest
 		Engine.Frame ();
 		Assert.Equal ("11:20", text.text);
 		Assert.Equal (140, minutes.val);
+	}
+
+	// Runs the body with the engine's data folder (saves, streaming assets) in a fresh temp folder.
+	static void InTempDataFolder (System.Action body)
+	{
+		string old = Engine.DataFolder;
+		Engine.DataFolder = Path.Combine (Path.GetTempPath (), "tests-a-" + Guid.NewGuid ().ToString ("N"));
+		try
+		{
+			body ();
+		}
+		finally
+		{
+			if (Directory.Exists (Engine.DataFolder))
+			{
+				Directory.Delete (Engine.DataFolder, true);
+			}
+			Engine.DataFolder = old;
+		}
+	}
+
+	[Fact]
+	public void J_FurySave ()
+	{
+		InTempDataFolder (() =>
+		{
+			KickStarter.CreateGameEngine ();
+			Engine.Frame ();
+			var handler = new SaveFileHandler_FurySdk ();
+			SaveSystem.SaveFileHandler = handler;
+			KickStarter.variablesManager.vars.Add (new GVar (5) { val = 7 });
+			var lamp = new GameObject ("Lamp");
+			var renderer = lamp.AddComponent<SpriteRenderer> ();
+			renderer.color = new Color (1f, 0f, 0f, 1f);
+			lamp.AddComponent<RememberTint> ().constantID = 40;
+			var saved = new List<SaveFile> ();
+			KickStarter.eventManager.OnFinishSaving += saved.Add;
+			var log = CaptureLog ();
+
+			SaveSystem.SaveGame (1);
+			try
+			{
+				Assert.Equal ("Save_1.save", Assert.Single (saved).fileName);
+				Assert.Contains ("Log: File written: Save_1.save", log);
+				Assert.Single (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
+
+				GlobalVariables.SetIntegerValue (5, 0);
+				renderer.color = Color.white;
+				SaveSystem.LoadGame (1);
+				Engine.Frame ();
+				Assert.Equal (7, GlobalVariables.GetIntegerValue (5));
+				Assert.Equal (new Color (1f, 0f, 0f, 1f), renderer.color);
+
+				var found = handler.GatherSaveFiles (0).Result;
+				Assert.Equal ("Save 1", Assert.Single (found).label);
+			}
+			finally
+			{
+				handler.Delete (saved[0]);
+			}
+			Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
+			Assert.Empty (handler.GatherSaveFiles (0).Result);
+		});
+	}
+
+	[Fact]
+	public void J_DeleteGame ()
+	{
+		InTempDataFolder (() =>
+		{
+			KickStarter.CreateGameEngine ();
+			Engine.Frame ();
+			SaveSystem.SaveFileHandler = new SaveFileHandler_FurySdk ();
+			SaveSystem.SaveGame (3);
+			var variables = new GameObject ("SaveMenu").AddComponent<Variables> ();
+			variables.vars.Add (new GVar (1) { label = "SelectedSaveSlot", val = 3 });
+			var deleting = new GVar (2) { label = "IsDeletingSave", type = VariableType.Boolean };
+			variables.vars.Add (deleting);
+			var delete = AddInactive<DeleteGame> ("Delete");
+			delete.Variables = variables;
+			bool wasDeleting = false;
+			KickStarter.eventManager.OnDeleteSave += () => wasDeleting = deleting.BooleanValue;
+			delete.gameObject.SetActive (true);
+
+			delete.DeleteSave ();
+			Assert.True (wasDeleting);
+			Assert.False (deleting.BooleanValue);
+			Assert.False (SaveSystem.DoesSaveExist (3));
+			Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_3.save", SearchOption.AllDirectories));
+		});
+	}
+
+	[Fact]
+	public void J_Danger ()
+	{
+		KickStarter.CreateGameEngine ();
+		var danger = WithList (new GameObject ("Danger").AddComponent<DangerHandling> (), out Count step);
+		KickStarter.variablesManager.vars.Add (new GVar (9) { label = "g_bDanger", type = VariableType.Boolean });
+		Assert.False (danger.IsInDanger);
+		GlobalVariables.SetBooleanValue ("g_bDanger", true);
+		Assert.True (danger.IsInDanger);
+
+		danger.RunDangerInteraction ();
+		Assert.Equal (1, step.Runs);
+	}
+
+	[Fact]
+	public void J_FirepitSorting ()
+	{
+		KickStarter.CreateGameEngine ();
+		var andrea = new GameObject ("Andrea").AddComponent<SpriteRenderer> ();
+		andrea.sortingOrder = 10;
+		var firepit = new GameObject ("Firepit").AddComponent<SpriteRenderer> ();
+		firepit.transform.position = new Vector3 (0f, 1f, 0f);
+		firepit.sortingOrder = 20;
+		var sortingMap = firepit.gameObject.AddComponent<FollowSortingMap> ();
+		var hook = new GameObject ("Hook").AddComponent<SpriteRenderer> ();
+		hook.sortingOrder = 21;
+		var sorting = new GameObject ("Sorting").AddComponent<EnsureFirepitAndHookSorting> ();
+		sorting.Andrea = andrea;
+		sorting.Firepit = firepit;
+		sorting.Hook = hook;
+
+		// Andrea above the firepit: nothing changes.
+		andrea.transform.position = new Vector3 (0f, 2f, 0f);
+		sorting.SetupSorting ();
+		Assert.Equal (21, hook.sortingOrder);
+		Assert.True (sortingMap.enabled);
+
+		andrea.transform.position = new Vector3 (0f, -1f, 0f);
+		sorting.SetupSorting ();
+		Assert.Equal (9, hook.sortingOrder);
+		Assert.Equal (8, firepit.sortingOrder);
+		Assert.False (sortingMap.enabled);
+		sorting.ResetSorting ();
+		Assert.True (sortingMap.enabled);
+	}
+
+	[Fact]
+	public void J_DistanceTint ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.Add (new GVar (1) { label = "Weather", val = (int) Weather.Rainy });
+		var rainy = new Material (Shader.Find ("Sprites/Default")) { name = "Rain" };
+		var tree = new GameObject ("Tree");
+		tree.transform.position = new Vector3 (5f, 0f, 0f);
+		tree.SetActive (false);
+		var renderer = tree.AddComponent<SpriteRenderer> ();
+		var tint = tree.AddComponent<DistanceTint> ();
+		tint.StartPosition = new GameObject ("Near").transform;
+		tint.EndPosition = new GameObject ("Far").transform;
+		tint.EndPosition.position = new Vector3 (10f, 0f, 0f);
+		tint.TintCurve = AnimationCurve.Linear (0f, 0f, 1f, 2f);
+		tint.Rainy = rainy;
+		tree.SetActive (true);
+
+		KickStarter.eventManager.Call_OnStartScene ();
+		Engine.Frame ();
+		Material copy = renderer.sharedMaterial;
+		Assert.NotSame (rainy, copy);
+		Assert.Equal (1f, copy.GetFloat ("_TintRatio"), 4);
+		Assert.Equal (0f, rainy.GetFloat ("_TintRatio"));
+
+		// No night material: the renderer's own material comes back.
+		GlobalVariables.SetIntegerValue (1, (int) Weather.Night);
+		KickStarter.eventManager.Call_OnFinishLoading ();
+		Assert.NotSame (copy, renderer.sharedMaterial);
+		Assert.NotEqual ("Rain", renderer.sharedMaterial.name);
+	}
+
+	[Fact]
+	public void J_ChaseKathy ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = new GameObject ("Kathy").AddComponent<AC.Player> ();
+		kathy.transform.position = new Vector3 (5f, 0f, 0f);
+		var safe = new GameObject ("Safe").AddComponent<PolygonCollider2D> ();
+		safe.points = new[] { new Vector2 (8f, -1f), new Vector2 (12f, -1f), new Vector2 (12f, 1f), new Vector2 (8f, 1f) };
+		var andrea = new GameObject ("Andrea");
+		andrea.SetActive (false);
+		var npc = andrea.AddComponent<NPC> ();
+		var body = new GameObject ("Body");
+		body.transform.SetParent (andrea.transform);
+		var anim = body.AddComponent<SpriteAnim> ();
+		var chase = andrea.AddComponent<ChaseKathy> ();
+		chase.dontFollowAreas = new[] { safe };
+		chase.punchGlassAnimation = new AnimationClip { name = "Punch" };
+		andrea.SetActive (true);
+		Engine.Frame ();
+		Assert.Null (npc.GetFollowTarget ());
+
+		chase.StartFollowing ();
+		Engine.Frame ();
+		Assert.Same (kathy, npc.GetFollowTarget ());
+		kathy.transform.position = new Vector3 (10f, 0f, 0f);
+		Engine.Frame ();
+		Assert.Null (npc.GetFollowTarget ());
+
+		// Close by: a punch, then back to idle once the player is safe.
+		kathy.transform.position = new Vector3 (0.3f, 0f, 0f);
+		andrea.transform.position = Vector3.zero;
+		Engine.Frame ();
+		Assert.Equal (CharState.Custom, npc.charState);
+		Engine.Frames (20, 0.05f);
+		Assert.Same (chase.punchGlassAnimation, anim.CurrentClip);
+		kathy.transform.position = new Vector3 (10f, 0f, 0f);
+		Engine.Frames (20, 0.05f);
+		Assert.Equal (CharState.Idle, npc.charState);
+		Assert.Null (anim.CurrentClip);
+	}
+
+	[Fact]
+	public void J_CoreySpit ()
+	{
+		var mouth = new GameObject ("Mouth").AddComponent<SpriteRenderer> ();
+		mouth.sprite = MakeSprite ("Mouth1");
+		var spit = new GameObject ("Spit").AddComponent<SpriteAnim> ();
+		var corey = new GameObject ("Corey").AddComponent<CoreySpit> ();
+		corey.MouthRenderer = mouth;
+		corey.SpitAnim = spit;
+		corey.SpitClips = new[] { new AnimationClip { name = "Spit" } };
+
+		Engine.Frame ();
+		Assert.Same (corey.SpitClips[0], spit.CurrentClip);
+		spit.Deactivate ();
+		Engine.Frame ();
+		Assert.Null (spit.CurrentClip);
+		mouth.sprite = MakeSprite ("Mouth2");
+		Engine.Frame ();
+		Assert.Same (corey.SpitClips[0], spit.CurrentClip);
 	}
 }

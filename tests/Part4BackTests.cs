@@ -4,6 +4,7 @@ using System.Linq;
 using AC;
 using UnityEngine;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 using Xunit;
 
 public class Part4BackTests : EngineTest
@@ -74,6 +75,74 @@ public class Part4BackTests : EngineTest
 		Engine.Frame ();
 		Assert.Equal (1f, segments[0].SpriteRenderer.size.y, 3);
 		Assert.Equal (1.3f, segments[2].SpriteRenderer.size.y, 3);
+	}
+
+	// A menu on its own canvas (inactive until the menu is on), with a UI Button named after each element.
+	static Menu MakeMenu (string title, Canvas canvas, params MenuElement[] elements)
+	{
+		foreach (MenuElement element in elements)
+		{
+			var ui = new GameObject (element.title, typeof (RectTransform));
+			ui.transform.SetParent (canvas.transform);
+			ui.AddComponent<Button> ().image = ui.AddComponent<Image> ();
+		}
+		var menu = ScriptableObject.CreateInstance<Menu> ();
+		menu.title = title;
+		menu.canvas = canvas;
+		menu.elements.AddRange (elements);
+		KickStarter.menuManager.menus.Add (menu);
+		return menu;
+	}
+
+	static Canvas MakeCanvas (string name)
+	{
+		var go = new GameObject (name, typeof (RectTransform));
+		go.SetActive (false);
+		return go.AddComponent<Canvas> ();
+	}
+
+	[Fact]
+	public void J_RememberStates ()
+	{
+		KickStarter.CreateGameEngine ();
+		var animator = new GameObject ("Sign").AddComponent<Animator> ();
+		var switchObject = new GameObject ("SignSwitch");
+		switchObject.SetActive (false);
+		var behaviours = switchObject.AddComponent<BehavioursSwitch> ();
+		behaviours.Behaviours.Add (animator);
+		var rememberSwitch = switchObject.AddComponent<RememberBehavioursState> ();
+		switchObject.SetActive (true);
+		behaviours.TurnOn ();
+		string saved = rememberSwitch.SaveData ();
+		behaviours.TurnOff ();
+		rememberSwitch.LoadData (saved, true);
+		Assert.True (behaviours.IsEnabled);
+		Assert.True (animator.enabled);
+
+		// The inventory menu's canvas holds the exit arrow's state for the "ReturnArrow" menu.
+		var arrow = ScriptableObject.CreateInstance<MenuButton> ();
+		arrow.title = "Arrow";
+		Menu arrowMenu = MakeMenu ("ReturnArrow", MakeCanvas ("ReturnArrowCanvas"), arrow);
+		Canvas inventoryCanvas = MakeCanvas ("InventoryCanvas");
+		var exit = inventoryCanvas.gameObject.AddComponent<ExitArrowMenu> ();
+		var rememberArrow = inventoryCanvas.gameObject.AddComponent<RememberExitArrowMenu> ();
+		Menu inventory = MakeMenu ("Inventory", inventoryCanvas);
+		new GameObject ("ExitArrow").AddComponent<ExitArrowState> ();
+		inventory.TurnOn (false);
+		Assert.True (arrowMenu.IsOn ());
+
+		saved = rememberArrow.SaveData ();
+		exit.HideArrow ();
+		Assert.False (arrowMenu.IsOn ());
+		rememberArrow.LoadData (saved, true);
+		Assert.True (exit.IsVisible);
+		Assert.True (arrowMenu.IsOn ());
+		exit.HideArrow ();
+		saved = rememberArrow.SaveData ();
+		exit.ShowArrow ();
+		rememberArrow.LoadData (saved, true);
+		Assert.False (exit.IsVisible);
+		Assert.False (arrowMenu.IsOn ());
 	}
 
 	// A pane that breaks at the second crack; its BreakGlass runs the break sequence.
