@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using AC;
 using DrariRel;
@@ -10,6 +11,7 @@ using Rewired;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 using Xunit;
 
 public class Part2Tests : EngineTest
@@ -788,5 +790,292 @@ public class Part2Tests : EngineTest
 		mouth.sprite = MakeSprite ("Mouth2");
 		Engine.Frame ();
 		Assert.Same (corey.SpitClips[0], spit.CurrentClip);
+	}
+
+	// A menu on its own canvas with a Button (and a Text under it) named after each element.
+	static Menu MakeMenu (string title, params MenuElement[] elements)
+	{
+		var canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
+		foreach (MenuElement element in elements)
+		{
+			var ui = new GameObject (element.title, typeof (RectTransform));
+			ui.transform.SetParent (canvas.transform);
+			ui.AddComponent<Button> ();
+			var text = new GameObject ("Text", typeof (RectTransform));
+			text.transform.SetParent (ui.transform);
+			text.AddComponent<Text> ();
+		}
+		var menu = ScriptableObject.CreateInstance<Menu> ();
+		menu.title = title;
+		menu.canvas = canvas;
+		menu.elements.AddRange (elements);
+		KickStarter.menuManager.menus.Add (menu);
+		return menu;
+	}
+
+	static T MakeElement<T> (string title) where T : MenuElement
+	{
+		var element = ScriptableObject.CreateInstance<T> ();
+		element.title = title;
+		element.isClickable = true;
+		return element;
+	}
+
+	[Fact]
+	public void J_AudioFilterSetup ()
+	{
+		var radio = new GameObject ("Radio").AddComponent<CompressedAudioFilters> ();
+		// The editor's Reset message.
+		MethodInfo reset = typeof (CompressedAudioFilters).GetMethod ("Reset", BindingFlags.Instance | BindingFlags.NonPublic);
+		reset.Invoke (radio, null);
+		reset.Invoke (radio, null);
+
+		var behaviours = radio.GetComponent<BehavioursSwitch> ().Behaviours;
+		Assert.Equal (3, behaviours.Count);
+		Assert.NotNull (radio.GetComponent<RememberBehavioursState> ());
+		Assert.Equal (1300f, radio.GetComponent<AudioHighPassFilter> ().cutoffFrequency);
+		Assert.Equal (2000f, radio.GetComponent<AudioLowPassFilter> ().cutoffFrequency);
+		Assert.Equal (0.5f, radio.GetComponent<AudioDistortionFilter> ().distortionLevel);
+		Assert.Contains (radio.GetComponent<AudioDistortionFilter> (), behaviours);
+	}
+
+	[Fact]
+	public void J_ControllerMenuInput ()
+	{
+		KickStarter.CreateGameEngine ();
+		var down = new HashSet<string> ();
+		float flip = 0f;
+		KickStarter.playerInput.InputGetButtonDownDelegate = name => down.Contains (name);
+		KickStarter.playerInput.InputGetAxisDelegate = name => name == "UIPageFlip" ? flip : 0f;
+
+		var button = new GameObject ("Close").AddComponent<Button> ();
+		int clicks = 0;
+		button.onClick.AddListener (() => clicks++);
+		button.gameObject.AddComponent<ControllerButtonActivation> ().ButtonName = "UICancel";
+		down.Add ("UICancel");
+		Engine.Frame ();
+		Assert.Equal (1, clicks);
+		KickStarter.stateHandler.gameState = GameState.Paused;
+		Engine.Frame ();
+		Assert.Equal (1, clicks);
+		KickStarter.stateHandler.gameState = GameState.Normal;
+		down.Clear ();
+
+		var left = MakeElement<MenuButton> ("PrevPage");
+		var right = MakeElement<MenuButton> ("NextPage");
+		var menu = MakeMenu ("Notebook", left, right);
+		menu.TurnOn (false);
+		var flipper = new GameObject ("Flipper", typeof (RectTransform));
+		flipper.transform.SetParent (menu.canvas.transform);
+		var pageFlip = flipper.AddComponent<ControllerPageFlip> ();
+		pageFlip.leftButtonName = "PrevPage";
+		pageFlip.rightButtonName = "NextPage";
+		var clicked = new List<string> ();
+		KickStarter.eventManager.OnMenuElementClick += (m, e, slot, b) => clicked.Add (e.title);
+		Engine.Frame ();
+
+		flip = 0.5f;
+		Engine.Frames (3);
+		flip = 0f;
+		Engine.Frame ();
+		flip = -0.2f;
+		Engine.Frame ();
+		flip = -0.9f;
+		Engine.Frame ();
+		Assert.Equal (new[] { "NextPage", "PrevPage" }, clicked);
+	}
+
+	class Highlighter : ControllerTextHighlight
+	{
+		public int Updates;
+		public override void UpdateHighlight () { Updates++; }
+	}
+
+	[Fact]
+	public void J_TextHighlight ()
+	{
+		KickStarter.CreateGameEngine ();
+		var events = new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var frame = new GameObject ("Frame");
+		new GameObject ("Label").AddComponent<Text> ().transform.SetParent (frame.transform);
+		frame.SetActive (false);
+		var option = new GameObject ("Option");
+		var highlight = option.AddComponent<Highlighter> ();
+		highlight.Highlight = frame.transform;
+		Engine.Frame ();
+
+		// With the mouse, selecting only refreshes the text.
+		events.SetSelectedGameObject (option);
+		Assert.Equal (1, highlight.Updates);
+		Assert.False (frame.activeSelf);
+		events.SetSelectedGameObject (null);
+
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		events.SetSelectedGameObject (option);
+		Assert.Equal (2, highlight.Updates);
+		Assert.True (frame.activeSelf);
+		events.SetSelectedGameObject (null);
+		Assert.False (frame.activeSelf);
+		events.SetSelectedGameObject (option);
+		highlight.enabled = false;
+		Assert.False (frame.activeSelf);
+	}
+
+	[Fact]
+	public void J_CustomButton ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		var events = new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var option = new GameObject ("Option");
+		option.SetActive (false);
+		var button = option.AddComponent<CustomButton> ();
+		var label = new GameObject ("Label").AddComponent<Text> ();
+		label.transform.SetParent (option.transform);
+		button.targetGraphic = label;
+		var colors = button.colors;
+		colors.disabledColor = new Color (0.5f, 0.5f, 0.5f, 1f);
+		colors.fadeDuration = 0f;
+		button.colors = colors;
+		var hotspot = option.AddComponent<Hotspot> ();
+		var nav = ScriptableObject.CreateInstance<ActionListAsset> ();
+		var step = ScriptableObject.CreateInstance<Count> ();
+		nav.actions.Add (step);
+		nav.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.Integer });
+		button.alNavigation = nav;
+		option.SetActive (true);
+		Engine.Frame ();
+		Assert.Equal (Color.white, label.canvasRenderer.GetColor ());
+
+		// Made non-interactable in a cutscene, the button keeps its look until the cutscene ends.
+		KickStarter.stateHandler.StartCutscene ();
+		button.interactable = false;
+		Engine.Frame ();
+		Assert.Equal (Color.white, label.canvasRenderer.GetColor ());
+		KickStarter.stateHandler.EndCutscene ();
+		Engine.Frame ();
+		Assert.Equal (new Color (0.5f, 0.5f, 0.5f, 1f), label.canvasRenderer.GetColor ());
+
+		button.interactable = true;
+		events.SetSelectedGameObject (option);
+		Assert.Same (hotspot, KickStarter.playerInteraction.GetActiveHotspot ());
+		events.SetSelectedGameObject (null);
+		Assert.Null (KickStarter.playerInteraction.GetActiveHotspot ());
+
+		button.OnMove (new AxisEventData (events) { moveDir = MoveDirection.Down });
+		Assert.Equal (3, nav.parameters[0].intValue);
+		Assert.Equal (1, step.Runs);
+	}
+
+	[Fact]
+	public void J_CustomToggle ()
+	{
+		KickStarter.CreateGameEngine ();
+		var events = new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var lamp = new GameObject ("Lamp");
+		lamp.AddComponent<CustomToggle> ();
+		var hotspot = lamp.AddComponent<Hotspot> ();
+		Engine.Frame ();
+
+		events.SetSelectedGameObject (lamp);
+		Assert.Same (hotspot, KickStarter.playerInteraction.GetActiveHotspot ());
+		events.SetSelectedGameObject (null);
+		Assert.Null (KickStarter.playerInteraction.GetActiveHotspot ());
+	}
+
+	[Fact (Skip = "stub fault: Component.name (faults.md)")]
+	public void J_CustomToggle_ElevatorShowsItsSelection ()
+	{
+		KickStarter.CreateGameEngine ();
+		var events = new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var floor = new GameObject ("Floor2");
+		var selection = new GameObject ("Selection").AddComponent<Image> ();
+		selection.transform.SetParent (floor.transform);
+		var elevator = floor.AddComponent<ElevatorButton> ();
+		Engine.Frame ();
+		Assert.Same (selection, elevator.SelectionImage);
+		Assert.False (selection.enabled);
+
+		events.SetSelectedGameObject (floor);
+		Assert.True (selection.enabled);
+		events.SetSelectedGameObject (null);
+		Assert.False (selection.enabled);
+	}
+
+	[Fact]
+	public void J_DelayedFollow ()
+	{
+		KickStarter.CreateGameEngine ();
+		var boat = new GameObject ("Boat").transform;
+		var wake = new GameObject ("Wake").transform;
+		wake.position = new Vector3 (0f, -1f, 0f);
+		var target = new GameObject ("Target").transform;
+		var follow = AddInactive<DelayedFollow> ("Follow");
+		follow.ObjectFollowing = boat;
+		follow.Target = target;
+		follow.ConnectedToMove = new[] { wake };
+		follow.LimitHigh = new GameObject ("Limit").transform;
+		follow.LimitHigh.position = new Vector3 (1.5f, 0f, 0f);
+		follow.movementThreshold = 0.001f;
+		follow.OnStartMoving = WithList (new GameObject ("Start").AddComponent<CallAL> (), out Count started);
+		follow.OnStopMoving = WithList (new GameObject ("Stop").AddComponent<CallAL> (), out Count stopped);
+		follow.OnHitLimit = WithList (new GameObject ("Hit").AddComponent<CallAL> (), out Count hit);
+		follow.gameObject.SetActive (true);
+		Engine.Frame ();
+
+		target.position = new Vector3 (1f, 0f, 0f);
+		Engine.Frame ();
+		Assert.Equal (1, started.Runs);
+		Assert.InRange (boat.position.x, 0.005f, 0.05f);
+		Engine.Frames (300);
+		Assert.InRange (boat.position.x, 0.9f, 1f);
+		Assert.Equal (boat.position.x, wake.position.x, 4);
+		Assert.Equal (-1f, wake.position.y);
+		Assert.Equal (1, stopped.Runs);
+
+		// Past the limit the move stops there, and the limit is reported once.
+		target.position = new Vector3 (5f, 0f, 0f);
+		Engine.Frames (200);
+		Assert.InRange (boat.position.x, 1f, 1.5f);
+		Assert.Equal (1, hit.Runs);
+		Assert.Equal (2, started.Runs);
+		Assert.Equal (2, stopped.Runs);
+	}
+
+	[Fact]
+	public void J_DormFocus ()
+	{
+		KickStarter.CreateGameEngine ();
+		var events = new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var desk = MakeMenu ("DormDesk");
+		desk.navigationOrder = 1;
+		var boot = MakeMenu ("DormComputerBoot", MakeElement<MenuButton> ("Start"));
+		var laptop = MakeMenu ("DormLaptop", MakeElement<MenuButton> ("Open"));
+		foreach (string name in new[] { "DormComputerBIOS", "DormStationaryDesktop", "DormTextEditor", "DormMemoryUtility", "DormPassDecrypt" })
+		{
+			MakeMenu (name);
+		}
+		var variables = new GameObject ("DeskVariables").AddComponent<Variables> ();
+		var shown = new GVar (1) { label = "CurrentlyShownComputer", type = VariableType.PopUp, popUps = new[] { "Laptop", "Stationary" }, val = 1 };
+		variables.vars.Add (shown);
+		var focus = AddInactive<DormFocusPriority> ("Focus");
+		focus.DeskVariables = variables;
+		focus.gameObject.SetActive (true);
+		desk.TurnOn (false);
+		boot.TurnOn (false);
+		laptop.TurnOn (false);
+		Engine.Frame ();
+
+		Assert.True (KickStarter.eventManager.Call_OnSelectMenuElement ());
+		Assert.Equal ("Start", events.currentSelectedGameObject.name);
+		shown.val = 0;
+		Assert.True (KickStarter.eventManager.Call_OnSelectMenuElement ());
+		Assert.Equal ("Open", events.currentSelectedGameObject.name);
+
+		// Another menu has the focus: nothing is chosen.
+		var other = MakeMenu ("Pause");
+		other.navigationOrder = 5;
+		other.TurnOn (false);
+		Assert.False (KickStarter.eventManager.Call_OnSelectMenuElement ());
 	}
 }

@@ -72,7 +72,7 @@ namespace UnityEngine
             RunCoroutines(false);
             Ticking?.Invoke();
             CallAll("LateUpdate");
-            CallAll("OnGUI");
+            Event.Pass(() => CallAll("OnGUI"));
             RunCoroutines(true);
             Input.EndFrame();
             foreach (var d in pendingDestroys.Where(d => d.Value <= Time.time).ToList())
@@ -105,6 +105,11 @@ namespace UnityEngine
         public static void SetMouse(Vector3 position) { Input.mousePosition = position; }
         public static void SetMouseButton(int button, bool down) { Input.SetKey(KeyCode.Mouse0 + button, down); }
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+
+        /// <summary>Animation data that scenes would hold: a clip, a controller with one state per clip, a behaviour on a state.</summary>
+        public static AnimationClip Clip(string name, float length, bool loop = false) { return AnimationClip.Make(name, length, loop); }
+        public static RuntimeAnimatorController AnimatorController(string name, params AnimationClip[] states) { return RuntimeAnimatorController.Make(name, states); }
+        public static void AddStateBehaviour(RuntimeAnimatorController controller, string state, StateMachineBehaviour behaviour) { controller.AddBehaviour(state, behaviour); }
 
         /// <summary>Destroys everything and clears every static state, for the next test.</summary>
         public static void Reset()
@@ -158,7 +163,8 @@ namespace UnityEngine
                 for (Type t = type; t != null && found == null; t = t.BaseType)
                 {
                     found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsAbstract);
+                        .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsAbstract)
+                        .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 }
                 methods[(type, name)] = found;
             }
