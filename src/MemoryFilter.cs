@@ -80,6 +80,9 @@ public class MemoryFilter
                     searchIndex = 0;
                 }
             } else {
+                if(startIndex != -1) {
+                    i = startIndex;
+                }
                 startIndex = -1;
                 searchIndex = 0;
             }

@@ -1078,4 +1078,91 @@ public class Part2Tests : EngineTest
 		other.TurnOn (false);
 		Assert.False (KickStarter.eventManager.Call_OnSelectMenuElement ());
 	}
+
+	[Fact (Skip = "src fault: DelayedFollow.TeleportToTarget (faults.md)")]
+	public void J_DelayedFollow_KeepsTheInitialOffset ()
+	{
+		KickStarter.CreateGameEngine ();
+		var boat = new GameObject ("Boat").transform;
+		var target = new GameObject ("Target").transform;
+		target.position = new Vector3 (2f, 0f, 0f);
+		var follow = AddInactive<DelayedFollow> ("Follow");
+		follow.ObjectFollowing = boat;
+		follow.Target = target;
+		follow.KeepInitialOffset = true;
+		follow.ConnectedToMove = new Transform[0];
+		follow.gameObject.SetActive (true);
+
+		Engine.Frame ();
+		Assert.Equal (0f, boat.position.x, 3);
+		target.position = new Vector3 (3f, 0f, 0f);
+		Engine.Frames (300);
+		Assert.InRange (boat.position.x, 0.9f, 1f);
+		follow.TeleportToTarget ();
+		Assert.Equal (1f, boat.position.x, 3);
+	}
+
+	[Fact]
+	public void J_Credits ()
+	{
+		KickStarter.CreateGameEngine ();
+		var menu = MakeMenu ("Credits");
+		menu.TurnOn (false);
+		GameObject Prefab (string name)
+		{
+			var prefab = new GameObject (name, typeof (RectTransform));
+			var text = new GameObject ("Text", typeof (RectTransform));
+			text.transform.SetParent (prefab.transform);
+			text.AddComponent<Text> ();
+			return prefab;
+		}
+		var panel = new GameObject ("Panel", typeof (RectTransform));
+		var group = panel.AddComponent<CanvasGroup> ();
+		var director = new Credit { Title = "Director" };
+		director.Add ("Ann");
+		var music = new Credit { Title = "Music" };
+		music.Add ("Bob");
+		music.Add ("Cy");
+		var first = new Section ();
+		first.Add (director);
+		var second = new Section ();
+		second.Add (music);
+		var credits = AddInactive<CreditsPresenter> ("Credits");
+		credits.CreditPrefab = Prefab ("CreditPrefab");
+		credits.NamePrefab = Prefab ("NamePrefab");
+		credits.ParentPanel = panel.transform;
+		credits.Credits = new ParsedCredits (new List<Section> { first, second });
+		credits.TranslationIDs = new[] { 10, 11, 12, 13, 14 };
+		credits.gameObject.SetActive (true);
+		Engine.Frame ();
+		// As the waitable-script action runs it: Run every frame until finished.
+		void RunFor (int frames)
+		{
+			for (int i = 0; i < frames; i++)
+			{
+				credits.Run ();
+				Engine.Frame (0.1f);
+			}
+		}
+
+		RunFor (8);
+		// 0.8 of 1.5 s with DOTween's default ease, OutQuad.
+		Assert.Equal (0.782f, group.alpha, 2);
+		Assert.Equal (new[] { "Director", "Ann" }, menu.elements.ConvertAll (e => ((MenuLabel) e).label));
+		Assert.Equal (new[] { 10, 11 }, menu.elements.ConvertAll (e => e.lineID));
+		Assert.Equal ("Director", ((MenuLabel) menu.elements[0]).uiText.text);
+		RunFor (20);
+		Assert.Equal (1f, group.alpha);
+		Assert.Equal (0f, panel.transform.localPosition.y, 3);
+		RunFor (48);
+		Assert.Equal (new[] { "Music", "Bob", "Cy" }, menu.elements.ConvertAll (e => ((MenuLabel) e).label));
+		Assert.False (credits.IsFinished ());
+
+		// A click skips the section.
+		Engine.SetMouseButton (0, true);
+		Engine.Frame ();
+		credits.Run ();
+		Assert.Empty (menu.elements);
+		Assert.True (credits.IsFinished ());
+	}
 }

@@ -2,10 +2,14 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using AC;
+using Rewired;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using Button = UnityEngine.UI.Button;
 
 public class Part3Tests : EngineTest
 {
@@ -262,5 +266,295 @@ public class Part3Tests : EngineTest
 		Engine.Frame ();
 		Assert.Equal (new Vector2 (1f, 0.5f), rect.pivot);
 		Assert.Equal (TextAnchor.MiddleRight, group.childAlignment);
+	}
+
+	static List<string> CaptureLogs ()
+	{
+		var logs = new List<string> ();
+		Application.logMessageReceived += (text, trace, type) => logs.Add (text);
+		return logs;
+	}
+
+	static ActionListAsset LoggingList (string text)
+	{
+		var log = ScriptableObject.CreateInstance<ActionDebug> ();
+		log.DebugString = text;
+		var asset = ScriptableObject.CreateInstance<ActionListAsset> ();
+		asset.actions.Add (log);
+		return asset;
+	}
+
+	[Fact]
+	public void J_Utils ()
+	{
+		Assert.Equal (new Vector3 (1f, 3f, 0f), new Vector3 (1.4f, 2.6f, 0f).RoundComponents ());
+		Assert.Equal (2, new List<int> { 3, 0, 1 }.GetFirstUnusedID (x => x));
+		Assert.Equal (0.5f, Noise.cnoise01 (0f, 0f), 4);
+		Assert.InRange (Noise.cnoise01 (3.7f, 1.2f), 0f, 1f);
+		Assert.True (new LockedMemory { StartTime = 0f, Duration = 2f }.IsExpired (3f));
+		Assert.False (new LockedMemory { StartTime = 0f, Duration = 2f }.IsExpired (1.5f));
+		Assert.False (new LockedMemory { StartTime = 0f, Duration = 0f }.IsExpired (30f));
+		Assert.True (new GameResolution (640, 360).SameSize (new GameResolution (640, 360)));
+
+		var logs = CaptureLogs ();
+		var hp = new LogOnChange<int> ("hp");
+		hp.CheckChange (0);
+		hp.CheckChange (5);
+		hp.CheckChange (5);
+		Assert.Equal (new[] { "hp changed to 5" }, logs);
+	}
+
+	[Fact]
+	public void J_FocusInput ()
+	{
+		KickStarter.CreateGameEngine ();
+		new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var input = new GameObject ("Name").AddComponent<InputField> ();
+		input.textComponent = new GameObject ("NameText").AddComponent<Text> ();
+		var go = new GameObject ("Focus");
+		go.SetActive (false);
+		go.AddComponent<FocusInput> ().Input = input;
+		go.SetActive (true);
+
+		Engine.Frames (20);
+		Assert.False (input.isFocused);
+		Engine.Frames (15);
+		Assert.True (input.isFocused);
+		Assert.Same (input.gameObject, EventSystem.current.currentSelectedGameObject);
+	}
+
+	[Fact]
+	public void J_FocusInput_NotWithController ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var input = new GameObject ("Name").AddComponent<InputField> ();
+		input.textComponent = new GameObject ("NameText").AddComponent<Text> ();
+		new GameObject ("Focus").AddComponent<FocusInput> ().Input = input;
+
+		Engine.Frames (40);
+		Assert.False (input.isFocused);
+		Assert.Null (EventSystem.current.currentSelectedGameObject);
+	}
+
+	[Fact]
+	public void J_SaveListScroll ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		var go = new GameObject ("Saves", typeof (RectTransform));
+		go.SetActive (false);
+		go.GetComponent<RectTransform> ().sizeDelta = new Vector2 (100f, 100f);
+		var scroll = go.AddComponent<ScrollRect> ();
+		var content = new GameObject ("Content").AddComponent<RectTransform> ();
+		content.SetParent (go.transform, false);
+		content.sizeDelta = new Vector2 (100f, 500f);
+		scroll.content = content;
+		var buttons = new List<SaveGameButton> ();
+		for (int i = 0; i < 5; i++)
+		{
+			var button = new GameObject ("Save" + i).AddComponent<SaveGameButton> ();
+			button.transform.SetParent (content, false);
+			buttons.Add (button);
+		}
+		var focus = go.AddComponent<FocusSelectedSave> ();
+		focus.lerpTime = 1f / 60f;
+		go.SetActive (true);
+
+		EventSystem.current.SetSelectedGameObject (buttons[2].gameObject);
+		Engine.Frame ();
+		Assert.Equal (0.5f, scroll.verticalNormalizedPosition, 3);
+		EventSystem.current.SetSelectedGameObject (buttons[4].gameObject);
+		Engine.Frame ();
+		Assert.Equal (0f, scroll.verticalNormalizedPosition, 3);
+	}
+
+	[Fact]
+	public void J_InputIcons ()
+	{
+		KickStarter.CreateGameEngine ();
+		Assert.Equal ("Keyboard", IconMappings.GetInputIcon ("Interact"));
+		Assert.Equal ("MISSING", IconMappings.GetInputIcon ("Foo"));
+
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		Assert.Equal ("┤", IconMappings.GetInputIcon ("Interact"));
+		ReInput.Host.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
+		Assert.Equal ("┥", IconMappings.GetInputIcon ("Interact"));
+
+		KickStarter.settingsManager.inputMethod = InputMethod.TouchScreen;
+		Assert.Equal ("Touch", IconMappings.GetInputIcon ("Interact"));
+	}
+
+	[Fact]
+	public void J_TypingSfx ()
+	{
+		KickStarter.CreateGameEngine ();
+		var sounds = ScriptableObject.CreateInstance<KeyboardInputSounds> ();
+		sounds.Erase = AudioClip.Create ("Erase", 100, 1, 44100, false);
+		sounds.Press = new[] { AudioClip.Create ("Press1", 100, 1, 44100, false), AudioClip.Create ("Press2", 100, 1, 44100, false) };
+		var sound = new GameObject ("KeySound").AddComponent<Sound> ();
+		var text = new GameObject ("Typed").AddComponent<Text> ();
+		text.text = "ab";
+		var sfx = text.gameObject.AddComponent<InputSfx> ();
+		sfx.Sound = sound;
+		sfx.KeyboardSounds = sounds;
+		Engine.Frame ();
+		Assert.False (sound.IsPlaying ());
+
+		text.text = "abc";
+		Engine.Frame ();
+		Assert.Contains (sound.GetAudioSource ().clip, sounds.Press);
+		text.text = "ab";
+		Engine.Frame ();
+		Assert.True (sound.IsPlayingClip (sounds.Erase));
+
+		sound.Stop ();
+		text.text = "a";
+		Engine.Frame ();
+		Assert.False (sound.IsPlaying ());
+
+		KickStarter.eventManager.Call_OnFinishLoading ();
+		text.text = "abcdef";
+		Engine.Frame ();
+		Assert.False (sound.IsPlaying ());
+	}
+
+	[Fact]
+	public void J_NewspaperPages ()
+	{
+		KickStarter.CreateGameEngine ();
+		var variables = new GameObject ("PaperVars").AddComponent<Variables> ();
+		variables.vars.Add (new GVar (0) { label = "ArticleInventoryID", val = 101 });
+		variables.vars.Add (new GVar (1) { label = "ArticlePage" });
+		var pages = new GameObject ("Papers").AddComponent<InventoryNewspapersPagination> ();
+		pages.Variables = variables;
+		pages.Newspapers = new List<InventoryNewspaper>
+		{
+			new InventoryNewspaper { InventoryID = 101, PaperPage1 = new GameObject ("A1"), PaperPage2 = new GameObject ("A2") },
+			new InventoryNewspaper { InventoryID = 102, PaperPage1 = new GameObject ("B1"), PaperPage2 = new GameObject ("B2") },
+			new InventoryNewspaper { InventoryID = 103, PaperPage1 = new GameObject ("C1"), PaperPage2 = new GameObject ("C2") },
+		};
+		KickStarter.runtimeInventory.localItems.Add (new InvItem (103, "Article C"));
+
+		Assert.Equal ("A1", pages.GetNewspaperData ().name);
+		pages.ChangePage (1, pages.GetNewspaperData ());
+		Assert.Equal ("A2", pages.GetNewspaperData ().name);
+		pages.ChangePage (1, pages.GetNewspaperData ());
+		Assert.Equal ("C1", pages.GetNewspaperData ().name);
+		pages.ChangePage (-1, pages.GetNewspaperData ());
+		Assert.Equal ("C1", pages.GetNewspaperData ().name);
+
+		variables.GetVariable ("ArticleInventoryID").IntegerValue = 999;
+		Assert.Throws<Exception> (() => pages.GetNewspaperData ());
+	}
+
+	[Fact]
+	public void J_ItemInHotspot ()
+	{
+		KickStarter.CreateGameEngine ();
+		var cup = new InvItem (7, "Cup") { binID = 1 };
+		KickStarter.inventoryManager.items.Add (new InvItem (3, "Key") { binID = 0 });
+		KickStarter.inventoryManager.items.Add (new InvItem (4, "Plate") { binID = 1 });
+		KickStarter.inventoryManager.items.Add (cup);
+		var shelf = new GameObject ("Shelf").AddComponent<Hotspot> ();
+		shelf.TurnOff ();
+		var slot = new GameObject ("CupSlot");
+		slot.transform.SetParent (shelf.transform);
+		slot.AddComponent<ItemInHotspot> ().itemID = 1;
+
+		KickStarter.runtimeInventory.SelectItem (new InvItem (4, "Plate"));
+		KickStarter.runtimeInventory.SetNull ();
+		Assert.False (shelf.IsOn ());
+		KickStarter.runtimeInventory.SelectItem (cup);
+		KickStarter.runtimeInventory.SetNull ();
+		Assert.True (shelf.IsOn ());
+	}
+
+	[Fact]
+	public void J_KathyEscape ()
+	{
+		KickStarter.CreateGameEngine ();
+		new GameObject ("Player").AddComponent<AC.Player> ();
+		var escape = new GameObject ("Escape").AddComponent<KathyEscape> ();
+		escape.SafePoints = new List<Marker> ();
+		foreach (var position in new[] { new Vector3 (5f, 0f, 0f), new Vector3 (-5f, 0f, 0f), new Vector3 (0f, 6f, 0f), new Vector3 (0.5f, 0f, 0f) })
+		{
+			var marker = new GameObject ("Marker" + position.x + "," + position.y).AddComponent<Marker> ();
+			marker.transform.position = position;
+			escape.SafePoints.Add (marker);
+		}
+		escape.AvoidPoint = new GameObject ("Threat").transform;
+		escape.AvoidPoint.position = new Vector3 (10f, 0f, 0f);
+
+		Assert.Same (escape.SafePoints[1].gameObject, escape.GetEscapePoint ());
+		escape.AvoidPoint.position = new Vector3 (-10f, 0f, 0f);
+		Assert.Same (escape.SafePoints[0].gameObject, escape.GetEscapePoint ());
+	}
+
+	[Fact]
+	public void J_LightPoleGlow ()
+	{
+		var pole = new GameObject ("Pole");
+		pole.transform.localScale = new Vector3 (0.5f, 0.5f, 1f);
+		var glow = new GameObject ("Glow");
+		glow.transform.SetParent (pole.transform);
+		glow.transform.localPosition = new Vector3 (1f, 2f, 0f);
+		glow.AddComponent<SpriteRenderer> ();
+		var placement = glow.AddComponent<LightPoleGlowPlacement> ();
+		placement.ChangeCurve = AnimationCurve.Linear (0f, 0f, 1f, 1f);
+		Engine.Frame ();
+
+		Assert.Equal (new Vector3 (1.5f, 2.5f, 0f), glow.transform.localPosition);
+		Assert.Equal (0.55f, glow.GetComponent<SpriteRenderer> ().color.a, 4);
+		pole.transform.localScale = Vector3.one;
+		Engine.Frame ();
+		Assert.Equal (new Vector3 (1f, 2f, 0f), glow.transform.localPosition);
+		Assert.Equal (1f, glow.GetComponent<SpriteRenderer> ().color.a, 4);
+	}
+
+	[Fact]
+	public void J_LockSpriteDepth ()
+	{
+		KickStarter.CreateGameEngine ();
+		var go = new GameObject ("Andrea");
+		go.SetActive (false);
+		var character = go.AddComponent<NPC> ();
+		var sorting = new GameObject ("Sprite").AddComponent<FollowSortingMap> ();
+		sorting.transform.SetParent (go.transform);
+		var lockDepth = go.AddComponent<LockSpriteDepth> ();
+		go.SetActive (true);
+
+		lockDepth.Lock ();
+		Assert.True (character.lockScale);
+		Assert.True (sorting.lockSorting);
+		lockDepth.Unlock ();
+		Assert.False (character.lockScale);
+		Assert.False (sorting.lockSorting);
+	}
+
+	[Fact]
+	public void J_LoadGame ()
+	{
+		KickStarter.CreateGameEngine ();
+		var logs = CaptureLogs ();
+		var variables = new GameObject ("SaveVars").AddComponent<Variables> ();
+		variables.vars.Add (new GVar (0) { label = "SaveError", type = VariableType.String });
+		var go = new GameObject ("LoadMenu");
+		go.SetActive (false);
+		var load = go.AddComponent<LoadGame> ();
+		load.Variables = variables;
+		load.OnLoadFailed = go.AddComponent<CallAL> ();
+		load.OnLoadFailed.ALToRun = LoggingList ("load failed shown");
+		go.SetActive (true);
+
+		load.Load (3);
+		Engine.Frame ();
+		Assert.Equal ("No save file with ID 3", variables.GetVariable ("SaveError").TextValue);
+		Assert.Contains (logs, l => l.Contains ("load failed shown"));
+
+		KickStarter.eventManager.Call_OnFailLoading (2, "bad");
+		Assert.Equal ("bad", variables.GetVariable ("SaveError").TextValue);
 	}
 }

@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using AC;
+using PowerTools;
 using UnityEngine;
 using UnityEngine.UI;
 using Button = UnityEngine.UI.Button;
@@ -143,6 +144,824 @@ public class Part4BackTests : EngineTest
 		rememberArrow.LoadData (saved, true);
 		Assert.False (exit.IsVisible);
 		Assert.False (arrowMenu.IsOn ());
+	}
+
+	static GameObject Child (GameObject parent, string name)
+	{
+		var go = new GameObject (name);
+		go.transform.SetParent (parent.transform);
+		return go;
+	}
+
+	[Fact]
+	public void J_AmbientFX ()
+	{
+		// Street lights: a child plays its one-second clip every 1.5 s, never the same twice running.
+		var lights = new GameObject ("Lights");
+		lights.SetActive (false);
+		var lamps = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			lamps[i] = Child (lights, "Lamp" + i);
+			lamps[i].AddComponent<Animator> ();
+			lamps[i].AddComponent<SpriteAnim> ().DefaultAnim = new AnimationClip { name = "Blink" + i };
+		}
+		lights.AddComponent<RandomizeLight> ().TimeBetweenStarts = 1.5f;
+		lights.SetActive (true);
+		var far = new[] { new GameObject ("Far0"), new GameObject ("Far1") };
+		var close = new[] { new GameObject ("Close0"), new GameObject ("Close1"), new GameObject ("Close2") };
+		var vehicles = new GameObject ("Vehicles").AddComponent<RandomizeVehicles> ();
+		vehicles.farVehicles = far;
+		vehicles.closeVehicles = close;
+		var rear = new GameObject ("Car");
+		var rearLight = Child (rear, "RearLight");
+		rearLight.AddComponent<SpriteRenderer> ();
+		rear.AddComponent<RearLightFlicker> ();
+
+		Engine.Frame ();
+		Assert.Single (far, v => v.activeSelf);
+		Assert.Single (close, v => v.activeSelf);
+		Assert.False (rearLight.activeSelf);
+		Engine.Frames (9);
+		Assert.False (rearLight.activeSelf);
+		Assert.True (Engine.RunUntil (() => rearLight.activeSelf, 40));
+
+		// Every lamp's own default clip runs first; once they end, one lamp lights every 1.5 s.
+		Assert.True (Engine.RunUntil (() => lamps.All (l => !l.activeSelf), 40));
+		var picks = new List<int> ();
+		for (int f = 0; f < 450; f++)
+		{
+			bool[] before = lamps.Select (l => l.activeSelf).ToArray ();
+			Engine.Frame ();
+			picks.AddRange (Enumerable.Range (0, 3).Where (i => lamps[i].activeSelf && !before[i]));
+			Assert.True (lamps.Count (l => l.activeSelf) <= 1);
+		}
+		Assert.Equal (5, picks.Count);
+		Assert.All (Enumerable.Range (1, 4), i => Assert.NotEqual (picks[i - 1], picks[i]));
+	}
+
+	[Fact]
+	public void J_AmbientFX_PipesFillOneByOne ()
+	{
+		var pipes = new GameObject ("Pipes");
+		var pipeRenderers = new[] { Child (pipes, "Pipe0").AddComponent<SpriteRenderer> (), Child (pipes, "Pipe1").AddComponent<SpriteRenderer> () };
+		var pipesAnimation = pipes.AddComponent<PipesAnimation> ();
+		pipesAnimation.TimePerPipe = 1f;
+		pipesAnimation.DelayBetweenPipes = 0.5f;
+		pipesAnimation.DelayBeforeClear = 1f;
+		pipesAnimation.BaseOrderInLayer = 5;
+
+		Engine.Frame ();
+		Assert.Equal (new[] { 5, 6 }, pipeRenderers.Select (p => p.sortingOrder).OrderBy (o => o));
+		SpriteRenderer pipe = Assert.Single (pipeRenderers, p => p.gameObject.activeSelf);
+		Engine.Frames (30);
+		Assert.InRange (pipe.material.GetFloat ("AnimateTime"), 0.45f, 0.55f);
+		Engine.Frames (30);
+		Assert.Single (pipeRenderers, p => p.gameObject.activeSelf);
+		Assert.True (pipe.material.GetFloat ("AnimateTime") >= 0.98f);
+
+		// The second pipe follows the pause; a second after both are drawn (3 s) they are cleared and one starts again.
+		Assert.True (Engine.RunUntil (() => pipeRenderers.All (p => p.gameObject.activeSelf), 40));
+		Assert.InRange (Time.time, 1.45f, 1.6f);
+		Assert.True (Engine.RunUntil (() => pipeRenderers.Count (p => p.gameObject.activeSelf) == 1, 200));
+		Assert.InRange (Time.time, 3.95f, 4.1f);
+	}
+
+	[Fact]
+	public void J_AmbientFX_CameraShiftAndPixelSnap ()
+	{
+		new GameObject ("CamMain").AddComponent<Camera> ().transform.position = new Vector3 (10f, 0f, -10f);
+		var sign = new GameObject ("Sign");
+		sign.AddComponent<SpriteRenderer> ();
+		var shift = sign.AddComponent<PerspectiveShiftSprite> ();
+		shift.MaxShift = 2f;
+		shift.ShiftCurve = AnimationCurve.Linear (-1f, -1f, 1f, 1f);
+		var parent = new GameObject ("Bus");
+		parent.transform.localScale = new Vector3 (2f, 2f, 1f);
+		parent.transform.position = new Vector3 (0.03f, 0.01f, 0f);
+		var child = Child (parent, "Wheel");
+		child.transform.localPosition = new Vector3 (1f, 0.5f, 0f);
+		child.AddComponent<ChildSnapToPixelGrid> ();
+		parent.AddComponent<ParentSnapToPixelGrid> ();
+
+		Engine.Frame ();
+		Material material = sign.GetComponent<SpriteRenderer> ().material;
+		Assert.Equal (0.2f, material.GetFloat ("_Shifting"), 4);
+		// 20 pixels a unit: (2.03, 1.01) snaps to (2.05, 1).
+		Assert.Equal (2.05f, child.transform.position.x, 4);
+		Assert.Equal (1f, child.transform.position.y, 4);
+
+		sign.transform.position = new Vector3 (20f, 0f, 0f);
+		parent.transform.position = new Vector3 (0.5f, 0f, 0f);
+		Engine.Frame ();
+		Assert.Equal (-0.2f, material.GetFloat ("_Shifting"), 4);
+		Assert.Equal (new Vector4 (20f, 0f, 0f, 0f), material.GetVector ("_OriginPosition"));
+		Assert.Equal (2.5f, child.transform.position.x, 4);
+	}
+
+	[Fact]
+	public void J_AmbientFX_RandomTimerDigits ()
+	{
+		var timer = new GameObject ("Clock").AddComponent<RandomTimer> ();
+		timer.DelayBetweenUpdates = 0.4f;
+		Engine.Frame ();
+
+		TimerData first = timer.UpdateTime ();
+		var shown = new HashSet<string> ();
+		foreach (string digits in new[] { first.Hours, first.Minutes, first.Seconds })
+		{
+			Assert.Matches ("^[0-9][0-9]$", digits);
+		}
+		// Within 0.75 × the delay the digits stay.
+		Engine.Frames (17);
+		Assert.Equal (first.Hours + first.Minutes + first.Seconds, Digits (timer.UpdateTime ()));
+		for (int i = 0; i < 20; i++)
+		{
+			Engine.Frames (31);
+			shown.Add (Digits (timer.UpdateTime ()));
+		}
+		Assert.True (shown.Count > 15);
+		Assert.All (shown, d => Assert.DoesNotContain ("99", new[] { d.Substring (0, 2), d.Substring (2, 2), d.Substring (4, 2) }));
+	}
+
+	static string Digits (TimerData time)
+	{
+		return time.Hours + time.Minutes + time.Seconds;
+	}
+
+	static PolaroidGroup MakePolaroidGroup (GameObject gallery, string name)
+	{
+		var group = Child (gallery, name).AddComponent<PolaroidGroup> ();
+		group.ImagesParent = Child (group.gameObject, "Images");
+		for (int i = 0; i < 4; i++)
+		{
+			var photo = Child (group.ImagesParent, "Photo" + i);
+			photo.AddComponent<Image> ();
+			photo.transform.localPosition = new Vector3 (30f * i, 50f, 0f);
+		}
+		group.AnimationTime = 0.5f;
+		group.IndividualDelay = 0.1f;
+		group.SelectedSize = 1f;
+		group.SelectedColor = Color.white;
+		group.DeselectedSize = 0.5f;
+		group.DeselectedColor = new Color (0.5f, 0.5f, 0.5f, 1f);
+		group.GatheredSpacing = new Vector3 (10f, 0f, 0f);
+		return group;
+	}
+
+	[Fact]
+	public void J_RecapGallery ()
+	{
+		KickStarter.CreateGameEngine ();
+		var galleryObject = new GameObject ("Gallery");
+		galleryObject.AddComponent<HorizontalLayoutGroup> ().spacing = 100f;
+		var groups = new[] { MakePolaroidGroup (galleryObject, "Day1"), MakePolaroidGroup (galleryObject, "Day2") };
+		var gallery = galleryObject.AddComponent<RecapGallery> ();
+		gallery.SlideTime = 1f;
+		Transform Photo (int group, int i) => groups[group].ImagesParent.transform.GetChild (i);
+
+		Engine.Frames (2);
+		Assert.Equal (new[] { -20f, -10f, 0f, 10f }, Enumerable.Range (0, 4).Select (i => Photo (0, i).localPosition.x));
+		Assert.Equal (0f, Photo (1, 3).localPosition.y);
+		Assert.Equal (new Vector3 (0.5f, 0.5f, 0.5f), Photo (0, 2).localScale);
+		Assert.Equal (new Color (0.5f, 0.5f, 0.5f, 1f), Photo (1, 0).GetComponent<Image> ().color);
+
+		gallery.ScrollTo (2);
+		Assert.Equal (2, gallery.CurrentPolaroidNumber);
+		Engine.Frames (20);
+		// A quarter second in, the new group's first photo has started spreading; its last waits its turn.
+		Assert.NotEqual (0.5f, Photo (1, 0).localScale.x);
+		Assert.Equal (0.5f, Photo (1, 3).localScale.x);
+		Engine.Frames (50);
+		Assert.Equal (-100f, galleryObject.transform.localPosition.x, 3);
+		Assert.Equal (new Vector3 (90f, 50f, 0f), Photo (1, 3).localPosition);
+		Assert.Equal (Vector3.one, Photo (1, 3).localScale);
+		Assert.Equal (Color.white, Photo (1, 0).GetComponent<Image> ().color);
+		Assert.Equal (new Vector3 (-20f, 0f, 0f), Photo (0, 0).localPosition);
+
+		// Past the last group the number clamps; the same group does nothing.
+		gallery.ScrollTo (9);
+		Assert.Equal (2, gallery.CurrentPolaroidNumber);
+		gallery.ScrollTo (0);
+		Assert.Equal (1, gallery.CurrentPolaroidNumber);
+	}
+
+	[Fact]
+	public void J_RecapGallery_StickClicksTheNeighbourButton ()
+	{
+		KickStarter.CreateGameEngine ();
+		var buttons = new[] { "PolaroidButton1", "PolaroidButton2" }.Select (title =>
+		{
+			var button = ScriptableObject.CreateInstance<MenuButton> ();
+			button.Declare ();
+			button.title = title;
+			return (MenuElement) button;
+		}).ToArray ();
+		MakeMenu ("Recap", MakeCanvas ("RecapCanvas"), buttons).TurnOn (false);
+		var clicked = new List<string> ();
+		KickStarter.eventManager.OnMenuElementClick += (menu, element, slot, button) => clicked.Add (menu.title + "/" + element.title);
+		new GameObject ("Input").AddComponent<RewiredInputListener> ();
+		var galleryObject = new GameObject ("Gallery");
+		galleryObject.AddComponent<HorizontalLayoutGroup> ().spacing = 100f;
+		MakePolaroidGroup (galleryObject, "Day1");
+		MakePolaroidGroup (galleryObject, "Day2");
+		var scrolling = new GameObject ("Scrolling").AddComponent<RecapControllerScrolling> ();
+		scrolling.gallery = galleryObject.AddComponent<RecapGallery> ();
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		Engine.Frame ();
+
+		// One click per push: holding does not repeat; the stick must come back first.
+		Rewired.ReInput.Host.SetAxis ("Horizontal", 0.9f);
+		Engine.Frames (3);
+		Assert.Equal (new[] { "Recap/PolaroidButton2" }, clicked);
+		Rewired.ReInput.Host.SetAxis ("Horizontal", 0.3f);
+		Engine.Frame ();
+		Rewired.ReInput.Host.SetAxis ("Horizontal", 0.8f);
+		Engine.Frame ();
+		Assert.Equal (2, clicked.Count);
+		// Left of the first photo there is no button.
+		Rewired.ReInput.Host.SetAxis ("Horizontal", 0f);
+		Engine.Frame ();
+		Rewired.ReInput.Host.SetAxis ("Horizontal", -1f);
+		Engine.Frame ();
+		Assert.Equal (2, clicked.Count);
+
+		// In the pause menu the stick is left alone.
+		Rewired.ReInput.Host.SetAxis ("Horizontal", 0f);
+		Engine.Frame ();
+		KickStarter.stateHandler.gameState = GameState.Paused;
+		Rewired.ReInput.Host.SetAxis ("Horizontal", 1f);
+		Engine.Frame ();
+		Assert.Equal (2, clicked.Count);
+	}
+
+	// One poem blank: a toggle with its label, a radial menu of the given keys (each text "<key> line", line ID idBase + i).
+	static PoemOptions MakePoemBlank (string name, string separator, int idBase, params string[] keys)
+	{
+		var prefab = new GameObject ("RadialButton", typeof (RectTransform));
+		Child (prefab, "Text").AddComponent<Text> ();
+		var buttonPrefab = prefab.AddComponent<RadialButton> ();
+		var go = new GameObject (name, typeof (RectTransform));
+		go.SetActive (false);
+		go.AddComponent<Toggle> ();
+		Child (go, "Label").AddComponent<Text> ();
+		var blank = go.AddComponent<PoemOptions> ();
+		var radial = Child (go, "Radial").AddComponent<RadialMenu> ();
+		radial.buttonPrefab = buttonPrefab;
+		radial.poemOptions = blank;
+		radial.radialDiameter = 10;
+		radial.ButtonFadeDuration = 0.2f;
+		radial.ButtonYPlacement = AnimationCurve.Linear (0f, 0f, 1f, 1f);
+		blank.Options = go.AddComponent<TranslationTexts> ();
+		blank.Options.Translated.AddRange (keys.Select ((k, i) => new TranslatedText { OptionalKey = k, Text = k + " line", LineID = idBase + i }));
+		blank.DefaultOption = go.AddComponent<SingleTranslationText> ();
+		blank.DefaultOption.Translated.Text = "...";
+		blank.EndSeparator = separator;
+		go.SetActive (true);
+		return blank;
+	}
+
+	[Fact]
+	public void J_Poem ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.Add (new GVar (9) { label = "NoSpeechTimeout", type = VariableType.Boolean });
+		var locals = new GameObject ("LocalVariables").AddComponent<LocalVariables> ();
+		foreach (string label in new[] { "Poem1A", "Poem2A", "Poem2B", "Poem3A", "AllPoemOptionsSet", "IsPerformingPoem" })
+		{
+			locals.localVars.Add (new GVar (locals.localVars.Count) { label = label, type = label.StartsWith ("Is") ? VariableType.Boolean : VariableType.Integer });
+		}
+		var eric = new GameObject ("Eric").AddComponent<Player> ();
+		var lines = new GameObject ("Poem").AddComponent<PoemLines> ();
+		lines.PoemOptions.Add (MakePoemBlank ("Blank0", " ", 10, "Human", "Struggle"));
+		lines.PoemOptions.Add (MakePoemBlank ("Blank1", "\\n", 20, "Nonconform"));
+		lines.PoemOptions.Add (MakePoemBlank ("Blank2", " ", 30, "Struggle"));
+		lines.PoemOptions.Add (MakePoemBlank ("Blank3", " ", 40, "None"));
+		lines.PoemOptions.Add (MakePoemBlank ("Blank4", ".", 50, "Human"));
+		PoemOptions first = lines.PoemOptions[0];
+		Text label0 = first.GetComponentInChildren<Text> ();
+		Assert.Equal ("Not set", first.SelectedOption);
+		Assert.Equal ("... ", label0.text);
+		Assert.False (first.GetComponentInChildren<RadialMenu> (true).gameObject.activeSelf);
+
+		// Opening one radial menu makes the other blanks' toggles inert; its buttons fly out and fade in.
+		first.ToggleRadialMenu ();
+		Engine.Frames (15);
+		RadialButton[] buttons = first.GetComponentsInChildren<RadialButton> ();
+		Assert.Equal (2, buttons.Length);
+		Assert.Equal (new Vector3 (0f, 10f, 0f), buttons[0].transform.localPosition);
+		Assert.Equal (1f, buttons[1].GetComponentInChildren<Text> ().color.a);
+		Assert.Equal ("Struggle line", buttons[1].GetComponentInChildren<Text> ().text);
+		Assert.True (first.GetComponent<Toggle> ().interactable);
+		Assert.False (lines.PoemOptions[1].GetComponent<Toggle> ().interactable);
+		buttons[1].Clicked ();
+		Assert.Equal ("Struggle", first.SelectedOption);
+		Assert.Equal ("Struggle line ", label0.text);
+		string saved = first.SaveData ();
+		buttons[0].Clicked ();
+		first.LoadData (saved, true);
+		Assert.Equal ("Struggle", first.SelectedOption);
+		buttons[0].Clicked ();
+
+		lines.UpdatePoemVariables ();
+		Assert.Equal (0, LocalVariables.GetVariable ("Poem1A").IntegerValue);
+		Assert.Equal (4, LocalVariables.GetVariable ("Poem2A").IntegerValue);
+		Assert.Equal (0, LocalVariables.GetVariable ("AllPoemOptionsSet").IntegerValue);
+		foreach (PoemOptions blank in lines.PoemOptions.Skip (1))
+		{
+			blank.SelectionChanged (0);
+		}
+		lines.UpdatePoemVariables ();
+		Assert.Equal (new[] { 0, 2, 3, 0, 1 }, new[] { "Poem1A", "Poem2A", "Poem2B", "Poem3A", "AllPoemOptionsSet" }.Select (l => LocalVariables.GetVariable (l).IntegerValue));
+
+		// Eric reads two lines (the second blank ends the first), each as long as its half-second clips and pauses.
+		var reader = new GameObject ("PoemRead");
+		reader.AddComponent<Sound> ();
+		reader.AddComponent<PoemRead> ().DelaysBetweenParts.AddRange (new[] { 0.1f, 0.1f, 0.1f });
+		lines.PoemReadPrefab = reader;
+		foreach (int id in new[] { 10, 20, 30, 40, 50 })
+		{
+			KickStarter.runtimeLanguages.SetSpeechAudioClip (id, "Eric", AudioClip.Create ("Poem" + id, 22050, 1, 44100, false));
+		}
+		float start = Time.time;
+		lines.Perform ();
+		Engine.Frame ();
+		Assert.Equal (GameState.Cutscene, KickStarter.stateHandler.gameState);
+		Assert.True (LocalVariables.GetVariable ("IsPerformingPoem").BooleanValue);
+		Assert.Same (eric, KickStarter.dialog.GetLatestSpeech ().speaker);
+		Assert.Equal ("Human line Nonconform line\\n", KickStarter.dialog.GetLatestSpeech ().text);
+		Engine.Frames (80);
+		Assert.Equal ("Struggle line None line Human line.", KickStarter.dialog.GetLatestSpeech ().text);
+		Assert.True (Engine.RunUntil (() => KickStarter.stateHandler.gameState == GameState.Normal, 120));
+		Assert.InRange (Time.time - start, 3f, 3.2f);
+		Assert.False (LocalVariables.GetVariable ("IsPerformingPoem").BooleanValue);
+		Assert.False (KickStarter.dialog.CharacterIsSpeaking (eric));
+		Engine.Frame ();
+		Assert.Same (reader, Assert.Single (Object.FindObjectsOfType<PoemRead> ()).gameObject);
+	}
+
+	// A step that keeps its list running for two seconds.
+	class Hold : AC.Action
+	{
+		public override float Run ()
+		{
+			isRunning = !isRunning;
+			return isRunning ? 2f : 0f;
+		}
+	}
+
+	[Fact]
+	public void J_PhoneRing ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.speechManager.languages.Add ("Czech");
+		KickStarter.runtimeLanguages.SetTranslation (7, "Ring!", "Zvoni!");
+		var sceneChange = ScriptableObject.CreateInstance<ActionListAsset> ();
+		sceneChange.actions.Add (ScriptableObject.CreateInstance<Hold> ());
+		var phone = new GameObject ("Phone", typeof (RectTransform));
+		var text = phone.AddComponent<Text> ();
+		phone.AddComponent<AudioSource> ().clip = AudioClip.Create ("Ring", 13230, 1, 44100, false);
+		var sound = phone.AddComponent<Sound> ();
+		var ring = phone.AddComponent<PhoneRing> ();
+		ring.RingText = "Ring!";
+		ring.translationID = 7;
+		ring.fClock = 0.5f;
+		ring.sceneChange = sceneChange;
+
+		Engine.Frame ();
+		Assert.False (text.enabled);
+		Assert.Equal ("Ring!", text.text);
+		Assert.False (sound.IsPlaying ());
+		Assert.True (Engine.RunUntil (() => text.enabled, 40));
+		Assert.InRange (Time.time, 0.5f, 0.55f);
+		Assert.True (sound.IsPlaying ());
+		// The caption blinks off after another half second, in the language now chosen; the 0.3 s ring has ended.
+		Options.SetLanguage (1);
+		Assert.True (Engine.RunUntil (() => !text.enabled, 40));
+		Assert.InRange (Time.time, 1f, 1.1f);
+		Assert.Equal ("Zvoni!", text.text);
+		Assert.False (sound.IsPlaying ());
+
+		// While the scene change runs, the ring fades by one a second.
+		AdvGame.RunActionListAsset (sceneChange);
+		Engine.Frames (30);
+		Assert.Equal (0.5f, sound.relativeVolume, 2);
+	}
+
+	[Fact]
+	public void J_AchievementStore ()
+	{
+		KickStarter.CreateGameEngine ();
+		SaveSystem.SaveFileHandler = new DrariRel.SaveFileHandler_FurySdk ();
+		string profile = System.IO.Path.Combine (Application.persistentDataPath, "FurySDK", "0", "profile.dat");
+		System.IO.Directory.CreateDirectory (System.IO.Path.GetDirectoryName (profile));
+		System.IO.File.WriteAllText (profile, "5|0|0");
+		var popup = ScriptableObject.CreateInstance<ActionListAsset> ();
+		popup.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.String });
+		var shown = ScriptableObject.CreateInstance<Count> ();
+		popup.actions.Add (shown);
+		var store = new GameObject ("Persistent");
+		store.SetActive (false);
+		var handler = store.AddComponent<PersistentDataHandler> ();
+		handler.ALOnAchievementUnlocked = popup;
+		// Finishing days 1 and 2 also finishes the game.
+		handler.linkedAchievements = new[] { new PersistentDataHandler.LinkedAchievements { Prerequisites = new[] { eAchievement.FinishDay1, eAchievement.FinishDay2 }, Unlock = eAchievement.FinishGame, HowManyRequired = 2 } };
+		store.SetActive (true);
+
+		// The profile loads once the platform is up, and the platform learns of the stored achievements.
+		Engine.Frame ();
+		Assert.Equal (5u, PersistentDataHandler.AchievementData);
+		Assert.True (PersistentDataHandler.IsAchievementAchieved ("3FinishDay3"));
+		Assert.False (PersistentDataHandler.IsAchievementAchieved ("2FinishDay2"));
+		Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "1FinishDay1"));
+		Assert.Equal (0, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));
+
+		PersistentDataHandler.OnAchievementChange ("2FinishDay2", false);
+		Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));
+		Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "7FinishGame"));
+		Assert.Equal ("71|0|0", System.IO.File.ReadAllText (profile));
+		Assert.Equal (2, shown.Runs);
+		Assert.Equal ("2FinishDay2", popup.parameters[0].stringValue);
+
+		// The second word holds achievements 32 to 63; a reset locks and clears without a popup.
+		PersistentDataHandler.OnAchievementChange ("Blasphemous", false);
+		Assert.Equal ("71|" + (1u << (int) eAchievement.Blasphemous - 32) + "|0", System.IO.File.ReadAllText (profile));
+		PersistentDataHandler.OnAchievementChange ("1FinishDay1", true);
+		Assert.Equal (0, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "1FinishDay1"));
+		Assert.StartsWith ("70|", System.IO.File.ReadAllText (profile));
+		Assert.Equal (3, shown.Runs);
+		var log = CaptureLog ();
+		PersistentDataHandler.OnAchievementChange ("Nope", false);
+		Assert.Equal (new[] { "Warning: ERROR: Could not find achievement \"Nope\" in enum list?" }, log);
+	}
+
+	// Presses and releases a Rewired action, a frame each.
+	static void Press (string action)
+	{
+		Rewired.ReInput.Host.SetButton (action, true);
+		Engine.Frame ();
+		Rewired.ReInput.Host.SetButton (action, false);
+		Engine.Frame ();
+	}
+
+	[Fact]
+	public void J_PerfLimiter ()
+	{
+		KickStarter.CreateGameEngine ();
+		new GameObject ("Input").AddComponent<RewiredInputListener> ();
+		var panel = new GameObject ("LimiterPanel");
+		var limiter = new GameObject ("Limiter").AddComponent<PerformanceLimiter> ();
+		limiter.FPSCounter = new GameObject ("FPSCounter").AddComponent<FPSCounter> ();
+		limiter.TargetParent = panel;
+		limiter.State = new GameObject ("State").AddComponent<Text> ();
+		limiter.FPS = new GameObject ("FPS").AddComponent<Text> ();
+		limiter.OnColor = Color.white;
+		limiter.OffColor = Color.clear;
+		Engine.Frame ();
+		Assert.False (panel.activeSelf);
+		Assert.Equal ("Limiter is OFF (F8)", limiter.State.text);
+		Assert.Equal (Color.clear, limiter.State.color);
+
+		// The target only moves while the limiter is on.
+		Press ("DebugFPSIncrease");
+		Assert.Equal ("", limiter.FPS.text);
+		Press ("DebugEnableLimiter");
+		Assert.Equal ("Limiter is ON (F8)", limiter.State.text);
+		Assert.Equal (Color.white, limiter.State.color);
+		Assert.True (panel.activeSelf);
+		Assert.Equal ("30", limiter.FPS.text);
+		Press ("DebugFPSIncrease");
+		Assert.Equal ("33", limiter.FPS.text);
+		Press ("DebugFPSDecrease");
+		Press ("DebugFPSDecrease");
+		Assert.Equal ("27", limiter.FPS.text);
+		Engine.Frames (10);
+		Press ("DebugEnableLimiter");
+		Assert.Equal ("Limiter is OFF (F8)", limiter.State.text);
+		Assert.False (panel.activeSelf);
+	}
+
+	[Fact]
+	public void J_PausedBackground ()
+	{
+		KickStarter.CreateGameEngine ();
+		Menu pause = MakeMenu ("Pause", MakeCanvas ("PauseCanvas"));
+		pause.pauseWhenEnabled = true;
+		Menu inGame = MakeMenu ("InGame", MakeCanvas ("InGameCanvas"));
+		var settings = new GameObject ("SceneSettings").AddComponent<SceneSettings> ();
+		var image = new GameObject ("Dim").AddComponent<Image> ();
+		image.color = new Color (0f, 0f, 0f, 0.6f);
+		var background = new GameObject ("PausedBackground").AddComponent<PausedBackground> ();
+		background.FadeImage = image;
+		background.FadeTime = 0.5f;
+		Engine.Frame ();
+		Assert.Equal (0f, image.color.a);
+		Assert.False (image.raycastTarget);
+
+		inGame.TurnOn (false);
+		Engine.Frames (5);
+		Assert.Equal (0f, image.color.a);
+		pause.TurnOn (false);
+		Engine.Frames (5);
+		Assert.InRange (image.color.a, 0.1f, 0.5f);
+		Engine.Frames (30);
+		Assert.Equal (0.6f, image.color.a, 4);
+		Assert.True (image.raycastTarget);
+
+		// A Pause menu on its way back counts as closed.
+		background.SetPauseReturning ();
+		Engine.Frames (35);
+		Assert.Equal (0f, image.color.a);
+		Assert.False (image.raycastTarget);
+		pause.isReturning = false;
+		settings.isMenuScene = true;
+		Engine.Frames (35);
+		Assert.Equal (0f, image.color.a);
+	}
+
+	[Fact]
+	public void J_Pager ()
+	{
+		KickStarter.CreateGameEngine ();
+		var go = new GameObject ("Pager");
+		go.SetActive (false);
+		var pager = go.AddComponent<Pager> ();
+		pager.Display = new GameObject ("Screen").AddComponent<Text> ();
+		pager.Numbers = new List<string> { "111", "222" };
+		go.SetActive (true);
+		Assert.Equal ("222", pager.Display.text);
+
+		pager.Previous ();
+		Assert.Equal ("111", pager.Display.text);
+		pager.Previous ();
+		Assert.Equal ("111", pager.Display.text);
+		string saved = pager.SaveData ();
+		pager.Next ();
+		Assert.Equal ("222", pager.Display.text);
+		pager.AddNumber ("222");
+		Assert.Equal (2, pager.Numbers.Count);
+		pager.Previous ();
+		pager.AddNumber ("333");
+		Assert.Equal ("333", pager.Display.text);
+		Assert.Equal (new[] { "111", "222", "333" }, pager.Numbers);
+
+		pager.LoadData (saved, true);
+		Assert.Equal (new[] { "111", "222" }, pager.Numbers);
+		Assert.Equal ("111", pager.Display.text);
+	}
+
+	[Fact]
+	public void J_PasswordGame ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.speechManager.languages.Add ("German");
+		var decrypt = new GameObject ("Decrypt").AddComponent<Variables> ();
+		decrypt.vars.Add (new GVar (0) { label = "InputPassword", type = VariableType.String });
+		decrypt.vars.Add (new GVar (1) { label = "InputError", type = VariableType.String });
+		KickStarter.runtimeLanguages.SetTranslation (40, "Ab3", "Wxyz");
+		var stationary = new GameObject ("Stationary").AddComponent<Variables> ();
+		stationary.vars.Add (new GVar (0) { label = "DecryptionPassword", type = VariableType.String, textVal = "Ab3", textValLineID = 40 });
+		var entry = new GameObject ("Entry");
+		entry.AddComponent<Text> ();
+		var go = new GameObject ("Computer");
+		go.SetActive (false);
+		var validator = go.AddComponent<PasswordValidator> ();
+		var remember = go.AddComponent<RememberPasswordEntries> ();
+		validator.DecryptVariables = decrypt;
+		validator.StationaryVariables = stationary;
+		validator.historyEntryPrefab = entry;
+		validator.historyEntriesParent = new GameObject ("History").transform;
+		validator.passwordInputField = new GameObject ("Field").AddComponent<InputField> ();
+		validator.correctResult = new GameObject ("Correct").AddComponent<Text> ();
+		validator.wrongPlaceResult = new GameObject ("WrongPlace").AddComponent<Text> ();
+		validator.wrongResult = new GameObject ("Wrong").AddComponent<Text> ();
+		validator.CorrectColor = new Color (0f, 1f, 0f, 1f);
+		validator.WrongPlaceColor = new Color (1f, 1f, 0f, 1f);
+		validator.WrongColor = new Color (1f, 0f, 0f, 1f);
+		validator.MaxHistoryEntries = 2;
+		go.SetActive (true);
+		Engine.Frame ();
+		Assert.Equal (3, validator.passwordInputField.characterLimit);
+		GVar input = decrypt.GetVariable ("InputPassword");
+		string Check (string guess) { input.textVal = guess; validator.ValidateInput (); return decrypt.GetVariable ("InputError").textVal; }
+		Assert.Equal ("EMPTY", Check (""));
+		Assert.Equal ("TOO_SHORT", Check ("a"));
+		Assert.Equal ("", Check ("aB3"));
+		string History () => string.Join (" / ", validator.historyEntriesParent.gameObject.GetChildren ().Select (c => c.GetComponent<Text> ().text));
+
+		validator.TryPassword ();
+		Assert.Equal ("<color=#00FF00FF>1</color>", validator.correctResult.text);
+		Assert.Equal ("<color=#FFFF00FF>2</color>", validator.wrongPlaceResult.text);
+		Assert.Equal ("<color=#FF0000FF>0</color>", validator.wrongResult.text);
+		Assert.Equal ("aB3 - <color=#00FF00FF>1</color>:<color=#FFFF00FF>2</color>:<color=#FF0000FF>0</color>", History ());
+		input.textVal = "x";
+		validator.TryPassword ();
+		input.textVal = "zzzz";
+		validator.TryPassword ();
+		Assert.Equal ("<color=#FF0000FF>3</color>", validator.wrongResult.text);
+		string saved = remember.SaveData ();
+		input.textVal = "Ab3";
+		validator.TryPassword ();
+		Engine.Frame ();
+		Assert.StartsWith ("Ab3 - <color=#00FF00FF>3</color>", History ());
+		Assert.Equal (2, validator.historyEntriesParent.childCount);
+
+		// A language change clears the history and takes that language's length; only a save of the same language loads.
+		Options.SetLanguage (1);
+		Engine.Frame ();
+		Assert.Equal (0, validator.historyEntriesParent.childCount);
+		Assert.Equal (4, validator.passwordInputField.characterLimit);
+		remember.LoadData (saved, true);
+		Assert.Equal (0, validator.historyEntriesParent.childCount);
+		Options.SetLanguage (0);
+		remember.LoadData (saved, true);
+		Assert.Equal ("zzzz - <color=#00FF00FF>0</color>:<color=#FFFF00FF>0</color>:<color=#FF0000FF>3</color> / aB3 - <color=#00FF00FF>1</color>:<color=#FFFF00FF>2</color>:<color=#FF0000FF>0</color>", History ());
+	}
+
+	// An inactive particle object that does not play on awake, with its renderer.
+	static ParticleSystem MakeParticles (string name)
+	{
+		var go = new GameObject (name);
+		go.SetActive (false);
+		var particles = go.AddComponent<ParticleSystem> ();
+		ParticleSystem.MainModule main = particles.main;
+		main.playOnAwake = false;
+		go.AddComponent<ParticleSystemRenderer> ();
+		return particles;
+	}
+
+	[Fact]
+	public void J_ParticleFX ()
+	{
+		ParticleSystem sparks = MakeParticles ("Sparks");
+		var renderer = sparks.GetComponent<ParticleSystemRenderer> ();
+		var shared = new Material ((Shader) null) { color = Color.white };
+		renderer.sharedMaterial = shared;
+		var fade = sparks.gameObject.AddComponent<ParticleSystemFade> ();
+		var mask = sparks.gameObject.AddComponent<ParticlesMask> ();
+		mask.maskInteraction = SpriteMaskInteraction.VisibleInsideMask;
+		ParticleSystem dust = MakeParticles ("Dust");
+		dust.gameObject.AddComponent<ParticleSystemFrameRate> ().FrameRate = 10;
+		sparks.gameObject.SetActive (true);
+		dust.gameObject.SetActive (true);
+		Engine.Frame ();
+		// The fade works on its own copy of the material, hidden until played.
+		Assert.NotSame (shared, renderer.sharedMaterial);
+		Assert.Equal (0f, renderer.sharedMaterial.color.a);
+		Assert.Equal (1f, shared.color.a);
+
+		fade.Play ();
+		Assert.True (sparks.isPlaying);
+		Engine.Frames (9);
+		Assert.InRange (renderer.sharedMaterial.color.a, 0.1f, 0.95f);
+		Engine.Frames (10);
+		Assert.Equal (1f, renderer.sharedMaterial.color.a);
+		fade.Stop ();
+		Assert.False (sparks.isEmitting);
+		Engine.Frames (19);
+		Assert.Equal (0f, renderer.sharedMaterial.color.a);
+
+		// At 10 fps the particles move in tenth-second steps and stay paused between them.
+		dust.GetComponent<ParticleSystemFrameRate> ().Play ();
+		Assert.True (dust.isPaused);
+		Engine.Frames (21);
+		Assert.Equal (0.4f, dust.time, 4);
+		Assert.True (dust.isPaused);
+		Engine.Frames (5);
+		Assert.Equal (0.4f, dust.time, 4);
+		Engine.Frame ();
+		Assert.Equal (0.5f, dust.time, 4);
+
+		mask.EnableParticleMask ();
+		Assert.Equal (SpriteMaskInteraction.VisibleInsideMask, renderer.maskInteraction);
+		mask.DisableParticleMask ();
+		Assert.Equal (SpriteMaskInteraction.None, renderer.maskInteraction);
+	}
+
+	// A step that counts its runs.
+	class Count : AC.Action
+	{
+		public int Runs;
+		public override float Run () { Runs++; return 0f; }
+	}
+
+	[Fact]
+	public void J_PuzzleFlagBits ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.AddRange (new[] { new GVar (2) { val = 4 }, new GVar (3), new GVar (71) });
+		// Solved? yes: on to the counter; no: mark it solved and stop.
+		var check = ScriptableObject.CreateInstance<ActionIsPuzzleFlagSet> ();
+		var set = ScriptableObject.CreateInstance<ActionSetPuzzleFlag> ();
+		set.endAction = ResultAction.Stop;
+		var solved = ScriptableObject.CreateInstance<Count> ();
+		var list = new GameObject ("Puzzle").AddComponent<ActionList> ();
+		list.actions.AddRange (new AC.Action[] { check, set, solved });
+		check.endings.Add (new ActionEnd (solved, list.actions));
+		check.endings.Add (new ActionEnd { resultAction = ResultAction.Continue });
+
+		list.Interact ();
+		Assert.Equal (5, GlobalVariables.GetIntegerValue (2));
+		Assert.Equal (0, solved.Runs);
+		list.Interact ();
+		Assert.Equal (1, solved.Runs);
+		Assert.True (PuzzleFlags.IsSolved ("Flag"));
+	}
+
+	[Fact]
+	public void J_PuzzleFlagBits_LaterFlagsUseTheNextVariables ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.AddRange (new[] { new GVar (2), new GVar (3), new GVar (71) });
+
+		PuzzleFlags.SetSolved (33);
+		PuzzleFlags.SetSolved (62);
+		PuzzleFlags.SetSolved (64);
+		Assert.Equal (0, GlobalVariables.GetIntegerValue (2));
+		Assert.Equal (4, GlobalVariables.GetIntegerValue (3));
+		Assert.Equal (5, GlobalVariables.GetIntegerValue (71));
+		Assert.True (PuzzleFlags.IsSolved (33));
+		Assert.False (PuzzleFlags.IsSolved (2));
+		Assert.False (PuzzleFlags.IsSolved (63));
+		Assert.Equal ("Puzzle X doesn't exist!", Assert.Throws<System.Exception> (() => PuzzleFlags.IsSolved ("X")).Message);
+	}
+
+	// The Pause menu with its two labels, the time variables, and the state before the pause.
+	static (MenuLabel quit, MenuLabel last, Variables time) MakePauseMenu (GameState before)
+	{
+		KickStarter.CreateGameEngine ();
+		var quit = ScriptableObject.CreateInstance<MenuLabel> ();
+		quit.title = "QuitConfirmText";
+		var last = ScriptableObject.CreateInstance<MenuLabel> ();
+		last.title = "LastSaveTime";
+		MakeMenu ("Pause", MakeCanvas ("PauseCanvas"), quit, last).TurnOn (false);
+		var time = new GameObject ("SaveTime").AddComponent<Variables> ();
+		time.vars.Add (new GVar (0) { label = "HoursSinceSave", type = VariableType.Integer });
+		time.vars.Add (new GVar (1) { label = "MinutesSinceSave", type = VariableType.Integer });
+		KickStarter.stateHandler.gameState = before;
+		KickStarter.stateHandler.gameState = GameState.Paused;
+		return (quit, last, time);
+	}
+
+	static void SavedAgo (System.TimeSpan age)
+	{
+		KickStarter.saveSystem.foundSaveFiles.Clear ();
+		KickStarter.saveSystem.foundSaveFiles.Add (new SaveFile (1, 0, "Save 1", "Save1", false, (Texture2D) null) { dateTime = System.DateTime.Now - age });
+	}
+
+	[Fact]
+	public void J_QuitConfirm ()
+	{
+		var (quit, last, time) = MakePauseMenu (GameState.Normal);
+		var text = new GameObject ("QuitText").AddComponent<QuitConfirmText> ();
+		text.TimeVariables = time;
+		SavedAgo (new System.TimeSpan (1, 5, 10));
+
+		text.TextUpdate ();
+		Assert.Equal ("Are you sure you want to save and quit?", quit.label);
+		Assert.False (last.IsVisible);
+
+		KickStarter.stateHandler.gameState = GameState.Cutscene;
+		KickStarter.stateHandler.gameState = GameState.Paused;
+		text.TextUpdate ();
+		Assert.Equal ("Are you sure?\nCannot save at this time — progress will be lost.", quit.label);
+		Assert.True (last.IsVisible);
+		Assert.Equal ("Last save [compvar:491822:0] hour and [compvar:491822:1] minutes ago.", last.label);
+		Assert.Equal (1, time.GetVariable ("HoursSinceSave").IntegerValue);
+		Assert.Equal (5, time.GetVariable ("MinutesSinceSave").IntegerValue);
+	}
+
+	[Fact]
+	public void J_QuitConfirm_WordsFollowTheCounts ()
+	{
+		var (quit, last, time) = MakePauseMenu (GameState.DialogOptions);
+		var text = new GameObject ("QuitText").AddComponent<QuitConfirmText> ();
+		text.TimeVariables = time;
+		var cases = new Dictionary<System.TimeSpan, string>
+		{
+			{ new System.TimeSpan (2, 1, 10), "Last save [compvar:491822:0] hours and [compvar:491822:1] minute ago." },
+			{ new System.TimeSpan (3, 0, 10), "Last save [compvar:491822:0] hours and [compvar:491822:1] minutes ago." },
+			{ new System.TimeSpan (1, 1, 10), "Last save [compvar:491822:0] hour and [compvar:491822:1] minute ago." },
+			{ new System.TimeSpan (0, 1, 10), "Last save [compvar:491822:1] minute ago." },
+			{ new System.TimeSpan (0, 0, 10), "Last save [compvar:491822:1] minutes ago." },
+		};
+		foreach (var pair in cases)
+		{
+			SavedAgo (pair.Key);
+			text.TextUpdate ();
+			Assert.Equal (pair.Value, last.label);
+			Assert.True (last.IsVisible);
+		}
+
+		// A save a day old shows no time; with no save at all, neither.
+		SavedAgo (new System.TimeSpan (1, 0, 0, 10));
+		text.TextUpdate ();
+		Assert.False (last.IsVisible);
+		KickStarter.saveSystem.foundSaveFiles.Clear ();
+		last.IsVisible = true;
+		text.TextUpdate ();
+		Assert.False (last.IsVisible);
+		Assert.StartsWith ("Are you sure?\n", quit.label);
 	}
 
 	// A pane that breaks at the second crack; its BreakGlass runs the break sequence.

@@ -73,7 +73,8 @@ namespace AC
                     if (m != null && !menus.Contains(m))
                     {
                         menus.Add(m);
-                        m.LoadUnityUI();
+                        // One turned on before joining is linked already (linking again would wire its buttons twice).
+                        if (m.RuntimeCanvas == null) m.LoadUnityUI();
                     }
                 }
                 return menus;
@@ -200,11 +201,7 @@ namespace AC
         public void LoadUnityUI()
         {
             RuntimeCanvas = canvas;
-            if (RuntimeCanvas != null)
-            {
-                if (rectTransform == null) rectTransform = RuntimeCanvas.GetComponent<RectTransform>();
-                RuntimeCanvas.gameObject.SetActive(isOn);
-            }
+            if (RuntimeCanvas != null && rectTransform == null) rectTransform = RuntimeCanvas.GetComponent<RectTransform>();
             foreach (MenuElement e in elements)
             {
                 e.parentMenu = this;
@@ -214,6 +211,8 @@ namespace AC
                     if (!e.isVisible) e.ApplyVisibilityNow();
                 }
             }
+            // The elements link to the UI before the canvas is hidden, as AC links a freshly made canvas.
+            if (RuntimeCanvas != null) RuntimeCanvas.gameObject.SetActive(isOn);
         }
 
         public MenuElement GetElementWithName(string elementName) { return elements.Find(e => e.title == elementName); }
@@ -316,7 +315,8 @@ namespace AC
         internal void RememberSelected(GameObject g) { lastSelected = g; }
         public void ResetLastSelected() { lastSelected = null; }
 
-        public void ResetVisibleElements() { foreach (MenuElement e in elements) e.IsVisible = true; }
+        /** Refreshes the list of visible elements after a change; visibility lives on each element here, so there is nothing to rebuild. */
+        public void ResetVisibleElements() { }
         public void Recalculate() { foreach (MenuElement e in elements) e.PreDisplay(0, Options.GetLanguage(), false); }
 
         /** A screen position (from the top-left when inverted) as a position on the menus' canvas. */
@@ -646,6 +646,9 @@ namespace AC
         public Color color { get { return uiText != null ? uiText.color : Color.white; } set { if (uiText != null) uiText.color = value; } }
 
         public void UpdateLabelText(int languageNumber = 0) { PreDisplay(0, languageNumber, false); }
+
+        /** Game-added: a label tints its text. */
+        public override void SetColor(Color color) { this.color = color; }
 
         public override void Declare() { base.Declare(); isClickable = false; }
 
