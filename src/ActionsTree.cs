@@ -105,7 +105,7 @@ public class ActionsTree
             foreach (var connectedOutput in outputs)
             {
                 // Outputs that resolve to no action are skipped.
-                var output = connectedOutput.GetConnectedAction(actions[0], actions);
+                var output = connectedOutput.GetConnectedAction(node.Action, actions);
                 if (output == null)
                     continue;
 

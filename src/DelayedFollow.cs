@@ -130,11 +130,11 @@ public class DelayedFollow : MonoBehaviour
 
     public void TeleportToTarget()
     {
-        targetPosition = Target.position + offset;
+        targetPosition = Target.position;
 
         float minX = LimitLow ? LimitLow.position.x : float.MinValue;
         float maxX = LimitHigh ? LimitHigh.position.x : float.MaxValue;
-        Vector3 clampedTarget = targetPosition.WithX(Mathf.Clamp(targetPosition.x, minX, maxX));
+        Vector3 clampedTarget = targetPosition.WithX(Mathf.Clamp(targetPosition.x - offset.x, minX, maxX));
 
         foreach (Transform transformToMove in ConnectedToMove)
         {

@@ -63,6 +63,90 @@ public class Part0ActionsTests : EngineTest
 		}
 	}
 
+	// A character with its sprite on a child, animated by a SpriteAnim.
+	static NPC MakeChar (string name, out PowerTools.SpriteAnim anim)
+	{
+		var character = new GameObject (name).AddComponent<NPC> ();
+		var sprite = new GameObject ("Sprite");
+		sprite.transform.SetParent (character.transform);
+		sprite.AddComponent<SpriteRenderer> ();
+		anim = sprite.AddComponent<PowerTools.SpriteAnim> ();
+		return character;
+	}
+
+	// The font switch of the popup's label.
+	class TextFont : ExternallySetFont
+	{
+		public override Font CurrentFont { get; set; }
+	}
+
+	// A menu on its own canvas whose element's UI object (named after it) carries the given components.
+	static Menu MakeMenuWith (string title, MenuElement element, params Type[] ui)
+	{
+		var canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
+		var go = new GameObject (element.title, typeof (RectTransform));
+		go.transform.SetParent (canvas.transform);
+		foreach (Type t in ui)
+		{
+			go.AddComponent (t);
+		}
+		var menu = MakeMenu (title);
+		menu.canvas = canvas;
+		menu.elements.Add (element);
+		return menu;
+	}
+
+	// A step that records that it ran.
+	class Mark : AC.Action
+	{
+		public int Runs;
+		public Mark () { endAction = ResultAction.Stop; }
+		public override float Run () { Runs++; return 0f; }
+	}
+
+	// Runs the step in a list whose socket i leads to a mark of its own, until the list ends; gives the socket taken (-1: none).
+	static int Branch (AC.Action step, int sockets = 6)
+	{
+		var list = MakeBranchList (step, sockets, out List<Mark> marks);
+		list.Interact ();
+		Engine.RunUntil (() => !list.AreActionsRunning (), 600);
+		return marks.FindIndex (m => m.Runs > 0);
+	}
+
+	static Cutscene MakeBranchList (AC.Action step, int sockets, out List<Mark> marks)
+	{
+		var list = MakeList ("Branch", step);
+		marks = new List<Mark> ();
+		for (int i = 0; i < sockets; i++)
+		{
+			marks.Add (ScriptableObject.CreateInstance<Mark> ());
+			list.actions.Add (marks[i]);
+		}
+		step.endings.Clear ();
+		foreach (Mark mark in marks)
+		{
+			step.endings.Add (new ActionEnd (mark, list.actions));
+		}
+		return list;
+	}
+
+	// The lines spoken from now on, as "speaker: text" (no speaker: narration), with the time each started.
+	static List<(string line, float at)> Said ()
+	{
+		var said = new List<(string, float)> ();
+		KickStarter.eventManager.OnStartSpeech += (speech, who, text, id) => said.Add (((who != null ? who.name : "") + ": " + text, Time.time));
+		return said;
+	}
+
+	static Menu MakeMenu (string title, float fade = 0f)
+	{
+		var menu = ScriptableObject.CreateInstance<Menu> ();
+		menu.title = title;
+		menu.fadeSpeed = fade;
+		KickStarter.menuManager.menus.Add (menu);
+		return menu;
+	}
+
 	[Fact]
 	public void J_DynamicLightShadow ()
 	{
@@ -264,5 +348,1005 @@ public class Part0ActionsTests : EngineTest
 		Assert.False (both.canRunMultipleInstances);
 		assetOnly.Run ();
 		Assert.True (assetOnly.IsRunning ());
+	}
+	[Fact]
+	public void J_CursorOverride ()
+	{
+		KickStarter.CreateGameEngine ();
+		var toggle = ScriptableObject.CreateInstance<ActionToggleCursorOverride> ();
+		toggle.overridesActive = new BoolParameter { Value = true, parameterID = 0 };
+		var list = MakeList ("Cursor", toggle);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.Boolean, intValue = 0 });
+
+		list.Interact ();
+		Assert.False (KickStarter.playerMenus.CursorOverridesEnabled);
+		list.GetParameter (0).intValue = 1;
+		list.Interact ();
+		Assert.True (KickStarter.playerMenus.CursorOverridesEnabled);
+	}
+
+	[Fact]
+	public void J_SoundVolume ()
+	{
+		KickStarter.CreateGameEngine ();
+		var go = new GameObject ("Sfx");
+		var source = go.AddComponent<AudioSource> ();
+		var sound = go.AddComponent<Sound> ();
+		var clip = AudioClip.Create ("PickupItem", 44100, 1, 44100, false);
+		var play = ScriptableObject.CreateInstance<ActionSoundExt> ();
+		play.soundObject = sound;
+		play.audioClip = clip;
+		play.willWait.Value = true;
+		var list = MakeList ("Pickup", play);
+
+		list.Interact ();
+		Assert.Equal (2.5f, sound.relativeVolume);
+		Assert.Same (clip, source.clip);
+		Assert.True (source.isPlaying);
+		Engine.Frames (30);
+		Assert.True (list.AreActionsRunning ());
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 60));
+		Assert.False (source.isPlaying);
+
+		// Fading out with a wait takes the fade's time.
+		var fade = ScriptableObject.CreateInstance<ActionSoundExt> ();
+		fade.soundObject = sound;
+		fade.soundAction = SoundAction.FadeOut;
+		fade.fadeTime = 2f;
+		fade.willWait.Value = true;
+		var fadeList = MakeList ("Fade", fade);
+		source.loop = true;
+		source.Play ();
+		fadeList.Interact ();
+		Engine.Frames (60);
+		Assert.True (fadeList.AreActionsRunning ());
+		Assert.True (Engine.RunUntil (() => !fadeList.AreActionsRunning (), 70));
+		Assert.False (source.isPlaying);
+	}
+
+	[Fact]
+	public void J_SpriteWatch ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = new GameObject ("Kathy");
+		var shown = kathy.AddComponent<SpriteRenderer> ();
+		var anim = kathy.AddComponent<PowerTools.SpriteAnim> ();
+		Sprite s0 = MakeSprite ("S0"), s1 = MakeSprite ("S1"), s2 = MakeSprite ("S2");
+		anim.Play (new AnimationClip { name = "Wave" });
+		shown.sprite = s1;
+
+		var check = ScriptableObject.CreateInstance<ActionCheckSprite> ();
+		check.renderObj = kathy;
+		check.lSprites.AddRange (new[] { s0, s1 });
+		Assert.Equal (0, Branch (check, 2));
+		shown.sprite = s2;
+		Assert.Equal (1, Branch (check, 2));
+
+		var multiple = ScriptableObject.CreateInstance<ActionWaitUntilAtSpriteMultiple> ();
+		multiple.renderObj = kathy;
+		multiple.lSprites.AddRange (new[] { s0, s1 });
+		shown.sprite = s1;
+		Assert.Equal (1, Branch (multiple, 2));
+
+		// Waiting: on while the clip plays and shows none of the sprites, done when it shows one.
+		var wait = ScriptableObject.CreateInstance<ActionWaitUntilAtSprite> ();
+		wait.renderObj = kathy;
+		wait.lSprites.Add (s0);
+		shown.sprite = s2;
+		var list = MakeList ("Wait", wait);
+		list.Interact ();
+		Engine.Frames (12);
+		Assert.True (list.AreActionsRunning ());
+		shown.sprite = s0;
+		Engine.Frames (12);
+		Assert.False (list.AreActionsRunning ());
+
+		// Or when the clip is over, whatever it shows.
+		shown.sprite = s2;
+		anim.Play (new AnimationClip { name = "Nod" });
+		list.Interact ();
+		Engine.Frames (30);
+		Assert.True (list.AreActionsRunning ());
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 60));
+		Assert.Same (s2, shown.sprite);
+	}
+
+	[Fact]
+	public void J_SpriteSet ()
+	{
+		KickStarter.CreateGameEngine ();
+		var door = new GameObject ("Door");
+		var renderer = door.AddComponent<SpriteRenderer> ();
+		var open = MakeSprite ("DoorOpen");
+		var set = ScriptableObject.CreateInstance<ActionSetSprite> ();
+		set.parameterID = 1;
+		set.spriteParameterID = 2;
+		var list = MakeList ("Door", set);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (1) { parameterType = ParameterType.GameObject, gameObject = door });
+		list.parameters.Add (new ActionParameter (2) { parameterType = ParameterType.UnityObject, objectValue = open });
+		list.Interact ();
+		Assert.Same (open, renderer.sprite);
+
+		var flip = ScriptableObject.CreateInstance<ActionSetSprite> ();
+		flip.spriteRendererOb = door;
+		flip.changeType = SpriteChangeType.FlipSprite;
+		flip.flipX = true;
+		MakeList ("Flip", flip).Interact ();
+		Assert.True (renderer.flipX);
+		Assert.False (renderer.flipY);
+		Assert.Same (open, renderer.sprite);
+
+		// A tint stops the tint map from overriding it; without a renderer, an Image takes it.
+		var map = door.AddComponent<FollowTintMap> ();
+		var tint = ScriptableObject.CreateInstance<ActionSetSpriteColor> ();
+		tint.tintObj = door;
+		tint.tintColor = new Color (1f, 0f, 0f, 1f);
+		MakeList ("Tint", tint).Interact ();
+		Assert.Equal (new Color (1f, 0f, 0f, 1f), renderer.color);
+		Assert.False (map.enabled);
+
+		var panel = new GameObject ("Panel");
+		var image = new GameObject ("Image").AddComponent<UnityEngine.UI.Image> ();
+		image.transform.SetParent (panel.transform);
+		tint.tintObj = panel;
+		MakeList ("TintUI", tint).Interact ();
+		Assert.Equal (new Color (1f, 0f, 0f, 1f), image.color);
+	}
+
+	[Fact]
+	public void J_MenuLabel ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.Add (new GVar (7) { label = "Day", type = VariableType.Integer, val = 3 });
+		var canvas = new GameObject ("HudCanvas", typeof (RectTransform)).AddComponent<Canvas> ();
+		var text = new GameObject ("DayLabel", typeof (RectTransform)).AddComponent<UnityEngine.UI.Text> ();
+		text.transform.SetParent (canvas.transform);
+		var element = ScriptableObject.CreateInstance<MenuLabel> ();
+		element.title = "DayLabel";
+		var menu = ScriptableObject.CreateInstance<Menu> ();
+		menu.title = "Hud";
+		menu.canvas = canvas;
+		menu.elements.Add (element);
+		KickStarter.menuManager.menus.Add (menu);
+
+		var set = ScriptableObject.CreateInstance<ActionSetMenuLabel> ();
+		set.menuName = "Hud";
+		set.elementName = "DayLabel";
+		set.label = "Day {0} of {1}";
+		set.formatCount = 2;
+		set.formatFromVariable[0] = true;
+		set.formatVariableID[0] = 7;
+		set.format[1] = "9";
+		set.changeColor = true;
+		set.newColor = new Color (0f, 1f, 0f, 1f);
+		MakeList ("Label", set).Interact ();
+
+		Assert.Equal (new[] { "3", "9" }, element.labelVariables[..2]);
+		Assert.Equal ("Day 3 of 9", text.text);
+		Assert.Equal (new Color (0f, 1f, 0f, 1f), text.color);
+	}
+
+	[Fact]
+	public void J_HotspotIcon ()
+	{
+		KickStarter.CreateGameEngine ();
+		var desk = new GameObject ("Desk");
+		var hotspot = desk.AddComponent<Hotspot> ();
+		desk.AddComponent<ConstantID> ().constantID = 12;
+		var icon = MakeSprite ("PadIcon");
+		var set = ScriptableObject.CreateInstance<ActionSetHotspotIcon> ();
+		set.constantID = 12;
+		set.icon = icon;
+		MakeList ("Icon", set).Interact ();
+		Assert.Same (icon, hotspot.customControllerIcon);
+	}
+
+	[Fact]
+	public void J_Footsteps ()
+	{
+		KickStarter.CreateGameEngine ();
+		string folder = System.IO.Path.Combine (Engine.DataFolder, "footsteps-p0");
+		System.IO.Directory.CreateDirectory (folder);
+		foreach (string file in new[] { "wood1.wav", "wood2.wav", "grass1.wav" })
+		{
+			System.IO.File.WriteAllBytes (System.IO.Path.Combine (folder, file), new byte[0]);
+		}
+		var wood = ScriptableObject.CreateInstance<FootstepSoundsData> ();
+		wood.GroundType = GroundType.Wood;
+		wood.SoundFilenames = new[] { "wood1", "wood2" };
+		var grass = ScriptableObject.CreateInstance<FootstepSoundsData> ();
+		grass.GroundType = GroundType.Grass;
+		grass.SoundFilenames = new[] { "grass1" };
+		var collection = ScriptableObject.CreateInstance<FootstepSoundsCollection> ();
+		collection.FootstepSounds = new List<FootstepSoundsData> { wood, grass };
+		Footsteps.ReadFootsteps (collection, null, AssetBundle.LoadFromFile (folder));
+
+		var kathy = new GameObject ("Kathy").AddComponent<NPC> ();
+		var feet = new GameObject ("Feet");
+		feet.transform.SetParent (kathy.transform);
+		var steps = feet.AddComponent<FootstepSounds> ();
+		var reverb = feet.AddComponent<AudioReverbFilter> ();
+		var set = ScriptableObject.CreateInstance<ActionSetFootstep> ();
+		set.m_Char = kathy;
+		set.groundType = GroundType.Wood;
+		set.reverbPreset = AudioReverbPreset.Hallway;
+		MakeList ("Steps", set).Interact ();
+
+		Assert.Equal (new[] { "wood1", "wood2" }, Array.ConvertAll (steps.footstepSounds, c => c.name));
+		Assert.Equal (AudioReverbPreset.Hallway, reverb.reverbPreset);
+	}
+	[Fact]
+	public void J_WaitableScript ()
+	{
+		KickStarter.CreateGameEngine ();
+		var hud = new GameObject ("Hud");
+		var group = hud.AddComponent<CanvasGroup> ();
+		group.alpha = 0f;
+		hud.AddComponent<CanvasFader> ().FadeTime = 1f;
+		var fadeIn = hud.AddComponent<CanvasFadeIn> ();
+		Engine.Frame ();
+		var run = ScriptableObject.CreateInstance<ActionRunWaitableScript> ();
+		run.WaitableScript = fadeIn;
+		run.willWait.Value = true;
+		var list = MakeList ("FadeIn", run);
+
+		list.Interact ();
+		Engine.Frames (30);
+		Assert.True (list.AreActionsRunning ());
+		Assert.InRange (group.alpha, 0.3f, 0.7f);
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 40));
+		Assert.Equal (1f, group.alpha);
+
+		// Skipping finishes the fade at once.
+		group.alpha = 0f;
+		list.Interact ();
+		Engine.Frames (5);
+		list.Skip ();
+		Assert.False (list.AreActionsRunning ());
+		Assert.Equal (1f, group.alpha);
+
+		// Without a wait, the list goes on while it fades.
+		group.alpha = 0f;
+		run.willWait.Value = false;
+		list.Interact ();
+		Assert.False (list.AreActionsRunning ());
+		Assert.False (run.HasRun);
+		Engine.Frames (30);
+		Assert.InRange (group.alpha, 0.3f, 0.7f);
+	}
+
+	[Fact]
+	public void J_StopIdle ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = new GameObject ("Kathy").AddComponent<NPC> ();
+		var idle = kathy.GetAnimEngine ();
+		idle.exitIdleDuration = 0.5f;
+		var stop = ScriptableObject.CreateInstance<ActionStopIdle> ();
+		stop.character = kathy;
+		stop.willWait.Value = true;
+		var list = MakeList ("StopIdle", stop);
+
+		// Not idle: nothing to stop.
+		list.Interact ();
+		Assert.False (list.AreActionsRunning ());
+		Assert.False (idle.IsExitingIdle ());
+
+		idle.SkipToEntryIdleEnd (true);
+		list.Interact ();
+		Assert.True (idle.IsExitingIdle ());
+		Engine.Frames (20);
+		Assert.True (list.AreActionsRunning ());
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 30));
+		Assert.False (idle.IsExitingIdle ());
+		Assert.False (idle.IsIdle ());
+	}
+
+	[Fact]
+	public void J_SpriteAnim ()
+	{
+		KickStarter.CreateGameEngine ();
+		var fan = new GameObject ("Fan");
+		fan.AddComponent<SpriteRenderer> ();
+		var anim = fan.AddComponent<PowerTools.SpriteAnim> ();
+		var spin = Engine.Clip ("Spin", 1f, false);
+		var play = ScriptableObject.CreateInstance<ActionPlayAnim> ();
+		play.spriteAnimator = anim;
+		play.clip = spin;
+		play.waitBefore = 0.5f;
+		play.willWait.Value = true;
+		var list = MakeList ("Spin", play);
+
+		list.Interact ();
+		Engine.Frames (15);
+		Assert.Null (anim.GetCurrentAnimation ());
+		Engine.Frames (30);
+		Assert.True (anim.IsPlaying (spin));
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 120));
+		Assert.InRange (Time.time, 1.5f, 1.7f);
+
+		var loop = Engine.Clip ("Turn", 1f, true);
+		anim.Play (loop);
+		var stop = ScriptableObject.CreateInstance<ActionStopLoopAnim> ();
+		stop.spriteAnimator = anim;
+		MakeList ("Stop", stop).Interact ();
+		Assert.Null (anim.GetCurrentAnimation ());
+		Assert.False (anim.IsPlaying ());
+	}
+
+	[Fact]
+	public void J_CharAnim ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = MakeChar ("Kathy", out var anim);
+		var sprite = anim.GetComponent<SpriteRenderer> ();
+		var wave = Engine.Clip ("Wave", 1f, false);
+		var play = ScriptableObject.CreateInstance<ActionPlayCharAnim> ();
+		play.OnCreation ();
+		play.m_RunTimeChar = kathy;
+		play.clip = wave;
+		play.willWait.Value = true;
+		play.m_bFlipped = true;
+		play.m_bDisableShadow = true;
+		play.m_bFaceDir = true;
+		play.m_CharDir = CharDirection.Left;
+		var list = MakeList ("Wave", play);
+
+		// It first waits for the character to settle into idle, then plays flipped without a shadow.
+		list.Interact ();
+		Assert.True (kathy.GetAnimEngine ().IsEnteringIdle ());
+		Assert.True (Engine.RunUntil (() => anim.IsPlaying (wave), 60));
+		Assert.Equal (CharState.Custom, kathy.charState);
+		Assert.True (sprite.flipX);
+		Assert.False (kathy.IsShadowVisible);
+
+		// At its end: facing left, idle at once, unflipped, the shadow back.
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 90));
+		Assert.Equal (Vector3.left, kathy.GetLookDirection ());
+		Assert.Null (anim.GetCurrentAnimation ());
+		Assert.Equal (CharState.Idle, kathy.charState);
+		Assert.True (kathy.GetAnimEngine ().IsIdle ());
+		Assert.False (sprite.flipX);
+		Assert.True (kathy.IsShadowVisible);
+	}
+
+	[Fact]
+	public void J_CharAnim_StopsALoopForTheCharacterGiven ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = MakeChar ("Kathy", out var anim);
+		var sprite = anim.GetComponent<SpriteRenderer> ();
+		anim.Play (Engine.Clip ("Knit", 1f, true));
+		kathy.charState = CharState.Custom;
+		sprite.flipX = true;
+		var stop = ScriptableObject.CreateInstance<ActionStopCharAnim> ();
+		stop.OnCreation ();
+		stop.parameterID = 0;
+		stop.charDirParameterID = 1;
+		stop.m_bFaceDir = true;
+		var list = MakeList ("StopKnit", stop);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.GameObject, gameObject = kathy.gameObject });
+		list.parameters.Add (new ActionParameter (1) { parameterType = ParameterType.String, stringValue = "R" });
+
+		list.Interact ();
+		Assert.Null (anim.GetCurrentAnimation ());
+		Assert.Equal (Vector3.right, kathy.GetLookDirection ());
+		Assert.Equal (CharState.Idle, kathy.charState);
+		Assert.True (kathy.GetAnimEngine ().IsIdle ());
+		Assert.False (sprite.flipX);
+	}
+	[Fact]
+	public void J_DialogueOptions ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = new GameObject ("Kathy").AddComponent<Player> ();
+		var convo = new GameObject ("DefaultConversation").AddComponent<Conversation> ();
+		for (int i = 1; i <= 6; i++)
+		{
+			convo.options.Add (new ButtonDialog (i, "Old" + i));
+		}
+		var menu = MakeMenu ("Conversation");
+		var said = Said ();
+		var ask = ScriptableObject.CreateInstance<ActionSimpleDialogue> ();
+		ask.speaker = kathy;
+		ask.lMessageTexts[0] = "Who are you?";
+		ask.lMessageTexts[1] = "Goodbye.";
+		var list = MakeBranchList (ask, 2, out var marks);
+
+		list.Interact ();
+		Assert.True (Engine.RunUntil (() => KickStarter.stateHandler.gameState == GameState.DialogOptions, 60));
+		Assert.Equal (new[] { true, true, false, false, false, false }, convo.options.ConvertAll (o => o.isOn));
+		Assert.Equal ("Goodbye.", convo.options[1].label);
+		Assert.True (menu.IsOn ());
+
+		convo.RunOption (1);
+		Engine.Frames (12);
+		Assert.Equal (GameState.Cutscene, KickStarter.stateHandler.gameState);
+		Assert.False (menu.IsOn ());
+		Assert.Equal ("Kathy: Goodbye.", Assert.Single (said).line);
+		Assert.True (list.AreActionsRunning ());
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 120));
+		Assert.Equal (new[] { 0, 1 }, marks.ConvertAll (m => m.Runs));
+	}
+
+	[Fact]
+	public void J_SpeechMultiple ()
+	{
+		KickStarter.CreateGameEngine ();
+		var kathy = new GameObject ("Kathy").AddComponent<Player> ();
+		var andrea = new GameObject ("Andrea").AddComponent<NPC> ();
+		var said = Said ();
+		var talk = ScriptableObject.CreateInstance<ActionSpeechMultiple> ();
+		talk.nLines = 2;
+		talk.speaker[0] = kathy;
+		talk.messageText[0] = "Hi.";
+		talk.lWaitTimes[0] = 0.5f;
+		talk.speaker[1] = andrea;
+		talk.messageText[1] = "Hello.";
+		var list = MakeList ("Talk", talk);
+
+		list.Interact ();
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 300));
+		Assert.Equal (new[] { "Kathy: Hi.", "Andrea: Hello." }, said.ConvertAll (x => x.line));
+		// Each line lasts its minimum second; then the half second after the first.
+		Assert.InRange (said[1].at - said[0].at, 1.5f, 1.7f);
+		Assert.InRange (Time.time - said[1].at, 1f, 1.2f);
+	}
+
+	[Fact]
+	public void J_Narration ()
+	{
+		KickStarter.CreateGameEngine ();
+		new GameObject ("Kathy").AddComponent<Player> ();
+		KickStarter.variablesManager.vars.Add (new GVar (7) { label = "Days", type = VariableType.Integer, val = 3 });
+		var menu = MakeMenu ("Narration", 0.5f);
+		var said = Said ();
+		var narrate = ScriptableObject.CreateInstance<ActionNarration> ();
+		narrate.Lines.Add (new ActionNarration.NarrationLine { Text = "It was cold." });
+		narrate.Lines.Add (new ActionNarration.NarrationLine { Text = "[var:7] days passed." });
+		var list = MakeList ("Narrate", narrate);
+
+		// The borders fade in, a second passes, then each line is said by no one.
+		list.Interact ();
+		Assert.True (menu.IsOn ());
+		Assert.True (Engine.RunUntil (() => said.Count == 2, 400));
+		Assert.Equal (new[] { ": It was cold.", ": 3 days passed." }, said.ConvertAll (x => x.line));
+		Assert.InRange (said[0].at, 1.5f, 1.7f);
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 300));
+		Assert.True (menu.IsOff ());
+
+		// Skipping takes the borders and the line away at once.
+		list.Interact ();
+		Assert.True (Engine.RunUntil (() => said.Count == 3, 200));
+		list.Skip ();
+		Assert.True (menu.IsOff ());
+		Assert.Empty (KickStarter.dialog.speechList);
+	}
+	[Fact]
+	public void J_HotspotActionCheck ()
+	{
+		KickStarter.CreateGameEngine ();
+		var door = new GameObject ("Door").AddComponent<Hotspot> ();
+		door.useButtons.Add (new AC.Button { playerAction = PlayerAction.WalkTo });
+		door.invButtons.Add (new AC.Button { playerAction = PlayerAction.TurnToFace });
+		door.unhandledInvButton.playerAction = PlayerAction.WalkToMarker;
+		var check = ScriptableObject.CreateInstance<ActionHotspotCheckPlayerAction> ();
+		check.hotspot = door;
+
+		Assert.Equal (2, Branch (check, 4));
+		check.interactionType = InteractionType.Inventory;
+		Assert.Equal (1, Branch (check, 4));
+		check.invID = 1;
+		Assert.Equal (3, Branch (check, 4));
+		check.interactionType = InteractionType.Examine;
+		Assert.Equal (0, Branch (check, 4));
+	}
+
+	[Fact]
+	public void J_InvRelabel ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.inventoryManager.items.Add (new InvItem (4, "Envelope"));
+		KickStarter.runtimeInventory.Add (4);
+		var item = KickStarter.runtimeInventory.GetItem (4);
+		item.ForceAltLabelUntilSettingNextLineID = true;
+		var relabel = ScriptableObject.CreateInstance<ActionInventoryRelabel> ();
+		relabel.invParameterID = 0;
+		relabel.newLabelParameterID = 1;
+		var list = MakeList ("Relabel", relabel);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.InventoryItem, intValue = 4 });
+		list.parameters.Add (new ActionParameter (1) { parameterType = ParameterType.String, stringValue = "Key", stringLineID = 31 });
+
+		list.Interact ();
+		Assert.Equal ("Key", item.altLabel);
+		Assert.Equal (31, item.lineID);
+		Assert.False (item.ForceAltLabelUntilSettingNextLineID);
+	}
+
+	[Fact]
+	public void J_UseItemInHotspot ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.inventoryManager.items.AddRange (new[] { new InvItem (1, "Rope") { binID = 1 }, new InvItem (3, "Map"), new InvItem (5, "Water") { binID = 1 }, new InvItem (9, "Seed") { binID = 1 } });
+		var pot = new GameObject ("Pot");
+		pot.AddComponent<ItemInHotspot> ().itemID = 2;
+		var spot = new GameObject ("PotHotspot");
+		spot.transform.SetParent (pot.transform);
+		var hotspot = spot.AddComponent<Hotspot> ();
+		var label = MakeMenu ("Hotspot_MUSTBELAST");
+		label.TurnOn (false);
+		var use = ScriptableObject.CreateInstance<ActionUseInvInPlace> ();
+		use.hotspot = hotspot;
+		var list = MakeList ("Plant", use);
+
+		// A fifth of a second first, then as if the item were picked and the hotspot clicked.
+		list.Interact ();
+		Engine.Frames (6);
+		Assert.True (hotspot.IsOn ());
+		Assert.Null (KickStarter.runtimeInventory.SelectedItem);
+		Engine.Frames (12);
+		Assert.False (list.AreActionsRunning ());
+		Assert.False (hotspot.IsOn ());
+		Assert.Equal (9, KickStarter.runtimeInventory.SelectedItem.id);
+		Assert.Equal (SelectItemMode.Use, KickStarter.runtimeInventory.SelectItemMode);
+		Assert.False (label.IsOn ());
+		Assert.False (KickStarter.runtimeInventory.IsCarryingItem (9));
+	}
+
+	[Fact]
+	public void J_FastTravelState ()
+	{
+		KickStarter.CreateGameEngine ();
+		LocationHandler.ResetLocations ();
+		var textBottom = ScriptableObject.CreateInstance<MenuLabel> ();
+		textBottom.title = "TextBottom";
+		var menu = MakeMenuWith ("DisplayBottom", textBottom, typeof (UnityEngine.UI.Text), typeof (TextFont));
+		var canvas = menu.canvas.gameObject;
+		canvas.AddComponent<AudioSource> ();
+		canvas.AddComponent<TypewriterSounds> ();
+		canvas.AddComponent<TextBottomAnimator> ();
+		var text = canvas.GetComponentInChildren<UnityEngine.UI.Text> ();
+		ActionDisplayBottom.DisplayColor = new Color (1f, 0.8f, 0.2f, 1f);
+		var set = ScriptableObject.CreateInstance<ActionLocation> ();
+		set.iLocation = 3;
+		set.bPopup = true;
+		var list = MakeList ("Downtown", set);
+
+		// Greyed out: unlocked but greyed, with no popup.
+		set.NewState = ActionLocation.eLocState.GreyedOut;
+		list.Interact ();
+		Assert.True (LocationHandler.lLocations[3].bUnlocked);
+		Assert.True (LocationHandler.lLocations[3].bGreyedOut);
+		Assert.False (menu.IsOn ());
+
+		set.NewState = ActionLocation.eLocState.Disabled;
+		list.Interact ();
+		Assert.False (LocationHandler.lLocations[3].bUnlocked);
+		Assert.False (LocationHandler.lLocations[3].bGreyedOut);
+
+		// Enabled: the popup types its text out in the display colour, stays a while and goes.
+		set.NewState = ActionLocation.eLocState.Enabled;
+		list.Interact ();
+		Assert.True (LocationHandler.lLocations[3].bUnlocked);
+		Assert.False (LocationHandler.lLocations[3].bGreyedOut);
+		Assert.True (menu.IsOn ());
+		Assert.Equal (ActionDisplayBottom.DisplayColor, text.color);
+		Assert.True (Engine.RunUntil (() => text.text == "New location added", 120));
+		Assert.True (menu.IsOn ());
+		Assert.True (Engine.RunUntil (() => menu.IsOff (), 240));
+		LocationHandler.ResetLocations ();
+		ActionDisplayBottom.DisplayColor = Color.white;
+	}
+
+	[Fact]
+	public void J_InvToggle ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.Add (new GVar (20) { label = "IsInvDisabled", type = VariableType.Boolean });
+		KickStarter.variablesManager.vars.Add (new GVar (21) { label = "IsInvInvisible", type = VariableType.Boolean });
+		var bag = ScriptableObject.CreateInstance<MenuButton> ();
+		bag.title = "InvButton";
+		MakeMenuWith ("InGame", bag, typeof (UnityEngine.UI.Button), typeof (CanvasGroup)).TurnOn (false);
+		var group = bag.uiButton.GetComponent<CanvasGroup> ();
+		var disable = ScriptableObject.CreateInstance<ActionInvDisable> ();
+		disable.bFadeOutBag = true;
+
+		MakeList ("Disable", disable).Interact ();
+		Assert.True (GlobalVariables.GetBooleanValue ("IsInvDisabled"));
+		Assert.True (GlobalVariables.GetBooleanValue ("IsInvInvisible"));
+		Engine.Frames (6);
+		Assert.InRange (group.alpha, 0.3f, 0.7f);
+		Engine.Frames (8);
+		Assert.Equal (0f, group.alpha);
+		Assert.False (bag.IsVisible);
+
+		MakeList ("Enable", ScriptableObject.CreateInstance<ActionInvEnable> ()).Interact ();
+		Assert.False (GlobalVariables.GetBooleanValue ("IsInvDisabled"));
+		Assert.False (GlobalVariables.GetBooleanValue ("IsInvInvisible"));
+		Assert.True (bag.IsVisible);
+		Engine.Frames (14);
+		Assert.Equal (1f, group.alpha);
+	}
+
+	[Fact]
+	public void J_InvToggle_CutsceneLockKeepsTheBagUp ()
+	{
+		KickStarter.CreateGameEngine ();
+		new GameObject ("GameEngine").AddComponent<Notebook> ();
+		KickStarter.variablesManager.vars.Add (new GVar (20) { label = "IsInvDisabled", type = VariableType.Boolean });
+		KickStarter.variablesManager.vars.Add (new GVar (21) { label = "IsInvInvisible", type = VariableType.Boolean });
+		KickStarter.inventoryManager.items.Add (new InvItem (2, "Key"));
+		KickStarter.runtimeInventory.Add (2);
+		var bag = ScriptableObject.CreateInstance<MenuButton> ();
+		bag.title = "InvButton";
+		var menu = MakeMenuWith ("InGame", bag, typeof (UnityEngine.UI.Button), typeof (CanvasGroup), typeof (UnityEngine.UI.Image));
+		menu.TurnOn (false);
+		var button = (UnityEngine.UI.Button)bag.uiButton;
+		button.targetGraphic = button.GetComponent<UnityEngine.UI.Image> ();
+		button.gameObject.SetActive (false);
+		var toggle = button.gameObject.AddComponent<ToggleInv> ();
+		toggle.thisButton = button;
+		var pad = new GameObject ("PadIcon");
+		pad.SetActive (false);
+		toggle.controllerButton = pad.AddComponent<ControllerButtonIcon> ();
+		toggle.selectedInventory = new GameObject ("Selected").AddComponent<SelectedInv> ();
+		toggle.selectedInventory.Icon = new GameObject ("Icon").AddComponent<UnityEngine.UI.RawImage> ();
+		button.gameObject.SetActive (true);
+		MakeMenu ("Inventory");
+		Engine.Frame ();
+
+		var locker = MakeList ("Lock", ScriptableObject.CreateInstance<ActionInvLock> ());
+		locker.actionListType = ActionListType.RunInBackground;
+		locker.Interact ();
+		KickStarter.runtimeInventory.SelectItem (KickStarter.runtimeInventory.GetItem (2), SelectItemMode.Use);
+		var scene = MakeList ("Cutscene", ScriptableObject.CreateInstance<Hold> ());
+		scene.Interact ();
+		Assert.Equal (GameState.Cutscene, KickStarter.stateHandler.gameState);
+		Engine.Frame ();
+		Assert.Equal (2, KickStarter.runtimeInventory.SelectedItem.id);
+
+		var release = MakeList ("Release", ScriptableObject.CreateInstance<ActionInvUnlock> ());
+		release.actionListType = ActionListType.RunInBackground;
+		release.Interact ();
+		Assert.Null (KickStarter.runtimeInventory.SelectedItem);
+	}
+	[Fact]
+	public void J_PuzzleFlags ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.Add (new GVar (2) { label = "PuzzleFlags1", type = VariableType.Integer, val = 4 });
+		KickStarter.variablesManager.vars.Add (new GVar (3) { label = "PuzzleFlags2", type = VariableType.Integer });
+		KickStarter.variablesManager.vars.Add (new GVar (71) { label = "PuzzleFlags3", type = VariableType.Integer });
+		var isSet = ScriptableObject.CreateInstance<ActionIsPuzzleFlagSet> ();
+		isSet.PuzzleFlag = ePuzzleFlag.Flag;
+		Assert.Equal (1, Branch (isSet, 2));
+
+		var set = ScriptableObject.CreateInstance<ActionSetPuzzleFlag> ();
+		set.PuzzleFlag = ePuzzleFlag.Flag;
+		MakeList ("Solve", set).Interact ();
+		Assert.Equal (5, GlobalVariables.GetIntegerValue (2));
+		Assert.Equal (0, Branch (isSet, 2));
+	}
+
+	// The game's camera rig: the render and scroll cameras with their textures, and the 2D camera over a 960x540 backdrop.
+	static CustomCamera2D MakeCamera2D (Vector3 at)
+	{
+		var render = new GameObject ("CamRender").AddComponent<Camera> ();
+		render.targetTexture = new RenderTexture (480, 270, 0);
+		var scroll = new GameObject ("CamScroll").AddComponent<Camera> ();
+		scroll.targetTexture = new RenderTexture (480, 270, 0);
+		scroll.orthographicSize = 1.35f;
+		var scene = new GameObject ("Scene");
+		scene.transform.SetParent (scroll.transform);
+		scene.AddComponent<MeshRenderer> ();
+		var backdrop = new GameObject ("Backdrop").AddComponent<SpriteRenderer> ();
+		backdrop.sprite = Sprite.Create (new Texture2D (960, 540), new Rect (0f, 0f, 960f, 540f), new Vector2 (0.5f, 0.5f));
+		var go = new GameObject ("Camera2D", typeof (Camera), typeof (UnityEngine.U2D.PixelPerfectCamera));
+		go.transform.position = at;
+		go.SetActive (false);
+		var cam = go.AddComponent<CustomCamera2D> ();
+		cam.Bounds = backdrop;
+		cam.targetIsPlayer = false;
+		go.SetActive (true);
+		return cam;
+	}
+
+	[Fact]
+	public void J_Camera2D ()
+	{
+		KickStarter.CreateGameEngine ();
+		Engine.SetScreen (2560, 1080);
+		int changes = 0;
+		EventManager.Delegate_NoParameters count = () => changes++;
+		CustomCamera2D.OnAspectChanged += count;
+		try
+		{
+			var cam = MakeCamera2D (new Vector3 (10f, -5f, -10f));
+			Engine.Frame ();
+
+			// The scroll texture takes the backdrop's size, and the camera is held within it.
+			var scroll = Cameras.GetCamScroll ();
+			Assert.Equal (new Vector2 (960f, 540f), new Vector2 (scroll.targetTexture.width, scroll.targetTexture.height));
+			Assert.Equal (2.7f, scroll.orthographicSize, 4);
+			Assert.Equal (new Vector3 (9.6f, 5.4f, 1f), scroll.GetComponentInChildren<MeshRenderer> ().transform.localScale);
+			Assert.Equal (32, Cameras.GetCamRender ().targetTexture.depth);
+			Assert.Equal (new Vector2 (2.4f, -1.35f), (Vector2)cam.transform.position);
+
+			Assert.Equal (1, changes);
+			Assert.True (CustomCamera2D.IsAspectWiderThan16by9 ());
+			Assert.Equal (new Vector2 (640f, 270f), CustomCamera2D.GetActualSize ());
+
+			Engine.SetScreen (1024, 768);
+			Engine.Frame ();
+			Assert.Equal (2, changes);
+			Assert.True (CustomCamera2D.IsAspectNarrowerThan16by9 ());
+			Assert.Equal (new Vector2 (480f, 360f), CustomCamera2D.GetActualSize ());
+			Engine.SetScreen (1920, 1080);
+			Engine.Frame ();
+			Assert.Equal (new Vector2 (480f, 270f), CustomCamera2D.GetActualSize ());
+		}
+		finally
+		{
+			CustomCamera2D.OnAspectChanged -= count;
+		}
+	}
+
+	[Fact]
+	public void J_AspectBranch ()
+	{
+		KickStarter.CreateGameEngine ();
+		MakeCamera2D (Vector3.zero);
+		var check = ScriptableObject.CreateInstance<ActionAspectSwitch> ();
+		var outputs = new List<int> ();
+		foreach (var size in new[] { (1024, 768), (1280, 800), (1920, 1080), (2520, 1080), (1440, 960), (2560, 1080), (1366, 768) })
+		{
+			Engine.SetScreen (size.Item1, size.Item2);
+			Engine.Frame ();
+			outputs.Add (Branch (check));
+		}
+		Assert.Equal (new[] { 0, 1, 2, 3, 4, 5, 2 }, outputs);
+	}
+	[Fact]
+	public void J_NoteQueries ()
+	{
+		KickStarter.CreateGameEngine ();
+		var notebook = new GameObject ("GameEngine").AddComponent<Notebook> ();
+		var kathy = new GameObject ("Kathy").AddComponent<Player> ();
+		var debra = new GameObject ("Debra").AddComponent<NPC> ();
+		debra.gameObject.AddComponent<ConstantID> ().constantID = 7;
+		Notebook.Clues.Clear ();
+		Notebook.PhoneNumbers.Clear ();
+		Notebook.GreyedOutClues.Clear ();
+		try
+		{
+			Notebook.Clues.Add (eClue.Soothsayer);
+			Notebook.PhoneNumbers.Add (ePhoneNumber.JohnTaylor);
+			var available = ScriptableObject.CreateInstance<ActionIsNoteAvailable> ();
+			available.Note = "Soothsayer";
+			Assert.Equal (0, Branch (available, 2));
+			available.Note = "JaneDoe";
+			Assert.Equal (1, Branch (available, 2));
+			available.bIsNumber = true;
+			available.Number = "JohnTaylor";
+			Assert.Equal (0, Branch (available, 2));
+
+			// Spoken: the clue is greyed out for that character (by its ConstantID).
+			notebook.SetGreyedOut (eClue.JaneDoe, 7, true);
+			var spoken = ScriptableObject.CreateInstance<ActionNoteHasSpoken> ();
+			spoken.Note = "JaneDoe";
+			spoken.ChosenCharacter = debra;
+			Assert.Equal (0, Branch (spoken, 2));
+			spoken.Note = "Soothsayer";
+			Assert.Equal (1, Branch (spoken, 2));
+
+			// No dialogue in the notebook: not open.
+			var open = ScriptableObject.CreateInstance<ActionIsNotebookOpen> ();
+			Assert.Equal (1, Branch (open, 2));
+
+			// The switch takes the note named by the list's first parameter; an unlisted one goes out past the notes.
+			var choose = ScriptableObject.CreateInstance<ActionNotebookSwitch> ();
+			var list = MakeList ("Switch", choose);
+			var marks = new List<Mark> ();
+			for (int i = 0; i < 2; i++)
+			{
+				marks.Add (ScriptableObject.CreateInstance<Mark> ());
+				list.actions.Add (marks[i]);
+			}
+			choose.endings[0] = new ActionEnd (marks[0], list.actions);
+			choose.endings.Add (new ActionEnd (marks[1], list.actions));
+			list.useParameters = true;
+			list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.String, stringValue = "Soothsayer" });
+			list.Interact ();
+			list.GetParameter (0).stringValue = "JaneDoe";
+			list.Interact ();
+			Assert.Equal (new[] { 1, 1 }, marks.ConvertAll (m => m.Runs));
+		}
+		finally
+		{
+			Notebook.Clues.Clear ();
+			Notebook.PhoneNumbers.Clear ();
+			Notebook.GreyedOutClues.Clear ();
+		}
+	}
+	// An element of the menu, with a UI object named after it (under the menu's canvas) carrying the given components.
+	static GameObject AddUI (Menu menu, MenuElement element, string title, params Type[] ui)
+	{
+		var go = new GameObject (title, typeof (RectTransform));
+		go.transform.SetParent (menu.canvas.transform);
+		foreach (Type t in ui)
+		{
+			go.AddComponent (t);
+		}
+		element.title = title;
+		menu.elements.Add (element);
+		return go;
+	}
+
+	// The notebook as a scene has it: the Notebook on the GameEngine object; the "Notebook" menu (tabs, paging, inquiry button, background)
+	// whose canvas holds its sizing, tabs and inquiry parts; the "Portraits" and "Subtitles" menus; the hotspot highlights. The menu starts on.
+	static Notebook MakeNotebook (float fade = 0f)
+	{
+		var menu = MakeMenu ("Notebook", fade);
+		var canvas = new GameObject ("NotebookCanvas", typeof (RectTransform));
+		canvas.SetActive (false);
+		menu.canvas = canvas.AddComponent<Canvas> ();
+		foreach (string name in new[] { "CluesTab", "ContactsTab", "TasksTab", "btnNoteLeft", "btnNoteRight", "HotspotInquiry" })
+		{
+			var button = ScriptableObject.CreateInstance<MenuButton> ();
+			// The paging arrows stay on screen when hidden, only not clickable (their sizing reads their images).
+			if (name.StartsWith ("btnNote"))
+			{
+				button.uiSelectableHideStyle = UISelectableHideStyle.DisableInteractability;
+			}
+			var ui = AddUI (menu, button, name, typeof (UnityEngine.UI.Image), typeof (CustomButton));
+			new GameObject ("Arrow", typeof (RectTransform), typeof (UnityEngine.UI.Image)).transform.SetParent (ui.transform);
+		}
+		var background = AddUI (menu, ScriptableObject.CreateInstance<MenuPanel> (), "NotebookBackground", typeof (UnityEngine.UI.Image));
+		var inquiryButton = canvas.transform.Find ("HotspotInquiry").GetComponent<CustomButton> ();
+		inquiryButton.targetGraphic = inquiryButton.GetComponent<UnityEngine.UI.Image> ();
+		canvas.AddComponent<Variables> ();
+		canvas.AddComponent<NotebookSizing> ();
+		canvas.AddComponent<NotebookTabs> ();
+		var inquiry = canvas.AddComponent<HotspotInquiryMode> ();
+		inquiry.toDisableOnInquiry = background.GetComponent<UnityEngine.UI.Image> ();
+		inquiry.inquiryButton = inquiryButton;
+		inquiry.images = canvas.AddComponent<HotspotInquiryImages> ();
+		var slider = canvas.AddComponent<AnimatedRectTransformMove> ();
+		slider.TargetTransform = background.GetComponent<RectTransform> ();
+		slider.EndPosition = inquiryButton.GetComponent<RectTransform> ();
+		inquiry.notebookSlider = slider;
+		menu.TurnOn (false);
+
+		var portraits = MakeMenu ("Portraits");
+		var portraitCanvas = new GameObject ("PortraitsCanvas", typeof (RectTransform));
+		portraits.canvas = portraitCanvas.AddComponent<Canvas> ();
+		AddUI (portraits, ScriptableObject.CreateInstance<MenuGraphic> (), "PortraitLeft", typeof (UnityEngine.UI.Image));
+		AddUI (portraits, ScriptableObject.CreateInstance<MenuGraphic> (), "PortraitRight", typeof (UnityEngine.UI.Image));
+		var faces = portraitCanvas.AddComponent<Portraits> ();
+		faces.m_LeftPortraitRoot = portraitCanvas.AddComponent<CanvasGroup> ();
+		faces.m_RightPortraitRoot = new GameObject ("Right").AddComponent<CanvasGroup> ();
+		new GameObject ("Highlights").AddComponent<HotspotHighlightsSwitcher> ();
+		MakeMenu ("Subtitles");
+		return new GameObject ("GameEngine").AddComponent<Notebook> ();
+	}
+
+	// A list run in the background (the game stays in its normal state, where the hotspot highlights are left alone).
+	static Cutscene Background (string name, AC.Action step)
+	{
+		var list = MakeList (name, step);
+		list.actionListType = ActionListType.RunInBackground;
+		return list;
+	}
+
+	[Fact]
+	public void J_NoteEdit ()
+	{
+		KickStarter.CreateGameEngine ();
+		new GameObject ("Kathy").AddComponent<Player> ();
+		var notebook = MakeNotebook ();
+		var popupStep = ScriptableObject.CreateInstance<Mark> ();
+		notebook.NotePopupActionList = ScriptableObject.CreateInstance<ActionListAsset> ();
+		notebook.NotePopupActionList.actions.Add (popupStep);
+		notebook.NotePopupActionList.actionListType = ActionListType.RunInBackground;
+		Notebook.Clues.Clear ();
+		Notebook.PhoneNumbers.Clear ();
+		try
+		{
+			var add = ScriptableObject.CreateInstance<ActionAddNote> ();
+			add.Note = "Soothsayer";
+			add.showPopup = true;
+			Background ("Add", add).Interact ();
+			Assert.Equal (new[] { eClue.Soothsayer }, Notebook.Clues.All);
+			Assert.Equal (1, popupStep.Runs);
+
+			var replace = ScriptableObject.CreateInstance<ActionReplaceNote> ();
+			replace.NoteOld = "Soothsayer";
+			replace.NoteNew = "JaneDoe";
+			Background ("Replace", replace).Interact ();
+			Assert.Equal (new[] { eClue.JaneDoe }, Notebook.Clues.All);
+			Assert.Equal (new[] { eClue.Soothsayer }, Notebook.Clues.Removed);
+
+			var remove = ScriptableObject.CreateInstance<ActionRemoveNote> ();
+			remove.Note = "JaneDoe";
+			Background ("Remove", remove).Interact ();
+			Assert.Empty (Notebook.Clues.All);
+
+			// A number once removed is not added again.
+			var number = ScriptableObject.CreateInstance<ActionAddNote> ();
+			number.bIsNumber = true;
+			number.Number = "JohnTaylor";
+			var addNumber = Background ("AddNumber", number);
+			addNumber.Interact ();
+			Assert.Equal (new[] { ePhoneNumber.JohnTaylor }, Notebook.PhoneNumbers.All);
+			var dropNumber = ScriptableObject.CreateInstance<ActionRemoveNote> ();
+			dropNumber.bIsNumber = true;
+			dropNumber.Number = "JohnTaylor";
+			Background ("DropNumber", dropNumber).Interact ();
+			addNumber.Interact ();
+			Assert.Empty (Notebook.PhoneNumbers.All);
+			Assert.Equal (1, popupStep.Runs);
+		}
+		finally
+		{
+			Notebook.Clues.Clear ();
+			Notebook.PhoneNumbers.Clear ();
+		}
+	}
+	[Fact]
+	public void J_NotebookOpenClose ()
+	{
+		KickStarter.CreateGameEngine ();
+		new GameObject ("Kathy").AddComponent<Player> ();
+		var debra = new GameObject ("Debra").AddComponent<NPC> ();
+		var notebook = MakeNotebook (0.25f);
+		var menu = PlayerMenus.GetMenuWithName ("Notebook");
+
+		// Open on the tasks page and wait until it is on.
+		var open = ScriptableObject.CreateInstance<ActionOpenNotebook> ();
+		open.m_bShowTasks = true;
+		open.willWait.Value = true;
+		var openList = Background ("Open", open);
+		openList.Interact ();
+		Assert.Equal (eNoteType.Task, Notebook.CurrentPage);
+		Assert.True (menu.IsOn ());
+		Assert.False (Notebook.OnlyShowActivePage);
+
+		// Closing waits for the fade out.
+		var hide = ScriptableObject.CreateInstance<ActionNotebookHide> ();
+		hide.willWait.Value = true;
+		var hideList = Background ("Hide", hide);
+		hideList.Interact ();
+		Engine.Frames (6);
+		Assert.True (hideList.AreActionsRunning ());
+		Assert.True (Engine.RunUntil (() => !hideList.AreActionsRunning (), 30));
+		Assert.True (menu.IsOff ());
+
+		// For a character: the clues, only that page.
+		open.m_bShowTasks = false;
+		open.DialogChar.Object = debra;
+		openList.Interact ();
+		Assert.Equal (eNoteType.Clue, Notebook.CurrentPage);
+		Assert.Same (debra, notebook.GetDialogChar ());
+		Assert.True (Notebook.OnlyShowActivePage);
+		hideList.Interact ();
+		Assert.True (Engine.RunUntil (() => menu.IsOff (), 30));
+
+		// The inquiry alone, then hidden again.
+		var inquiry = ScriptableObject.CreateInstance<ActionHotspotInquiry> ();
+		inquiry.DialogChar.Object = debra;
+		var inquiryList = Background ("Inquiry", inquiry);
+		inquiryList.Interact ();
+		Assert.True (Notebook.OnlyShowInquiry);
+		Assert.True (Notebook.IsInInquiryMode);
+		Assert.True (menu.IsOn ());
+		inquiry.showInquiry = false;
+		inquiryList.Interact ();
+		Assert.False (Notebook.OnlyShowInquiry);
+		Assert.False (Notebook.IsInInquiryMode);
+		Assert.True (Engine.RunUntil (() => menu.IsOff (), 30));
 	}
 }

@@ -567,7 +567,7 @@ public class Part1Tests : EngineTest
 		Assert.Equal ("U", list.GetParameter (1).stringValue);
 	}
 
-	[Fact (Skip = "src fault: ActionsTree.GenerateTree (faults.md)")]
+	[Fact]
 	public void J_ActionsTree ()
 	{
 		var a = ScriptableObject.CreateInstance<Count> ();
@@ -650,7 +650,7 @@ public class Part1Tests : EngineTest
 		Assert.Equal ("No AL or SceneAL set for CallAL Empty", Assert.Throws<Exception> (() => empty.Call ()).Message);
 	}
 
-	[Fact (Skip = "stub fault: Component.name (faults.md)")]
+	[Fact]
 	public void J_IdleNavCheck ()
 	{
 		KickStarter.CreateGameEngine ();
@@ -723,7 +723,7 @@ public class Part1Tests : EngineTest
 		protected override List<MusicStorage> Storages => Tracks;
 	}
 
-	[Fact (Skip = "stub fault: Component.name (faults.md)")]
+	[Fact]
 	public void J_Soundtrack ()
 	{
 		string folder = System.IO.Path.Combine (Application.streamingAssetsPath, "music");
@@ -1230,5 +1230,125 @@ public class Part1Tests : EngineTest
 		altar.LoadPart (1);
 		Assert.True (altar.ArePiecesInCorrectOrder ());
 		Assert.Equal (new Vector3 (20f, 1f, 0f), pieces[2].transform.localPosition);
+	}
+
+	[Fact]
+	public void J_ProceduralMotion ()
+	{
+		var chest = new GameObject ("Chest").transform;
+		chest.localPosition = new Vector3 (3f, 1f, 0f);
+		var bob = chest.gameObject.AddComponent<BreathingBob> ();
+		bob.Amplitude = 0.2f;
+		bob.Frequency = 1f;
+		var lamp = new GameObject ("Lamp").transform;
+		lamp.localPosition = new Vector3 (5f, 5f, 0f);
+		var shake = lamp.gameObject.AddComponent<AnimateShaking> ();
+		shake.Strength = 2f;
+		// Off the whole numbers, where the noise is always 0.
+		shake.Frequency = 0.37f;
+		shake.FrameLockedTime = true;
+
+		Engine.Frame (0.25f - Time.time);
+		// A quarter of a 1 Hz breath: the top of the bob.
+		Assert.Equal (new Vector3 (3f, 1.2f, 0f), chest.localPosition);
+
+		// The shake stays within 0.1 x Strength and moves only at 10 steps a second.
+		var seen = new HashSet<Vector3> ();
+		for (int i = 0; i < 25; i++)
+		{
+			Engine.Frame (0.02f);
+			Assert.InRange (lamp.localPosition.x, 4.8f, 5.2f);
+			Assert.InRange (lamp.localPosition.y, 4.8f, 5.2f);
+			seen.Add (lamp.localPosition);
+		}
+		Assert.InRange (seen.Count, 4, 6);
+		shake.Stop ();
+		Vector3 stopped = lamp.localPosition;
+		Engine.Frames (10, 0.05f);
+		Assert.Equal (stopped, lamp.localPosition);
+	}
+
+	[Fact]
+	public void J_ProceduralMotion_SwayAndBirdNoise ()
+	{
+		var boatObject = new GameObject ("Boat");
+		boatObject.transform.position = new Vector3 (0f, 2f, 0f);
+		var boat = boatObject.AddComponent<VehicleSway> ();
+		boat.Strength = 3f;
+		var bird = new GameObject ("Bird");
+		bird.transform.localPosition = new Vector3 (1f, 1f, 0f);
+		bird.AddComponent<SpriteRenderer> ();
+		bird.AddComponent<BirdPositionNoise> ().Strength = 0.5f;
+
+		var boatSeen = new HashSet<float> ();
+		for (int i = 0; i < 50; i++)
+		{
+			Engine.Frame (0.02f);
+			Assert.Equal (2f, boat.transform.position.y);
+			Assert.InRange (boat.transform.position.x, -3f, 3f);
+			boatSeen.Add (boat.transform.position.x);
+			Assert.InRange (bird.transform.localPosition.x, 0.5f, 1.5f);
+			Assert.InRange (bird.transform.localPosition.y, 0.5f, 1.5f);
+		}
+		// Ten steps a second over one second.
+		Assert.InRange (boatSeen.Count, 9, 11);
+		Assert.NotEqual (new Vector3 (1f, 1f, 0f), bird.transform.localPosition);
+	}
+
+	[Fact]
+	public void J_RectSlide ()
+	{
+		var panel = new GameObject ("Panel", typeof (RectTransform)).GetComponent<RectTransform> ();
+		var end = new GameObject ("End", typeof (RectTransform)).GetComponent<RectTransform> ();
+		end.anchoredPosition = new Vector2 (100f, 0f);
+		var host = new GameObject ("Slide");
+		host.SetActive (false);
+		var slide = host.AddComponent<AnimatedRectTransformMove> ();
+		slide.TargetTransform = panel;
+		slide.EndPosition = end;
+		host.SetActive (true);
+
+		slide.MoveOut (1f);
+		Engine.Frame (0.25f);
+		// DoubleSmoothStep01 (0.25) = smoothstep (smoothstep (0.25)).
+		Assert.Equal (6.5613f, panel.anchoredPosition.x, 2);
+		Engine.Frame (0.25f);
+		Assert.Equal (50f, panel.anchoredPosition.x, 2);
+		Engine.Frames (3, 0.25f);
+		Assert.Equal (new Vector2 (100f, 0f), panel.anchoredPosition);
+
+		// From half way back, the move in takes the remaining half.
+		panel.anchoredPosition = new Vector2 (50f, 0f);
+		slide.MoveIn ();
+		Engine.Frames (3, 0.2f);
+		Assert.Equal (Vector2.zero, panel.anchoredPosition);
+
+		host.SetActive (false);
+		slide.MoveOutInstant ();
+		slide.MoveIn ();
+		Assert.Equal (Vector2.zero, panel.anchoredPosition);
+	}
+
+	[Fact]
+	public void J_AnimatorFPS ()
+	{
+		var sprite = new GameObject ("Sprite");
+		sprite.SetActive (false);
+		var animator = sprite.AddComponent<Animator> ();
+		animator.runtimeAnimatorController = Engine.AnimatorController ("Flag", Engine.Clip ("Wave", 1f, true));
+		sprite.AddComponent<SpriteRenderer> ();
+		var rate = sprite.AddComponent<AnimatorFrameRate> ();
+		rate.SetShaderTime = true;
+		sprite.SetActive (true);
+		Assert.False (animator.enabled);
+
+		Engine.Frames (5, 0.05f);
+		// 0.25 s at 10 frames a second: two steps of 0.1.
+		Assert.Equal (0.2f, animator.GetCurrentAnimatorStateInfo (0).normalizedTime, 3);
+		Assert.Equal (0.2f, sprite.GetComponent<SpriteRenderer> ().material.GetFloat ("_ExternalTime"), 3);
+		Engine.Frame (0.04f);
+		Assert.Equal (0.2f, animator.GetCurrentAnimatorStateInfo (0).normalizedTime, 3);
+		Engine.Frame (0.02f);
+		Assert.Equal (0.3f, animator.GetCurrentAnimatorStateInfo (0).normalizedTime, 3);
 	}
 }

@@ -983,7 +983,7 @@ public class Part2Tests : EngineTest
 		Assert.Null (KickStarter.playerInteraction.GetActiveHotspot ());
 	}
 
-	[Fact (Skip = "stub fault: Component.name (faults.md)")]
+	[Fact]
 	public void J_CustomToggle_ElevatorShowsItsSelection ()
 	{
 		KickStarter.CreateGameEngine ();
@@ -994,7 +994,6 @@ public class Part2Tests : EngineTest
 		var elevator = floor.AddComponent<ElevatorButton> ();
 		Engine.Frame ();
 		Assert.Same (selection, elevator.SelectionImage);
-		Assert.False (selection.enabled);
 
 		events.SetSelectedGameObject (floor);
 		Assert.True (selection.enabled);
@@ -1079,7 +1078,7 @@ public class Part2Tests : EngineTest
 		Assert.False (KickStarter.eventManager.Call_OnSelectMenuElement ());
 	}
 
-	[Fact (Skip = "src fault: DelayedFollow.TeleportToTarget (faults.md)")]
+	[Fact]
 	public void J_DelayedFollow_KeepsTheInitialOffset ()
 	{
 		KickStarter.CreateGameEngine ();

@@ -47,13 +47,13 @@ namespace AC
 				m_CharDir = CharDirection.Down;
 			}
 			
-			m_RunTimeChar.SetShadowVisibility (true);
-			m_RunTimeChar.SetLookDirection(CameraExtensions.GetLookVector(m_CharDir), true);
+			m_ActualRuntimeChar.SetShadowVisibility (true);
+			m_ActualRuntimeChar.SetLookDirection(CameraExtensions.GetLookVector(m_CharDir), true);
 
-			m_RunTimeChar.charState = CharState.Idle;
-			m_RunTimeChar._Update ();
+			m_ActualRuntimeChar.charState = CharState.Idle;
+			m_ActualRuntimeChar._Update ();
 
-			SpriteRenderer actualCharSprite = m_RunTimeChar.GetComponentInChildren<SpriteRenderer>();
+			SpriteRenderer actualCharSprite = m_ActualRuntimeChar.GetComponentInChildren<SpriteRenderer>();
 			if (actualCharSprite)
 				actualCharSprite.flipX = false;
 

@@ -466,6 +466,13 @@ namespace AC
 
         protected virtual void ApplyVisibility()
         {
+            // DisableInteractability keeps the UI object shown and only stops it taking input.
+            Selectable selectable = uiSelectableHideStyle == UISelectableHideStyle.DisableInteractability ? GetSelectable(0) : null;
+            if (selectable != null)
+            {
+                selectable.interactable = isVisible;
+                return;
+            }
             foreach (GameObject g in UIObjects())
             {
                 if (g != null && g.activeSelf != isVisible) g.SetActive(isVisible);
@@ -578,6 +585,9 @@ namespace AC
         public bool doFade;
         public string switchMenuTitle = "";
         public int shiftAmount = 1;
+        /** The inventory box an OffsetElementSlot button shifts (empty: the menu's first), and which way. */
+        public string inventoryBoxTitle = "";
+        public AC_ShiftInventory shiftInventory = AC_ShiftInventory.ShiftPrevious;
         public Text uiText;
         /** Game-added: the label colour. */
         public Color TextColor { get { return uiText != null ? uiText.color : Color.white; } set { if (uiText != null) uiText.color = value; } }
@@ -610,6 +620,12 @@ namespace AC
         public override void ProcessClick(Menu _menu, int _slot, MouseState _mouseState)
         {
             if (!isClickable) return;
+            // The box is shifted before the click is told of, so listeners see the new offset.
+            if (buttonClickType == AC_ButtonClickType.OffsetElementSlot && _menu != null)
+            {
+                MenuInventoryBox box = (MenuInventoryBox)_menu.elements.Find(e => e is MenuInventoryBox && (inventoryBoxTitle == "" || e.title == inventoryBoxTitle));
+                if (box != null) box.Shift(shiftInventory, shiftAmount);
+            }
             base.ProcessClick(_menu, _slot, _mouseState);
             switch (buttonClickType)
             {

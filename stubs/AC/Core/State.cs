@@ -269,7 +269,8 @@ namespace AC
             return MouseState.Normal;
         }
 
-        public DragState GetDragState() { return dragState; }
+        /** Dragging an inventory item while one is held (the game treats a held item as dragged, see DragFile). */
+        public DragState GetDragState() { return IsInvItemActive() ? DragState.Inventory : dragState; }
 
         public bool IsInvItemActive() { return KickStarter.runtimeInventory != null && KickStarter.runtimeInventory.SelectedItem != null; }
     }
