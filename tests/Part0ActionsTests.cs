@@ -83,16 +83,9 @@ public class Part0ActionsTests : EngineTest
 	// A menu on its own canvas whose element's UI object (named after it) carries the given components.
 	static Menu MakeMenuWith (string title, MenuElement element, params Type[] ui)
 	{
-		var canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
-		var go = new GameObject (element.title, typeof (RectTransform));
-		go.transform.SetParent (canvas.transform);
-		foreach (Type t in ui)
-		{
-			go.AddComponent (t);
-		}
 		var menu = MakeMenu (title);
-		menu.canvas = canvas;
-		menu.elements.Add (element);
+		menu.canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
+		AddUI (menu, element, element.title, ui);
 		return menu;
 	}
 
@@ -1187,9 +1180,15 @@ public class Part0ActionsTests : EngineTest
 	}
 
 	// The notebook as a scene has it: the Notebook on the GameEngine object; the "Notebook" menu (tabs, paging, inquiry button, background)
-	// whose canvas holds its sizing, tabs and inquiry parts; the "Portraits" and "Subtitles" menus; the hotspot highlights. The menu starts on.
+	// whose canvas holds its sizing, tabs and inquiry parts; the "Portraits" and "Subtitles" menus; the hotspot highlights; the characters' portraits. The menu starts on.
 	static Notebook MakeNotebook (float fade = 0f)
 	{
+		// The notebook's statics as a new game has them (other tests may have left them set).
+		Notebook.OnlyShowActivePage = Notebook.OnlyShowInquiry = false;
+		foreach (AC.Char c in UnityEngine.Object.FindObjectsOfType<AC.Char> ())
+		{
+			c.portraitIcon.texture = new Texture2D (4, 4);
+		}
 		var menu = MakeMenu ("Notebook", fade);
 		var canvas = new GameObject ("NotebookCanvas", typeof (RectTransform));
 		canvas.SetActive (false);
@@ -1209,7 +1208,8 @@ public class Part0ActionsTests : EngineTest
 		var inquiryButton = canvas.transform.Find ("HotspotInquiry").GetComponent<CustomButton> ();
 		inquiryButton.targetGraphic = inquiryButton.GetComponent<UnityEngine.UI.Image> ();
 		canvas.AddComponent<Variables> ();
-		canvas.AddComponent<NotebookSizing> ();
+		var sizing = canvas.AddComponent<NotebookSizing> ();
+		sizing.arrowSpriteRegular = sizing.arrowSpriteBig = sizing.xSpriteRegular = sizing.xSpriteBig = MakeSprite ("Arrow");
 		canvas.AddComponent<NotebookTabs> ();
 		var inquiry = canvas.AddComponent<HotspotInquiryMode> ();
 		inquiry.toDisableOnInquiry = background.GetComponent<UnityEngine.UI.Image> ();
@@ -1305,7 +1305,7 @@ public class Part0ActionsTests : EngineTest
 		var notebook = MakeNotebook (0.25f);
 		var menu = PlayerMenus.GetMenuWithName ("Notebook");
 
-		// Open on the tasks page and wait until it is on.
+		// On the tasks page, waiting until it is on.
 		var open = ScriptableObject.CreateInstance<ActionOpenNotebook> ();
 		open.m_bShowTasks = true;
 		open.willWait.Value = true;
@@ -1314,6 +1314,15 @@ public class Part0ActionsTests : EngineTest
 		Assert.Equal (eNoteType.Task, Notebook.CurrentPage);
 		Assert.True (menu.IsOn ());
 		Assert.False (Notebook.OnlyShowActivePage);
+
+		// For a character: the clues, only that page.
+		open.m_bShowTasks = false;
+		open.DialogChar.Object = debra;
+		openList.Interact ();
+		Assert.Equal (eNoteType.Clue, Notebook.CurrentPage);
+		Assert.Same (debra, notebook.GetDialogChar ());
+		Assert.True (Notebook.OnlyShowActivePage);
+		Assert.True (Notebook.IsInDialog);
 
 		// Closing waits for the fade out.
 		var hide = ScriptableObject.CreateInstance<ActionNotebookHide> ();
@@ -1324,29 +1333,34 @@ public class Part0ActionsTests : EngineTest
 		Assert.True (hideList.AreActionsRunning ());
 		Assert.True (Engine.RunUntil (() => !hideList.AreActionsRunning (), 30));
 		Assert.True (menu.IsOff ());
+		Assert.False (Notebook.IsInDialog);
+	}
 
-		// For a character: the clues, only that page.
-		open.m_bShowTasks = false;
-		open.DialogChar.Object = debra;
-		openList.Interact ();
-		Assert.Equal (eNoteType.Clue, Notebook.CurrentPage);
-		Assert.Same (debra, notebook.GetDialogChar ());
-		Assert.True (Notebook.OnlyShowActivePage);
-		hideList.Interact ();
-		Assert.True (Engine.RunUntil (() => menu.IsOff (), 30));
-
-		// The inquiry alone, then hidden again.
+	[Fact]
+	public void J_NotebookOpenClose_InquiryOnly ()
+	{
+		KickStarter.CreateGameEngine ();
+		new GameObject ("Kathy").AddComponent<Player> ();
+		var debra = new GameObject ("Debra").AddComponent<NPC> ();
+		var notebook = MakeNotebook ();
+		var menu = PlayerMenus.GetMenuWithName ("Notebook");
+		var background = (MenuPanel)menu.GetElementWithName ("NotebookBackground");
 		var inquiry = ScriptableObject.CreateInstance<ActionHotspotInquiry> ();
 		inquiry.DialogChar.Object = debra;
-		var inquiryList = Background ("Inquiry", inquiry);
-		inquiryList.Interact ();
+		var list = Background ("Inquiry", inquiry);
+
+		list.Interact ();
 		Assert.True (Notebook.OnlyShowInquiry);
 		Assert.True (Notebook.IsInInquiryMode);
+		Assert.Same (debra, notebook.GetDialogChar ());
+		Assert.False (background.panel.enabled);
 		Assert.True (menu.IsOn ());
+
 		inquiry.showInquiry = false;
-		inquiryList.Interact ();
+		list.Interact ();
 		Assert.False (Notebook.OnlyShowInquiry);
 		Assert.False (Notebook.IsInInquiryMode);
-		Assert.True (Engine.RunUntil (() => menu.IsOff (), 30));
+		Assert.Null (notebook.GetDialogChar ());
+		Assert.True (menu.IsOff ());
 	}
 }

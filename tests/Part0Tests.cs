@@ -238,4 +238,47 @@ public class Part0Tests : EngineTest
 		var parameters = new List<ActionParameter> { new ActionParameter (4) { parameterType = ParameterType.String, stringValue = "Walk" } };
 		Assert.Equal (0, RunBranch (check, 2, parameters));
 	}
+
+	[Fact]
+	public void J_Achievements ()
+	{
+		Engine.Frame ();
+		var store = new GameObject ("Persistent");
+		store.SetActive (false);
+		store.AddComponent<PersistentDataHandler> ().linkedAchievements = new PersistentDataHandler.LinkedAchievements[0];
+		store.SetActive (true);
+		try
+		{
+			PersistentDataHandler.AchievementData = 1u << 3;
+			PersistentDataHandler.AchievementData2 = 0u;
+			PersistentDataHandler.AchievementData3 = 0u;
+			var check = ScriptableObject.CreateInstance<ActionIsAchievementUnlocked> ();
+			check.achievement = 3;
+			Assert.Equal (0, RunBranch (check));
+			check.achievement = 4;
+			Assert.Equal (1, RunBranch (check));
+			// Achievements 32 to 63 live in the second word.
+			check.achievement = 40;
+			Assert.Equal (1, RunBranch (check));
+			PersistentDataHandler.AchievementData2 = 1u << 8;
+			Assert.Equal (0, RunBranch (check));
+
+			var unlock = ScriptableObject.CreateInstance<ActionUnlockAchievement> ();
+			unlock.Identifier = "2FinishDay2";
+			var log = CaptureLog ();
+			MakeList ("Unlock", unlock, ScriptableObject.CreateInstance<ActionAchievementDisplay> ()).Interact ();
+			Assert.Equal ((1u << 3) | (1u << 1), PersistentDataHandler.AchievementData);
+			Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));
+			Assert.Contains ("This platform has no achievements screen to show.", log);
+
+			unlock.bResetUnlock = true;
+			MakeList ("Lock", unlock).Interact ();
+			Assert.Equal (1u << 3, PersistentDataHandler.AchievementData);
+			Assert.Equal (0, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));
+		}
+		finally
+		{
+			PersistentDataHandler.AchievementData = PersistentDataHandler.AchievementData2 = PersistentDataHandler.AchievementData3 = 0u;
+		}
+	}
 }

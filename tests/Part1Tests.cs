@@ -125,7 +125,7 @@ public class Part1Tests : EngineTest
 		public int Hides;
 		public bool IsAnimating { get; private set; }
 		public float ElapsedNormalized => Elapsed;
-		public void PreWarm (float offsetNormalized) { }
+		public void PreWarm (float offsetNormalized) { Restart (); Elapsed = offsetNormalized; }
 		public void Restart () { IsAnimating = true; Elapsed = 0f; }
 		public void Hide () { Hides++; }
 
@@ -170,6 +170,35 @@ public class Part1Tests : EngineTest
 
 		animator.enabled = false;
 		Assert.All (children, c => Assert.Equal (1, c.Hides));
+	}
+
+	[Fact]
+	public void J_AnimPool_PreWarmSpreadsTheStarts ()
+	{
+		var pool = new GameObject ("Pool");
+		var children = new List<Animated> ();
+		for (int i = 0; i < 3; i++)
+		{
+			var child = new GameObject ("Bird" + i);
+			child.transform.SetParent (pool.transform);
+			children.Add (child.AddComponent<Animated> ());
+		}
+		pool.SetActive (false);
+		var animator = pool.AddComponent<AnimatedObjectsPool> ();
+		animator.MaxNumberOfAnimating = 2;
+		animator.ShouldPreWarm = true;
+		animator.PrewarmOffset = 0.1f;
+		int prewarmed = 0;
+		animator.OnPrewarmed += () => prewarmed++;
+		pool.SetActive (true);
+		Engine.Frame ();
+
+		// Two start part way through, 1/2 apart; the one left over is hidden.
+		var running = children.FindAll (c => c.IsAnimating);
+		Assert.Equal (2, running.Count);
+		Assert.Equal (new[] { 0.1f, 0.6f }, running.ConvertAll (c => (float) Math.Round (c.Elapsed, 1)).OrderBy (e => e));
+		Assert.Equal (1, children.Find (c => !c.IsAnimating).Hides);
+		Assert.Equal (1, prewarmed);
 	}
 
 	[Fact]
@@ -648,6 +677,34 @@ public class Part1Tests : EngineTest
 
 		var empty = new GameObject ("Empty").AddComponent<CallAL> ();
 		Assert.Equal ("No AL or SceneAL set for CallAL Empty", Assert.Throws<Exception> (() => empty.Call ()).Message);
+	}
+
+	// A step that holds its list for a second.
+	class Hold : AC.Action
+	{
+		public override float Run ()
+		{
+			isRunning = !isRunning;
+			return isRunning ? 1f : 0f;
+		}
+	}
+
+	[Fact]
+	public void J_CallAL_EndsTheAssetsRunningCopy ()
+	{
+		KickStarter.CreateGameEngine ();
+		var asset = ScriptableObject.CreateInstance<ActionListAsset> ();
+		asset.actions.Add (ScriptableObject.CreateInstance<Hold> ());
+		var call = new GameObject ("Bell").AddComponent<CallAL> ();
+		call.ALToRun = asset;
+		int Running () => KickStarter.actionListAssetManager.activeLists.FindAll (a => a.actionListAsset == asset && a.IsRunning ()).Count;
+
+		call.Call ();
+		call.Call ();
+		Assert.Equal (1, Running ());
+		asset.canRunMultipleInstances = true;
+		call.Call ();
+		Assert.Equal (2, Running ());
 	}
 
 	[Fact]
@@ -1350,5 +1407,372 @@ public class Part1Tests : EngineTest
 		Assert.Equal (0.2f, animator.GetCurrentAnimatorStateInfo (0).normalizedTime, 3);
 		Engine.Frame (0.02f);
 		Assert.Equal (0.3f, animator.GetCurrentAnimatorStateInfo (0).normalizedTime, 3);
+	}
+
+	[Fact]
+	public void J_AndreaVent ()
+	{
+		KickStarter.CreateGameEngine ();
+		var turning = new GVar (1) { label = "IsKathyTurningValve", type = VariableType.Boolean };
+		MakeLocals (turning, new GVar (2) { label = "AndreaHit", type = VariableType.Boolean }, new GVar (3) { label = "AndreaAttacking", type = VariableType.Boolean });
+		Vent MakeVent (string name)
+		{
+			var ventObject = new GameObject (name);
+			ventObject.SetActive (false);
+			var vent = ventObject.AddComponent<Vent> ();
+			vent.PreSteam = new GameObject (name + "Steam").AddComponent<ParticleSystem> ();
+			ventObject.AddComponent<AC_Trigger> ();
+			ventObject.SetActive (true);
+			return vent;
+		}
+		var vent1 = MakeVent ("Vent1");
+		var vent2 = MakeVent ("Vent2");
+		var andrea = new GameObject ("Andrea");
+		andrea.SetActive (false);
+		andrea.AddComponent<NPC> ();
+		var stunnable = andrea.AddComponent<StunnableCharacter> ();
+		stunnable.IsBeingHitVariableName = "AndreaHit";
+		stunnable.IsAndreaAttackingVariableName = "AndreaAttacking";
+		stunnable.MinimumStunTime = 1f;
+		var delay = andrea.AddComponent<AndreaVentDelay> ();
+		andrea.SetActive (true);
+		KickStarter.eventManager.Call_OnRunTrigger (vent1.GetComponent<AC_Trigger> (), andrea);
+		Engine.Frame ();
+
+		// On the vent, before the minimum stun time: it keeps venting.
+		Assert.True (delay.ShouldContinueVenting (vent1));
+		Assert.False (delay.ShouldContinueVenting (vent2));
+		Engine.Frames (20, 0.1f);
+		Assert.False (delay.ShouldContinueVenting (vent1));
+		// After it, only while Kathy turns the valve.
+		turning.BooleanValue = true;
+		Assert.True (delay.ShouldContinueVenting (vent1));
+	}
+
+	[Fact]
+	public void J_AspectOffset ()
+	{
+		KickStarter.CreateGameEngine ();
+		var render = new GameObject ("CamRender").AddComponent<Camera> ();
+		render.targetTexture = new RenderTexture (480, 270, 0);
+		var scroll = new GameObject ("CamScroll").AddComponent<Camera> ();
+		scroll.targetTexture = new RenderTexture (480, 270, 0);
+		new GameObject ("Scene").transform.SetParent (scroll.transform);
+		scroll.transform.GetChild (0).gameObject.AddComponent<MeshRenderer> ();
+		var backdrop = new GameObject ("Backdrop").AddComponent<SpriteRenderer> ();
+		backdrop.sprite = Sprite.Create (new Texture2D (960, 540), new Rect (0f, 0f, 960f, 540f), new Vector2 (0.5f, 0.5f));
+		var cameraObject = new GameObject ("Camera2D", typeof (Camera), typeof (UnityEngine.U2D.PixelPerfectCamera));
+		cameraObject.SetActive (false);
+		var camera = cameraObject.AddComponent<CustomCamera2D> ();
+		camera.Bounds = backdrop;
+		camera.targetIsPlayer = false;
+		cameraObject.SetActive (true);
+		var rect = new GameObject ("Journal", typeof (RectTransform)).GetComponent<RectTransform> ();
+		rect.anchoredPosition = new Vector2 (5f, 7f);
+		var handler = rect.gameObject.AddComponent<AspectHandler> ();
+		handler.rectTransform = rect;
+		handler.AspectThreshold = 1.5f;
+		handler.XOffset = 30f;
+
+		Engine.SetScreen (1920, 1080);
+		Engine.Frame ();
+		Assert.Equal (new Vector2 (0f, 7f), rect.anchoredPosition);
+		Engine.SetScreen (1024, 768);
+		Engine.Frame ();
+		Assert.Equal (new Vector2 (30f, 7f), rect.anchoredPosition);
+		Engine.SetScreen (2560, 1080);
+		Engine.Frame ();
+		Assert.Equal (new Vector2 (0f, 7f), rect.anchoredPosition);
+	}
+
+	[Fact]
+	public void J_BirdVariation ()
+	{
+		var variation = new GameObject ("Flock").AddComponent<BirdVariation> ();
+		variation.StartVariation = 1f;
+		var move = new ObjectMoveToPoint.Move { StartPosition = Vector3.zero, EndPosition = new Vector3 (10f, 0f, 0f) };
+		bool moved = false;
+		for (int i = 0; i < 10; i++)
+		{
+			var varied = variation.VariateMovement (move);
+			// Sideways only, both ends by the same amount.
+			Assert.Equal (0f, varied.StartPosition.x);
+			Assert.Equal (10f, varied.EndPosition.x);
+			Assert.InRange (varied.StartPosition.y, -1f, 1f);
+			Assert.Equal (varied.StartPosition.y, varied.EndPosition.y);
+			moved |= varied.StartPosition.y != 0f;
+		}
+		Assert.True (moved);
+
+		variation.EndVariationBasedOnStartVariation = false;
+		variation.StartVariation = 0f;
+		variation.EndVariation = 0.5f;
+		var other = variation.VariateMovement (move);
+		Assert.Equal (Vector3.zero, other.StartPosition);
+		Assert.InRange (other.EndPosition.y, -0.5f, 0.5f);
+	}
+
+	[Fact]
+	public void J_DialogueOptionStyle ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.speechManager.languages = new List<string> { "English", "Chinese" };
+		var options = new GameObject ("Options");
+		options.SetActive (false);
+		var align = options.AddComponent<AlignDialogueOptions> ();
+		align.regularFont = new Font ("Regular");
+		align.bigFont = new Font ("Big");
+		var texts = new List<VOText> ();
+		for (int i = 0; i < 2; i++)
+		{
+			var option = new GameObject ("Option" + i);
+			align.OptionButtons[i] = option.AddComponent<Button> ();
+			texts.Add (option.AddComponent<VOText> ());
+		}
+		align.OptionButtons = new[] { align.OptionButtons[0], align.OptionButtons[1] };
+		options.SetActive (true);
+
+		KickStarter.stateHandler.gameState = GameState.DialogOptions;
+		Assert.All (texts, t => Assert.Equal ("◆ ", t.Prefix));
+		Assert.All (texts, t => Assert.Equal ("Regular", t.font.name));
+		texts[0].text = "Hello";
+		Assert.Equal ("◆ Hello", texts[0].text);
+
+		// On a phone-shaped screen, the big font and square bullets.
+		KickStarter.stateHandler.gameState = GameState.Normal;
+		Application.platform = RuntimePlatform.Android;
+		Engine.SetScreen (2340, 1080);
+		KickStarter.stateHandler.gameState = GameState.DialogOptions;
+		Assert.Equal ("■ ", texts[1].Prefix);
+		Assert.Equal ("Big", texts[1].font.name);
+
+		// Chinese has no bullet and keeps the font.
+		KickStarter.stateHandler.gameState = GameState.Normal;
+		Options.SetLanguage (1);
+		Application.platform = RuntimePlatform.WindowsPlayer;
+		KickStarter.stateHandler.gameState = GameState.DialogOptions;
+		Assert.Equal ("", texts[1].Prefix);
+		Assert.Equal ("Big", texts[1].font.name);
+	}
+
+	[Fact]
+	public void J_Calendar ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.speechManager.languages = new List<string> { "English", "German" };
+		var variables = new GameObject ("Calendar").AddComponent<Variables> ();
+		variables.vars.Add (new GVar (1) { label = "Month", val = 2 });
+		variables.vars.Add (new GVar (2) { label = "StartDay", val = 1 });
+		var grid = new GameObject ("Dates");
+		var cells = new List<CalendarDate> ();
+		Text MakeText (string name, Transform parent)
+		{
+			var text = new GameObject (name).AddComponent<Text> ();
+			text.transform.SetParent (parent);
+			return text;
+		}
+		for (int i = 0; i < 35; i++)
+		{
+			var cell = new GameObject ("Cell" + i);
+			cell.transform.SetParent (grid.transform);
+			var date = cell.AddComponent<CalendarDate> ();
+			date.button = cell.AddComponent<Button> ();
+			date.button.targetGraphic = cell.AddComponent<Image> ();
+			date.dayText = MakeText ("Day", cell.transform);
+			date.specialDateText = MakeText ("Special", cell.transform);
+			date.noteText = MakeText ("Note", cell.transform);
+			date.moonText = MakeText ("Moon", cell.transform);
+			cells.Add (date);
+		}
+		var months = new GameObject ("Months").AddComponent<TranslationTexts> ();
+		foreach (string month in new[] { "January", "February", "March" })
+		{
+			months.Translated.Add (new TranslatedText { Text = month });
+		}
+		var special = new GameObject ("Special").AddComponent<TranslationTexts> ();
+		special.Translated.Add (new TranslatedText { OptionalKey = "2/14/98", Text = "Valentine's" });
+		var moon = new GameObject ("Moon").AddComponent<MoonSymbolDates> ();
+		moon.FullMoon = "F";
+		moon.Dates = new[] { new MoonSymbol { Date = "2/11/98", Symbol = MoonSymbol.MoonSymbolType.FullMoon } };
+		var calendar = new GameObject ("Input").AddComponent<CalendarInput> ();
+		calendar.Variables = variables;
+		calendar.DatesParent = grid;
+		calendar.MonthDate = MakeText ("Month", calendar.transform);
+		calendar.MonthTexts = months;
+		calendar.SpecialDatesTexts = special;
+		calendar.DateNoteTexts = new GameObject ("Notes").AddComponent<TranslationTexts> ();
+		calendar.MoonSymbolDates = moon;
+		var list = new GameObject ("Picked").AddComponent<Cutscene> ();
+		var step = ScriptableObject.CreateInstance<Count> ();
+		list.actions.Add (step);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.String });
+		calendar.SceneALToRun = list;
+
+		// 1 February 1998 is a Sunday: the first cell.
+		calendar.GenerateCalendar ();
+		Assert.Equal ("February", calendar.MonthDate.text);
+		Assert.Equal ("1", cells[0].dayText.text);
+		Assert.Equal ("28", cells[27].dayText.text);
+		Assert.Equal ("", cells[28].dayText.text);
+		Assert.False (cells[28].button.enabled);
+		Assert.True (cells[13].specialDateText.gameObject.activeSelf);
+		Assert.Equal ("Valentine's", cells[13].specialDateText.text);
+		Assert.False (cells[12].specialDateText.gameObject.activeSelf);
+		Assert.Equal ("F", cells[10].moonText.text);
+		Assert.False (cells[11].moonText.gameObject.activeSelf);
+
+		cells[13].button.onClick.Invoke ();
+		Assert.Equal ("2/14/98", list.GetParameter (0).stringValue);
+		Assert.Equal (1, step.Runs);
+
+		// Localised dates for a German player.
+		calendar.LocalizeClickDates = true;
+		Options.SetLanguage (1);
+		calendar.GenerateCalendar ();
+		cells[13].button.onClick.Invoke ();
+		Assert.Equal ("14.02.1998", list.GetParameter (0).stringValue);
+	}
+
+	class FontSetter : ExternallySetFont
+	{
+		public override Font CurrentFont { get => Text.font; set => Text.font = value; }
+	}
+
+	// The "DisplayBottom" menu as its prefab holds it: the "TextBottom" label, the animator, a typewriter sound source.
+	static Menu MakeDisplayBottom (out MenuLabel label, out TextBottomAnimator animator, out TypewriterSounds sounds)
+	{
+		var canvas = new GameObject ("DisplayBottomCanvas", typeof (RectTransform)).AddComponent<Canvas> ();
+		var text = new GameObject ("TextBottom", typeof (RectTransform));
+		text.transform.SetParent (canvas.transform);
+		text.AddComponent<Text> ();
+		text.AddComponent<FontSetter> ();
+		canvas.gameObject.AddComponent<AudioSource> ();
+		sounds = canvas.gameObject.AddComponent<TypewriterSounds> ();
+		sounds.KeySound = AudioClip.Create ("Key", 441, 1, 44100, false);
+		sounds.SpacebarSound = AudioClip.Create ("Space", 441, 1, 44100, false);
+		animator = canvas.gameObject.AddComponent<TextBottomAnimator> ();
+		animator.normalFont = new Font ("Normal");
+		animator.typewriterFont = new Font ("Typewriter");
+		label = ScriptableObject.CreateInstance<MenuLabel> ();
+		label.title = "TextBottom";
+		var menu = ScriptableObject.CreateInstance<Menu> ();
+		menu.title = "DisplayBottom";
+		menu.canvas = canvas;
+		menu.elements.Add (label);
+		KickStarter.menuManager.menus.Add (menu);
+		return menu;
+	}
+
+	[Fact]
+	public void J_BottomText ()
+	{
+		KickStarter.CreateGameEngine ();
+		var menu = MakeDisplayBottom (out MenuLabel label, out TextBottomAnimator animator, out TypewriterSounds sounds);
+		var typewriter = new TextTypewriterAnimation
+		{
+			OriginalText = "Hi[delay:0.5] you",
+			Color = new Color (1f, 0.5f, 0f, 1f),
+			TypewriterAnimDuration = 0.6f,
+			DisplayTime = 1f,
+			FadeTime = 0.2f,
+		};
+		typewriter.Show ();
+		Assert.True (menu.IsEnabled ());
+		Assert.Equal ("H", label.uiText.text);
+		Assert.Equal ("Typewriter", label.uiText.font.name);
+		Assert.Equal (new Color (1f, 0.5f, 0f, 1f), label.uiText.color);
+
+		// One character at a time, with the half-second pause after "Hi".
+		float shownHi = -1f, shownSpace = -1f;
+		for (int i = 0; i < 100 && label.uiText.text != "Hi you"; i++)
+		{
+			Engine.Frame (0.02f);
+			if (label.uiText.text == "Hi" && shownHi < 0f) shownHi = Time.time;
+			if (label.uiText.text == "Hi " && shownSpace < 0f) shownSpace = Time.time;
+		}
+		Assert.Equal ("Hi you", label.uiText.text);
+		Assert.InRange (shownSpace - shownHi, 0.5f, 0.7f);
+		var source = menu.canvas.GetComponent<AudioSource> ();
+		Assert.Same (sounds.KeySound, source.clip);
+		Assert.True (source.isPlaying);
+		Engine.Frames (40, 0.02f);
+		Assert.True (menu.IsEnabled ());
+		Assert.True (Engine.RunUntil (() => !menu.IsEnabled (), 40, 0.02f));
+	}
+
+	[Fact]
+	public void J_BottomText_Fade ()
+	{
+		KickStarter.CreateGameEngine ();
+		var menu = MakeDisplayBottom (out MenuLabel label, out TextBottomAnimator animator, out TypewriterSounds sounds);
+		var fade = new TextFadeAnimation { OriginalText = "Library", DisplayTime = 1f, FadeTime = 0.5f };
+		fade.Show ();
+		Assert.Equal ("Library", label.uiText.text);
+		Assert.Equal ("Normal", label.uiText.font.name);
+		Assert.True (menu.IsFading ());
+
+		// On for the fade in and the display time, then fading out.
+		Engine.Frames (14, 0.1f);
+		Assert.True (menu.IsEnabled ());
+		Assert.False (menu.IsFading ());
+		Engine.Frames (2, 0.1f);
+		Assert.True (menu.IsFadingOut ());
+		Engine.Frames (6, 0.1f);
+		Assert.False (menu.IsEnabled ());
+	}
+
+	[Fact]
+	public void J_RememberSprites ()
+	{
+		string old = Engine.DataFolder;
+		Engine.DataFolder = System.IO.Path.Combine (System.IO.Path.GetTempPath (), "tests-a-" + Guid.NewGuid ().ToString ("N"));
+		try
+		{
+			string resources = System.IO.Path.Combine (Engine.DataFolder, "resources");
+			System.IO.Directory.CreateDirectory (resources);
+			foreach (string asset in new[] { "door.png", "kathy_face.png", "sign_en.png" })
+			{
+				System.IO.File.WriteAllBytes (System.IO.Path.Combine (resources, asset), new byte[24]);
+			}
+			KickStarter.CreateGameEngine ();
+			KickStarter.speechManager.languages = new List<string> { "English", "German" };
+
+			var door = new GameObject ("Door").AddComponent<RememberImage> ();
+			var image = door.GetComponent<Image> ();
+			image.sprite = MakeSprite ("door");
+			string saved = door.SaveData ();
+			image.sprite = MakeSprite ("wall");
+			door.LoadData (saved, true);
+			Assert.Equal ("door", image.sprite.name);
+			Assert.NotNull (image.sprite);
+
+			var kathy = new GameObject ("Kathy");
+			kathy.AddComponent<NPC> ().portraitIcon.texture = new Texture2D (8, 8) { name = "kathy_face" };
+			var portrait = kathy.AddComponent<RememberPortrait> ();
+			portrait.constantID = 21;
+			saved = portrait.SaveData ();
+			kathy.GetComponent<NPC> ().portraitIcon.texture = null;
+			portrait.LoadData (saved, true);
+			Assert.Equal ("kathy_face", kathy.GetComponent<NPC> ().portraitIcon.texture.name);
+
+			// Languages without a sprite are not saved.
+			var sign = new GameObject ("Sign");
+			var signImage = sign.AddComponent<Image> ();
+			var translated = sign.AddComponent<RememberTranslatedImage> ();
+			sign.GetComponent<TranslatedImage> ().Translations = new TranslationImages { Languages = new List<string> { "English", "German" }, Images = new List<Sprite> { MakeSprite ("sign_en"), null } };
+			saved = translated.SaveData ();
+			Assert.Contains ("\"Languages\":[\"English\"]", saved.Replace (" ", ""));
+			sign.GetComponent<TranslatedImage> ().Translations = new TranslationImages ();
+			signImage.sprite = null;
+			translated.LoadData (saved, true);
+			Assert.Equal ("sign_en", signImage.sprite.name);
+			Assert.Equal (new[] { "English" }, sign.GetComponent<TranslatedImage> ().Translations.Languages);
+		}
+		finally
+		{
+			System.IO.Directory.Delete (Engine.DataFolder, true);
+			Engine.DataFolder = old;
+		}
 	}
 }

@@ -772,4 +772,35 @@ public class Part2BackTests : EngineTest
 		Engine.Frame ();
 		Assert.False (aimMenu.IsOn ());
 	}
+
+	[Fact]
+	public void J_FootstepAnim ()
+	{
+		var data = ScriptableObject.CreateInstance<FootstepAnimationsData> ();
+		// No clips: no footstep is spawned (no pool is asked for).
+		var feet = new GameObject ("Kathy").AddComponent<CharacterFootstepAnimations> ();
+		feet.PlayFootstep (Vector3.zero);
+		feet.AnimationsData = data;
+		feet.PlayFootstep (Vector3.zero);
+
+		// A pooled footstep plays the data's clips, never the same one twice running, in its colour and mask mode.
+		data.Animations = new[] { Engine.Clip ("StepA", 0.5f), Engine.Clip ("StepB", 0.5f) };
+		data.Color = new Color (0.5f, 0.4f, 0.3f, 0.8f);
+		data.MaskInteraction = SpriteMaskInteraction.VisibleInsideMask;
+		var step = new GameObject ("Footstep").AddComponent<PlayFootstepAnimation> ();
+		step.SpriteRenderer = step.gameObject.AddComponent<SpriteRenderer> ();
+		step.SpriteAnim = step.gameObject.AddComponent<PowerTools.SpriteAnim> ();
+		var played = new List<string> ();
+		for (int i = 0; i < 3; i++)
+		{
+			step.Play (data);
+			played.Add (step.SpriteAnim.CurrentClip.name);
+		}
+		Assert.Equal (new[] { "StepB", "StepA", "StepB" }, played);
+		Assert.Equal (new Color (0.5f, 0.4f, 0.3f, 0.8f), step.SpriteRenderer.color);
+		Assert.Equal (SpriteMaskInteraction.VisibleInsideMask, step.SpriteRenderer.maskInteraction);
+		Assert.False (step.IsComplete ());
+		Engine.Frames (40);
+		Assert.True (step.IsComplete ());
+	}
 }

@@ -481,11 +481,18 @@ public class Part2Tests : EngineTest
 		prompt.actionList = WithList (new GameObject ("Start").AddComponent<CallAL> (), out Count step);
 		prompt.gameObject.SetActive (true);
 
+		float stick = 0f;
+		KickStarter.playerInput.InputGetAxisDelegate = name => name == "Horizontal" ? stick : 0f;
 		held.Add ("Menu");
 		Engine.SetKey (KeyCode.Escape, true);
 		Engine.Frame ();
 		Assert.Equal (0, step.Runs);
+		// A moved stick is not a key press either.
 		held.Clear ();
+		stick = 0.5f;
+		Engine.Frame ();
+		Assert.Equal (0, step.Runs);
+		stick = 0f;
 		Engine.Frame ();
 		Assert.Equal (1, step.Runs);
 		// It fires once.

@@ -557,4 +557,137 @@ public class Part3Tests : EngineTest
 		KickStarter.eventManager.Call_OnFailLoading (2, "bad");
 		Assert.Equal ("bad", variables.GetVariable ("SaveError").TextValue);
 	}
+
+	[Fact]
+	public void J_HotspotSelector ()
+	{
+		KickStarter.CreateGameEngine ();
+		var hotspots = new List<Hotspot> ();
+		foreach (var position in new[] { new Vector3 (0f, 1f, 0f), new Vector3 (1f, 0f, 0f), new Vector3 (-1f, 0f, 0f) })
+		{
+			var hotspot = new GameObject ("Hotspot" + position).AddComponent<Hotspot> ();
+			hotspot.highlight = new GameObject ("Glow").AddComponent<Highlight> ();
+			hotspot.highlight.transform.position = position;
+			hotspots.Add (hotspot);
+		}
+		var selector = new HotspotSelector (30f, 90f);
+
+		Assert.Same (hotspots[1], selector.GetSelected (hotspots, Vector2.zero, 90f));
+		Assert.Same (hotspots[2], selector.GetSelected (hotspots, Vector2.zero, -80f));
+		Assert.Same (hotspots[0], selector.GetSelected (hotspots, Vector2.zero, 10f));
+		Assert.Null (selector.GetSelected (new List<Hotspot> (), Vector2.zero, 10f));
+
+		hotspots[0].customControllerIconPos = new GameObject ("Icon").transform;
+		hotspots[0].customControllerIconPos.position = new Vector3 (0f, -1f, 0f);
+		Assert.Same (hotspots[0], selector.GetSelected (hotspots, Vector2.zero, 180f));
+	}
+
+	[Fact]
+	public void J_ImageBlink ()
+	{
+		var go = new GameObject ("Warning");
+		go.SetActive (false);
+		var image = go.AddComponent<Image> ();
+		image.color = new Color (1f, 0f, 0f, 0.8f);
+		var blink = go.AddComponent<ImageBlink> ();
+		blink.OffTime = new Range (0.2f, 0.2f);
+		blink.OnTime = new Range (0.3f, 0.3f);
+		blink.FadeTime = 0.1f;
+		blink.PlayOnAwake = true;
+		go.SetActive (true);
+		Assert.Equal (0f, image.color.a);
+
+		Engine.Frames (10);
+		Assert.Equal (0f, image.color.a);
+		Engine.Frames (15);
+		Assert.Equal (0.8f, image.color.a, 3);
+		Engine.Frames (15);
+		Assert.Equal (0f, image.color.a, 3);
+
+		Engine.Frames (5);
+		Assert.True (image.color.a > 0f);
+		blink.StopBlinking ();
+		Engine.Frames (60);
+		Assert.Equal (0f, image.color.a, 3);
+	}
+
+	[Fact]
+	public void J_InputToVariable ()
+	{
+		KickStarter.CreateGameEngine ();
+		var logs = CaptureLogs ();
+		KickStarter.variablesManager.vars.Add (new GVar (8) { label = "PlayerName", type = VariableType.String, textVal = "ann" });
+		GVar name = GlobalVariables.GetVariable (8);
+		var go = new GameObject ("NameInput");
+		go.SetActive (false);
+		var input = go.AddComponent<CustomInputField> ();
+		input.textComponent = new GameObject ("NameText").AddComponent<Text> ();
+		go.AddComponent<EditUpperCaseCallback> ();
+		var binding = go.AddComponent<InputToVariable> ();
+		binding.VariableConnection = new VariableConnection { location = VariableLocation.Global, variableID = 8 };
+		binding.CallOnEdit = go.AddComponent<CallAL> ();
+		binding.CallOnEdit.ALToRun = LoggingList ("name edited");
+		go.SetActive (true);
+		Engine.Frame ();
+		Assert.Equal ("ANN", input.text);
+		Assert.Equal ("ANN", name.TextValue);
+		Assert.DoesNotContain (logs, l => l.Contains ("name edited"));
+
+		input.text = "bob";
+		Engine.Frame ();
+		Assert.Equal ("BOB", input.text);
+		Assert.Equal ("BOB", name.TextValue);
+		Assert.Contains (logs, l => l.Contains ("name edited"));
+
+		name.TextValue = "cy";
+		KickStarter.eventManager.Call_OnFinishLoading ();
+		Assert.Equal ("CY", input.text);
+	}
+
+	[Fact]
+	public void J_GreyedOutNotes ()
+	{
+		var notes = new GreyedOutNotes ();
+		notes.SetGreyedOut (eClue.JaneDoe, 5, false);
+		Assert.Empty (notes.GetSaveData ());
+		notes.SetGreyedOut (eClue.JaneDoe, 5, true);
+		Assert.True (notes.CheckIfGreyedOut (eClue.JaneDoe, 5));
+		Assert.False (notes.CheckIfGreyedOut (eClue.Soothsayer, 5));
+		Assert.False (notes.CheckIfGreyedOut (eClue.JaneDoe, 6));
+		Assert.Throws<Exception> (() => notes.SetGreyedOut (eClue.JaneDoe, -1, true));
+
+		var andrea = new GameObject ("Andrea");
+		andrea.AddComponent<ConstantID> ().constantID = 5;
+		var character = andrea.AddComponent<TelvoraChar> ();
+		var fallback = new bool[38];
+		Assert.True (notes.GetNoteStates (character, fallback)[(int)eClue.JaneDoe]);
+
+		var loaded = new GreyedOutNotes ();
+		loaded.LoadSaveData (notes.GetSaveData ());
+		Assert.True (loaded.CheckIfGreyedOut (eClue.JaneDoe, 5));
+		loaded.SetGreyedOut (eClue.JaneDoe, 5, false);
+		Assert.False (loaded.CheckIfGreyedOut (eClue.JaneDoe, 5));
+		loaded.LoadSaveData (null);
+		Assert.Empty (loaded.GetSaveData ());
+	}
+
+	[Fact]
+	public void J_GrassWind ()
+	{
+		var wind = new GameObject ("Wind").AddComponent<Wind> ();
+		wind.Speed = 2f;
+		wind.PositionMultiplier = new Vector4 (0.5f, 0.25f, 0f, 0f);
+		var go = new GameObject ("Grass");
+		var sprite = go.AddComponent<SpriteRenderer> ();
+		sprite.sharedMaterial = new Material (Shader.Find ("Grass"));
+		var grass = go.AddComponent<GrassWind> ();
+		Engine.Frame (0.5f);
+
+		Assert.Equal (0f, sprite.sharedMaterial.GetFloat ("_ShowWind"));
+		Assert.Equal (Time.time * 2f, sprite.sharedMaterial.GetFloat ("_GrassTime"), 4);
+		Assert.Equal (new Vector4 (0.5f, 0.25f, 0f, 0f), sprite.sharedMaterial.GetVector ("_PositionMultiplier"));
+		grass.ShowWind = true;
+		Engine.Frame (0.5f);
+		Assert.Equal (1f, sprite.sharedMaterial.GetFloat ("_ShowWind"));
+	}
 }

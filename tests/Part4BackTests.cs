@@ -121,9 +121,7 @@ public class Part4BackTests : EngineTest
 		Assert.True (animator.enabled);
 
 		// The inventory menu's canvas holds the exit arrow's state for the "ReturnArrow" menu.
-		var arrow = ScriptableObject.CreateInstance<MenuButton> ();
-		arrow.title = "Arrow";
-		Menu arrowMenu = MakeMenu ("ReturnArrow", MakeCanvas ("ReturnArrowCanvas"), arrow);
+		Menu arrowMenu = MakeMenu ("ReturnArrow", MakeCanvas ("ReturnArrowCanvas"), Element<MenuButton> ("Arrow"));
 		Canvas inventoryCanvas = MakeCanvas ("InventoryCanvas");
 		var exit = inventoryCanvas.gameObject.AddComponent<ExitArrowMenu> ();
 		var rememberArrow = inventoryCanvas.gameObject.AddComponent<RememberExitArrowMenu> ();
@@ -350,14 +348,7 @@ public class Part4BackTests : EngineTest
 	public void J_RecapGallery_StickClicksTheNeighbourButton ()
 	{
 		KickStarter.CreateGameEngine ();
-		var buttons = new[] { "PolaroidButton1", "PolaroidButton2" }.Select (title =>
-		{
-			var button = ScriptableObject.CreateInstance<MenuButton> ();
-			button.Declare ();
-			button.title = title;
-			return (MenuElement) button;
-		}).ToArray ();
-		MakeMenu ("Recap", MakeCanvas ("RecapCanvas"), buttons).TurnOn (false);
+		MakeMenu ("Recap", MakeCanvas ("RecapCanvas"), Element<MenuButton> ("PolaroidButton1"), Element<MenuButton> ("PolaroidButton2")).TurnOn (false);
 		var clicked = new List<string> ();
 		KickStarter.eventManager.OnMenuElementClick += (menu, element, slot, button) => clicked.Add (menu.title + "/" + element.title);
 		new GameObject ("Input").AddComponent<RewiredInputListener> ();
@@ -821,7 +812,7 @@ public class Part4BackTests : EngineTest
 		Engine.Frames (19);
 		Assert.Equal (0f, renderer.sharedMaterial.color.a);
 
-		// At 10 fps the particles move in tenth-second steps and stay paused between them.
+		// At 10 fps the particles move in tenth-second steps (played at 0.65 s: 0.7, 0.8, ...) and stay paused between them.
 		dust.GetComponent<ParticleSystemFrameRate> ().Play ();
 		Assert.True (dust.isPaused);
 		Engine.Frames (21);
@@ -836,6 +827,731 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (SpriteMaskInteraction.VisibleInsideMask, renderer.maskInteraction);
 		mask.DisableParticleMask ();
 		Assert.Equal (SpriteMaskInteraction.None, renderer.maskInteraction);
+	}
+
+	[Fact]
+	public void J_PaletteSwap ()
+	{
+		var red = new Color (1f, 0f, 0f, 1f);
+		var blue = new Color (0f, 0f, 1f, 1f);
+		var swaps = ScriptableObject.CreateInstance<PaletteSwapGroupData> ();
+		swaps.Palettes.Add (new PaletteSwapData (new[] { new ColorSwap (red, blue), new ColorSwap (Color.white, Color.black) }));
+		swaps.Palettes.Add (new PaletteSwapData (new[] { new ColorSwap (blue, red) }));
+		var go = new GameObject ("Passerby");
+		go.SetActive (false);
+		var sprite = go.AddComponent<SpriteRenderer> ();
+		var swap = go.AddComponent<PaletteSwap> ();
+		swap.Swaps = swaps;
+		var remember = go.AddComponent<RememberPaletteSwap> ();
+		go.SetActive (true);
+		Engine.Frame ();
+
+		int chosen = swap.selectedPaletteIndex;
+		Assert.InRange (chosen, 0, 1);
+		Assert.Equal (2 - chosen, sprite.material.GetInt ("_Count"));
+		Assert.Equal (chosen == 0 ? new Vector4 (1f, 0f, 0f, 1f) : new Vector4 (0f, 0f, 1f, 1f), sprite.material.GetVectorArray ("_From")[0]);
+
+		// The other palette, as a save would restore it.
+		swap.selectedPaletteIndex = 1 - chosen;
+		string saved = remember.SaveData ();
+		swap.selectedPaletteIndex = chosen;
+		remember.LoadData (saved, true);
+		Assert.Equal (1 + chosen, sprite.material.GetInt ("_Count"));
+		Assert.Equal (chosen == 1 ? new[] { new Vector4 (1f, 0f, 0f, 1f), new Vector4 (1f, 1f, 1f, 1f) } : new[] { new Vector4 (0f, 0f, 1f, 1f) }, sprite.material.GetVectorArray ("_From"));
+		Assert.Equal (chosen == 1 ? new Vector4 (0f, 0f, 0f, 1f) : new Vector4 (1f, 0f, 0f, 1f), sprite.material.GetVectorArray ("_To").Last ());
+
+		// Without palettes nothing is set.
+		var plain = new GameObject ("Plain");
+		plain.SetActive (false);
+		plain.AddComponent<SpriteRenderer> ();
+		plain.AddComponent<PaletteSwap> ().Swaps = ScriptableObject.CreateInstance<PaletteSwapGroupData> ();
+		plain.SetActive (true);
+		Engine.Frame ();
+		Assert.Equal (-1, plain.GetComponent<PaletteSwap> ().selectedPaletteIndex);
+		Assert.Null (plain.GetComponent<SpriteRenderer> ().material.GetVectorArray ("_From"));
+	}
+
+	[Fact]
+	public void J_Newspapers ()
+	{
+		KickStarter.CreateGameEngine ();
+		MenuElement[] buttons = { Element<MenuButton> ("Previous"), Element<MenuButton> ("Next") };
+		MakeMenu ("Newspaper", MakeCanvas ("NewspaperCanvas"), buttons).TurnOn (false);
+		new GameObject ("Input").AddComponent<RewiredInputListener> ();
+		var reader = new GameObject ("Reader", typeof (RectTransform));
+		reader.SetActive (false);
+		reader.AddComponent<Canvas> ();
+		var variables = reader.AddComponent<Variables> ();
+		variables.vars.Add (new GVar (0) { label = "ArticlePage", type = VariableType.Integer });
+		variables.vars.Add (new GVar (1) { label = "ArticleShown", type = VariableType.Boolean });
+		var pagination = reader.AddComponent<OtherworldNewspapersPagination> ();
+		pagination.Variables = variables;
+		pagination.Newspapers = Enumerable.Range (0, 3).Select (i =>
+		{
+			var paper = new GameObject ("Paper" + i, typeof (RectTransform));
+			paper.transform.SetParent (reader.transform);
+			paper.GetComponent<RectTransform> ().sizeDelta = new Vector2 (100f, 200f);
+			return paper;
+		}).ToList ();
+		var scrolling = reader.AddComponent<PaperScrolling> ();
+		scrolling.NoScrollZones = new RectTransform[0];
+		scrolling.Arrows = new GameObject ("Arrows").AddComponent<CanvasGroup> ();
+		scrolling.Arrows.gameObject.SetActive (false);
+		var selection = reader.AddComponent<PaperSelection> ();
+		selection.MenuName = "Newspaper";
+		selection.PaperScrolling = scrolling;
+		selection.Variables = variables;
+		selection.Pagination = pagination;
+		reader.SetActive (true);
+
+		selection.ShowPage ();
+		Assert.Equal (new[] { true, false, false }, pagination.Newspapers.Select (p => p.activeSelf));
+		Assert.True (scrolling.Arrows.gameObject.activeSelf);
+		Assert.True (variables.GetVariable ("ArticleShown").BooleanValue);
+		Assert.False (buttons[0].IsVisible);
+		Assert.True (buttons[1].IsVisible);
+		Engine.Frames (30);
+		Assert.InRange (scrolling.Arrows.alpha, 0.4f, 0.6f);
+
+		// Back from the first paper wraps to the last.
+		selection.ChangePage (-1);
+		Assert.Equal (2, variables.GetVariable ("ArticlePage").IntegerValue);
+		Assert.True (pagination.Newspapers[2].activeSelf);
+		Assert.False (pagination.Newspapers[0].activeSelf);
+		Assert.True (buttons[0].IsVisible);
+		Assert.False (buttons[1].IsVisible);
+
+		// The wheel scrolls 20 a notch within the page; once scrolled, the arrows fade away.
+		Input.mouseScrollDelta = new Vector2 (0f, -1f);
+		Engine.Frame ();
+		var body = pagination.Newspapers[2].GetComponent<RectTransform> ();
+		Assert.Equal (20f, body.anchoredPosition.y);
+		for (int i = 0; i < 12; i++)
+		{
+			Input.mouseScrollDelta = new Vector2 (0f, -1f);
+			Engine.Frame ();
+		}
+		Assert.Equal (200f, body.anchoredPosition.y);
+		Input.mouseScrollDelta = new Vector2 (0f, 1f);
+		Engine.Frame ();
+		Assert.Equal (180f, body.anchoredPosition.y);
+		Assert.True (Engine.RunUntil (() => !scrolling.Arrows.gameObject.activeSelf, 70));
+
+		// The arrows show only the first time.
+		selection.ShowPage ();
+		Assert.False (scrolling.Arrows.gameObject.activeSelf);
+		body = pagination.Newspapers[0].GetComponent<RectTransform> ();
+		Assert.Equal (Vector2.zero, body.anchoredPosition);
+
+		// A stick scrolls 2.2 a frame; during a cutscene the page stays.
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		Rewired.ReInput.Host.SetAxis ("Vertical", -1f);
+		Engine.Frames (10);
+		Assert.Equal (22f, body.anchoredPosition.y, 3);
+		KickStarter.stateHandler.StartCutscene ();
+		Engine.Frames (5);
+		Assert.Equal (22f, body.anchoredPosition.y, 3);
+	}
+
+	static T Element<T> (string title) where T : MenuElement
+	{
+		var element = ScriptableObject.CreateInstance<T> ();
+		element.Declare ();
+		element.title = title;
+		return element;
+	}
+
+	[Fact]
+	public void J_ResolutionSelection ()
+	{
+		KickStarter.CreateGameEngine ();
+		Engine.SetScreen (1920, 1080);
+		Screen.fullScreen = true;
+		var right = Element<MenuButton> ("ResolutionRight");
+		var apply = Element<MenuButton> ("ResolutionApply");
+		var fullscreen = Element<MenuToggle> ("Fullscreen");
+		Menu options = MakeMenu ("Options", MakeCanvas ("OptionsCanvas"), right, Element<MenuButton> ("ResolutionLeft"), apply, fullscreen);
+		options.TurnOn (false);
+		var selection = new GameObject ("Resolution", typeof (RectTransform)).AddComponent<ResolutionSelection> ();
+		selection.Text = new GameObject ("ResolutionText").AddComponent<Text> ();
+		Engine.Frame ();
+		Assert.Equal ("1920 x 1080", selection.Text.text);
+		Assert.False (apply.IsVisible);
+		Assert.True (fullscreen.isOn);
+
+		// Screen sizes: 1280 x 720, 1920 x 1080; right wraps to the first.
+		right.ProcessClick (options, 0, MouseState.SingleClick);
+		Assert.Equal ("1280 x 720", selection.Text.text);
+		Assert.True (apply.IsVisible);
+		apply.ProcessClick (options, 0, MouseState.SingleClick);
+		Assert.Equal (1280, Screen.width);
+		Assert.Equal (720, Screen.height);
+		Assert.True (Screen.fullScreen);
+		Assert.False (apply.IsVisible);
+
+		// The toggle windows the game at the current size; a change made elsewhere comes back to the toggle.
+		fullscreen.ProcessClick (options, 0, MouseState.SingleClick);
+		Assert.Equal (FullScreenMode.Windowed, Screen.fullScreenMode);
+		Engine.Frames (2);
+		Assert.False (fullscreen.isOn);
+		Screen.fullScreen = true;
+		Engine.Frames (2);
+		Assert.True (fullscreen.isOn);
+
+		Screen.fullScreen = false;
+		Engine.Frames (2);
+		selection.ResetToDefault ();
+		Assert.Equal (1920, Screen.width);
+		Assert.Equal (FullScreenMode.FullScreenWindow, Screen.fullScreenMode);
+		Assert.Equal ("1920 x 1080", selection.Text.text);
+	}
+
+	[Fact]
+	public void J_OptionsReset ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.Add (new GVar (5) { label = "Vibration", type = VariableType.Boolean });
+		var uploaded = new List<GVar> ();
+		KickStarter.eventManager.OnUploadVariable += (variable, variables) => uploaded.Add (variable);
+		var defaults = Element<MenuButton> ("Defaults");
+		var vibration = Element<MenuToggle> ("VibrationToggle");
+		var sliders = new[] { (AC_SliderType.Master, "MasterSlider"), (AC_SliderType.Speech, "SpeechSlider"), (AC_SliderType.Music, "MusicSlider"), (AC_SliderType.SFX, "SFXSlider") }.Select (s =>
+		{
+			var slider = Element<MenuSlider> (s.Item2);
+			slider.sliderType = s.Item1;
+			return slider;
+		}).ToArray ();
+		Menu options = MakeMenu ("Options", MakeCanvas ("OptionsCanvas"), sliders.Concat (new MenuElement[] { defaults, vibration }).ToArray ());
+		options.TurnOn (false);
+		var window = new GameObject ("OptionsWindow");
+		window.AddComponent<SetDefaults> ().WindowRoot = window;
+		var toggle = Child (window, "Vibration").AddComponent<ResetToggle> ();
+		toggle.ToggleName = "VibrationToggle";
+		toggle.VariableName = "Vibration";
+		toggle.DefaultValue = true;
+		Child (window, "Volumes").AddComponent<ResetVolumes> ();
+		KickStarter.settingsManager.defaultMasterVolume = 0.8f;
+		KickStarter.settingsManager.defaultSpeechVolume = 0.7f;
+		KickStarter.settingsManager.defaultMusicVolume = 0.6f;
+		KickStarter.settingsManager.defaultSfxVolume = 0.5f;
+		Engine.Frame ();
+		foreach (MenuSlider slider in sliders)
+		{
+			slider.ChangeValue (0.1f);
+		}
+		uploaded.Clear ();
+
+		defaults.ProcessClick (options, 0, MouseState.SingleClick);
+		Assert.True (vibration.isOn);
+		Assert.True (GlobalVariables.GetBooleanValue (5));
+		Assert.Equal (5, Assert.Single (uploaded).id);
+		Assert.Equal (new[] { 0.8f, 0.7f, 0.6f, 0.5f }, sliders.Select (s => s.GetValue ()));
+		Assert.Equal (new[] { 0.8f, 0.7f, 0.6f, 0.5f }, new[] { Options.GetMasterVolume (), Options.GetSpeechVolume (), Options.GetMusicVolume (), Options.GetSFXVolume () });
+	}
+
+	[Fact]
+	public void J_OpenLink ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.speechManager.languages.Add ("German");
+		new GameObject ("Input").AddComponent<RewiredInputListener> ();
+		var store = Element<MenuButton> ("Store");
+		Menu demo = MakeMenu ("Demo", MakeCanvas ("DemoCanvas"), store);
+		var otherStore = Element<MenuButton> ("Store");
+		Menu other = MakeMenu ("Extras", MakeCanvas ("ExtrasCanvas"), otherStore);
+		var banner = new GameObject ("Banner");
+		banner.SetActive (false);
+		var image = banner.AddComponent<Image> ();
+		banner.AddComponent<TranslatedImage> ();
+		var link = banner.AddComponent<OpenLink> ();
+		link.Images = new TranslationImages { Languages = { "Original", "German" }, Images = { MakeSprite ("BuyEN", 8, 8), MakeSprite ("BuyDE", 8, 8) } };
+		link.LinkGOG = "https://store.example/demo";
+		link.ACButtonName = "Store";
+		link.ControllerButton = "OpenStore";
+		banner.SetActive (true);
+		Engine.Frame ();
+		Assert.Equal ("BuyEN", image.sprite.name);
+		Options.SetLanguage (1);
+		Assert.Equal ("BuyDE", image.sprite.name);
+		var log = CaptureLog ();
+		List<string> Opened () => log.Where (l => l.Contains ("OpenURL")).ToList ();
+
+		store.ProcessClick (demo, 0, MouseState.SingleClick);
+		Assert.Equal (new[] { "Log: OpenURL: https://store.example/demo" }, Opened ());
+		otherStore.ProcessClick (other, 0, MouseState.SingleClick);
+		Press ("OpenStore");
+		Assert.Equal (2, Opened ().Count);
+		KickStarter.stateHandler.StartCutscene ();
+		Press ("OpenStore");
+		KickStarter.stateHandler.EndCutscene ();
+		link.LinkGOG = "";
+		Press ("OpenStore");
+		store.ProcessClick (demo, 0, MouseState.SingleClick);
+		Assert.Equal (2, Opened ().Count);
+	}
+
+	[Fact]
+	public void J_InputMethod ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.speechManager.languages.Add ("Chinese");
+		new GameObject ("Highlights").AddComponent<HotspotHighlightsSwitcher> ();
+		new GameObject ("Input").AddComponent<RewiredInputListener> ();
+		var changes = new List<InputMethod> ();
+		RewiredInputListener.InputMethodChanged += changes.Add;
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		Engine.Frame ();
+		Assert.Equal (MovementMethod.Direct, KickStarter.settingsManager.movementMethod);
+		Assert.Equal (HotspotDetection.PlayerVicinity, KickStarter.settingsManager.hotspotDetection);
+		Assert.False (KickStarter.settingsManager.inventoryDragDrop);
+		Assert.True (KickStarter.playerInput.canKeyboardControlMenusDuringGameplay);
+		var log = CaptureLog ();
+
+		// A mouse click brings back mouse and keyboard, once.
+		Rewired.ReInput.Host.SetButton ("InteractionA", true, Rewired.ControllerType.Mouse);
+		Engine.Frames (2);
+		Rewired.ReInput.Host.SetButton ("InteractionA", false, Rewired.ControllerType.Mouse);
+		Assert.Equal (InputMethod.MouseAndKeyboard, KickStarter.settingsManager.inputMethod);
+		Assert.Equal (MovementMethod.PointAndClick, KickStarter.settingsManager.movementMethod);
+		Assert.Equal (HotspotDetection.MouseOver, KickStarter.settingsManager.hotspotDetection);
+		Assert.True (KickStarter.settingsManager.inventoryDragDrop);
+		Assert.Equal (new[] { InputMethod.MouseAndKeyboard }, changes);
+		Assert.Contains ("Log: Mouse or keyboard input detected. Enabling KB + M controls.", log);
+
+		// Keys pressed while F12 is held don't count; other keys do.
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		Engine.SetKey (KeyCode.F12, true);
+		Rewired.ReInput.Host.SetButton ("Screenshot", true, Rewired.ControllerType.Keyboard);
+		Engine.Frame ();
+		Assert.Equal (InputMethod.KeyboardOrController, KickStarter.settingsManager.inputMethod);
+		Engine.SetKey (KeyCode.F12, false);
+		Engine.Frame ();
+		Rewired.ReInput.Host.SetButton ("Screenshot", false, Rewired.ControllerType.Keyboard);
+		Assert.Equal (InputMethod.MouseAndKeyboard, KickStarter.settingsManager.inputMethod);
+
+		// In Chinese the gamepad is off.
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		Options.SetLanguage (1);
+		Engine.Frame ();
+		Assert.Equal (InputMethod.MouseAndKeyboard, KickStarter.settingsManager.inputMethod);
+		Rewired.ReInput.Host.SetButton ("Jump", true);
+		Engine.Frame ();
+		Assert.False (KickStarter.playerInput.InputGetButton ("Jump"));
+		Options.SetLanguage (0);
+		Engine.Frame ();
+		Assert.True (KickStarter.playerInput.InputGetButton ("Jump"));
+	}
+
+	[Fact]
+	public void J_PooledMovers ()
+	{
+		var start = new GameObject ("Start").transform;
+		var end = new GameObject ("End").transform;
+		end.localPosition = new Vector3 (10f, 0f, 0f);
+		end.localScale = new Vector3 (2f, 2f, 1f);
+		var pool = new GameObject ("Traffic");
+		pool.SetActive (false);
+		var movers = Enumerable.Range (0, 3).Select (i =>
+		{
+			var car = Child (pool, "Car" + i);
+			car.AddComponent<SpriteRenderer> ();
+			var mover = car.AddComponent<ObjectMoveToPoint> ();
+			mover.StartPoint = start;
+			mover.EndPoint = end;
+			mover.MoveTime = 1f;
+			mover.BothDirections = false;
+			return mover;
+		}).ToArray ();
+		var animatedPool = pool.AddComponent<AnimatedObjectsPool> ();
+		animatedPool.MaxNumberOfAnimating = 3;
+		animatedPool.ShouldPreWarm = true;
+		var order = pool.AddComponent<OrderByElapsed> ();
+		order.Pool = animatedPool;
+		order.SortOrderStart = 10;
+		pool.SetActive (true);
+		int Order (ObjectMoveToPoint m) => m.GetComponent<SpriteRenderer> ().sortingOrder;
+
+		// Prewarmed a third apart; at 10 fps they stand on whole tenths of the way, the furthest drawn lowest.
+		Engine.Frame ();
+		ObjectMoveToPoint[] byProgress = movers.OrderBy (m => m.ElapsedNormalized).ToArray ();
+		Assert.Equal (new[] { 0f, 0.3f, 0.6f }, byProgress.Select (m => (float) System.Math.Round (m.ElapsedNormalized, 4)));
+		Assert.Equal (new[] { 0f, 3f, 6f }, byProgress.Select (m => (float) System.Math.Round (m.transform.localPosition.x, 4)));
+		Assert.Equal (1.6f, byProgress[2].transform.localScale.x, 4);
+		Assert.Equal (new[] { 10, 9, 8 }, byProgress.Select (Order));
+		// 0.05 s later the last is 0.717 of the way, shown at the 0.7 step.
+		Engine.Frames (3);
+		Assert.Equal (7f, byProgress[2].transform.localPosition.x, 4);
+
+		// The furthest arrives, hides, and starts again from the start, now drawn on top.
+		Assert.True (Engine.RunUntil (() => byProgress[2].ElapsedNormalized < 0.5f, 30));
+		Assert.InRange (Time.time, 0.33f, 0.37f);
+		Assert.True (byProgress[2].IsAnimating);
+		Assert.True (byProgress[2].gameObject.activeSelf);
+		Assert.Equal (0f, byProgress[2].transform.localPosition.x, 4);
+		Assert.Equal (new[] { 9, 8, 10 }, byProgress.Select (Order));
+	}
+
+	[Fact]
+	public void J_Portraits ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.variablesManager.vars.Add (new GVar (1) { label = "Weather", type = VariableType.Integer, val = 1 });
+		var left = Element<MenuGraphic> ("PortraitLeft");
+		var right = Element<MenuGraphic> ("PortraitRight");
+		Menu menu = MakeMenu ("Portraits", MakeCanvas ("PortraitsCanvas"), left, right);
+		var eric = new GameObject ("Eric").AddComponent<Player> ();
+		Child (eric.gameObject, "Sprite").AddComponent<SpriteRenderer> ().color = new Color (0.5f, 0.6f, 0.7f, 1f);
+		eric.portraitIcon.texture = new Texture2D (4, 4) { name = "EricFace" };
+		var kathy = new GameObject ("Kathy").AddComponent<NPC> ();
+		kathy.portraitIcon.texture = new Texture2D (4, 4) { name = "KathyFace" };
+		var portraits = new GameObject ("PortraitsHandler").AddComponent<Portraits> ();
+		portraits.m_LeftPortraitRoot = new GameObject ("Left").AddComponent<CanvasGroup> ();
+		portraits.m_RightPortraitRoot = new GameObject ("Right").AddComponent<CanvasGroup> ();
+		Engine.Frame ();
+		Assert.Equal (0f, portraits.m_LeftPortraitRoot.alpha);
+
+		// The player's portrait fades in on the left at 8 a second, tinted like the player's sprite.
+		KickStarter.dialog.StartDialog (eric, "Hi there, it is me.");
+		Assert.True (menu.IsOn ());
+		Assert.Equal ("EricFace", portraits.CurrentLeftPortraitName);
+		Engine.Frames (6);
+		Assert.Equal (0.8f, portraits.m_LeftPortraitRoot.alpha, 3);
+		Assert.Equal (0f, portraits.m_RightPortraitRoot.alpha);
+		Assert.Equal (new Color (0.55f, 0.66f, 0.77f, 1f), left.uiImage.color);
+
+		// Another speaker takes the right side at once; the weather's colour wins where the scene sets one.
+		new GameObject ("PortraitTint").AddComponent<PortraitColorOverride> ().Colors = new[] { Color.clear, new Color (0.2f, 0.3f, 0.4f, 0f), Color.clear };
+		KickStarter.dialog.StartDialog (kathy, "Hey.");
+		Assert.Equal (0f, portraits.m_LeftPortraitRoot.alpha);
+		Assert.Equal ("KathyFace", portraits.CurrentRightPortraitName);
+		Engine.Frames (8);
+		Assert.Equal (1f, portraits.m_RightPortraitRoot.alpha);
+		Assert.Equal (new Color (0.2f, 0.3f, 0.4f, 1f), right.uiImage.color);
+
+		// When she stops, her portrait stays 0.1 s, fades out at 5 a second, and the menu closes.
+		KickStarter.dialog.EndSpeechByCharacter (kathy);
+		Engine.Frames (5);
+		Assert.True (portraits.RightPortraitEnabled);
+		Engine.Frames (2);
+		Assert.False (portraits.RightPortraitEnabled);
+		Assert.True (menu.IsOn ());
+		Assert.True (Engine.RunUntil (() => menu.IsOff (), 14));
+		Assert.Equal (0f, portraits.m_RightPortraitRoot.alpha);
+	}
+
+	[Fact]
+	public void J_NoteCollections ()
+	{
+		KickStarter.CreateGameEngine ();
+		var notebook = new GameObject ("GameEngine").AddComponent<Notebook> ();
+		Assert.Same (notebook, Notebook.GetInstance ());
+		Notebook.Clues.Add (eClue.Soothsayer);
+		Notebook.Clues.Remove (eClue.Soothsayer);
+		Assert.Empty (Notebook.Clues.All);
+		Assert.Equal (new[] { eClue.Soothsayer }, Notebook.Clues.Removed);
+		Assert.True (Notebook.Clues.HasNoteBeenRemoved (eClue.Soothsayer));
+
+		// Saved as one byte a note.
+		Notebook.Clues.LoadAll (new byte[] { 2, 3 });
+		Assert.Equal (new[] { eClue.DebraSinclair, eClue.JaneDoe }, Notebook.Clues.All);
+		Assert.Equal (new byte[] { 2, 3 }, Notebook.Clues.GetAllSaveData ());
+		Assert.Equal (new byte[] { 0 }, Notebook.Clues.GetRemovedSaveData ());
+		Notebook.Clues.LoadRemoved (null);
+		Assert.Empty (Notebook.Clues.Removed);
+
+		// Unlocking everything is for debug builds only; it skips the count and notes read from a variable.
+		notebook.DebugUnlockAllPhoneNumbers ();
+		Assert.Empty (Notebook.PhoneNumbers.All);
+		Debug.isDebugBuild = true;
+		notebook.DebugUnlockAllPhoneNumbers ();
+		notebook.DebugUnlockAllClues ();
+		Assert.Equal (Enumerable.Range (0, 6).Select (i => (ePhoneNumber) i), Notebook.PhoneNumbers.All);
+		Assert.Equal (System.Enum.GetValues (typeof (eClue)).Length - 2, Notebook.Clues.AllCount);
+		Assert.DoesNotContain (eClue.CalendarNote, Notebook.Clues.All);
+		Assert.Single (Notebook.Clues.All, eClue.JaneDoe);
+	}
+
+	// A UI object named after a menu element, with an Image and the given button type (null: none).
+	static GameObject UI (Transform parent, string name, System.Type button = null)
+	{
+		var go = new GameObject (name, typeof (RectTransform));
+		go.transform.SetParent (parent);
+		var image = go.AddComponent<Image> ();
+		if (button != null)
+		{
+			((Button) go.AddComponent (button)).image = image;
+		}
+		return go;
+	}
+
+	// The notebook as the game's scenes have it: the "Notebook" menu and its canvas helpers, the Portraits and Subtitles
+	// menus, the player, and the Notebook on the "GameEngine" object. Two note rows.
+	static Notebook MakeNotebook ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.inventoryManager.items.Add (new InvItem (0, "Notebook"));
+		new GameObject ("Highlights").AddComponent<HotspotHighlightsSwitcher> ();
+		new GameObject ("SceneSettings").AddComponent<SceneSettings> ();
+		var player = new GameObject ("Eric").AddComponent<Player> ();
+		player.portraitIcon.texture = new Texture2D (4, 4) { name = "EricFace" };
+		Canvas canvas = MakeCanvas ("NotebookCanvas");
+		var elements = new List<MenuElement> ();
+		void Add<T> (string title, System.Type button) where T : MenuElement
+		{
+			elements.Add (Element<T> (title));
+			UI (canvas.transform, title, button);
+		}
+		Add<MenuButton> ("btnNote1", typeof (NotebookButton));
+		Add<MenuButton> ("btnNote2", typeof (NotebookButton));
+		foreach (string arrow in new[] { "btnNoteLeft", "btnNoteRight" })
+		{
+			Add<MenuButton> (arrow, typeof (CustomButton));
+			// A hidden arrow keeps its object (the sizing reads its images), as the menu sets it.
+			elements[elements.Count - 1].uiSelectableHideStyle = UISelectableHideStyle.DisableInteractability;
+			UI (canvas.transform.Find (arrow), "Arrow");
+		}
+		foreach (string title in new[] { "btnNoteClose", "CluesTab", "ContactsTab", "TasksTab" })
+		{
+			Add<MenuButton> (title, typeof (CustomButton));
+		}
+		Add<MenuButton> ("btnBoundaryClose", typeof (Button));
+		Add<MenuButton> ("HotspotInquiry", typeof (Button));
+		Add<MenuPanel> ("NotebookBackground", null);
+		Add<MenuPanel> ("TasksParent", null);
+		var grid = new GameObject ("Grid", typeof (RectTransform)).AddComponent<GridLayoutGroup> ();
+		grid.transform.SetParent (UI (canvas.transform, "Notes").transform);
+		var variables = canvas.gameObject.AddComponent<Variables> ();
+		foreach (string label in new[] { "EditAction", "NewText", "TextButtonName" })
+		{
+			variables.vars.Add (new GVar (variables.vars.Count) { label = label, type = VariableType.String });
+		}
+		foreach (string label in new[] { "NewTextID", "NoteType", "KeepOpenAfter", "ChangingMoreNotes", "SkipTextAnimation" })
+		{
+			variables.vars.Add (new GVar (variables.vars.Count) { label = label, type = label.StartsWith ("N") ? VariableType.Integer : VariableType.Boolean });
+		}
+		var sizing = canvas.gameObject.AddComponent<NotebookSizing> ();
+		sizing.noteBGRegular = MakeSprite ("NotesSmall", 100, 50);
+		sizing.noteBGBig = MakeSprite ("NotesBig", 150, 80);
+		sizing.arrowSpriteRegular = MakeSprite ("ArrowSmall", 8, 6);
+		sizing.arrowSpriteBig = MakeSprite ("ArrowBig", 12, 9);
+		sizing.xSpriteRegular = MakeSprite ("XSmall", 7, 7);
+		sizing.xSpriteBig = MakeSprite ("XBig", 11, 11);
+		var inquiry = canvas.gameObject.AddComponent<HotspotInquiryMode> ();
+		inquiry.toDisableOnInquiry = UI (canvas.transform, "Blocker").GetComponent<Image> ();
+		inquiry.inquiryButton = canvas.transform.Find ("HotspotInquiry").GetComponent<Button> ();
+		inquiry.images = canvas.gameObject.AddComponent<HotspotInquiryImages> ();
+		var slider = UI (canvas.transform, "Slider").AddComponent<AnimatedRectTransformMove> ();
+		slider.TargetTransform = slider.GetComponent<RectTransform> ();
+		slider.EndPosition = UI (canvas.transform, "SliderEnd").GetComponent<RectTransform> ();
+		inquiry.notebookSlider = slider;
+		canvas.gameObject.AddComponent<NotebookTabs> ();
+		MakeMenu ("Notebook", canvas).elements.AddRange (elements);
+
+		Canvas portraitsCanvas = MakeCanvas ("PortraitsCanvas");
+		var portraits = portraitsCanvas.gameObject.AddComponent<Portraits> ();
+		portraits.m_LeftPortraitRoot = UI (portraitsCanvas.transform, "Left").AddComponent<CanvasGroup> ();
+		portraits.m_RightPortraitRoot = UI (portraitsCanvas.transform, "Right").AddComponent<CanvasGroup> ();
+		MakeMenu ("Portraits", portraitsCanvas, Element<MenuGraphic> ("PortraitLeft"), Element<MenuGraphic> ("PortraitRight"));
+		MakeMenu ("Subtitles", MakeCanvas ("SubtitlesCanvas"));
+
+		var notebook = new GameObject ("GameEngine").AddComponent<Notebook> ();
+		notebook.normalColor = new Color (0.1f, 0.2f, 0.3f, 1f);
+		notebook.greyedOutColor = new Color (0.5f, 0.5f, 0.5f, 1f);
+		// The notebook finds its helpers under the menu's canvas, which the AC stand-in keeps inactive while the menu is off.
+		PlayerMenus.GetMenuWithName ("Notebook").TurnOn (false);
+		return notebook;
+	}
+
+	[Fact]
+	public void J_NotebookLayout ()
+	{
+		Notebook notebook = MakeNotebook ();
+		KickStarter.speechManager.languages.Add ("Chinese");
+		Notebook.Clues.Add (eClue.Soothsayer);
+		Notebook.PhoneNumbers.Add (ePhoneNumber.AzureSkyMotel);
+		notebook.Show (eNoteType.Clue, null);
+		Menu menu = PlayerMenus.GetMenuWithName ("Notebook");
+		Assert.True (menu.IsOn ());
+		Transform canvas = menu.RuntimeCanvas.transform;
+		var grid = canvas.GetComponentInChildren<GridLayoutGroup> ();
+		var background = canvas.Find ("Notes").GetComponent<Image> ();
+		Assert.Equal (new Vector2 (105f, 10f), grid.cellSize);
+		Assert.Equal (-10f, grid.GetComponent<RectTransform> ().anchoredPosition.y);
+		Assert.Equal ("NotesSmall", background.sprite.name);
+		Assert.Equal ("The Soothsayer", ((MenuButton) menu.GetElementWithName ("btnNote1")).label);
+		Assert.False (menu.GetElementWithName ("btnNote2").IsVisible);
+		// The open page's tab is hidden, the others shown.
+		Assert.False (menu.GetElementWithName ("CluesTab").IsVisible);
+		Assert.True (menu.GetElementWithName ("ContactsTab").IsVisible);
+		Assert.Equal ("XSmall", canvas.Find ("btnNoteClose").GetComponent<Image> ().sprite.name);
+
+		// Chinese takes the big layout: its background, cells, offset, arrows and close button.
+		Options.SetLanguage (1);
+		notebook.SetPage (eNoteType.Contact);
+		Assert.Equal (new Vector2 (142f, 17f), grid.cellSize);
+		Assert.Equal (-12f, grid.GetComponent<RectTransform> ().anchoredPosition.y);
+		Assert.Equal ("NotesBig", background.sprite.name);
+		Assert.Equal (new Vector2 (150f, 80f), background.rectTransform.sizeDelta);
+		Image arrow = canvas.Find ("btnNoteLeft/Arrow").GetComponent<Image> ();
+		Assert.Equal ("ArrowBig", arrow.sprite.name);
+		Assert.Equal (new Vector2 (12f, 9f), arrow.rectTransform.sizeDelta);
+		Assert.Equal (Selectable.Transition.ColorTint, canvas.Find ("btnNoteClose").GetComponent<Button> ().transition);
+		Assert.False (menu.GetElementWithName ("ContactsTab").IsVisible);
+		Assert.True (menu.GetElementWithName ("CluesTab").IsVisible);
+		Assert.Equal ("Azure Sky Motel 555-693163", ((MenuButton) menu.GetElementWithName ("btnNote1")).label);
+
+		// On a touch screen a note button has no highlight of its own.
+		var note = canvas.Find ("btnNote1").GetComponent<NotebookButton> ();
+		Assert.Equal (notebook.normalColor, note.colors.normalColor);
+		KickStarter.settingsManager.inputMethod = InputMethod.TouchScreen;
+		note.interactable = false;
+		note.interactable = true;
+		Assert.Equal (note.colors.normalColor, note.colors.highlightedColor);
+		Assert.Equal (note.colors.normalColor, note.colors.pressedColor);
+	}
+
+	// A list asset run in the background, with a string parameter 0 and a step that counts its runs.
+	static ActionListAsset AssetWithText (out Count runs)
+	{
+		var asset = ScriptableObject.CreateInstance<ActionListAsset> ();
+		asset.actionListType = ActionListType.RunInBackground;
+		asset.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.String });
+		runs = ScriptableObject.CreateInstance<Count> ();
+		asset.actions.Add (runs);
+		return asset;
+	}
+
+	[Fact]
+	public void J_NotebookUI ()
+	{
+		Notebook notebook = MakeNotebook ();
+		Menu menu = PlayerMenus.GetMenuWithName ("Notebook");
+		KickStarter.runtimeInventory.Add (0);
+		var call = new GameObject ("CallContact").AddComponent<CallAL> ();
+		call.ALToRun = AssetWithText (out Count calls);
+		notebook.CallContactActionList = call;
+		Notebook.PhoneNumbers.Add (ePhoneNumber.AzureSkyMotel);
+		Notebook.PhoneNumbers.Add (ePhoneNumber.JK);
+		var kathy = new GameObject ("Kathy").AddComponent<NPC> ();
+		kathy.portraitIcon.texture = new Texture2D (4, 4) { name = "KathyFace" };
+		Engine.Frame ();
+
+		// On the phone with someone: only the contacts page, and the notebook leaves the inventory.
+		notebook.Show (eNoteType.Contact, kathy);
+		Assert.True (menu.IsOn ());
+		Assert.DoesNotContain (KickStarter.runtimeInventory.localItems, i => i.id == 0);
+		Assert.All (new[] { "CluesTab", "ContactsTab", "TasksTab", "HotspotInquiry" }, t => Assert.False (menu.GetElementWithName (t).IsVisible));
+		Assert.Equal ("JK 555-611537", ((MenuButton) menu.GetElementWithName ("btnNote2")).label);
+
+		// A number calls it and hides the notebook until the call's cutscene ends.
+		((MenuButton) menu.GetElementWithName ("btnNote2")).ProcessClick (menu, 0, MouseState.SingleClick);
+		Assert.Equal (1, calls.Runs);
+		Assert.Equal ("JK", call.ALToRun.parameters[0].stringValue);
+		Assert.False (menu.IsOn ());
+		Assert.True (Notebook.WaitingToOpenNotebook);
+
+		// Closing gives movement and the notebook item back.
+		notebook.Hide ();
+		Assert.False (KickStarter.stateHandler.MovementIsOff);
+		Assert.False (Notebook.WaitingToOpenNotebook);
+		Engine.Frame ();
+		Assert.Contains (KickStarter.runtimeInventory.localItems, i => i.id == 0);
+	}
+
+	[Fact]
+	public void J_NotebookUI_ClueAsksTheCharacterAndGreysOut ()
+	{
+		Notebook notebook = MakeNotebook ();
+		Menu menu = PlayerMenus.GetMenuWithName ("Notebook");
+		Notebook.Clues.Add (eClue.Soothsayer);
+		Notebook.Clues.Add (eClue.JaneDoe);
+		Notebook.Clues.Add (eClue.ArtsNewLead);
+		var kathy = new GameObject ("Kathy");
+		kathy.AddComponent<ConstantID> ().constantID = 77;
+		var npc = kathy.AddComponent<NPC> ();
+		var telvora = kathy.AddComponent<TelvoraChar> ();
+		telvora.m_NotebookInquiry = AssetWithText (out Count asked);
+		telvora.m_NotebookEnd = AssetWithText (out Count ended);
+		notebook.Show (eNoteType.Clue, npc);
+		Assert.True (menu.GetElementWithName ("HotspotInquiry").IsVisible);
+		// Two rows a page: the third clue is on the next page.
+		Assert.False (menu.GetElementWithName ("btnNoteLeft").IsVisible);
+		Assert.True (menu.GetElementWithName ("btnNoteRight").IsVisible);
+		((MenuButton) menu.GetElementWithName ("btnNoteRight")).ProcessClick (menu, 0, MouseState.SingleClick);
+		Assert.Equal ("Art's new lead?", ((MenuButton) menu.GetElementWithName ("btnNote1")).label);
+		Assert.False (menu.GetElementWithName ("btnNote2").IsVisible);
+		Assert.True (menu.GetElementWithName ("btnNoteLeft").IsVisible);
+
+		((MenuButton) menu.GetElementWithName ("btnNote1")).ProcessClick (menu, 0, MouseState.SingleClick);
+		Assert.Equal (1, asked.Runs);
+		Assert.Equal ("ArtsNewLead", telvora.m_NotebookInquiry.parameters[0].stringValue);
+		Assert.True (notebook.CheckIfGreyedOut (eClue.ArtsNewLead, 77));
+		Assert.False (notebook.CheckIfGreyedOut (eClue.JaneDoe, 77));
+		Assert.Equal (notebook.greyedOutColor, menu.RuntimeCanvas.transform.Find ("btnNote1").GetComponent<NotebookButton> ().colors.normalColor);
+
+		notebook.Hide ();
+		Assert.Equal (1, ended.Runs);
+	}
+
+	[Fact]
+	public void J_NotebookEdit ()
+	{
+		Notebook notebook = MakeNotebook ();
+		notebook.WriteNoteActionList = ScriptableObject.CreateInstance<ActionListAsset> ();
+		notebook.WriteNoteActionList.actionListType = ActionListType.RunInBackground;
+		notebook.WriteNoteActionList.actions.Add (ScriptableObject.CreateInstance<Hold> ());
+		notebook.EndNoteActionList = AssetWithText (out Count _);
+		Notebook.Clues.Add (eClue.Soothsayer);
+		var add = ScriptableObject.CreateInstance<ActionAddNote> ();
+		add.Note = "Pyre";
+		add.bShow = true;
+		var list = new GameObject ("GetPyre").AddComponent<ActionList> ();
+		list.actionListType = ActionListType.RunInBackground;
+		list.actions.Add (add);
+		Variables variables = PlayerMenus.GetMenuWithName ("Notebook").RuntimeCanvas.GetComponent<Variables> ();
+
+		// The note is written on the next free row while the writing list runs, and joins the clues only when it ends.
+		list.Interact ();
+		Assert.Equal ("Add", variables.GetVariable ("EditAction").TextValue);
+		Assert.Equal ("Pyre", variables.GetVariable ("NewText").TextValue);
+		Assert.Equal ((int) eNoteType.Clue, variables.GetVariable ("NoteType").IntegerValue);
+		Assert.Equal ("btnNote2", variables.GetVariable ("TextButtonName").TextValue);
+		Assert.True (notebook.IsWritingNote);
+		Engine.Frames (60);
+		Assert.DoesNotContain (eClue.Pyre, Notebook.Clues.All);
+		Assert.True (Engine.RunUntil (() => !KickStarter.actionListManager.IsListRunning (list), 120));
+		Assert.Equal (new[] { eClue.Soothsayer, eClue.Pyre }, Notebook.Clues.All);
+		Assert.InRange (Time.time, 2.4f, 2.7f);
+
+		var log = CaptureLog ();
+		notebook.MakeNoteAvailable (eClue.Pyre);
+		Assert.Equal (new[] { "Log: Adding eClue Pyre but it's already found in notebook?" }, log);
+
+		// Without showing the notebook, a replacement and a removal take effect when the edit completes.
+		notebook.ReplaceNote (eClue.Pyre, eClue.PyreDealers);
+		notebook.EditCompleted ();
+		notebook.RemoveNote (eClue.Soothsayer);
+		Assert.Contains (eClue.Soothsayer, Notebook.Clues.All);
+		notebook.EditCompleted ();
+		Assert.Equal (new[] { eClue.PyreDealers }, Notebook.Clues.All);
+		Assert.Equal (new[] { eClue.Pyre, eClue.Soothsayer }, Notebook.Clues.Removed);
+	}
+
+	[Fact]
+	public void J_AchievementStore_MissingProfileIsWritten ()
+	{
+		KickStarter.CreateGameEngine ();
+		SaveSystem.SaveFileHandler = new DrariRel.SaveFileHandler_FurySdk ();
+		string profile = System.IO.Path.Combine (Application.persistentDataPath, "FurySDK", "0", "profile.dat");
+		System.IO.File.Delete (profile);
+		var log = CaptureLog ();
+		new GameObject ("Persistent").AddComponent<PersistentDataHandler> ();
+		Engine.Frame ();
+		Assert.Contains ("Warning: PersistentDataHandler: profile.dat not found. Persistent data will be cleared.", log);
+		Assert.Equal (PersistentDataHandler.AchievementData + "|" + PersistentDataHandler.AchievementData2 + "|" + PersistentDataHandler.AchievementData3, System.IO.File.ReadAllText (profile));
+
+		PersistentDataHandler.OnLoad ("7");
+		Assert.Contains ("Warning: PersistentDataHandler: Error deserializing data: 7", log);
 	}
 
 	// A step that counts its runs.
@@ -890,10 +1606,8 @@ public class Part4BackTests : EngineTest
 	static (MenuLabel quit, MenuLabel last, Variables time) MakePauseMenu (GameState before)
 	{
 		KickStarter.CreateGameEngine ();
-		var quit = ScriptableObject.CreateInstance<MenuLabel> ();
-		quit.title = "QuitConfirmText";
-		var last = ScriptableObject.CreateInstance<MenuLabel> ();
-		last.title = "LastSaveTime";
+		var quit = Element<MenuLabel> ("QuitConfirmText");
+		var last = Element<MenuLabel> ("LastSaveTime");
 		MakeMenu ("Pause", MakeCanvas ("PauseCanvas"), quit, last).TurnOn (false);
 		var time = new GameObject ("SaveTime").AddComponent<Variables> ();
 		time.vars.Add (new GVar (0) { label = "HoursSinceSave", type = VariableType.Integer });

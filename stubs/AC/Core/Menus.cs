@@ -197,7 +197,7 @@ namespace AC
         public Canvas LoadedRuntimeCanvas { get { return RuntimeCanvas; } }
         public bool IsLoadingUI { get { return false; } }
 
-        /** Links the menu to its canvas (the one set in canvas, shown only while the menu is on) and its elements to the UI. */
+        /** Links the menu to its canvas (the one set in canvas; shown only while the menu is on) and its elements to the UI. */
         public void LoadUnityUI()
         {
             RuntimeCanvas = canvas;
@@ -959,7 +959,7 @@ namespace AC
         {
             if (inventoryBoxType == AC_InventoryBoxType.Default && KickStarter.runtimeInventory != null)
             {
-                items = new List<InvItem>(KickStarter.runtimeInventory.localItems);
+                items = KickStarter.runtimeInventory.localItems.FindAll(i => !limitToCategory || categoryIDs.Contains(i.binID));
             }
             numSlots = Mathf.Min(uiSlots.Length > 0 ? uiSlots.Length : maxSlots, Mathf.Max(0, items.Count - offset));
         }
