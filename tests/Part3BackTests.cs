@@ -545,13 +545,16 @@ public class Part3BackTests : EngineTest
 		Assert.Equal (Vector2.zero, page.anchoredPosition);
 	}
 
-	[Fact (Skip = "depends on the order of tests: fails after some other tests in a full run, passes alone")]
+	[Fact]
 	public void J_ControllerTextHighlight ()
 	{
 		KickStarter.CreateGameEngine ();
 		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
 		Engine.SetScreen (480, 270);
-		new GameObject ("CamRender").AddComponent<Camera> ().orthographicSize = 135f;
+		var render = new GameObject ("CamRender").AddComponent<Camera> ();
+		render.orthographicSize = 135f;
+		render.targetTexture = new RenderTexture (480, 270, 0);
+		new GameObject ("CamMain", typeof (Camera), typeof (UnityEngine.U2D.PixelPerfectCamera), typeof (CustomCamera2D));
 		var events = new GameObject ("EventSystem").AddComponent<EventSystem> ();
 		foreach (string item in new[] { "Notebook", "Matches", "Key", "Photo" })
 		{
