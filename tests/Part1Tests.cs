@@ -274,50 +274,6 @@ public class Part1Tests : EngineTest
 		Assert.Equal (Color.white, text.color);
 	}
 
-	static List<string> CaptureLog ()
-	{
-		var log = new List<string> ();
-		Application.logMessageReceived += (text, stack, type) => log.Add (type + ": " + text);
-		return log;
-	}
-
-	// A step that counts its runs.
-	class Count : AC.Action
-	{
-		public int Runs;
-		public override float Run () { Runs++; return 0f; }
-	}
-
-	// A menu on its own canvas, with a UI object named after each element (an Image for a panel, a Button with a Text otherwise).
-	static Menu MakeMenu (string title, params MenuElement[] elements)
-	{
-		var canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
-		foreach (MenuElement element in elements)
-		{
-			var ui = new GameObject (element.title, typeof (RectTransform));
-			ui.transform.SetParent (canvas.transform);
-			if (element is MenuPanel)
-			{
-				ui.AddComponent<Image> ();
-				continue;
-			}
-			ui.AddComponent<Button> ();
-			var label = new GameObject ("Text", typeof (RectTransform));
-			label.transform.SetParent (ui.transform);
-			label.AddComponent<Text> ();
-			if (element is MenuLabel)
-			{
-				ui.AddComponent<Text> ();
-			}
-		}
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = title;
-		menu.canvas = canvas;
-		menu.elements.AddRange (elements);
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
-	}
-
 	[Fact]
 	public void J_ImageFader ()
 	{
@@ -875,18 +831,6 @@ public class Part1Tests : EngineTest
 		var locals = new GameObject ("LocalVariables").AddComponent<LocalVariables> ();
 		locals.localVars.AddRange (vars);
 		return locals;
-	}
-
-	static CallAL MakeCall (string name, out Count step)
-	{
-		var list = new GameObject (name + "List").AddComponent<Cutscene> ();
-		step = ScriptableObject.CreateInstance<Count> ();
-		list.actions.Add (step);
-		list.useParameters = true;
-		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.Integer });
-		var call = new GameObject (name).AddComponent<CallAL> ();
-		call.SceneALToRun = list;
-		return call;
 	}
 
 	[Fact]

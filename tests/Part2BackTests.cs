@@ -10,39 +10,6 @@ using Xunit;
 
 public class Part2BackTests : EngineTest
 {
-	// A menu on its own canvas, with a UI Button (with an Image) named after each element.
-	static Menu MakeMenu (string title, params MenuElement[] elements)
-	{
-		var canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
-		foreach (MenuElement element in elements)
-		{
-			var ui = new GameObject (element.title, typeof (RectTransform));
-			ui.transform.SetParent (canvas.transform);
-			ui.AddComponent<Button> ().image = ui.AddComponent<Image> ();
-		}
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = title;
-		menu.canvas = canvas;
-		menu.elements.AddRange (elements);
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
-	}
-
-	static T MakeElement<T> (string title) where T : MenuElement
-	{
-		var element = ScriptableObject.CreateInstance<T> ();
-		element.title = title;
-		element.isClickable = true;
-		return element;
-	}
-
-	static T AddInactive<T> (string name) where T : Component
-	{
-		var go = new GameObject (name);
-		go.SetActive (false);
-		return go.AddComponent<T> ();
-	}
-
 	static Sprite MakeSprite (string name)
 	{
 		var sprite = Sprite.Create (new Texture2D (4, 4), new Rect (0f, 0f, 4f, 4f), new Vector2 (0.5f, 0.5f));
@@ -360,24 +327,6 @@ public class Part2BackTests : EngineTest
 		Press (KeyCode.F6);
 		Assert.True (KickStarter.runtimeInventory.IsCarryingItem (1));
 		Assert.True (KickStarter.runtimeInventory.IsCarryingItem (2));
-	}
-
-	// A step that counts its runs.
-	class Count : AC.Action
-	{
-		public int Runs;
-		public override float Run () { Runs++; return 0f; }
-	}
-
-	// A CallAL that runs a scene list of one counting step.
-	static CallAL MakeCall (string name, out Count step)
-	{
-		var call = new GameObject (name).AddComponent<CallAL> ();
-		var list = new GameObject (name + "List").AddComponent<Cutscene> ();
-		step = ScriptableObject.CreateInstance<Count> ();
-		list.actions.Add (step);
-		call.SceneALToRun = list;
-		return call;
 	}
 
 	[Fact]

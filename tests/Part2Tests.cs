@@ -90,13 +90,6 @@ public class Part2Tests : EngineTest
 		return sprite;
 	}
 
-	static List<string> CaptureLog ()
-	{
-		var log = new List<string> ();
-		Application.logMessageReceived += (text, stack, type) => log.Add (type + ": " + text);
-		return log;
-	}
-
 	[Fact]
 	public void J_Cameras ()
 	{
@@ -339,13 +332,6 @@ public class Part2Tests : EngineTest
 		Assert.Equal (new Vector2 (500f, 60f), group.cellSize);
 	}
 
-	// A step that counts its runs.
-	class Count : AC.Action
-	{
-		public int Runs;
-		public override float Run () { Runs++; return 0f; }
-	}
-
 	// A scene list with one counting step and an integer parameter 0, run by the given CallAL.
 	static T WithList<T> (T call, out Count step) where T : CallAL
 	{
@@ -356,13 +342,6 @@ public class Part2Tests : EngineTest
 		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.Integer });
 		call.SceneALToRun = list;
 		return call;
-	}
-
-	static T AddInactive<T> (string name) where T : Component
-	{
-		var go = new GameObject (name);
-		go.SetActive (false);
-		return go.AddComponent<T> ();
 	}
 
 	[Fact]
@@ -797,35 +776,6 @@ public class Part2Tests : EngineTest
 		mouth.sprite = MakeSprite ("Mouth2");
 		Engine.Frame ();
 		Assert.Same (corey.SpitClips[0], spit.CurrentClip);
-	}
-
-	// A menu on its own canvas with a Button (and a Text under it) named after each element.
-	static Menu MakeMenu (string title, params MenuElement[] elements)
-	{
-		var canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
-		foreach (MenuElement element in elements)
-		{
-			var ui = new GameObject (element.title, typeof (RectTransform));
-			ui.transform.SetParent (canvas.transform);
-			ui.AddComponent<Button> ();
-			var text = new GameObject ("Text", typeof (RectTransform));
-			text.transform.SetParent (ui.transform);
-			text.AddComponent<Text> ();
-		}
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = title;
-		menu.canvas = canvas;
-		menu.elements.AddRange (elements);
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
-	}
-
-	static T MakeElement<T> (string title) where T : MenuElement
-	{
-		var element = ScriptableObject.CreateInstance<T> ();
-		element.title = title;
-		element.isClickable = true;
-		return element;
 	}
 
 	[Fact]

@@ -12,52 +12,6 @@ using Xunit;
 
 public class Part3BackTests : EngineTest
 {
-	// A step that counts its runs.
-	class Count : AC.Action
-	{
-		public int Runs;
-		public override float Run () { Runs++; return 0f; }
-	}
-
-	static CallAL MakeCall (string name, out Count step)
-	{
-		var list = new GameObject (name + "List").AddComponent<Cutscene> ();
-		step = ScriptableObject.CreateInstance<Count> ();
-		list.actions.Add (step);
-		var call = new GameObject (name).AddComponent<CallAL> ();
-		call.SceneALToRun = list;
-		return call;
-	}
-
-	// A menu on its own canvas, with a UI Button (and Text) named after each element.
-	static Menu MakeMenu (string title, params MenuElement[] elements)
-	{
-		var canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
-		foreach (MenuElement element in elements)
-		{
-			var ui = new GameObject (element.title, typeof (RectTransform));
-			ui.transform.SetParent (canvas.transform);
-			ui.AddComponent<Button> ().image = ui.AddComponent<Image> ();
-			var text = new GameObject ("Text", typeof (RectTransform));
-			text.transform.SetParent (ui.transform);
-			text.AddComponent<Text> ();
-		}
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = title;
-		menu.canvas = canvas;
-		menu.elements.AddRange (elements);
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
-	}
-
-	static T MakeElement<T> (string title) where T : MenuElement
-	{
-		var element = ScriptableObject.CreateInstance<T> ();
-		element.title = title;
-		element.isClickable = true;
-		return element;
-	}
-
 	[Fact]
 	public void J_MenuCloseController ()
 	{
@@ -388,9 +342,8 @@ public class Part3BackTests : EngineTest
 	static CallAL MakeObjectCall (string name, out Count step, out ActionParameter parameter)
 	{
 		var call = MakeCall (name, out step);
-		call.SceneALToRun.useParameters = true;
 		parameter = new ActionParameter (0) { parameterType = ParameterType.GameObject };
-		call.SceneALToRun.parameters.Add (parameter);
+		call.SceneALToRun.parameters[0] = parameter;
 		return call;
 	}
 

@@ -87,12 +87,7 @@ public class Part4BackTests : EngineTest
 			ui.transform.SetParent (canvas.transform);
 			ui.AddComponent<Button> ().image = ui.AddComponent<Image> ();
 		}
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = title;
-		menu.canvas = canvas;
-		menu.elements.AddRange (elements);
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
+		return NewMenu (title, canvas, elements);
 	}
 
 	static Canvas MakeCanvas (string name)
@@ -1552,13 +1547,6 @@ public class Part4BackTests : EngineTest
 
 		PersistentDataHandler.OnLoad ("7");
 		Assert.Contains ("Warning: PersistentDataHandler: Error deserializing data: 7", log);
-	}
-
-	// A step that counts its runs.
-	class Count : AC.Action
-	{
-		public int Runs;
-		public override float Run () { Runs++; return 0f; }
 	}
 
 	[Fact]

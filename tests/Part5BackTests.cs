@@ -502,16 +502,6 @@ public class Part5BackTests : EngineTest
 		Assert.Equal (3, request.parameters[0].intValue);
 	}
 
-	static Menu NewMenu (string title, Canvas canvas, params MenuElement[] elements)
-	{
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = title;
-		menu.canvas = canvas;
-		menu.elements.AddRange (elements);
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
-	}
-
 	// The bag button of the InGame menu (hidden by interactability, as the scene has it), with its controller icon, and the Inventory menu.
 	static ToggleInv MakeBag (out Menu inGame, out MenuButton invButton, out Menu inventory)
 	{
@@ -761,13 +751,6 @@ public class Part5BackTests : EngineTest
 		npc.MoveToPoint (Vector3.zero);
 		Assert.True (Engine.RunUntil (() => npc.charState == CharState.Idle, 60));
 		Assert.Equal ("grass1", source.clip.name);
-	}
-
-	// A step that counts its runs.
-	class Count : AC.Action
-	{
-		public int Runs;
-		public override float Run () { Runs++; return 0f; }
 	}
 
 	static PolygonCollider2D Square (string name, float half)
