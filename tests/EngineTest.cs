@@ -96,4 +96,21 @@ public abstract class EngineTest : IDisposable
 		Application.logMessageReceived += (text, stack, type) => log.Add (type + ": " + text);
 		return log;
 	}
+
+	protected static List<string> CaptureLogs ()
+	{
+		var logs = new List<string> ();
+		Application.logMessageReceived += (text, trace, type) => logs.Add (text);
+		return logs;
+	}
+
+	// An asset list of one step that logs the text.
+	protected static ActionListAsset LoggingList (string text)
+	{
+		var log = ScriptableObject.CreateInstance<ActionDebug> ();
+		log.DebugString = text;
+		var asset = ScriptableObject.CreateInstance<ActionListAsset> ();
+		asset.actions.Add (log);
+		return asset;
+	}
 }

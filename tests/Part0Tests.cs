@@ -22,13 +22,6 @@ public class Part0Tests : EngineTest
 		public override float Run () { Hits.Add (N); return 0f; }
 	}
 
-	static List<string> CaptureLog ()
-	{
-		var log = new List<string> ();
-		Application.logMessageReceived += (text, stack, type) => log.Add (text);
-		return log;
-	}
-
 	static Cutscene MakeList (string name, params AC.Action[] actions)
 	{
 		var list = new GameObject (name).AddComponent<Cutscene> ();
@@ -77,7 +70,7 @@ public class Part0Tests : EngineTest
 	[Fact]
 	public void J_DebugLog ()
 	{
-		var log = CaptureLog ();
+		var log = CaptureLogs ();
 		var debug = ScriptableObject.CreateInstance<ActionDebug> ();
 		debug.DebugString = "hi";
 		var time = ScriptableObject.CreateInstance<ActionLogTime> ();
@@ -94,7 +87,7 @@ public class Part0Tests : EngineTest
 	[Fact]
 	public void J_DebugLog_StringFromParameter ()
 	{
-		var log = CaptureLog ();
+		var log = CaptureLogs ();
 		var debug = ScriptableObject.CreateInstance<ActionDebug> ();
 		debug.DebugString = "hi";
 		debug.DebugStringID = 2;
@@ -189,7 +182,7 @@ public class Part0Tests : EngineTest
 		list.Interact ();
 		Assert.Equal ("F", list.GetParameter (5).stringValue);
 
-		var log = CaptureLog ();
+		var log = CaptureLogs ();
 		call.MethodName = "NoSuchMethod";
 		list.Interact ();
 		Assert.Single (log, l => l.StartsWith ("Calling MoonSymbolDates.NoSuchMethod threw"));
@@ -265,7 +258,7 @@ public class Part0Tests : EngineTest
 
 			var unlock = ScriptableObject.CreateInstance<ActionUnlockAchievement> ();
 			unlock.Identifier = "2FinishDay2";
-			var log = CaptureLog ();
+			var log = CaptureLogs ();
 			MakeList ("Unlock", unlock, ScriptableObject.CreateInstance<ActionAchievementDisplay> ()).Interact ();
 			Assert.Equal ((1u << 3) | (1u << 1), PersistentDataHandler.AchievementData);
 			Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));

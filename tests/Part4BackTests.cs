@@ -17,13 +17,6 @@ public class Part4BackTests : EngineTest
 		return sprite;
 	}
 
-	static List<string> CaptureLog ()
-	{
-		var log = new List<string> ();
-		Application.logMessageReceived += (text, stack, type) => log.Add (type + ": " + text);
-		return log;
-	}
-
 	// A scene ActionList that runs the given waitable script and waits for it.
 	static ActionList WaitableList (string name, WaitableScript script)
 	{

@@ -360,22 +360,6 @@ public class Part5Tests : EngineTest
 		return menu;
 	}
 
-	static List<string> CaptureLogs ()
-	{
-		var logs = new List<string> ();
-		Application.logMessageReceived += (text, trace, type) => logs.Add (text);
-		return logs;
-	}
-
-	static ActionListAsset LoggingList (string text)
-	{
-		var log = ScriptableObject.CreateInstance<ActionDebug> ();
-		log.DebugString = text;
-		var asset = ScriptableObject.CreateInstance<ActionListAsset> ();
-		asset.actions.Add (log);
-		return asset;
-	}
-
 	[Fact]
 	public void J_SFXFade ()
 	{
