@@ -109,15 +109,10 @@ namespace AC
                         }
                     }
                     action.hasRun = true;
-                    if (!FollowEnd(action, action.End(Actions), out next))
-                    {
-                        break;
-                    }
                 }
-                else
+                if (!StepOn(action, out next))
                 {
-                    int i = Actions.IndexOf(action);
-                    next = i >= 0 && i + 1 < Actions.Count ? Actions[i + 1] : null;
+                    break;
                 }
                 action = next;
             }
@@ -125,6 +120,18 @@ namespace AC
             running = null;
             isRunningList = false;
             Finish();
+        }
+
+        // Finds the step after a run or skipped one (a disabled step passes on to the next in the list): false when the list stops here.
+        bool StepOn(Action action, out Action next)
+        {
+            if (!action.isEnabled)
+            {
+                int i = Actions.IndexOf(action);
+                next = i >= 0 && i + 1 < Actions.Count ? Actions[i + 1] : null;
+                return true;
+            }
+            return FollowEnd(action, action.End(Actions), out next);
         }
 
         // Resolves an ending: false when the list stops here (after handing over to another list, if set).
@@ -209,15 +216,10 @@ namespace AC
                     action.AssignValues(RunParameters);
                     action.Skip();
                     action.isRunning = false;
-                    if (!FollowEnd(action, action.End(Actions), out next))
-                    {
-                        break;
-                    }
                 }
-                else
+                if (!StepOn(action, out next))
                 {
-                    int i = Actions.IndexOf(action);
-                    next = i >= 0 && i + 1 < Actions.Count ? Actions[i + 1] : null;
+                    break;
                 }
                 action = next;
             }
