@@ -1759,4 +1759,37 @@ public class Part4BackTests : EngineTest
 		remember.LoadData (saved, true);
 		Assert.Empty (pane.Glass.HitPositions);
 	}
+
+	[Fact]
+	public void J_FootstepPool ()
+	{
+		// The pool prefab under Resources, and the footstep it copies.
+		var template = new GameObject ("Footstep");
+		template.SetActive (false);
+		var footstep = template.AddComponent<PlayFootstepAnimation> ();
+		footstep.SpriteRenderer = template.AddComponent<SpriteRenderer> ();
+		footstep.SpriteAnim = template.AddComponent<SpriteAnim> ();
+		var prefab = new GameObject ("FootstepAnimationsPool");
+		prefab.AddComponent<FootstepAnimationsPool> ().ObjectTemplate = template;
+		Engine.AddResource ("FootstepAnimationsPool", prefab);
+		var feet = new GameObject ("Kathy").AddComponent<CharacterFootstepAnimations> ();
+		feet.AnimationsData = ScriptableObject.CreateInstance<FootstepAnimationsData> ();
+		feet.AnimationsData.Animations = new[] { Engine.Clip ("Step", 0.5f) };
+
+		// Each footstep still playing takes a new element; a finished one is put away and used again.
+		feet.PlayFootstep (new Vector3 (2f, 1f, 0f));
+		feet.PlayFootstep (Vector3.zero);
+		Transform pool = GameObject.Find ("FootstepAnimationsPool").transform;
+		Assert.Equal (2, pool.childCount);
+		Transform first = pool.GetChild (0);
+		Assert.Equal ("Element", first.name);
+		Assert.Equal (new Vector3 (2f, 1f, 0f), first.position);
+		Assert.Equal ("Step", first.GetComponent<SpriteAnim> ().CurrentClip.name);
+		Engine.Frames (40);
+		Assert.False (first.gameObject.activeSelf);
+		feet.PlayFootstep (new Vector3 (5f, 0f, 0f));
+		Assert.Equal (2, pool.childCount);
+		Assert.True (first.gameObject.activeSelf);
+		Assert.Equal (new Vector3 (5f, 0f, 0f), first.position);
+	}
 }

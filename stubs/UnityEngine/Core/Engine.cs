@@ -25,6 +25,7 @@ namespace UnityEngine
         static readonly HashSet<Component> awoken = new HashSet<Component>();
         static readonly HashSet<Component> started = new HashSet<Component>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+        internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static bool booted;
 
         /// <summary>Raised once a frame after coroutines and before LateUpdate (tweens and other non-component work).</summary>
@@ -111,6 +112,16 @@ namespace UnityEngine
         public static RuntimeAnimatorController AnimatorController(string name, params AnimationClip[] states) { return RuntimeAnimatorController.Make(name, states); }
         public static void AddStateBehaviour(RuntimeAnimatorController controller, string state, StateMachineBehaviour behaviour) { controller.AddBehaviour(state, behaviour); }
 
+        /// <summary>Makes Resources.Load give the object at the path: a prefab or asset that the host builds. A GameObject leaves the scene with its children, as a prefab is not in it.</summary>
+        public static void AddResource(string path, Object asset)
+        {
+            if (asset is GameObject go)
+            {
+                objects.RemoveAll(g => g.transform.IsChildOf(go.transform));
+            }
+            resources[path] = asset;
+        }
+
         /// <summary>Destroys everything and clears every static state, for the next test.</summary>
         public static void Reset()
         {
@@ -120,6 +131,7 @@ namespace UnityEngine
             }
             objects.Clear();
             assets.Clear();
+            resources.Clear();
             invokes.Clear();
             coroutines.Clear();
             pendingDestroys.Clear();

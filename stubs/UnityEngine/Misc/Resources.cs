@@ -8,10 +8,14 @@ namespace UnityEngine
     {
         public static Object Load(string path) => Load(path, typeof(Object));
 
-        // A blank placeholder of the asked type, named after the file, when a file of that name (any extension)
-        // lies under the resources folder; else null. A ".prefab" file asked for as Object gives a GameObject.
+        // The object the host added at that path (Engine.AddResource); else a blank placeholder of the asked type, named after the file,
+        // when a file of that name (any extension) lies under the resources folder; else null. A ".prefab" file asked for as Object gives a GameObject.
         public static Object Load(string path, Type systemTypeInstance)
         {
+            if (Engine.resources.TryGetValue(path, out Object added) && systemTypeInstance.IsInstanceOfType(added))
+            {
+                return added;
+            }
             string root = Path.Combine(Engine.DataFolder, "resources");
             string dir = Path.Combine(root, Path.GetDirectoryName(path) ?? "");
             string name = Path.GetFileName(path);
