@@ -1107,19 +1107,26 @@ public class Part3BackTests : EngineTest
 	{
 		var log = new List<string> ();
 		Application.logMessageReceived += (text, stack, type) => log.Add (text);
-		string folder = System.IO.Path.Combine (Engine.DataFolder, "footsteps-bank");
+		string folder = System.IO.Path.Combine (Application.streamingAssetsPath, "footsteps");
 		System.IO.Directory.CreateDirectory (folder);
 		System.IO.File.WriteAllBytes (System.IO.Path.Combine (folder, "w1.wav"), new byte[0]);
 		var wood = ScriptableObject.CreateInstance<FootstepSoundsData> ();
 		wood.GroundType = GroundType.Wood;
 		wood.SoundFilenames = new[] { "w1", "w2" };
-		var collection = ScriptableObject.CreateInstance<FootstepSoundsCollection> ();
-		collection.FootstepSounds = new List<FootstepSoundsData> { wood };
 		var animations = ScriptableObject.CreateInstance<FootstepAnimationsData> ();
 		int loaded = 0;
 		Footsteps.OnFinishLoading = () => loaded++;
 
-		Footsteps.ReadFootsteps (collection, animations, AssetBundle.LoadFromFile (folder));
+		// The scene's settings load the bundle of step sounds from the streaming assets once.
+		var settings = AddInactive<FootstepSettings> ("FootstepSettings");
+		settings.FootstepSounds = ScriptableObject.CreateInstance<FootstepSoundsCollection> ();
+		settings.FootstepSounds.FootstepSounds = new List<FootstepSoundsData> { wood };
+		settings.DefaultFootstepAnimations = animations;
+		settings.DefaultGroundType = GroundType.Wood;
+		settings.gameObject.SetActive (true);
+		Assert.Equal (GroundType.Wood, FootstepSettings.SceneGroundType);
+		Assert.False (Footsteps.HasLoadedFootsteps ());
+		Engine.Frame ();
 		Footsteps.OnFinishLoading = null;
 		Assert.Equal (1, loaded);
 		Assert.True (Footsteps.HasLoadedFootsteps ());

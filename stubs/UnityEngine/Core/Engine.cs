@@ -130,6 +130,11 @@ namespace UnityEngine
                 DestroyNow(go);
             }
             objects.Clear();
+            // Bundles loaded at run time are gone when the game stops.
+            foreach (AssetBundle bundle in assets.OfType<AssetBundle>())
+            {
+                bundle.destroyed = true;
+            }
             assets.Clear();
             resources.Clear();
             invokes.Clear();

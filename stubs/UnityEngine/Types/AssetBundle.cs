@@ -25,7 +25,13 @@ namespace UnityEngine
         // The folder at path is the bundle; null when there is none.
         public static AssetBundle LoadFromFile(string path)
         {
-            return Directory.Exists(path) ? new AssetBundle { folder = path, name = Path.GetFileName(path) } : null;
+            if (!Directory.Exists(path))
+            {
+                return null;
+            }
+            var bundle = new AssetBundle { folder = path, name = Path.GetFileName(path) };
+            Engine.assets.Add(bundle);
+            return bundle;
         }
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
