@@ -192,9 +192,9 @@ public class Part0Tests : EngineTest
 	public void J_EnvBranch ()
 	{
 		Assert.Equal (2, RunBranch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
-		ReInput.Host.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
+		Engine.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
 		Assert.Equal (0, RunBranch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
-		ReInput.Host.ConnectJoystick ("Pro Controller", new Guid ("7bf3154b-9db8-4d52-950f-cd0eed8a5819"));
+		Engine.ConnectJoystick ("Pro Controller", new Guid ("7bf3154b-9db8-4d52-950f-cd0eed8a5819"));
 		Assert.Equal (1, RunBranch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
 
 		var input = ScriptableObject.CreateInstance<ActionInputMethodCheck> ();
@@ -261,13 +261,13 @@ public class Part0Tests : EngineTest
 			var log = CaptureLogs ();
 			MakeList ("Unlock", unlock, ScriptableObject.CreateInstance<ActionAchievementDisplay> ()).Interact ();
 			Assert.Equal ((1u << 3) | (1u << 1), PersistentDataHandler.AchievementData);
-			Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));
+			Assert.Equal (1, Engine.AchievementProgress ("2FinishDay2"));
 			Assert.Contains ("This platform has no achievements screen to show.", log);
 
 			unlock.bResetUnlock = true;
 			MakeList ("Lock", unlock).Interact ();
 			Assert.Equal (1u << 3, PersistentDataHandler.AchievementData);
-			Assert.Equal (0, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));
+			Assert.Equal (0, Engine.AchievementProgress ("2FinishDay2"));
 		}
 		finally
 		{

@@ -439,7 +439,7 @@ public class Part2BackTests : EngineTest
 		Engine.Frame ();
 		Assert.False (pointer.enabled);
 
-		Rewired.ReInput.Host.SetButton ("Click", true, Rewired.ControllerType.Mouse);
+		Engine.SetAction ("Click", true, Rewired.ControllerType.Mouse);
 		Engine.Frame ();
 		Assert.Equal (InputMethod.MouseAndKeyboard, KickStarter.settingsManager.inputMethod);
 		Assert.True (pointer.enabled);
@@ -464,7 +464,7 @@ public class Part2BackTests : EngineTest
 		KickStarter.CreateGameEngine ();
 		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
 		new GameObject ("Input").AddComponent<RewiredInputListener> ();
-		Rewired.ReInput.Host.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
+		Engine.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
 		var images = ScriptableObject.CreateInstance<ControllerButtonImages> ();
 		images.ControllerImages = new List<ButtonImages>
 		{
@@ -511,7 +511,7 @@ public class Part2BackTests : EngineTest
 		Assert.Equal (0.8f, image.color.a);
 
 		// The mouse hides it and makes the Xbox set current.
-		Rewired.ReInput.Host.SetButton ("Click", true, Rewired.ControllerType.Mouse);
+		Engine.SetAction ("Click", true, Rewired.ControllerType.Mouse);
 		Engine.Frame ();
 		Assert.False (image.enabled);
 		Assert.Equal ("XboxA", image.sprite.name);
@@ -611,10 +611,10 @@ public class Part2BackTests : EngineTest
 		KickStarter.CreateGameEngine ();
 		Engine.Frame ();
 		// The stick has a radial dead zone of 0.2.
-		Rewired.ReInput.Host.SetAxis ("CursorHorizontal", 0.1f);
-		Rewired.ReInput.Host.SetAxis ("CursorVertical", 0.1f);
+		Engine.SetActionAxis ("CursorHorizontal", 0.1f);
+		Engine.SetActionAxis ("CursorVertical", 0.1f);
 		Assert.Equal (Vector2.zero, ControllerAiming.GetAim ());
-		Rewired.ReInput.Host.SetAxis ("CursorVertical", -0.2f);
+		Engine.SetActionAxis ("CursorVertical", -0.2f);
 		Assert.Equal (new Vector2 (0.1f, -0.2f), ControllerAiming.GetAim ());
 
 		// Menu hotspots are kept once each, until the last one leaves.
@@ -693,7 +693,7 @@ public class Part2BackTests : EngineTest
 		aiming.MaxDistanceInDegrees = 60f;
 		// The aim menu's canvas is up when Start looks for its components.
 		aimMenu.TurnOn (false);
-		Rewired.ReInput.Host.SetAxis ("CursorHorizontal", 1f);
+		Engine.SetActionAxis ("CursorHorizontal", 1f);
 		Engine.Frame ();
 		Assert.Same (arrow.rotationSprites[9], arrowImage.sprite);
 
@@ -708,7 +708,7 @@ public class Part2BackTests : EngineTest
 		KickStarter.inventoryManager.items.Add (new InvItem (7, "Key"));
 		KickStarter.runtimeInventory.Add (7);
 		KickStarter.runtimeInventory.SelectItemByID (7);
-		Rewired.ReInput.Host.SetAxis ("CursorHorizontal", -1f);
+		Engine.SetActionAxis ("CursorHorizontal", -1f);
 		Engine.Frame ();
 		Assert.Same (arrow.rotationSprites[27], arrowImage.sprite);
 		interact = true;

@@ -62,7 +62,7 @@ public class Part2Tests : EngineTest
 	{
 		Assert.Equal ("Xbox", ControllerMappings.GetPlatform ());
 
-		ReInput.Host.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
+		Engine.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
 		Assert.Equal (ControllerMappings.Controller.DualShock4, ControllerMappings.GetController ());
 
 		var layout = new GameObject ("Layout");
@@ -79,7 +79,7 @@ public class Part2Tests : EngineTest
 		Assert.True (controls.PS4Layout.activeSelf);
 		Assert.False (controls.XOneLayout.activeSelf);
 
-		ReInput.Host.SetButton ("Interact", true, ControllerType.Mouse);
+		Engine.SetAction ("Interact", true, ControllerType.Mouse);
 		Assert.Equal (ControllerMappings.Controller.XboxOne, ControllerMappings.GetController ());
 	}
 
@@ -157,7 +157,7 @@ public class Part2Tests : EngineTest
 
 		var nodes = new GameObject ("Body").AddComponent<SpriteAnimNodes> ();
 		nodes.transform.position = new Vector3 (10f, 0f, 0f);
-		nodes.SetPositionRaw (3, new Vector2 (50f, 100f));
+		Engine.SetSpriteAnimNode (nodes, 3, new Vector2 (50f, 100f));
 		var hand = new GameObject ("Hand").AddComponent<CopyAnimNode> ();
 		hand.transform.position = new Vector3 (0f, 0f, 4f);
 		hand.Target = nodes;

@@ -718,7 +718,7 @@ public class Part3BackTests : EngineTest
 		Assert.Equal (button.colors.normalColor, image.color);
 		Assert.False (back.IsVisible);
 
-		Rewired.ReInput.Host.SetButton ("Click", true, Rewired.ControllerType.Mouse);
+		Engine.SetAction ("Click", true, Rewired.ControllerType.Mouse);
 		Engine.Frame ();
 		Assert.Equal (InputMethod.MouseAndKeyboard, KickStarter.settingsManager.inputMethod);
 		Assert.Equal (new Vector2 (12f, 5f), caption.anchoredPosition);

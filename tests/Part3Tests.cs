@@ -364,7 +364,7 @@ public class Part3Tests : EngineTest
 
 		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
 		Assert.Equal ("┤", IconMappings.GetInputIcon ("Interact"));
-		ReInput.Host.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
+		Engine.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
 		Assert.Equal ("┥", IconMappings.GetInputIcon ("Interact"));
 
 		KickStarter.settingsManager.inputMethod = InputMethod.TouchScreen;

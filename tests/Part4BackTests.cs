@@ -350,26 +350,26 @@ public class Part4BackTests : EngineTest
 		Engine.Frame ();
 
 		// One click per push: holding does not repeat; the stick must come back first.
-		Rewired.ReInput.Host.SetAxis ("Horizontal", 0.9f);
+		Engine.SetActionAxis ("Horizontal", 0.9f);
 		Engine.Frames (3);
 		Assert.Equal (new[] { "Recap/PolaroidButton2" }, clicked);
-		Rewired.ReInput.Host.SetAxis ("Horizontal", 0.3f);
+		Engine.SetActionAxis ("Horizontal", 0.3f);
 		Engine.Frame ();
-		Rewired.ReInput.Host.SetAxis ("Horizontal", 0.8f);
+		Engine.SetActionAxis ("Horizontal", 0.8f);
 		Engine.Frame ();
 		Assert.Equal (2, clicked.Count);
 		// Left of the first photo there is no button.
-		Rewired.ReInput.Host.SetAxis ("Horizontal", 0f);
+		Engine.SetActionAxis ("Horizontal", 0f);
 		Engine.Frame ();
-		Rewired.ReInput.Host.SetAxis ("Horizontal", -1f);
+		Engine.SetActionAxis ("Horizontal", -1f);
 		Engine.Frame ();
 		Assert.Equal (2, clicked.Count);
 
 		// In the pause menu the stick is left alone.
-		Rewired.ReInput.Host.SetAxis ("Horizontal", 0f);
+		Engine.SetActionAxis ("Horizontal", 0f);
 		Engine.Frame ();
 		KickStarter.stateHandler.gameState = GameState.Paused;
-		Rewired.ReInput.Host.SetAxis ("Horizontal", 1f);
+		Engine.SetActionAxis ("Horizontal", 1f);
 		Engine.Frame ();
 		Assert.Equal (2, clicked.Count);
 	}
@@ -552,12 +552,12 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (5u, PersistentDataHandler.AchievementData);
 		Assert.True (PersistentDataHandler.IsAchievementAchieved ("3FinishDay3"));
 		Assert.False (PersistentDataHandler.IsAchievementAchieved ("2FinishDay2"));
-		Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "1FinishDay1"));
-		Assert.Equal (0, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));
+		Assert.Equal (1, Engine.AchievementProgress ("1FinishDay1"));
+		Assert.Equal (0, Engine.AchievementProgress ("2FinishDay2"));
 
 		PersistentDataHandler.OnAchievementChange ("2FinishDay2", false);
-		Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "2FinishDay2"));
-		Assert.Equal (1, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "7FinishGame"));
+		Assert.Equal (1, Engine.AchievementProgress ("2FinishDay2"));
+		Assert.Equal (1, Engine.AchievementProgress ("7FinishGame"));
 		Assert.Equal ("71|0|0", System.IO.File.ReadAllText (profile));
 		Assert.Equal (2, shown.Runs);
 		Assert.Equal ("2FinishDay2", popup.parameters[0].stringValue);
@@ -566,7 +566,7 @@ public class Part4BackTests : EngineTest
 		PersistentDataHandler.OnAchievementChange ("Blasphemous", false);
 		Assert.Equal ("71|" + (1u << (int) eAchievement.Blasphemous - 32) + "|0", System.IO.File.ReadAllText (profile));
 		PersistentDataHandler.OnAchievementChange ("1FinishDay1", true);
-		Assert.Equal (0, DrariRel.Platform.SDK.GetAchievementProgress ((DrariRel.FurySDK.AchievementID) "1FinishDay1"));
+		Assert.Equal (0, Engine.AchievementProgress ("1FinishDay1"));
 		Assert.StartsWith ("70|", System.IO.File.ReadAllText (profile));
 		Assert.Equal (3, shown.Runs);
 		var log = CaptureLog ();
@@ -577,9 +577,9 @@ public class Part4BackTests : EngineTest
 	// Presses and releases a Rewired action, a frame each.
 	static void Press (string action)
 	{
-		Rewired.ReInput.Host.SetButton (action, true);
+		Engine.SetAction (action, true);
 		Engine.Frame ();
-		Rewired.ReInput.Host.SetButton (action, false);
+		Engine.SetAction (action, false);
 		Engine.Frame ();
 	}
 
@@ -933,7 +933,7 @@ public class Part4BackTests : EngineTest
 
 		// A stick scrolls 2.2 a frame; during a cutscene the page stays.
 		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
-		Rewired.ReInput.Host.SetAxis ("Vertical", -1f);
+		Engine.SetActionAxis ("Vertical", -1f);
 		Engine.Frames (10);
 		Assert.Equal (22f, body.anchoredPosition.y, 3);
 		KickStarter.stateHandler.StartCutscene ();
@@ -1096,9 +1096,9 @@ public class Part4BackTests : EngineTest
 		var log = CaptureLog ();
 
 		// A mouse click brings back mouse and keyboard, once.
-		Rewired.ReInput.Host.SetButton ("InteractionA", true, Rewired.ControllerType.Mouse);
+		Engine.SetAction ("InteractionA", true, Rewired.ControllerType.Mouse);
 		Engine.Frames (2);
-		Rewired.ReInput.Host.SetButton ("InteractionA", false, Rewired.ControllerType.Mouse);
+		Engine.SetAction ("InteractionA", false, Rewired.ControllerType.Mouse);
 		Assert.Equal (InputMethod.MouseAndKeyboard, KickStarter.settingsManager.inputMethod);
 		Assert.Equal (MovementMethod.PointAndClick, KickStarter.settingsManager.movementMethod);
 		Assert.Equal (HotspotDetection.MouseOver, KickStarter.settingsManager.hotspotDetection);
@@ -1109,12 +1109,12 @@ public class Part4BackTests : EngineTest
 		// Keys pressed while F12 is held don't count; other keys do.
 		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
 		Engine.SetKey (KeyCode.F12, true);
-		Rewired.ReInput.Host.SetButton ("Screenshot", true, Rewired.ControllerType.Keyboard);
+		Engine.SetAction ("Screenshot", true, Rewired.ControllerType.Keyboard);
 		Engine.Frame ();
 		Assert.Equal (InputMethod.KeyboardOrController, KickStarter.settingsManager.inputMethod);
 		Engine.SetKey (KeyCode.F12, false);
 		Engine.Frame ();
-		Rewired.ReInput.Host.SetButton ("Screenshot", false, Rewired.ControllerType.Keyboard);
+		Engine.SetAction ("Screenshot", false, Rewired.ControllerType.Keyboard);
 		Assert.Equal (InputMethod.MouseAndKeyboard, KickStarter.settingsManager.inputMethod);
 
 		// In Chinese the gamepad is off.
@@ -1122,7 +1122,7 @@ public class Part4BackTests : EngineTest
 		Options.SetLanguage (1);
 		Engine.Frame ();
 		Assert.Equal (InputMethod.MouseAndKeyboard, KickStarter.settingsManager.inputMethod);
-		Rewired.ReInput.Host.SetButton ("Jump", true);
+		Engine.SetAction ("Jump", true);
 		Engine.Frame ();
 		Assert.False (KickStarter.playerInput.InputGetButton ("Jump"));
 		Options.SetLanguage (0);

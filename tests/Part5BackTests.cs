@@ -105,7 +105,7 @@ public class Part5BackTests : EngineTest
 		body.transform.SetParent (kathy.transform, false);
 		body.sprite = Sprite.Create (new Texture2D (32, 64), new Rect (0f, 0f, 32f, 64f), new Vector2 (0.5f, 0f), 16f);
 		var nodes = body.gameObject.AddComponent<PowerTools.SpriteAnimNodes> ();
-		nodes.SetPositionRaw (1, new Vector2 (0f, 8f));
+		Engine.SetSpriteAnimNode (nodes, 1, new Vector2 (0f, 8f));
 		var water = new GameObject ("Reflection");
 		var mirrored = new GameObject ("Sprite").AddComponent<SpriteRenderer> ();
 		mirrored.transform.SetParent (water.transform, false);

@@ -204,8 +204,8 @@ namespace DrariRel.FurySDK.Platform
             achievements.Remove(id.Value);
         }
 
-        // The progress last set for an achievement (0 when locked or never set).
-        public int GetAchievementProgress(AchievementID id)
+        // The progress last set for an achievement (0 when locked or never set), for the host (Engine.AchievementProgress).
+        internal int GetAchievementProgress(AchievementID id)
         {
             return achievements.TryGetValue(id.Value, out int p) ? p : 0;
         }

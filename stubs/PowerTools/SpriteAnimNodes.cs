@@ -9,8 +9,8 @@ namespace PowerTools
 
         [SerializeField] private Vector2[] m_nodes = new Vector2[NUM_NODES];
 
-        // Host-facing: sets a node's offset from the pivot in sprite pixels (what the clip's curves would set).
-        public void SetPositionRaw(int nodeId, Vector2 position)
+        // For the host (Engine.SetSpriteAnimNode): sets a node's offset from the pivot in sprite pixels (what the clip's curves would set).
+        internal void SetPositionRaw(int nodeId, Vector2 position)
         {
             m_nodes[nodeId] = position;
         }

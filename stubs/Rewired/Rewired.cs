@@ -179,8 +179,8 @@ namespace Rewired
             public Touch GetTouch(int index) { return Input.GetTouch(index); }
         }
 
-        // Host-facing: readiness, controllers and per-action input state (nothing in src calls it).
-        public static partial class Host
+        // The host's side, reached through Engine: readiness, controllers and per-action input state (nothing in src calls it).
+        internal static partial class Host
         {
             // Makes Rewired ready and raises InitializedEvent; also happens by itself on the first frame.
             public static void Initialize()
@@ -200,16 +200,6 @@ namespace Rewired
                 joysticks.Add(j);
                 lastActive = j;
                 return j;
-            }
-
-            public static void DisconnectJoystick(Joystick joystick)
-            {
-                joystick.isConnected = false;
-                joysticks.Remove(joystick);
-                if (lastActive == joystick)
-                {
-                    lastActive = null;
-                }
             }
 
             // Presses or releases an action's button from a controller of the given type; a press makes that controller last active.
@@ -233,21 +223,6 @@ namespace Rewired
                 if (value != 0f)
                 {
                     MarkActive(source);
-                }
-            }
-
-            // Moves one physical axis of a joystick (read through Joystick.Axes and GetAxisTimeActive).
-            public static void SetJoystickAxis(Joystick joystick, int index, float value)
-            {
-                Controller.Axis a = joystick.Axes[index];
-                if (a.value == 0f && value != 0f)
-                {
-                    a.activeSince = Time.unscaledTime;
-                }
-                a.value = value;
-                if (value != 0f)
-                {
-                    lastActive = joystick;
                 }
             }
 

@@ -112,6 +112,17 @@ namespace UnityEngine
         public static RuntimeAnimatorController AnimatorController(string name, params AnimationClip[] states) { return RuntimeAnimatorController.Make(name, states); }
         public static void AddStateBehaviour(RuntimeAnimatorController controller, string state, StateMachineBehaviour behaviour) { controller.AddBehaviour(state, behaviour); }
 
+        /// <summary>Rewired's input: a joystick connects and becomes the last active controller.</summary>
+        public static Rewired.Joystick ConnectJoystick(string name, Guid hardwareTypeGuid) { return Rewired.ReInput.Host.ConnectJoystick(name, hardwareTypeGuid); }
+        /// <summary>Rewired's input: an action's button is pressed or let go, from a controller of the given type (a press makes it the last active).</summary>
+        public static void SetAction(string actionName, bool pressed, Rewired.ControllerType source = Rewired.ControllerType.Joystick) { Rewired.ReInput.Host.SetButton(actionName, pressed, source); }
+        /// <summary>Rewired's input: an action's axis moves, from a controller of the given type (a move makes it the last active).</summary>
+        public static void SetActionAxis(string actionName, float value, Rewired.ControllerType source = Rewired.ControllerType.Joystick) { Rewired.ReInput.Host.SetAxis(actionName, value, source); }
+        /// <summary>The platform's progress of an achievement (0 when locked or never set).</summary>
+        public static int AchievementProgress(string id) { return DrariRel.Platform.SDK.GetAchievementProgress((DrariRel.FurySDK.AchievementID)id); }
+        /// <summary>Sets a PowerTools sprite node's offset from the pivot in sprite pixels, as the playing clip's curves would.</summary>
+        public static void SetSpriteAnimNode(PowerTools.SpriteAnimNodes nodes, int nodeId, Vector2 position) { nodes.SetPositionRaw(nodeId, position); }
+
         /// <summary>Makes Resources.Load give the object at the path: a prefab or asset that the host builds. A GameObject leaves the scene with its children, as a prefab is not in it.</summary>
         public static void AddResource(string path, Object asset)
         {
