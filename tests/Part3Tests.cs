@@ -148,17 +148,19 @@ public class Part3Tests : EngineTest
 	public void J_AnimLoopStates ()
 	{
 		var animator = new GameObject ("Fan").AddComponent<Animator> ();
+		var controller = Engine.AnimatorController ("Fan", Engine.Clip ("Spin", 0.5f, true));
 		var loop = ScriptableObject.CreateInstance<LoopClip> ();
 		loop.MinTime = loop.MaxTime = 2f;
+		Engine.AddStateBehaviour (controller, "Spin", loop);
 		animator.SetTrigger ("LoopFinished");
+		animator.runtimeAnimatorController = controller;
 
-		loop.OnStateEnter (animator, default, 0);
+		// Entering the looping state clears the trigger; it is set once the loop has run its time.
+		Engine.Frame ();
 		Assert.False (animator.GetBool ("LoopFinished"));
 		Engine.Frame (1.9f);
-		loop.OnStateUpdate (animator, default, 0);
 		Assert.False (animator.GetBool ("LoopFinished"));
 		Engine.Frame (0.2f);
-		loop.OnStateUpdate (animator, default, 0);
 		Assert.True (animator.GetBool ("LoopFinished"));
 	}
 
@@ -166,17 +168,23 @@ public class Part3Tests : EngineTest
 	public void J_AnimLoopStates_MachineReentryKeepsTheEndTime ()
 	{
 		var animator = new GameObject ("Fan").AddComponent<Animator> ();
+		var controller = Engine.AnimatorController ("Fan", Engine.Clip ("Idle", 0.5f, true), Engine.Clip ("Spin", 0.5f, true));
 		var loop = ScriptableObject.CreateInstance<LoopStateMachine> ();
 		loop.MinTime = loop.MaxTime = 2f;
+		Engine.AddStateBehaviour (controller, "Spin", loop);
+		animator.runtimeAnimatorController = controller;
+		Engine.Frame ();
 
-		loop.OnStateMachineEnter (animator, 0, default);
+		// Coming back into the machine before its time is up keeps the first end time.
+		animator.Play ("Spin");
 		Engine.Frame (1.5f);
-		loop.OnStateMachineEnter (animator, 0, default);
+		animator.Play ("Idle");
+		animator.Play ("Spin");
 		Engine.Frame (0.6f);
-		loop.OnStateUpdate (animator, default, 0);
 		Assert.True (animator.GetBool ("LoopFinished"));
 
-		loop.OnStateMachineEnter (animator, 0, default);
+		animator.Play ("Idle");
+		animator.Play ("Spin");
 		Assert.False (animator.GetBool ("LoopFinished"));
 	}
 

@@ -55,15 +55,21 @@ public class Part4Tests : EngineTest
 	public void J_AnimatorStateHelpers ()
 	{
 		var animator = new GameObject ("Cat").AddComponent<Animator> ();
+		var controller = Engine.AnimatorController ("Cat", Engine.Clip ("Pick", 1f, true), Engine.Clip ("Door", 1f));
 		var random = ScriptableObject.CreateInstance<RandomClip> ();
 		random.Max = 2;
+		Engine.AddStateBehaviour (controller, "Pick", random);
+		var reset = ScriptableObject.CreateInstance<ResetTrigger> ();
+		reset.TriggerName = "Open";
+		Engine.AddStateBehaviour (controller, "Door", reset);
+		animator.runtimeAnimatorController = controller;
 
-		random.OnStateEnter (animator, default, 0);
-		int last = animator.GetInteger ("Random");
-		var seen = new HashSet<int> { last };
+		// Each frame in the state picks another output from Min to Max, never the same twice running.
+		int last = -1;
+		var seen = new HashSet<int> ();
 		for (int i = 0; i < 30; i++)
 		{
-			random.OnStateUpdate (animator, default, 0);
+			Engine.Frame ();
 			int next = animator.GetInteger ("Random");
 			Assert.NotEqual (last, next);
 			Assert.InRange (next, 0, 2);
@@ -72,10 +78,8 @@ public class Part4Tests : EngineTest
 		}
 		Assert.Equal (3, seen.Count);
 
-		var reset = ScriptableObject.CreateInstance<ResetTrigger> ();
-		reset.TriggerName = "Open";
 		animator.SetTrigger ("Open");
-		reset.OnStateEnter (animator, default, 0);
+		animator.Play ("Door");
 		Assert.False (animator.GetBool ("Open"));
 	}
 
@@ -86,10 +90,14 @@ public class Part4Tests : EngineTest
 		Application.logMessageReceived += (text, trace, type) => { if (type == LogType.Error) errors.Add (text); };
 		var animator = new GameObject ("Cat").AddComponent<Animator> ();
 		animator.SetInteger ("Random", 7);
+		var controller = Engine.AnimatorController ("Cat", Engine.Clip ("Idle", 1f, true), Engine.Clip ("Pick", 1f, true));
 		var random = ScriptableObject.CreateInstance<RandomClip> ();
 		random.Min = random.Max = 1;
+		Engine.AddStateBehaviour (controller, "Pick", random);
+		animator.runtimeAnimatorController = controller;
+		Engine.Frame ();
 
-		random.OnStateEnter (animator, default, 0);
+		animator.Play ("Pick");
 		Assert.Equal (7, animator.GetInteger ("Random"));
 		Assert.Single (errors);
 	}

@@ -147,19 +147,25 @@ public class Part5Tests : EngineTest
 	public void J_AnimatorStateParams ()
 	{
 		var animator = new GameObject ("Door").AddComponent<Animator> ();
-		animator.SetBool ("Reset", true);
+		var controller = Engine.AnimatorController ("Door", Engine.Clip ("Closed", 1f, true), Engine.Clip ("Opening", 1f), Engine.Clip ("Open", 1f, true));
 		var onEnter = ScriptableObject.CreateInstance<SetBoolOnEnter> ();
 		onEnter.ParameterName = "Reset";
+		Engine.AddStateBehaviour (controller, "Open", onEnter);
 		var onExit = ScriptableObject.CreateInstance<SetIntOnExit> ();
 		onExit.ParameterName = "Stage";
 		onExit.Value = 3;
+		Engine.AddStateBehaviour (controller, "Opening", onExit);
+		animator.runtimeAnimatorController = controller;
+		animator.SetBool ("Reset", true);
+		Engine.Frame ();
 
-		onExit.OnStateEnter (animator, default, 0);
+		// The int is set on leaving its state, the bool on entering its own.
+		animator.Play ("Opening");
 		Assert.Equal (0, animator.GetInteger ("Stage"));
-		onEnter.OnStateEnter (animator, default, 0);
-		Assert.False (animator.GetBool ("Reset"));
-		onExit.OnStateExit (animator, default, 0);
+		Assert.True (animator.GetBool ("Reset"));
+		animator.Play ("Open");
 		Assert.Equal (3, animator.GetInteger ("Stage"));
+		Assert.False (animator.GetBool ("Reset"));
 	}
 
 	[Fact]
