@@ -1323,6 +1323,20 @@ public class Part0ActionsTests : EngineTest
 		Assert.Same (debra, notebook.GetDialogChar ());
 		Assert.True (Notebook.OnlyShowActivePage);
 		Assert.True (Notebook.IsInDialog);
+		// The query (J-NoteQueries), run in the background: open in dialogue, with any character or the one asked; not with another.
+		var isOpen = ScriptableObject.CreateInstance<ActionIsNotebookOpen> ();
+		int Query ()
+		{
+			var list = MakeBranchList (isOpen, 2, out List<Mark> marks);
+			list.actionListType = ActionListType.RunInBackground;
+			list.Interact ();
+			return marks.FindIndex (m => m.Runs > 0);
+		}
+		Assert.Equal (0, Query ());
+		isOpen.checkChar = debra;
+		Assert.Equal (0, Query ());
+		isOpen.checkChar = new GameObject ("Andrea").AddComponent<NPC> ();
+		Assert.Equal (1, Query ());
 
 		// Closing waits for the fade out.
 		var hide = ScriptableObject.CreateInstance<ActionNotebookHide> ();
