@@ -186,6 +186,16 @@ public class Part0Tests : EngineTest
 		call.MethodName = "NoSuchMethod";
 		list.Interact ();
 		Assert.Single (log, l => l.StartsWith ("Calling MoonSymbolDates.NoSuchMethod threw"));
+
+		// Skipping the list calls the method too, unless the step ignores skips.
+		call.MethodName = "GetSymbolForDate";
+		list.GetParameter (5).stringValue = "";
+		list.SkipFrom (0);
+		Assert.Equal ("F", list.GetParameter (5).stringValue);
+		list.GetParameter (5).stringValue = "";
+		call.IgnoreWhenSkipping = true;
+		list.SkipFrom (0);
+		Assert.Equal ("", list.GetParameter (5).stringValue);
 	}
 
 	[Fact]
