@@ -61,7 +61,7 @@ public class PersistentDataHandler : MonoBehaviour
             return 0;
         }
         string[] values = _Data.Split("|"[0]);
-        if (values.Length > 1)
+        if (values.Length > 2)
         {
             AchievementData = Convert.ToUInt32(values[0]);
             AchievementData2 = Convert.ToUInt32(values[1]);

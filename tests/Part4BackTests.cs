@@ -1540,6 +1540,9 @@ public class Part4BackTests : EngineTest
 
 		PersistentDataHandler.OnLoad ("7");
 		Assert.Contains ("Warning: PersistentDataHandler: Error deserializing data: 7", log);
+		// Each of the three stores is needed.
+		PersistentDataHandler.OnLoad ("5|0");
+		Assert.Contains ("Warning: PersistentDataHandler: Error deserializing data: 5|0", log);
 	}
 
 	[Fact]
