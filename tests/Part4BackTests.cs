@@ -1438,8 +1438,10 @@ public class Part4BackTests : EngineTest
 		Assert.False (menu.IsOn ());
 		Assert.True (Notebook.WaitingToOpenNotebook);
 
-		// Closing gives movement and the notebook item back.
-		notebook.Hide ();
+		// Cancel closes it, giving movement and the notebook item back.
+		KickStarter.playerInput.InputGetButtonDownDelegate = name => name == "UICancel";
+		Engine.Frame ();
+		KickStarter.playerInput.InputGetButtonDownDelegate = null;
 		Assert.False (KickStarter.stateHandler.MovementIsOff);
 		Assert.False (Notebook.WaitingToOpenNotebook);
 		Engine.Frame ();
