@@ -1513,6 +1513,15 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (new[] { eClue.Soothsayer, eClue.Pyre }, Notebook.Clues.All);
 		Assert.InRange (Time.time, 2.4f, 2.7f);
 
+		// Skipped while writing: the note is in at once and the writing ends.
+		add.Note = "JaneDoe";
+		list.Interact ();
+		Engine.Frames (10);
+		list.Skip ();
+		Assert.Contains (eClue.JaneDoe, Notebook.Clues.All);
+		Assert.False (notebook.IsWritingNote);
+		Assert.True (variables.GetVariable ("SkipTextAnimation").BooleanValue);
+
 		var log = CaptureLog ();
 		notebook.MakeNoteAvailable (eClue.Pyre);
 		Assert.Equal (new[] { "Log: Adding eClue Pyre but it's already found in notebook?" }, log);
@@ -1523,7 +1532,7 @@ public class Part4BackTests : EngineTest
 		notebook.RemoveNote (eClue.Soothsayer);
 		Assert.Contains (eClue.Soothsayer, Notebook.Clues.All);
 		notebook.EditCompleted ();
-		Assert.Equal (new[] { eClue.PyreDealers }, Notebook.Clues.All);
+		Assert.Equal (new[] { eClue.PyreDealers, eClue.JaneDoe }, Notebook.Clues.All);
 		Assert.Equal (new[] { eClue.Pyre, eClue.Soothsayer }, Notebook.Clues.Removed);
 	}
 
