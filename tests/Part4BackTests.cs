@@ -954,6 +954,8 @@ public class Part4BackTests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		Engine.SetScreen (1920, 1080);
+		// The display's modes, lowest first as Unity lists them.
+		Engine.SetResolutions (new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 144 });
 		Screen.fullScreen = true;
 		var right = Element<MenuButton> ("ResolutionRight");
 		var apply = Element<MenuButton> ("ResolutionApply");
@@ -967,7 +969,7 @@ public class Part4BackTests : EngineTest
 		Assert.False (apply.IsVisible);
 		Assert.True (fullscreen.isOn);
 
-		// Screen sizes: 1280 x 720, 1920 x 1080; right wraps to the first.
+		// One entry a size, at its best refresh rate: 1280 x 720, 1920 x 1080 (144 Hz); right wraps to the first.
 		right.ProcessClick (options, 0, MouseState.SingleClick);
 		Assert.Equal ("1280 x 720", selection.Text.text);
 		Assert.True (apply.IsVisible);
@@ -991,6 +993,7 @@ public class Part4BackTests : EngineTest
 		selection.ResetToDefault ();
 		Assert.Equal (1920, Screen.width);
 		Assert.Equal (FullScreenMode.FullScreenWindow, Screen.fullScreenMode);
+		Assert.Equal (144, Engine.RefreshRate);
 		Assert.Equal ("1920 x 1080", selection.Text.text);
 	}
 

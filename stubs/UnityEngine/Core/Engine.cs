@@ -106,6 +106,9 @@ namespace UnityEngine
         public static void SetMouse(Vector3 position) { Input.mousePosition = position; }
         public static void SetMouseButton(int button, bool down) { Input.SetKey(KeyCode.Mouse0 + button, down); }
         public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }
+        public static void SetResolutions(params Resolution[] modes) { Screen.modes = modes; }
+        /// <summary>The refresh rate the game last asked of Screen.SetResolution.</summary>
+        public static int RefreshRate { get { return Screen.refreshRate; } }
 
         /// <summary>Animation data that scenes would hold: a clip, a controller with one state per clip, a behaviour on a state.</summary>
         public static AnimationClip Clip(string name, float length, bool loop = false) { return AnimationClip.Make(name, length, loop); }
@@ -158,6 +161,8 @@ namespace UnityEngine
             Cursor.visible = true;
             Screen.width = 1920;
             Screen.height = 1080;
+            Screen.modes = null;
+            Screen.refreshRate = 0;
             SceneManagement.SceneManager.Reset();
             Resetting?.Invoke();
             booted = false;

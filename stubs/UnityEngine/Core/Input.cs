@@ -85,11 +85,16 @@ namespace UnityEngine
         public static FullScreenMode fullScreenMode { get; set; } = FullScreenMode.FullScreenWindow;
         public static bool fullScreen { get { return fullScreenMode != FullScreenMode.Windowed; } set { fullScreenMode = value ? FullScreenMode.FullScreenWindow : FullScreenMode.Windowed; } }
 
+        // The display's modes: those the host sets (Engine.SetResolutions), else 720p and 1080p at 60 Hz and the current size.
+        internal static Resolution[] modes;
+        // The refresh rate the game last asked for.
+        internal static int refreshRate;
+
         public static Resolution[] resolutions
         {
             get
             {
-                return new[] { new Vector2Int(1280, 720), new Vector2Int(1920, 1080), new Vector2Int(width, height) }.Distinct()
+                return modes != null ? (Resolution[])modes.Clone() : new[] { new Vector2Int(1280, 720), new Vector2Int(1920, 1080), new Vector2Int(width, height) }.Distinct()
                     .Select(s => new Resolution { width = s.x, height = s.y, refreshRate = 60 }).ToArray();
             }
         }
@@ -99,6 +104,7 @@ namespace UnityEngine
             width = w;
             height = h;
             fullScreenMode = mode;
+            refreshRate = preferredRefreshRate;
         }
     }
 
