@@ -477,6 +477,14 @@ public class Part4BackTests : EngineTest
 		Assert.False (KickStarter.dialog.CharacterIsSpeaking (eric));
 		Engine.Frame ();
 		Assert.Same (reader, Assert.Single (Object.FindObjectsOfType<PoemRead> ()).gameObject);
+
+		// A performance cancelled halfway gives the game back at once.
+		lines.Perform ();
+		Engine.Frames (30);
+		lines.CancelPerformance ();
+		Assert.Equal (GameState.Normal, KickStarter.stateHandler.gameState);
+		Assert.False (LocalVariables.GetVariable ("IsPerformingPoem").BooleanValue);
+		Assert.False (KickStarter.dialog.CharacterIsSpeaking (eric));
 	}
 
 	// A step that keeps its list running for two seconds.
