@@ -487,6 +487,25 @@ public class Part4BackTests : EngineTest
 		Assert.False (KickStarter.dialog.CharacterIsSpeaking (eric));
 	}
 
+	[Fact]
+	public void J_Poem_RadialOptionsCloseWhenLeft ()
+	{
+		KickStarter.CreateGameEngine ();
+		var events = new GameObject ("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem> ();
+		var option = new GameObject ("Option", typeof (RectTransform)).AddComponent<RadialToggle> ();
+		events.SetSelectedGameObject (option.gameObject);
+		option.isOn = true;
+
+		// Left while a key is held: it stays open until the keys are let go.
+		Engine.SetKey (KeyCode.RightArrow, true);
+		events.SetSelectedGameObject (null);
+		Engine.Frames (3);
+		Assert.True (option.isOn);
+		Engine.SetKey (KeyCode.RightArrow, false);
+		Engine.Frames (3);
+		Assert.False (option.isOn);
+	}
+
 	// A step that keeps its list running for two seconds.
 	class Hold : AC.Action
 	{
