@@ -1542,6 +1542,13 @@ public class Part4BackTests : EngineTest
 		Assert.True (Engine.RunUntil (() => !KickStarter.actionListManager.IsListRunning (list), 120));
 		Assert.Equal (new[] { eClue.Soothsayer, eClue.Pyre }, Notebook.Clues.All);
 		Assert.InRange (Time.time, 2.4f, 2.7f);
+		// The writing list's replace setup blanks the new text while the old one is struck, then puts it back.
+		var setup = new GameObject ("ReplaceSetup").AddComponent<ReplaceNoteSetup> ();
+		setup.Variables = variables;
+		setup.SetupRemove ();
+		Assert.Equal ("", variables.GetVariable ("NewText").TextValue);
+		setup.SetupAdd ();
+		Assert.Equal ("Pyre", variables.GetVariable ("NewText").TextValue);
 
 		// Skipped while writing: the note is in at once and the writing ends.
 		add.Note = "JaneDoe";
