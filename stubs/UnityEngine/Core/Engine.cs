@@ -144,10 +144,10 @@ namespace UnityEngine
                 DestroyNow(go);
             }
             objects.Clear();
-            // Bundles loaded at run time are gone when the game stops.
-            foreach (AssetBundle bundle in assets.OfType<AssetBundle>())
+            // What was made or loaded at run time (assets, bundles) is gone when the game stops.
+            foreach (Object asset in assets)
             {
-                bundle.destroyed = true;
+                asset.destroyed = true;
             }
             assets.Clear();
             resources.Clear();
