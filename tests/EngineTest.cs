@@ -26,6 +26,17 @@ public abstract class EngineTest : IDisposable
 		public override float Run () { Runs++; return 0f; }
 	}
 
+	// A step that holds its list for the given seconds.
+	protected class HoldFor : AC.Action
+	{
+		public float Seconds = 2f;
+		public override float Run ()
+		{
+			isRunning = !isRunning;
+			return isRunning ? Seconds : 0f;
+		}
+	}
+
 	// A CallAL that runs a scene list of one counting step, with an integer parameter 0.
 	protected static CallAL MakeCall (string name, out Count step)
 	{

@@ -635,22 +635,14 @@ public class Part1Tests : EngineTest
 		Assert.Equal ("No AL or SceneAL set for CallAL Empty", Assert.Throws<Exception> (() => empty.Call ()).Message);
 	}
 
-	// A step that holds its list for a second.
-	class Hold : AC.Action
-	{
-		public override float Run ()
-		{
-			isRunning = !isRunning;
-			return isRunning ? 1f : 0f;
-		}
-	}
-
 	[Fact]
 	public void J_CallAL_EndsTheAssetsRunningCopy ()
 	{
 		KickStarter.CreateGameEngine ();
 		var asset = ScriptableObject.CreateInstance<ActionListAsset> ();
-		asset.actions.Add (ScriptableObject.CreateInstance<Hold> ());
+		var hold = ScriptableObject.CreateInstance<HoldFor> ();
+		hold.Seconds = 1f;
+		asset.actions.Add (hold);
 		var call = new GameObject ("Bell").AddComponent<CallAL> ();
 		call.ALToRun = asset;
 		int Running () => KickStarter.actionListAssetManager.activeLists.FindAll (a => a.actionListAsset == asset && a.IsRunning ()).Count;

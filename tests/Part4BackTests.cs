@@ -506,16 +506,6 @@ public class Part4BackTests : EngineTest
 		Assert.False (option.isOn);
 	}
 
-	// A step that keeps its list running for two seconds.
-	class Hold : AC.Action
-	{
-		public override float Run ()
-		{
-			isRunning = !isRunning;
-			return isRunning ? 2f : 0f;
-		}
-	}
-
 	[Fact]
 	public void J_PhoneRing ()
 	{
@@ -523,7 +513,7 @@ public class Part4BackTests : EngineTest
 		KickStarter.speechManager.languages.Add ("Czech");
 		KickStarter.runtimeLanguages.SetTranslation (7, "Ring!", "Zvoni!");
 		var sceneChange = ScriptableObject.CreateInstance<ActionListAsset> ();
-		sceneChange.actions.Add (ScriptableObject.CreateInstance<Hold> ());
+		sceneChange.actions.Add (ScriptableObject.CreateInstance<HoldFor> ());
 		var phone = new GameObject ("Phone", typeof (RectTransform));
 		var text = phone.AddComponent<Text> ();
 		phone.AddComponent<AudioSource> ().clip = AudioClip.Create ("Ring", 13230, 1, 44100, false);
@@ -1519,7 +1509,7 @@ public class Part4BackTests : EngineTest
 		Notebook notebook = MakeNotebook ();
 		notebook.WriteNoteActionList = ScriptableObject.CreateInstance<ActionListAsset> ();
 		notebook.WriteNoteActionList.actionListType = ActionListType.RunInBackground;
-		notebook.WriteNoteActionList.actions.Add (ScriptableObject.CreateInstance<Hold> ());
+		notebook.WriteNoteActionList.actions.Add (ScriptableObject.CreateInstance<HoldFor> ());
 		notebook.EndNoteActionList = AssetWithText (out Count _);
 		Notebook.Clues.Add (eClue.Soothsayer);
 		var add = ScriptableObject.CreateInstance<ActionAddNote> ();
