@@ -140,17 +140,24 @@ public class Part1Tests : EngineTest
 		}
 	}
 
-	[Fact]
-	public void J_AnimPool ()
+	// Three animated birds under the pool.
+	static List<Animated> AddBirds (Transform pool)
 	{
-		var pool = new GameObject ("Pool");
 		var children = new List<Animated> ();
 		for (int i = 0; i < 3; i++)
 		{
 			var child = new GameObject ("Bird" + i);
-			child.transform.SetParent (pool.transform);
+			child.transform.SetParent (pool);
 			children.Add (child.AddComponent<Animated> ());
 		}
+		return children;
+	}
+
+	[Fact]
+	public void J_AnimPool ()
+	{
+		var pool = new GameObject ("Pool");
+		List<Animated> children = AddBirds (pool.transform);
 		var animator = pool.AddComponent<AnimatedObjectsPool> ();
 		animator.MaxNumberOfAnimating = 5;
 		int Running () => children.FindAll (c => c.IsAnimating).Count;
@@ -176,13 +183,7 @@ public class Part1Tests : EngineTest
 	public void J_AnimPool_PreWarmSpreadsTheStarts ()
 	{
 		var pool = new GameObject ("Pool");
-		var children = new List<Animated> ();
-		for (int i = 0; i < 3; i++)
-		{
-			var child = new GameObject ("Bird" + i);
-			child.transform.SetParent (pool.transform);
-			children.Add (child.AddComponent<Animated> ());
-		}
+		List<Animated> children = AddBirds (pool.transform);
 		pool.SetActive (false);
 		var animator = pool.AddComponent<AnimatedObjectsPool> ();
 		animator.MaxNumberOfAnimating = 2;
