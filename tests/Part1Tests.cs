@@ -1593,12 +1593,7 @@ public class Part1Tests : EngineTest
 		animator.typewriterFont = new Font ("Typewriter");
 		label = ScriptableObject.CreateInstance<MenuLabel> ();
 		label.title = "TextBottom";
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = "DisplayBottom";
-		menu.canvas = canvas;
-		menu.elements.Add (label);
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
+		return NewMenu ("DisplayBottom", canvas, label);
 	}
 
 	[Fact]

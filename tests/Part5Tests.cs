@@ -349,23 +349,6 @@ public class Part5Tests : EngineTest
 		return GlobalVariables.GetVariable (id);
 	}
 
-	static T Element<T> (string title) where T : MenuElement
-	{
-		var element = ScriptableObject.CreateInstance<T> ();
-		element.title = title;
-		element.isClickable = true;
-		return element;
-	}
-
-	static Menu AddMenu (string title, params MenuElement[] elements)
-	{
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = title;
-		menu.elements.AddRange (elements);
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
-	}
-
 	[Fact]
 	public void J_SFXFade ()
 	{
@@ -434,10 +417,10 @@ public class Part5Tests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		GVar subtitles = AddGlobal (5, "Subtitles", 0);
-		var defaults = Element<MenuButton> ("Defaults");
-		var other = Element<MenuButton> ("Back");
-		var toggle = Element<MenuToggle> ("Subs");
-		var menu = AddMenu ("Options", defaults, other, toggle);
+		var defaults = MakeElement<MenuButton> ("Defaults");
+		var other = MakeElement<MenuButton> ("Back");
+		var toggle = MakeElement<MenuToggle> ("Subs");
+		var menu = NewMenu ("Options", null, defaults, other, toggle);
 		var window = new GameObject ("Window");
 		var reset = new GameObject ("SubsReset").AddComponent<ResetToggle> ();
 		reset.transform.SetParent (window.transform);
@@ -485,9 +468,9 @@ public class Part5Tests : EngineTest
 	public void J_SecurityBook ()
 	{
 		KickStarter.CreateGameEngine ();
-		var previous = Element<MenuButton> ("PreviousPage");
-		var next = Element<MenuButton> ("NextPage");
-		AddMenu ("SecurityBook", previous, next);
+		var previous = MakeElement<MenuButton> ("PreviousPage");
+		var next = MakeElement<MenuButton> ("NextPage");
+		NewMenu ("SecurityBook", null, previous, next);
 		var variables = new GameObject ("BookVars").AddComponent<Variables> ();
 		variables.vars.Add (new GVar (0) { label = "CurrentPage" });
 		var book = new GameObject ("Book").AddComponent<SecurityBook> ();
@@ -522,9 +505,9 @@ public class Part5Tests : EngineTest
 	public void J_SentCodes ()
 	{
 		KickStarter.CreateGameEngine ();
-		var first = Element<MenuButton> ("SentCode1");
+		var first = MakeElement<MenuButton> ("SentCode1");
 		first.isVisible = false;
-		AddMenu ("PagerPuzzle", Element<MenuButton> ("Back"), first, Element<MenuButton> ("SentCode2"));
+		NewMenu ("PagerPuzzle", null, MakeElement<MenuButton> ("Back"), first, MakeElement<MenuButton> ("SentCode2"));
 		var variables = new GameObject ("PagerVars").AddComponent<Variables> ();
 		variables.vars.Add (new GVar (0) { label = "TextButtonName", type = VariableType.String });
 		variables.vars.Add (new GVar (1) { label = "NewText", type = VariableType.String });
@@ -905,8 +888,8 @@ public class Part5Tests : EngineTest
 		KickStarter.CreateGameEngine ();
 		var logs = CaptureLogs ();
 		var canvas = new GameObject ("DeskCanvas").AddComponent<Canvas> ();
-		var element = Element<MenuToggle> ("Drawer");
-		var menu = AddMenu ("Desk", element);
+		var element = MakeElement<MenuToggle> ("Drawer");
+		var menu = NewMenu ("Desk", null, element);
 		menu.canvas = canvas;
 		var drawer = new GameObject ("Drawer");
 		drawer.SetActive (false);
@@ -964,9 +947,9 @@ public class Part5Tests : EngineTest
 		KickStarter.CreateGameEngine ();
 		var logs = CaptureLogs ();
 		new GameObject ("SceneSettings").AddComponent<SceneSettings> ();
-		var saveLoad = AddMenu ("SaveLoad", Element<MenuSavesList> ("SavesList"));
-		var pause = AddMenu ("Pause");
-		var wait = AddMenu ("SavesLoadWait");
+		var saveLoad = NewMenu ("SaveLoad", null, MakeElement<MenuSavesList> ("SavesList"));
+		var pause = NewMenu ("Pause", null);
+		var wait = NewMenu ("SavesLoadWait", null);
 		pause.TurnOn (false);
 		wait.TurnOn (false);
 		var go = new GameObject ("Preparation");
@@ -991,8 +974,8 @@ public class Part5Tests : EngineTest
 	public void J_OpenSaveLoad_NeedsASavesList ()
 	{
 		KickStarter.CreateGameEngine ();
-		var saveLoad = AddMenu ("SaveLoad", Element<MenuButton> ("Back"));
-		var pause = AddMenu ("Pause");
+		var saveLoad = NewMenu ("SaveLoad", null, MakeElement<MenuButton> ("Back"));
+		var pause = NewMenu ("Pause", null);
 		pause.TurnOn (false);
 		new GameObject ("Preparation").AddComponent<SaveLoadPreparation> ().LoadSaves ();
 
@@ -1081,8 +1064,8 @@ public class Part5Tests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		var logs = CaptureLogs ();
-		var list = Element<MenuSavesList> ("SavesList");
-		AddMenu ("SaveLoad", list);
+		var list = MakeElement<MenuSavesList> ("SavesList");
+		NewMenu ("SaveLoad", null, list);
 		var shot = new Texture2D (200, 100);
 		KickStarter.saveSystem.foundSaveFiles.Add (new SaveFile (0, 0, "Old save", "Save_0.save", false, shot) { inGameDay = 2, dateTime = new System.DateTime (2020, 5, 1, 10, 30, 0) });
 		var variables = SaveVariables ("Load");
@@ -1113,9 +1096,9 @@ public class Part5Tests : EngineTest
 	public void J_MainMenuContinue ()
 	{
 		KickStarter.CreateGameEngine ();
-		var button = Element<MenuButton> ("ContinueButton");
+		var button = MakeElement<MenuButton> ("ContinueButton");
 		button.isVisible = false;
-		AddMenu ("MainMenu", button);
+		NewMenu ("MainMenu", null, button);
 		new GameObject ("SceneSettings").AddComponent<SceneSettings> ().isMenuScene = true;
 		KickStarter.saveSystem.foundSaveFiles.Add (new SaveFile (2, 0, "Save 2", "Save_2.save", false, (Texture2D)null));
 		Options.optionsData.lastSaveID = 2;
@@ -1139,8 +1122,8 @@ public class Part5Tests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		AddGlobal (4, "IsDemo", 1);
-		var button = Element<MenuButton> ("ContinueButton");
-		AddMenu ("MainMenu", button);
+		var button = MakeElement<MenuButton> ("ContinueButton");
+		NewMenu ("MainMenu", null, button);
 		_ = KickStarter.saveSystem.GatherSaveFiles ();
 		KickStarter.saveSystem.foundSaveFiles.Add (new SaveFile (2, 0, "Save 2", "Save_2.save", false, (Texture2D)null));
 		Options.optionsData.lastSaveID = 2;
@@ -1154,8 +1137,8 @@ public class Part5Tests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		GVar noTimeout = AddGlobal (6, "NoSpeechTimeout", 0);
-		var toggle = Element<MenuToggle> ("NoSpeechTimeout");
-		var menu = AddMenu ("Options", toggle);
+		var toggle = MakeElement<MenuToggle> ("NoSpeechTimeout");
+		var menu = NewMenu ("Options", null, toggle);
 		var setting = new GameObject ("NoTimeout").AddComponent<SetNoSpeechTimeout> ();
 		Engine.Frame ();
 
@@ -1215,7 +1198,7 @@ public class Part5Tests : EngineTest
 		Engine.Frames (2);
 		Assert.Equal (Navigation.Mode.Automatic, second.navigation.mode);
 
-		var popup = AddMenu ("Popup");
+		var popup = NewMenu ("Popup", null);
 		popup.navigationOrder = 2;
 		popup.TurnOn (false);
 		Assert.Equal (Navigation.Mode.None, first.navigation.mode);
