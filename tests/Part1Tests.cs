@@ -365,11 +365,12 @@ public class Part1Tests : EngineTest
 		KickStarter.CreateGameEngine ();
 		var label = ScriptableObject.CreateInstance<MenuLabel> ();
 		label.title = "Title";
-		var menu = MakeMenu ("Journal", label);
-		menu.TurnOn (false);
+		var button = MakeElement<MenuButton> ("Next");
+		MakeMenu ("Journal", label, button).TurnOn (false);
 		label.label = "Hi";
 		label.lineID = 5;
-		label.color = new Color (1f, 0f, 0f, 1f);
+		var red = new Color (1f, 0f, 0f, 1f);
+		label.color = red;
 		var go = new GameObject ("TitleText");
 		var remember = go.AddComponent<RememberText> ();
 		remember.MenuName = "Journal";
@@ -382,8 +383,17 @@ public class Part1Tests : EngineTest
 		remember.LoadData (saved);
 		Assert.Equal ("Hi", label.label);
 		Assert.Equal (5, label.lineID);
-		Assert.Equal (new Color (1f, 0f, 0f, 1f), label.color);
+		Assert.Equal (red, label.color);
 		Assert.Equal ("Hi", label.uiText.text);
+
+		// A button's colour comes back on its text.
+		button.TextColor = red;
+		remember.LabelName = "Next";
+		saved = remember.SaveData ();
+		button.TextColor = Color.white;
+		remember.LoadData (saved);
+		Assert.Equal (red, button.uiText.color);
+		Assert.Equal (Color.white, button.uiButton.image.color);
 
 		var log = CaptureLog ();
 		remember.LabelName = "Missing";

@@ -574,7 +574,7 @@ public class Part3BackTests : EngineTest
 		KickStarter.CreateGameEngine ();
 		for (int i = 0; i < 12; i++)
 		{
-			KickStarter.runtimeInventory.localItems.Add (new InvItem (i, "Item" + i));
+			(i < 10 ? KickStarter.runtimeInventory.localItems : KickStarter.inventoryManager.items).Add (new InvItem (i, "Item" + i));
 		}
 		KickStarter.runtimeInventory.localItems.Add (new InvItem (20, "Case file") { binID = 2 });
 		var box = MakeElement<MenuInventoryBox> ("InventoryBox");
@@ -598,6 +598,9 @@ public class Part3BackTests : EngineTest
 		inventory.m_Grid = grid;
 		inventory.m_InvRoot = bar.GetComponent<RectTransform> ();
 		bar.SetActive (true);
+		// Two more items come while the bar is open.
+		KickStarter.runtimeInventory.Add (10);
+		KickStarter.runtimeInventory.Add (11);
 
 		Assert.Equal (10, box.maxSlots);
 		Assert.Equal (10, right.shiftAmount);

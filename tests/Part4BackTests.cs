@@ -1624,19 +1624,24 @@ public class Part4BackTests : EngineTest
 		Assert.Equal ("Puzzle X doesn't exist!", Assert.Throws<System.Exception> (() => PuzzleFlags.IsSolved ("X")).Message);
 	}
 
-	// The Pause menu with its two labels, the time variables, and the state before the pause.
-	static (MenuLabel quit, MenuLabel last, Variables time) MakePauseMenu (GameState before)
+	// The Pause menu with its two labels and the quit text on its canvas (its time variables on object 491822), opened from the given state with a save of the given age.
+	static (MenuLabel quit, MenuLabel last, QuitConfirmText text) OpenPauseMenu (GameState before, System.TimeSpan age)
 	{
 		KickStarter.CreateGameEngine ();
 		var quit = Element<MenuLabel> ("QuitConfirmText");
 		var last = Element<MenuLabel> ("LastSaveTime");
-		MakeMenu ("Pause", MakeCanvas ("PauseCanvas"), quit, last).TurnOn (false);
+		var menu = MakeMenu ("Pause", quit, last);
+		menu.pauseWhenEnabled = true;
 		var time = new GameObject ("SaveTime").AddComponent<Variables> ();
+		time.gameObject.AddComponent<ConstantID> ().constantID = 491822;
 		time.vars.Add (new GVar (0) { label = "HoursSinceSave", type = VariableType.Integer });
 		time.vars.Add (new GVar (1) { label = "MinutesSinceSave", type = VariableType.Integer });
+		var text = menu.canvas.gameObject.AddComponent<QuitConfirmText> ();
+		text.TimeVariables = time;
+		SavedAgo (age);
 		KickStarter.stateHandler.gameState = before;
-		KickStarter.stateHandler.gameState = GameState.Paused;
-		return (quit, last, time);
+		menu.TurnOn (false);
+		return (quit, last, text);
 	}
 
 	static void SavedAgo (System.TimeSpan age)
@@ -1648,31 +1653,23 @@ public class Part4BackTests : EngineTest
 	[Fact]
 	public void J_QuitConfirm ()
 	{
-		var (quit, last, time) = MakePauseMenu (GameState.Normal);
-		var text = new GameObject ("QuitText").AddComponent<QuitConfirmText> ();
-		text.TimeVariables = time;
-		SavedAgo (new System.TimeSpan (1, 5, 10));
-
-		text.TextUpdate ();
-		Assert.Equal ("Are you sure you want to save and quit?", quit.label);
+		var (quit, last, _) = OpenPauseMenu (GameState.Normal, new System.TimeSpan (1, 5, 10));
+		Assert.Equal ("Are you sure you want to save and quit?", quit.uiText.text);
 		Assert.False (last.IsVisible);
 
+		var menu = PlayerMenus.GetMenuWithName ("Pause");
+		menu.TurnOff (false);
 		KickStarter.stateHandler.gameState = GameState.Cutscene;
-		KickStarter.stateHandler.gameState = GameState.Paused;
-		text.TextUpdate ();
-		Assert.Equal ("Are you sure?\nCannot save at this time — progress will be lost.", quit.label);
+		menu.TurnOn (false);
+		Assert.Equal ("Are you sure?\nCannot save at this time — progress will be lost.", quit.uiText.text);
 		Assert.True (last.IsVisible);
-		Assert.Equal ("Last save [compvar:491822:0] hour and [compvar:491822:1] minutes ago.", last.label);
-		Assert.Equal (1, time.GetVariable ("HoursSinceSave").IntegerValue);
-		Assert.Equal (5, time.GetVariable ("MinutesSinceSave").IntegerValue);
+		Assert.Equal ("Last save 1 hour and 5 minutes ago.", last.uiText.text);
 	}
 
 	[Fact]
 	public void J_QuitConfirm_WordsFollowTheCounts ()
 	{
-		var (quit, last, time) = MakePauseMenu (GameState.DialogOptions);
-		var text = new GameObject ("QuitText").AddComponent<QuitConfirmText> ();
-		text.TimeVariables = time;
+		var (quit, last, text) = OpenPauseMenu (GameState.DialogOptions, System.TimeSpan.Zero);
 		var cases = new Dictionary<System.TimeSpan, string>
 		{
 			{ new System.TimeSpan (2, 1, 10), "Last save [compvar:491822:0] hours and [compvar:491822:1] minute ago." },

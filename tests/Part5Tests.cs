@@ -1136,17 +1136,24 @@ public class Part5Tests : EngineTest
 	public void J_NoSpeechTimeout ()
 	{
 		KickStarter.CreateGameEngine ();
-		GVar noTimeout = AddGlobal (6, "NoSpeechTimeout", 0);
+		GVar noTimeout = AddGlobal (6, "NoSpeechTimeout", 1);
 		var toggle = MakeElement<MenuToggle> ("NoSpeechTimeout");
-		var menu = NewMenu ("Options", null, toggle);
+		var canvas = new GameObject ("Options").AddComponent<Canvas> ();
+		var ui = new GameObject ("NoSpeechTimeout").AddComponent<Toggle> ();
+		ui.transform.SetParent (canvas.transform);
+		NewMenu ("Options", canvas, toggle).TurnOn (false);
 		var setting = new GameObject ("NoTimeout").AddComponent<SetNoSpeechTimeout> ();
 		Engine.Frame ();
 
-		toggle.ProcessClick (menu, 0, MouseState.SingleClick);
+		// The open menu shows the saved option, so the first click turns it off.
+		ui.OnSubmit (null);
+		Assert.False (noTimeout.BooleanValue);
+		ui.OnSubmit (null);
 		Assert.True (noTimeout.BooleanValue);
 		Assert.True (KickStarter.speechManager.displayForever);
 		setting.ResetToDefault ();
-		Assert.False (toggle.isOn);
+		Engine.Frame ();
+		Assert.False (ui.isOn);
 		Assert.False (noTimeout.BooleanValue);
 		Assert.False (KickStarter.speechManager.displayForever);
 	}

@@ -502,7 +502,7 @@ namespace AC
 
         public static References GetReferences() { return References.instance; }
 
-        /** Replaces [var:ID], [localvar:ID] and [param:ID] tokens with their values. */
+        /** Replaces [var:ID], [localvar:ID], [param:ID] and [compvar:ConstantID:ID] (that object's Variables) tokens with their values. */
         public static string ConvertTokens(string text) { return ConvertTokens(text, Options.GetLanguage(), null, null); }
 
         public static string ConvertTokens(string text, int languageNumber, LocalVariables localVariables = null, List<ActionParameter> parameters = null)
@@ -511,7 +511,7 @@ namespace AC
             {
                 return text;
             }
-            text = System.Text.RegularExpressions.Regex.Replace(text, @"\[(var|localvar|param|paramlabel):(-?\d+)\]", m =>
+            text = System.Text.RegularExpressions.Regex.Replace(text, @"\[(var|localvar|param|paramlabel|compvar):(-?\d+)(?::(\d+))?\]", m =>
             {
                 int id = int.Parse(m.Groups[2].Value);
                 switch (m.Groups[1].Value)
@@ -522,6 +522,10 @@ namespace AC
                     case "localvar":
                         GVar l = LocalVariables.GetVariable(id, localVariables);
                         return l != null ? l.GetValue(languageNumber) : m.Value;
+                    case "compvar":
+                        Variables c = ConstantID.GetComponent<Variables>(id);
+                        GVar v = c != null && m.Groups[3].Success ? c.GetVariable(int.Parse(m.Groups[3].Value)) : null;
+                        return v != null ? v.GetValue(languageNumber) : m.Value;
                     default:
                         ActionParameter p = parameters != null ? parameters.Find(x => x.ID == id) : null;
                         return p == null ? m.Value : m.Groups[1].Value == "paramlabel" ? p.label : p.GetValueAsString();

@@ -1,6 +1,6 @@
 // Stand-in for Adventure Creator's menu system: MenuManager, PlayerMenus, Menu, MenuElement and its kinds, UISlot (AC stand-in; see README).
 // Menus are Unity-UI menus: each is built on a Canvas; its elements link to UI components on it (by constant ID, else by the element's title).
-// TurnOn/TurnOff show and hide the canvas and raise OnMenuTurnOn/Off; clicks raise OnMenuElementClick and run a button's action list.
+// TurnOn/TurnOff show and hide the canvas and raise OnMenuTurnOn/Off; open menus refresh their elements each frame; clicks raise OnMenuElementClick and run a button's action list.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -146,6 +146,7 @@ namespace AC
                 }
                 if (want == true && !m.IsOn()) m.TurnOn();
                 else if (want == false && m.IsOn()) m.TurnOff();
+                if (m.IsEnabled()) m.Recalculate();
                 m.UpdateTransition(Time.unscaledDeltaTime);
             }
         }
@@ -229,9 +230,11 @@ namespace AC
             if (RuntimeCanvas != null) RuntimeCanvas.gameObject.SetActive(true);
             if (doFade && fadeSpeed > 0f) { fadeDirection = 1; }
             else { fadeDirection = 0; visibility = 1f; }
-            foreach (MenuElement e in elements) e.PreDisplay(0, Options.GetLanguage(), false);
             KickStarter.eventManager.Call_OnMenuTurnOn(this, !doFade);
             KickStarter.playerMenus.OnMenuTurnedOn(this);
+            // Once the menu is on (a pausing one has paused), its canvas's dynamic texts are brought up to date and its elements show them.
+            if (RuntimeCanvas != null) foreach (IMenuDynamicText t in RuntimeCanvas.GetComponentsInChildren<IMenuDynamicText>()) t.TextUpdate();
+            Recalculate();
             if (actionListOnTurnOn != null) AdvGame.RunActionListAsset(actionListOnTurnOn);
             return true;
         }
@@ -641,6 +644,9 @@ namespace AC
 
         public void SetLabel(string newLabel, int newLineID = -1) { label = newLabel; lineID = newLineID; PreDisplay(0, Options.GetLanguage(), false); }
 
+        /** Game-added: a button tints its text. */
+        public override void SetColor(Color color) { TextColor = color; }
+
         /** Game-added: stops a running Show/Hide fade where it is. */
         public void CancelShowHide() { StopFade(); }
 
@@ -678,7 +684,7 @@ namespace AC
 
         public override void PreDisplay(int _slot, int languageNumber, bool isActive)
         {
-            if (uiText != null) uiText.text = GetLabel(_slot, languageNumber);
+            if (uiText != null) uiText.text = AdvGame.ConvertTokens(GetLabel(_slot, languageNumber), languageNumber);
         }
 
         public override string GetLabel(int slot, int languageNumber)
@@ -963,6 +969,8 @@ namespace AC
             }
             numSlots = Mathf.Min(uiSlots.Length > 0 ? uiSlots.Length : maxSlots, Mathf.Max(0, items.Count - offset));
         }
+
+        public override void RecalculateSize(MenuSource source) { GatherItems(); }
 
         public override void PreDisplay(int _slot, int languageNumber, bool isActive)
         {
