@@ -1219,7 +1219,6 @@ public class Part0ActionsTests : EngineTest
 		slider.TargetTransform = background.GetComponent<RectTransform> ();
 		slider.EndPosition = inquiryButton.GetComponent<RectTransform> ();
 		inquiry.notebookSlider = slider;
-		menu.TurnOn (false);
 
 		var portraits = MakeMenu ("Portraits");
 		var portraitCanvas = new GameObject ("PortraitsCanvas", typeof (RectTransform));
@@ -1313,7 +1312,7 @@ public class Part0ActionsTests : EngineTest
 		openList.Interact ();
 		Assert.Equal (eNoteType.Task, Notebook.CurrentPage);
 		Assert.True (menu.IsOn ());
-		Assert.False (Notebook.OnlyShowActivePage);
+		Assert.True (Notebook.OnlyShowActivePage);
 
 		// For a character: the clues, only that page.
 		open.m_bShowTasks = false;
@@ -1338,7 +1337,8 @@ public class Part0ActionsTests : EngineTest
 		isOpen.checkChar = new GameObject ("Andrea").AddComponent<NPC> ();
 		Assert.Equal (1, Query ());
 
-		// Closing waits for the fade out.
+		// Closing, once faded in, waits for the fade out.
+		Engine.Frames (20);
 		var hide = ScriptableObject.CreateInstance<ActionNotebookHide> ();
 		hide.willWait.Value = true;
 		var hideList = Background ("Hide", hide);
@@ -1348,6 +1348,9 @@ public class Part0ActionsTests : EngineTest
 		Assert.True (Engine.RunUntil (() => !hideList.AreActionsRunning (), 30));
 		Assert.True (menu.IsOff ());
 		Assert.False (Notebook.IsInDialog);
+		// And opens again.
+		openList.Interact ();
+		Assert.True (menu.IsOn ());
 	}
 
 	[Fact]

@@ -334,7 +334,9 @@ public class Part2BackTests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		var events = new GameObject ("EventSystem").AddComponent<EventSystem> ();
+		new GameObject ("Input").AddComponent<RewiredInputListener> ();
 		var keyboardMenu = MakeMenu ("VirtualKeyboard");
+		new GameObject ("Keyboards").AddComponent<VirtualKeyboardSwitcher> ().transform.SetParent (keyboardMenu.canvas.transform);
 		var name = new GVar (0) { label = "PlayerName", type = VariableType.String, textVal = "ann" };
 		KickStarter.variablesManager.vars.Add (name);
 		var fieldObject = new GameObject ("NameField", typeof (RectTransform));
@@ -362,9 +364,12 @@ public class Part2BackTests : EngineTest
 		Assert.Equal ("ANNX", GlobalVariables.GetVariable (0).TextValue);
 		Assert.Equal (1, edited.Runs);
 
-		// The on-screen keyboard closing hands the text on once more and gives the exit arrow back.
-		PlayerMenus.overrideExitArrow = true;
-		keyboardMenu.TurnOn (false);
+		// With a controller, InteractionA opens the on-screen keyboard; its closing hands the text on once more and gives the exit arrow back.
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		Engine.SetAction ("InteractionA", true);
+		Engine.Frames (2);
+		Assert.True (keyboardMenu.IsOn ());
+		Assert.True (PlayerMenus.overrideExitArrow);
 		keyboardMenu.TurnOff (false);
 		Engine.Frame ();
 		Assert.False (PlayerMenus.overrideExitArrow);

@@ -1365,8 +1365,6 @@ public class Part4BackTests : EngineTest
 		var notebook = new GameObject ("GameEngine").AddComponent<Notebook> ();
 		notebook.normalColor = new Color (0.1f, 0.2f, 0.3f, 1f);
 		notebook.greyedOutColor = new Color (0.5f, 0.5f, 0.5f, 1f);
-		// The notebook finds its helpers under the menu's canvas, which the AC stand-in keeps inactive while the menu is off.
-		PlayerMenus.GetMenuWithName ("Notebook").TurnOn (false);
 		return notebook;
 	}
 
@@ -1466,6 +1464,8 @@ public class Part4BackTests : EngineTest
 		Assert.False (Notebook.WaitingToOpenNotebook);
 		Engine.Frame ();
 		Assert.Contains (KickStarter.runtimeInventory.localItems, i => i.id == 0);
+		notebook.Show (eNoteType.Contact, kathy);
+		Assert.True (menu.IsOn ());
 	}
 
 	[Fact]

@@ -156,8 +156,7 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c)); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray(); }
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-        // The object itself is searched even when inactive (only inactive children are skipped).
-        public T GetComponentInChildren<T>(bool includeInactive = false) { T own = GetComponent<T>(); return own != null ? own : GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.Descendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray(); }
         public T GetComponentInParent<T>(bool includeInactive = false) { return GetComponentsInParent<T>(includeInactive).FirstOrDefault(); }
 

@@ -122,14 +122,15 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
+        // This transform whatever its state, then each child that is active itself (or all, with includeInactive) with its own children.
         internal IEnumerable<Transform> Descendants(bool includeInactive)
         {
-            if (destroyed || (!includeInactive && !gameObject.activeInHierarchy))
+            if (destroyed)
             {
                 yield break;
             }
             yield return this;
-            foreach (Transform c in children.ToArray())
+            foreach (Transform c in children.ToArray().Where(c => includeInactive || c.gameObject.activeSelf))
             {
                 foreach (Transform d in c.Descendants(includeInactive))
                 {
