@@ -655,7 +655,7 @@ public class Part5BackTests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		var andrea = new GameObject ("Andrea").AddComponent<NPC> ();
-		string[] labels = { "Neutral", "Happy", "Angry", "Sad", "Tired", "Furious" };
+		string[] labels = { "Neutral", "Happy", "Cross", "Sad", "Tired", "Furious" };
 		for (int i = 0; i < labels.Length; i++)
 		{
 			var expression = new Expression (i, labels[i]);
@@ -669,18 +669,26 @@ public class Part5BackTests : EngineTest
 		telvora.AltPortraitVariationBase = 0;
 		telvora.AltPortraitVariations = new int[0];
 
-		Assert.Equal ("[expression:Furious]Stop!", telvora.ProcessSpeech ("[expression:Angry]Stop!"));
+		// Said through AC: the line shows the mapped expression.
+		var talk = ScriptableObject.CreateInstance<ActionSpeechMultiple> ();
+		talk.speaker[0] = andrea;
+		talk.messageText[0] = "[expression:Cross]Stop!";
+		var list = new GameObject ("Talk").AddComponent<Cutscene> ();
+		list.actions.Add (talk);
+		list.Interact ();
+		Assert.Equal ("Andrea_Furious", KickStarter.dialog.GetLatestSpeech ().GetActivePortrait ().texture.name);
+
 		// Only the first pair that changes the line applies.
-		Assert.Equal ("[expression:Furious]No.[expression:Happy]", telvora.ProcessSpeech ("[expression:Angry]No.[expression:Happy]"));
+		Assert.Equal ("[expression:Furious]No.[expression:Happy]", telvora.ProcessSpeech ("[expression:Cross]No.[expression:Happy]"));
 		Assert.Equal ("[expression:Sad]Oh.", telvora.ProcessSpeech ("[expression:Happy]Oh."));
 
 		// The alternate table runs on the first one's result.
 		telvora.AltPortraitVariations = new[] { 5, 4 };
-		Assert.Equal ("[expression:Tired]Stop!", telvora.ProcessSpeech ("[expression:Angry]Stop!"));
+		Assert.Equal ("[expression:Tired]Stop!", telvora.ProcessSpeech ("[expression:Cross]Stop!"));
 
 		// Another portrait showing: no change.
 		andrea.portraitIcon.texture = andrea.expressions[1].portraitIcon.texture;
-		Assert.Equal ("[expression:Angry]Stop!", telvora.ProcessSpeech ("[expression:Angry]Stop!"));
+		Assert.Equal ("[expression:Cross]Stop!", telvora.ProcessSpeech ("[expression:Cross]Stop!"));
 	}
 
 	[Fact]

@@ -72,7 +72,7 @@ namespace AC
         }
     }
 
-    // Runs the speech lines: StartDialog makes a Speech and raises OnStartSpeech; each frame lines age and, when done, are removed with OnStopSpeech.
+    // Runs the speech lines: StartDialog passes the line through the speaker's ProcessSpeech, makes a Speech and raises OnStartSpeech; each frame lines age and, when done, are removed with OnStopSpeech.
     public partial class Dialog : MonoBehaviour
     {
         public List<Speech> speechList = new List<Speech>();
@@ -90,6 +90,7 @@ namespace AC
                         EndSpeech(old, false);
                     }
                 }
+                text = speaker.ProcessSpeech(text);
             }
             Speech speech = new Speech(speaker, text, lineID, options);
             speechList.Add(speech);
