@@ -663,27 +663,31 @@ public class Part1Tests : EngineTest
 		var floor = new GameObject ("NavMesh");
 		floor.AddComponent<PolygonCollider2D> ().points = new[] { new Vector2 (-5f, -5f), new Vector2 (5f, -5f), new Vector2 (5f, 5f), new Vector2 (-5f, 5f) };
 		floor.AddComponent<NavigationMesh> ();
-		var andrea = new GameObject ("Andrea").AddComponent<NPC> ();
+		var andrea = AddInactive<NPC> ("Andrea");
 		andrea.transform.localScale = new Vector3 (2f, 2f, 1f);
-		andrea.SetLookDirection (Vector3.left, true);
+		new GameObject ("Sprite").AddComponent<PowerTools.SpriteAnim> ().transform.SetParent (andrea.transform);
 		var checks = new GameObject ("IdleChecks").transform;
 		checks.SetParent (andrea.transform, false);
 		var point = new GameObject ("L").transform;
 		point.SetParent (checks, false);
 		point.localPosition = new Vector3 (0.5f, 0f, 0f);
 		andrea.IdleCollisionChecks = checks;
-		var check = new IdleNavmeshCheck (andrea);
+		andrea.gameObject.SetActive (true);
+		var rest = ScriptableObject.CreateInstance<ActionStopCharAnim> ();
+		rest.OnCreation ();
+		rest.m_RunTimeChar = andrea;
+		rest.m_bFaceDir = true;
+		rest.m_CharDir = CharDirection.Left;
+		var list = new GameObject ("Rest").AddComponent<Cutscene> ();
+		list.actions.Add (rest);
 
-		Assert.True (check.AllowIdle ());
-		// The point is one unit to the right (scaled by 2): past the edge at 5.
+		// Facing left, the point is one unit to the right (scaled by 2): past the edge at 5, so no idle.
 		andrea.transform.position = new Vector3 (4.5f, 0f, 0f);
-		Assert.False (check.AllowIdle ());
+		list.Interact ();
+		Assert.False (andrea.GetAnimEngine ().IsIdle ());
 		andrea.transform.position = new Vector3 (3.5f, 0f, 0f);
-		Assert.True (check.AllowIdle ());
-
-		andrea.IdleCollisionChecks = null;
-		andrea.transform.position = new Vector3 (4.5f, 0f, 0f);
-		Assert.True (new IdleNavmeshCheck (andrea).AllowIdle ());
+		list.Interact ();
+		Assert.True (andrea.GetAnimEngine ().IsIdle ());
 	}
 
 	[Fact]

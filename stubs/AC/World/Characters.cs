@@ -37,6 +37,7 @@ namespace AC
         Char followTarget;
         bool followPlayer;
         float followFrequency, followDistance, followDistanceMax, followTimer;
+        IdleNavmeshCheck idleNavmeshCheck;
 
         public bool IsPlayer { get { return this is Player; } }
         public Expression CurrentExpression { get { return currentExpression; } }
@@ -200,6 +201,13 @@ namespace AC
         protected virtual void Awake()
         {
             originalScale = transform.localScale;
+            idleNavmeshCheck = new IdleNavmeshCheck(this);
+        }
+
+        // The game's edit: no idle while a check point of the current facing lies off the NavMesh.
+        public bool AllowIdle()
+        {
+            return idleNavmeshCheck == null || idleNavmeshCheck.AllowIdle();
         }
 
         protected virtual void Update()
@@ -366,7 +374,7 @@ namespace AC
         }
     }
 
-    // A character's animation engine, with the game's idle states: entering idle, idle, exiting idle, each entry/exit lasting its duration.
+    // A character's animation engine, with the game's idle states: entering idle, idle, exiting idle, each entry/exit lasting its duration; idle is entered only while the character allows it.
     public partial class AnimEngine : ScriptableObject
     {
         enum IdleState { None, Entering, Idle, Exiting }
@@ -394,7 +402,7 @@ namespace AC
 
         public void PlayEntryIdle(bool force)
         {
-            if (force || idleState != IdleState.Idle)
+            if ((force || idleState != IdleState.Idle) && character.AllowIdle())
             {
                 idleState = entryIdleDuration > 0f ? IdleState.Entering : IdleState.Idle;
                 idleTimer = entryIdleDuration;
@@ -403,6 +411,7 @@ namespace AC
 
         public void SkipToEntryIdleEnd(bool force)
         {
+            if (!character.AllowIdle()) return;
             idleState = IdleState.Idle;
             idleTimer = 0f;
         }
