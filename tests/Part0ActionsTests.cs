@@ -74,12 +74,6 @@ public class Part0ActionsTests : EngineTest
 		return character;
 	}
 
-	// The font switch of the popup's label.
-	class TextFont : ExternallySetFont
-	{
-		public override Font CurrentFont { get; set; }
-	}
-
 	// A menu on its own canvas whose element's UI object (named after it) carries the given components.
 	static Menu MakeMenuWith (string title, MenuElement element, params Type[] ui)
 	{
@@ -897,7 +891,7 @@ public class Part0ActionsTests : EngineTest
 		LocationHandler.ResetLocations ();
 		var textBottom = ScriptableObject.CreateInstance<MenuLabel> ();
 		textBottom.title = "TextBottom";
-		var menu = MakeMenuWith ("DisplayBottom", textBottom, typeof (UnityEngine.UI.Text), typeof (TextFont));
+		var menu = MakeMenuWith ("DisplayBottom", textBottom, typeof (UnityEngine.UI.Text), typeof (SetTextFont));
 		var canvas = menu.canvas.gameObject;
 		canvas.AddComponent<AudioSource> ();
 		canvas.AddComponent<TypewriterSounds> ();

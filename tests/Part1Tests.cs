@@ -1575,11 +1575,6 @@ public class Part1Tests : EngineTest
 		Assert.Equal ("14.02.1998", list.GetParameter (0).stringValue);
 	}
 
-	class FontSetter : ExternallySetFont
-	{
-		public override Font CurrentFont { get => Text.font; set => Text.font = value; }
-	}
-
 	// The "DisplayBottom" menu as its prefab holds it: the "TextBottom" label, the animator, a typewriter sound source.
 	static Menu MakeDisplayBottom (out MenuLabel label, out TextBottomAnimator animator, out TypewriterSounds sounds)
 	{
@@ -1587,7 +1582,7 @@ public class Part1Tests : EngineTest
 		var text = new GameObject ("TextBottom", typeof (RectTransform));
 		text.transform.SetParent (canvas.transform);
 		text.AddComponent<Text> ();
-		text.AddComponent<FontSetter> ();
+		text.AddComponent<SetTextFont> ();
 		canvas.gameObject.AddComponent<AudioSource> ();
 		sounds = canvas.gameObject.AddComponent<TypewriterSounds> ();
 		sounds.KeySound = AudioClip.Create ("Key", 441, 1, 44100, false);

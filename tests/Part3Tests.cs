@@ -40,11 +40,6 @@ public class Part3Tests : EngineTest
 		Assert.Equal ("", dates.GetSymbolForDate ("13"));
 	}
 
-	class OwnTextFont : ExternallySetFont
-	{
-		public override Font CurrentFont { get { return Text.font; } set { Text.font = value; } }
-	}
-
 	[Fact]
 	public void J_TextBase ()
 	{
@@ -53,7 +48,7 @@ public class Part3Tests : EngineTest
 		var label = new GameObject ("Label").AddComponent<Text> ();
 		label.transform.SetParent (button.transform);
 		var colour = button.AddComponent<ButtonTextDisable> ();
-		var font = button.AddComponent<OwnTextFont> ();
+		var font = button.AddComponent<SetTextFont> ();
 		var own = button.AddComponent<Text> ();
 
 		colour.CurrentColor = new Color (0.5f, 0f, 0f, 1f);

@@ -238,11 +238,6 @@ public class Part5Tests : EngineTest
 		Assert.Equal ((Vector4)sun.LightColor, Shader.GetGlobalVector ("_SunColor"));
 	}
 
-	class LabelFont : ExternallySetFont
-	{
-		public override Font CurrentFont { get { return Text.font; } set { Text.font = value; } }
-	}
-
 	[Fact]
 	public void J_TextBottomAnimator ()
 	{
@@ -252,7 +247,7 @@ public class Part5Tests : EngineTest
 		var label = new GameObject ("Label");
 		label.transform.SetParent (go.transform);
 		var text = label.AddComponent<Text> ();
-		label.AddComponent<LabelFont> ();
+		label.AddComponent<SetTextFont> ();
 		go.SetActive (true);
 
 		var font = new Font ("Typewriter");
