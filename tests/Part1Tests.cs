@@ -725,14 +725,6 @@ public class Part1Tests : EngineTest
 		Assert.Contains ("Error: Panel child Stamp cannot be found!", log);
 	}
 
-	class Music : SoundtrackEngine
-	{
-		public static List<MusicStorage> Tracks;
-		protected override int MaxChannels => 2;
-		protected override string AssetBundlePath => "music";
-		protected override List<MusicStorage> Storages => Tracks;
-	}
-
 	[Fact]
 	public void J_Soundtrack ()
 	{
@@ -742,23 +734,24 @@ public class Part1Tests : EngineTest
 		try
 		{
 			KickStarter.CreateGameEngine ();
-			Music.Tracks = new List<MusicStorage> { new MusicStorage (5, "Theme"), new MusicStorage (6, "Lost") };
 			var prefab = new GameObject ("ChannelPrefab");
 			prefab.AddComponent<AudioSource> ();
 			prefab.AddComponent<Soundtrack> ();
 			var log = CaptureLog ();
-			var music = new GameObject ("Music");
-			music.SetActive (false);
-			music.AddComponent<Music> ().ChannelPrefab = prefab;
-			music.SetActive (true);
+			var engine = AddInactive<MusicEngine> ("Music");
+			engine.ChannelPrefab = prefab;
+			engine.ChannelLimit = 2;
+			engine.BundlePath = "music";
+			engine.MusicStorages.Add (new MusicStorage (5, "Theme"));
+			engine.MusicStorages.Add (new MusicStorage (6, "Lost"));
+			engine.gameObject.SetActive (true);
 			Engine.Frame ();
-			var engine = music.GetComponent<Music> ();
 
 			Assert.Equal (0f, engine.StopAll (1f));
-			Assert.Equal ("Theme", Music.Tracks[0].audioClip.name);
+			Assert.Equal ("Theme", engine.MusicStorages[0].audioClip.name);
 			Assert.Contains ("Warning: Failed loading clip'Lost'", log);
 			Assert.Equal (2f, engine.Play (5, 1, true, false, 2f));
-			Assert.Equal (new[] { "Channel0", "Channel1" }, new[] { music.transform.GetChild (0).name, music.transform.GetChild (1).name });
+			Assert.Equal (new[] { "Channel0", "Channel1" }, new[] { engine.transform.GetChild (0).name, engine.transform.GetChild (1).name });
 			Assert.True (engine.IsPlaying (5, 1));
 			Assert.False (engine.IsPlaying (5, 0));
 			Assert.StartsWith ("Requested channel index 2 is greater than", Assert.Throws<Exception> (() => engine.Play (5, 2, true, false, 0f)).Message);
