@@ -119,36 +119,18 @@ public class Part1Tests : EngineTest
 		Assert.Same (original, animator.runtimeAnimatorController);
 	}
 
-	class Animated : MonoBehaviour, IAnimatedObject
+	// Three birds under the pool, each flying one way in 2 s.
+	static List<ObjectMoveToPoint> AddBirds (Transform pool)
 	{
-		public float Elapsed;
-		public int Hides;
-		public bool IsAnimating { get; private set; }
-		public float ElapsedNormalized => Elapsed;
-		public void PreWarm (float offsetNormalized) { Restart (); Elapsed = offsetNormalized; }
-		public void Restart () { IsAnimating = true; Elapsed = 0f; }
-		public void Hide () { Hides++; }
-
-		public IEnumerator Animate ()
-		{
-			while (Elapsed < 1f)
-			{
-				yield return null;
-				Elapsed += Time.deltaTime / 2f;
-			}
-			IsAnimating = false;
-		}
-	}
-
-	// Three animated birds under the pool.
-	static List<Animated> AddBirds (Transform pool)
-	{
-		var children = new List<Animated> ();
+		var children = new List<ObjectMoveToPoint> ();
 		for (int i = 0; i < 3; i++)
 		{
 			var child = new GameObject ("Bird" + i);
 			child.transform.SetParent (pool);
-			children.Add (child.AddComponent<Animated> ());
+			var bird = child.AddComponent<ObjectMoveToPoint> ();
+			bird.StartPoint = bird.EndPoint = pool;
+			bird.MoveTime = 2f;
+			children.Add (bird);
 		}
 		return children;
 	}
@@ -157,7 +139,7 @@ public class Part1Tests : EngineTest
 	public void J_AnimPool ()
 	{
 		var pool = new GameObject ("Pool");
-		List<Animated> children = AddBirds (pool.transform);
+		List<ObjectMoveToPoint> children = AddBirds (pool.transform);
 		var animator = pool.AddComponent<AnimatedObjectsPool> ();
 		animator.MaxNumberOfAnimating = 5;
 		int Running () => children.FindAll (c => c.IsAnimating).Count;
@@ -176,14 +158,14 @@ public class Part1Tests : EngineTest
 		Assert.Equal (3, Running ());
 
 		animator.enabled = false;
-		Assert.All (children, c => Assert.Equal (1, c.Hides));
+		Assert.All (children, c => Assert.False (c.gameObject.activeSelf));
 	}
 
 	[Fact]
 	public void J_AnimPool_PreWarmSpreadsTheStarts ()
 	{
 		var pool = new GameObject ("Pool");
-		List<Animated> children = AddBirds (pool.transform);
+		List<ObjectMoveToPoint> children = AddBirds (pool.transform);
 		pool.SetActive (false);
 		var animator = pool.AddComponent<AnimatedObjectsPool> ();
 		animator.MaxNumberOfAnimating = 2;
@@ -197,8 +179,8 @@ public class Part1Tests : EngineTest
 		// Two start part way through, 1/2 apart; the one left over is hidden.
 		var running = children.FindAll (c => c.IsAnimating);
 		Assert.Equal (2, running.Count);
-		Assert.Equal (new[] { 0.1f, 0.6f }, running.ConvertAll (c => (float) Math.Round (c.Elapsed, 1)).OrderBy (e => e));
-		Assert.Equal (1, children.Find (c => !c.IsAnimating).Hides);
+		Assert.Equal (new[] { 0.1f, 0.6f }, running.ConvertAll (c => (float) Math.Round (c.ElapsedNormalized, 1)).OrderBy (e => e));
+		Assert.False (children.Find (c => !c.IsAnimating).gameObject.activeSelf);
 		Assert.Equal (1, prewarmed);
 	}
 
@@ -462,8 +444,8 @@ public class Part1Tests : EngineTest
 		var manager = ScriptableObject.CreateInstance<SpeechManagerCustom> ();
 		manager.AutoSpeechFolder = "Speech/";
 
-		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndName (new SpeechLine (12, "CharKathy", "Hello"), ""));
-		Assert.Equal ("", manager.GetAutoAssetPathAndName (new SpeechLine (3, "", "Narration"), ""));
+		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndNameOverride (new SpeechLine (12, "CharKathy", "Hello"), ""));
+		Assert.Equal ("", manager.GetAutoAssetPathAndNameOverride (new SpeechLine (3, "", "Narration"), ""));
 	}
 
 	[Fact]

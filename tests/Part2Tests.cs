@@ -842,34 +842,33 @@ public class Part2Tests : EngineTest
 		Assert.Equal (new[] { "NextPage", "PrevPage" }, clicked);
 	}
 
-	class Highlighter : ControllerTextHighlight
-	{
-		public int Updates;
-		public override void UpdateHighlight () { Updates++; }
-	}
-
 	[Fact]
 	public void J_TextHighlight ()
 	{
 		KickStarter.CreateGameEngine ();
 		var events = new GameObject ("EventSystem").AddComponent<EventSystem> ();
 		var frame = new GameObject ("Frame");
-		new GameObject ("Label").AddComponent<Text> ().transform.SetParent (frame.transform);
-		frame.SetActive (false);
-		var option = new GameObject ("Option");
-		var highlight = option.AddComponent<Highlighter> ();
+		var label = new GameObject ("Label").AddComponent<Text> ();
+		label.transform.SetParent (frame.transform);
+		var park = MakeElement<MenuButton> ("Park");
+		park.hotspotLabel = "Park";
+		MakeMenu ("Locations", park).TurnOn (false);
+		var option = park.uiButton.gameObject;
+		var highlight = option.AddComponent<LocationTextHighlight> ();
 		highlight.Highlight = frame.transform;
 		Engine.Frame ();
+		frame.SetActive (false);
 
 		// With the mouse, selecting only refreshes the text.
 		events.SetSelectedGameObject (option);
-		Assert.Equal (1, highlight.Updates);
+		Assert.Equal ("Park", label.text);
 		Assert.False (frame.activeSelf);
 		events.SetSelectedGameObject (null);
 
 		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		park.hotspotLabel = "Old park";
 		events.SetSelectedGameObject (option);
-		Assert.Equal (2, highlight.Updates);
+		Assert.Equal ("Old park", label.text);
 		Assert.True (frame.activeSelf);
 		events.SetSelectedGameObject (null);
 		Assert.False (frame.activeSelf);

@@ -208,16 +208,6 @@ namespace AC
         {
             return lines.Find(l => l.text == text);
         }
-
-        // The asset path of a line's audio: the override's when set, else folder + owner + line ID.
-        public string GetAutoAssetPathAndName(SpeechLine line, string language, bool forLipsync = false)
-        {
-            if (GetAutoAssetPathAndNameOverride != null)
-            {
-                return GetAutoAssetPathAndNameOverride(line, language, forLipsync);
-            }
-            return AutoSpeechFolder + line.owner + line.lineID;
-        }
     }
 
     [System.Serializable]
