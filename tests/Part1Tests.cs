@@ -119,36 +119,18 @@ public class Part1Tests : EngineTest
 		Assert.Same (original, animator.runtimeAnimatorController);
 	}
 
-	class Animated : MonoBehaviour, IAnimatedObject
+	// Three birds under the pool, each flying one way in 2 s.
+	static List<ObjectMoveToPoint> AddBirds (Transform pool)
 	{
-		public float Elapsed;
-		public int Hides;
-		public bool IsAnimating { get; private set; }
-		public float ElapsedNormalized => Elapsed;
-		public void PreWarm (float offsetNormalized) { Restart (); Elapsed = offsetNormalized; }
-		public void Restart () { IsAnimating = true; Elapsed = 0f; }
-		public void Hide () { Hides++; }
-
-		public IEnumerator Animate ()
-		{
-			while (Elapsed < 1f)
-			{
-				yield return null;
-				Elapsed += Time.deltaTime / 2f;
-			}
-			IsAnimating = false;
-		}
-	}
-
-	// Three animated birds under the pool.
-	static List<Animated> AddBirds (Transform pool)
-	{
-		var children = new List<Animated> ();
+		var children = new List<ObjectMoveToPoint> ();
 		for (int i = 0; i < 3; i++)
 		{
 			var child = new GameObject ("Bird" + i);
 			child.transform.SetParent (pool);
-			children.Add (child.AddComponent<Animated> ());
+			var bird = child.AddComponent<ObjectMoveToPoint> ();
+			bird.StartPoint = bird.EndPoint = pool;
+			bird.MoveTime = 2f;
+			children.Add (bird);
 		}
 		return children;
 	}
@@ -157,7 +139,7 @@ public class Part1Tests : EngineTest
 	public void J_AnimPool ()
 	{
 		var pool = new GameObject ("Pool");
-		List<Animated> children = AddBirds (pool.transform);
+		List<ObjectMoveToPoint> children = AddBirds (pool.transform);
 		var animator = pool.AddComponent<AnimatedObjectsPool> ();
 		animator.MaxNumberOfAnimating = 5;
 		int Running () => children.FindAll (c => c.IsAnimating).Count;
@@ -176,14 +158,14 @@ public class Part1Tests : EngineTest
 		Assert.Equal (3, Running ());
 
 		animator.enabled = false;
-		Assert.All (children, c => Assert.Equal (1, c.Hides));
+		Assert.All (children, c => Assert.False (c.gameObject.activeSelf));
 	}
 
 	[Fact]
 	public void J_AnimPool_PreWarmSpreadsTheStarts ()
 	{
 		var pool = new GameObject ("Pool");
-		List<Animated> children = AddBirds (pool.transform);
+		List<ObjectMoveToPoint> children = AddBirds (pool.transform);
 		pool.SetActive (false);
 		var animator = pool.AddComponent<AnimatedObjectsPool> ();
 		animator.MaxNumberOfAnimating = 2;
@@ -197,8 +179,8 @@ public class Part1Tests : EngineTest
 		// Two start part way through, 1/2 apart; the one left over is hidden.
 		var running = children.FindAll (c => c.IsAnimating);
 		Assert.Equal (2, running.Count);
-		Assert.Equal (new[] { 0.1f, 0.6f }, running.ConvertAll (c => (float) Math.Round (c.Elapsed, 1)).OrderBy (e => e));
-		Assert.Equal (1, children.Find (c => !c.IsAnimating).Hides);
+		Assert.Equal (new[] { 0.1f, 0.6f }, running.ConvertAll (c => (float) Math.Round (c.ElapsedNormalized, 1)).OrderBy (e => e));
+		Assert.False (children.Find (c => !c.IsAnimating).gameObject.activeSelf);
 		Assert.Equal (1, prewarmed);
 	}
 
@@ -472,8 +454,8 @@ public class Part1Tests : EngineTest
 		var manager = ScriptableObject.CreateInstance<SpeechManagerCustom> ();
 		manager.AutoSpeechFolder = "Speech/";
 
-		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndName (new SpeechLine (12, "CharKathy", "Hello"), ""));
-		Assert.Equal ("", manager.GetAutoAssetPathAndName (new SpeechLine (3, "", "Narration"), ""));
+		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndNameOverride (new SpeechLine (12, "CharKathy", "Hello"), ""));
+		Assert.Equal ("", manager.GetAutoAssetPathAndNameOverride (new SpeechLine (3, "", "Narration"), ""));
 	}
 
 	[Fact]
@@ -673,27 +655,31 @@ public class Part1Tests : EngineTest
 		var floor = new GameObject ("NavMesh");
 		floor.AddComponent<PolygonCollider2D> ().points = new[] { new Vector2 (-5f, -5f), new Vector2 (5f, -5f), new Vector2 (5f, 5f), new Vector2 (-5f, 5f) };
 		floor.AddComponent<NavigationMesh> ();
-		var andrea = new GameObject ("Andrea").AddComponent<NPC> ();
+		var andrea = AddInactive<NPC> ("Andrea");
 		andrea.transform.localScale = new Vector3 (2f, 2f, 1f);
-		andrea.SetLookDirection (Vector3.left, true);
+		new GameObject ("Sprite").AddComponent<PowerTools.SpriteAnim> ().transform.SetParent (andrea.transform);
 		var checks = new GameObject ("IdleChecks").transform;
 		checks.SetParent (andrea.transform, false);
 		var point = new GameObject ("L").transform;
 		point.SetParent (checks, false);
 		point.localPosition = new Vector3 (0.5f, 0f, 0f);
 		andrea.IdleCollisionChecks = checks;
-		var check = new IdleNavmeshCheck (andrea);
+		andrea.gameObject.SetActive (true);
+		var rest = ScriptableObject.CreateInstance<ActionStopCharAnim> ();
+		rest.OnCreation ();
+		rest.m_RunTimeChar = andrea;
+		rest.m_bFaceDir = true;
+		rest.m_CharDir = CharDirection.Left;
+		var list = new GameObject ("Rest").AddComponent<Cutscene> ();
+		list.actions.Add (rest);
 
-		Assert.True (check.AllowIdle ());
-		// The point is one unit to the right (scaled by 2): past the edge at 5.
+		// Facing left, the point is one unit to the right (scaled by 2): past the edge at 5, so no idle.
 		andrea.transform.position = new Vector3 (4.5f, 0f, 0f);
-		Assert.False (check.AllowIdle ());
+		list.Interact ();
+		Assert.False (andrea.GetAnimEngine ().IsIdle ());
 		andrea.transform.position = new Vector3 (3.5f, 0f, 0f);
-		Assert.True (check.AllowIdle ());
-
-		andrea.IdleCollisionChecks = null;
-		andrea.transform.position = new Vector3 (4.5f, 0f, 0f);
-		Assert.True (new IdleNavmeshCheck (andrea).AllowIdle ());
+		list.Interact ();
+		Assert.True (andrea.GetAnimEngine ().IsIdle ());
 	}
 
 	[Fact]
@@ -731,14 +717,6 @@ public class Part1Tests : EngineTest
 		Assert.Contains ("Error: Panel child Stamp cannot be found!", log);
 	}
 
-	class Music : SoundtrackEngine
-	{
-		public static List<MusicStorage> Tracks;
-		protected override int MaxChannels => 2;
-		protected override string AssetBundlePath => "music";
-		protected override List<MusicStorage> Storages => Tracks;
-	}
-
 	[Fact]
 	public void J_Soundtrack ()
 	{
@@ -748,23 +726,24 @@ public class Part1Tests : EngineTest
 		try
 		{
 			KickStarter.CreateGameEngine ();
-			Music.Tracks = new List<MusicStorage> { new MusicStorage (5, "Theme"), new MusicStorage (6, "Lost") };
 			var prefab = new GameObject ("ChannelPrefab");
 			prefab.AddComponent<AudioSource> ();
 			prefab.AddComponent<Soundtrack> ();
 			var log = CaptureLog ();
-			var music = new GameObject ("Music");
-			music.SetActive (false);
-			music.AddComponent<Music> ().ChannelPrefab = prefab;
-			music.SetActive (true);
+			var engine = AddInactive<MusicEngine> ("Music");
+			engine.ChannelPrefab = prefab;
+			engine.ChannelLimit = 2;
+			engine.BundlePath = "music";
+			engine.MusicStorages.Add (new MusicStorage (5, "Theme"));
+			engine.MusicStorages.Add (new MusicStorage (6, "Lost"));
+			engine.gameObject.SetActive (true);
 			Engine.Frame ();
-			var engine = music.GetComponent<Music> ();
 
 			Assert.Equal (0f, engine.StopAll (1f));
-			Assert.Equal ("Theme", Music.Tracks[0].audioClip.name);
+			Assert.Equal ("Theme", engine.MusicStorages[0].audioClip.name);
 			Assert.Contains ("Warning: Failed loading clip'Lost'", log);
 			Assert.Equal (2f, engine.Play (5, 1, true, false, 2f));
-			Assert.Equal (new[] { "Channel0", "Channel1" }, new[] { music.transform.GetChild (0).name, music.transform.GetChild (1).name });
+			Assert.Equal (new[] { "Channel0", "Channel1" }, new[] { engine.transform.GetChild (0).name, engine.transform.GetChild (1).name });
 			Assert.True (engine.IsPlaying (5, 1));
 			Assert.False (engine.IsPlaying (5, 0));
 			Assert.StartsWith ("Requested channel index 2 is greater than", Assert.Throws<Exception> (() => engine.Play (5, 2, true, false, 0f)).Message);
@@ -1581,11 +1560,6 @@ public class Part1Tests : EngineTest
 		Assert.Equal ("14.02.1998", list.GetParameter (0).stringValue);
 	}
 
-	class FontSetter : ExternallySetFont
-	{
-		public override Font CurrentFont { get => Text.font; set => Text.font = value; }
-	}
-
 	// The "DisplayBottom" menu as its prefab holds it: the "TextBottom" label, the animator, a typewriter sound source.
 	static Menu MakeDisplayBottom (out MenuLabel label, out TextBottomAnimator animator, out TypewriterSounds sounds)
 	{
@@ -1593,7 +1567,7 @@ public class Part1Tests : EngineTest
 		var text = new GameObject ("TextBottom", typeof (RectTransform));
 		text.transform.SetParent (canvas.transform);
 		text.AddComponent<Text> ();
-		text.AddComponent<FontSetter> ();
+		text.AddComponent<SetTextFont> ();
 		canvas.gameObject.AddComponent<AudioSource> ();
 		sounds = canvas.gameObject.AddComponent<TypewriterSounds> ();
 		sounds.KeySound = AudioClip.Create ("Key", 441, 1, 44100, false);
