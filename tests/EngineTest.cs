@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using AC;
 using UnityEngine;
 using UnityEngine.UI;
+using Xunit;
 using Button = UnityEngine.UI.Button;
 
 public abstract class EngineTest : IDisposable
@@ -26,15 +27,61 @@ public abstract class EngineTest : IDisposable
 		public override float Run () { Runs++; return 0f; }
 	}
 
-	// A step that holds its list for the given seconds.
-	protected class HoldFor : AC.Action
+	// A step that counts its runs and holds its list for the given seconds (below 0: a frame at a time, until stopped).
+	protected class HoldFor : Count
 	{
 		public float Seconds = 2f;
 		public override float Run ()
 		{
-			isRunning = !isRunning;
+			Runs++;
+			isRunning = Seconds < 0f || !isRunning;
 			return isRunning ? Seconds : 0f;
 		}
+	}
+
+	// A step that counts its runs and stops its list.
+	protected class Mark : Count
+	{
+		public Mark () { endAction = ResultAction.Stop; }
+	}
+
+	protected static Cutscene MakeList (string name, params AC.Action[] actions)
+	{
+		var list = new GameObject (name).AddComponent<Cutscene> ();
+		list.actions.AddRange (actions);
+		return list;
+	}
+
+	// Runs the step in a list whose socket i leads to a mark of its own, until the list ends; gives the socket taken (-1: none).
+	protected static int Branch (AC.Action step, int sockets = 2, List<ActionParameter> parameters = null)
+	{
+		var list = MakeBranchList (step, sockets, out List<Mark> marks);
+		if (parameters != null)
+		{
+			list.useParameters = true;
+			list.parameters = parameters;
+		}
+		list.Interact ();
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 600));
+		return marks.FindIndex (m => m.Runs > 0);
+	}
+
+	// A list of the step followed by a mark for each socket, the step's socket i leading to mark i.
+	protected static Cutscene MakeBranchList (AC.Action step, int sockets, out List<Mark> marks)
+	{
+		var list = MakeList ("Branch", step);
+		marks = new List<Mark> ();
+		for (int i = 0; i < sockets; i++)
+		{
+			marks.Add (ScriptableObject.CreateInstance<Mark> ());
+			list.actions.Add (marks[i]);
+		}
+		step.endings.Clear ();
+		foreach (Mark mark in marks)
+		{
+			step.endings.Add (new ActionEnd (mark, list.actions));
+		}
+		return list;
 	}
 
 	// A CallAL that runs a scene list of one counting step, with an integer parameter 0.
@@ -94,6 +141,14 @@ public abstract class EngineTest : IDisposable
 		return element;
 	}
 
+	// A blank sprite of the given size in pixels, its pivot centred across and at the given share of its height.
+	protected static Sprite MakeSprite (string name, int width = 4, int height = 4, float pivotY = 0.5f)
+	{
+		var sprite = Sprite.Create (new Texture2D (width, height) { name = name }, new Rect (0f, 0f, width, height), new Vector2 (0.5f, pivotY));
+		sprite.name = name;
+		return sprite;
+	}
+
 	protected static T AddInactive<T> (string name) where T : Component
 	{
 		var go = new GameObject (name);
@@ -106,13 +161,6 @@ public abstract class EngineTest : IDisposable
 		var log = new List<string> ();
 		Application.logMessageReceived += (text, stack, type) => log.Add (type + ": " + text);
 		return log;
-	}
-
-	protected static List<string> CaptureLogs ()
-	{
-		var logs = new List<string> ();
-		Application.logMessageReceived += (text, trace, type) => logs.Add (text);
-		return logs;
 	}
 
 	// An asset list of one step that logs the text.

@@ -8,13 +8,6 @@ using Xunit;
 
 public class Part0ActionsTests : EngineTest
 {
-	static Sprite MakeSprite (string name)
-	{
-		var sprite = Sprite.Create (new Texture2D (4, 4) { name = name }, new Rect (0f, 0f, 4f, 4f), Vector2.zero);
-		sprite.name = name;
-		return sprite;
-	}
-
 	static Transform MakePoint (string name, Vector3 position, Transform parent = null)
 	{
 		var t = new GameObject (name).transform;
@@ -44,25 +37,6 @@ public class Part0ActionsTests : EngineTest
 		return poly;
 	}
 
-	static Cutscene MakeList (string name, params AC.Action[] actions)
-	{
-		var list = new GameObject (name).AddComponent<Cutscene> ();
-		list.actions.AddRange (actions);
-		return list;
-	}
-
-	// A step that stays running for the given number of runs.
-	class Hold : AC.Action
-	{
-		public int Runs, Until = 1000;
-		public override float Run ()
-		{
-			Runs++;
-			isRunning = Runs < Until;
-			return isRunning ? -1f : 0f;
-		}
-	}
-
 	// A character with its sprite on a child, animated by a SpriteAnim.
 	static NPC MakeChar (string name, out PowerTools.SpriteAnim anim)
 	{
@@ -83,44 +57,9 @@ public class Part0ActionsTests : EngineTest
 	// A menu on its own canvas whose element's UI object (named after it) carries the given components.
 	static Menu MakeMenuWith (string title, MenuElement element, params Type[] ui)
 	{
-		var menu = MakeMenu (title);
-		menu.canvas = new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ();
+		var menu = NewMenu (title, new GameObject (title + "Canvas", typeof (RectTransform)).AddComponent<Canvas> ());
 		AddUI (menu, element, element.title, ui);
 		return menu;
-	}
-
-	// A step that records that it ran.
-	class Mark : AC.Action
-	{
-		public int Runs;
-		public Mark () { endAction = ResultAction.Stop; }
-		public override float Run () { Runs++; return 0f; }
-	}
-
-	// Runs the step in a list whose socket i leads to a mark of its own, until the list ends; gives the socket taken (-1: none).
-	static int Branch (AC.Action step, int sockets = 6)
-	{
-		var list = MakeBranchList (step, sockets, out List<Mark> marks);
-		list.Interact ();
-		Engine.RunUntil (() => !list.AreActionsRunning (), 600);
-		return marks.FindIndex (m => m.Runs > 0);
-	}
-
-	static Cutscene MakeBranchList (AC.Action step, int sockets, out List<Mark> marks)
-	{
-		var list = MakeList ("Branch", step);
-		marks = new List<Mark> ();
-		for (int i = 0; i < sockets; i++)
-		{
-			marks.Add (ScriptableObject.CreateInstance<Mark> ());
-			list.actions.Add (marks[i]);
-		}
-		step.endings.Clear ();
-		foreach (Mark mark in marks)
-		{
-			step.endings.Add (new ActionEnd (mark, list.actions));
-		}
-		return list;
 	}
 
 	// The lines spoken from now on, as "speaker: text" (no speaker: narration), with the time each started.
@@ -129,15 +68,6 @@ public class Part0ActionsTests : EngineTest
 		var said = new List<(string, float)> ();
 		KickStarter.eventManager.OnStartSpeech += (speech, who, text, id) => said.Add (((who != null ? who.name : "") + ": " + text, Time.time));
 		return said;
-	}
-
-	static Menu MakeMenu (string title, float fade = 0f)
-	{
-		var menu = ScriptableObject.CreateInstance<Menu> ();
-		menu.title = title;
-		menu.fadeSpeed = fade;
-		KickStarter.menuManager.menus.Add (menu);
-		return menu;
 	}
 
 	[Fact]
@@ -304,9 +234,11 @@ public class Part0ActionsTests : EngineTest
 	public void J_ConstantRefs_RunsAndStopsTheList ()
 	{
 		KickStarter.CreateGameEngine ();
-		var step = ScriptableObject.CreateInstance<Hold> ();
+		var step = ScriptableObject.CreateInstance<HoldFor> ();
+		step.Seconds = -1f;
 		var scene = MakeList ("Scene", step);
-		var assetStep = ScriptableObject.CreateInstance<Hold> ();
+		var assetStep = ScriptableObject.CreateInstance<HoldFor> ();
+		assetStep.Seconds = -1f;
 		var asset = ScriptableObject.CreateInstance<ActionListAsset> ();
 		asset.actions.Add (assetStep);
 		var both = new ConstantActionList ();
@@ -741,7 +673,7 @@ public class Part0ActionsTests : EngineTest
 		{
 			convo.options.Add (new ButtonDialog (i, "Old" + i));
 		}
-		var menu = MakeMenu ("Conversation");
+		var menu = NewMenu ("Conversation", null);
 		var said = Said ();
 		var ask = ScriptableObject.CreateInstance<ActionSimpleDialogue> ();
 		ask.speaker = kathy;
@@ -795,7 +727,8 @@ public class Part0ActionsTests : EngineTest
 		KickStarter.CreateGameEngine ();
 		new GameObject ("Kathy").AddComponent<Player> ();
 		KickStarter.variablesManager.vars.Add (new GVar (7) { label = "Days", type = VariableType.Integer, val = 3 });
-		var menu = MakeMenu ("Narration", 0.5f);
+		var menu = NewMenu ("Narration", null);
+		menu.fadeSpeed = 0.5f;
 		var said = Said ();
 		var narrate = ScriptableObject.CreateInstance<ActionNarration> ();
 		narrate.Lines.Add (new ActionNarration.NarrationLine { Text = "It was cold." });
@@ -870,7 +803,7 @@ public class Part0ActionsTests : EngineTest
 		var spot = new GameObject ("PotHotspot");
 		spot.transform.SetParent (pot.transform);
 		var hotspot = spot.AddComponent<Hotspot> ();
-		var label = MakeMenu ("Hotspot_MUSTBELAST");
+		var label = NewMenu ("Hotspot_MUSTBELAST", null);
 		label.TurnOn (false);
 		var use = ScriptableObject.CreateInstance<ActionUseInvInPlace> ();
 		use.hotspot = hotspot;
@@ -989,14 +922,14 @@ public class Part0ActionsTests : EngineTest
 		toggle.selectedInventory = new GameObject ("Selected").AddComponent<SelectedInv> ();
 		toggle.selectedInventory.Icon = new GameObject ("Icon").AddComponent<UnityEngine.UI.RawImage> ();
 		button.gameObject.SetActive (true);
-		MakeMenu ("Inventory");
+		NewMenu ("Inventory", null);
 		Engine.Frame ();
 
 		var locker = MakeList ("Lock", ScriptableObject.CreateInstance<ActionInvLock> ());
 		locker.actionListType = ActionListType.RunInBackground;
 		locker.Interact ();
 		KickStarter.runtimeInventory.SelectItem (KickStarter.runtimeInventory.GetItem (2), SelectItemMode.Use);
-		var scene = MakeList ("Cutscene", ScriptableObject.CreateInstance<Hold> ());
+		var scene = MakeList ("Cutscene", ScriptableObject.CreateInstance<HoldFor> ());
 		scene.Interact ();
 		Assert.Equal (GameState.Cutscene, KickStarter.stateHandler.gameState);
 		Engine.Frame ();
@@ -1099,7 +1032,7 @@ public class Part0ActionsTests : EngineTest
 		{
 			Engine.SetScreen (size.Item1, size.Item2);
 			Engine.Frame ();
-			outputs.Add (Branch (check));
+			outputs.Add (Branch (check, 6));
 		}
 		Assert.Equal (new[] { 0, 1, 2, 3, 4, 5, 2 }, outputs);
 	}
@@ -1189,10 +1122,10 @@ public class Part0ActionsTests : EngineTest
 		{
 			c.portraitIcon.texture = new Texture2D (4, 4);
 		}
-		var menu = MakeMenu ("Notebook", fade);
 		var canvas = new GameObject ("NotebookCanvas", typeof (RectTransform));
 		canvas.SetActive (false);
-		menu.canvas = canvas.AddComponent<Canvas> ();
+		var menu = NewMenu ("Notebook", canvas.AddComponent<Canvas> ());
+		menu.fadeSpeed = fade;
 		foreach (string name in new[] { "CluesTab", "ContactsTab", "TasksTab", "btnNoteLeft", "btnNoteRight", "HotspotInquiry" })
 		{
 			var button = ScriptableObject.CreateInstance<MenuButton> ();
@@ -1221,16 +1154,15 @@ public class Part0ActionsTests : EngineTest
 		inquiry.notebookSlider = slider;
 		menu.TurnOn (false);
 
-		var portraits = MakeMenu ("Portraits");
 		var portraitCanvas = new GameObject ("PortraitsCanvas", typeof (RectTransform));
-		portraits.canvas = portraitCanvas.AddComponent<Canvas> ();
+		var portraits = NewMenu ("Portraits", portraitCanvas.AddComponent<Canvas> ());
 		AddUI (portraits, ScriptableObject.CreateInstance<MenuGraphic> (), "PortraitLeft", typeof (UnityEngine.UI.Image));
 		AddUI (portraits, ScriptableObject.CreateInstance<MenuGraphic> (), "PortraitRight", typeof (UnityEngine.UI.Image));
 		var faces = portraitCanvas.AddComponent<Portraits> ();
 		faces.m_LeftPortraitRoot = portraitCanvas.AddComponent<CanvasGroup> ();
 		faces.m_RightPortraitRoot = new GameObject ("Right").AddComponent<CanvasGroup> ();
 		new GameObject ("Highlights").AddComponent<HotspotHighlightsSwitcher> ();
-		MakeMenu ("Subtitles");
+		NewMenu ("Subtitles", null);
 		return new GameObject ("GameEngine").AddComponent<Notebook> ();
 	}
 

@@ -14,47 +14,6 @@ public class Part0Tests : EngineTest
 		KickStarter.CreateGameEngine ();
 	}
 
-	// Records which socket an Action's End led to.
-	class Mark : AC.Action
-	{
-		public int N;
-		public List<int> Hits;
-		public override float Run () { Hits.Add (N); return 0f; }
-	}
-
-	static Cutscene MakeList (string name, params AC.Action[] actions)
-	{
-		var list = new GameObject (name).AddComponent<Cutscene> ();
-		list.actions.AddRange (actions);
-		return list;
-	}
-
-	// Runs the action in a list whose socket i leads to a marker; gives the socket taken (-1 for none).
-	static int RunBranch (AC.Action action, int sockets = 2, List<ActionParameter> parameters = null)
-	{
-		var hits = new List<int> ();
-		var list = MakeList ("Branch", action);
-		if (parameters != null)
-		{
-			list.useParameters = true;
-			list.parameters = parameters;
-		}
-		action.endings.Clear ();
-		for (int i = 0; i < sockets; i++)
-		{
-			var mark = ScriptableObject.CreateInstance<Mark> ();
-			mark.N = i;
-			mark.Hits = hits;
-			mark.endAction = ResultAction.Stop;
-			list.actions.Add (mark);
-			action.endings.Add (new ActionEnd (mark, list.actions));
-		}
-		list.Interact ();
-		Engine.Frames (5);
-		Assert.False (list.AreActionsRunning ());
-		return hits.Count == 1 ? hits[0] : -1;
-	}
-
 	static void SetGlobal (int id, int value)
 	{
 		KickStarter.variablesManager.vars.Add (new GVar (id) { type = VariableType.Integer, val = value });
@@ -63,14 +22,14 @@ public class Part0Tests : EngineTest
 	[Fact]
 	public void J_Templates ()
 	{
-		Assert.Equal (1, RunBranch (ScriptableObject.CreateInstance<ActionCheckTemplate> ()));
-		Assert.Equal (0, RunBranch (ScriptableObject.CreateInstance<ActionCheckMultipleTemplate> (), 3));
+		Assert.Equal (1, Branch (ScriptableObject.CreateInstance<ActionCheckTemplate> ()));
+		Assert.Equal (0, Branch (ScriptableObject.CreateInstance<ActionCheckMultipleTemplate> (), 3));
 	}
 
 	[Fact]
 	public void J_DebugLog ()
 	{
-		var log = CaptureLogs ();
+		var log = CaptureLog ();
 		var debug = ScriptableObject.CreateInstance<ActionDebug> ();
 		debug.DebugString = "hi";
 		var time = ScriptableObject.CreateInstance<ActionLogTime> ();
@@ -81,13 +40,13 @@ public class Part0Tests : EngineTest
 		float now = Time.unscaledTime;
 		MakeList ("Intro", debug, time, todo).Interact ();
 
-		Assert.Equal (new[] { "Intro: hi", "T: " + now, "TODO: x" }, log);
+		Assert.Equal (new[] { "Log: Intro: hi", "Log: T: " + now, "Log: TODO: x" }, log);
 	}
 
 	[Fact]
 	public void J_DebugLog_StringFromParameter ()
 	{
-		var log = CaptureLogs ();
+		var log = CaptureLog ();
 		var debug = ScriptableObject.CreateInstance<ActionDebug> ();
 		debug.DebugString = "hi";
 		debug.DebugStringID = 2;
@@ -96,13 +55,12 @@ public class Part0Tests : EngineTest
 		list.parameters.Add (new ActionParameter (2) { parameterType = ParameterType.String, stringValue = "from parameter" });
 		list.Interact ();
 
-		Assert.Equal (new[] { "Intro: from parameter" }, log);
+		Assert.Equal (new[] { "Log: Intro: from parameter" }, log);
 	}
 
 	[Fact]
 	public void J_ActionFlow ()
 	{
-		var hits = new List<int> ();
 		var a0 = ScriptableObject.CreateInstance<Mark> ();
 		var a1 = ScriptableObject.CreateInstance<Mark> ();
 		var a2 = ScriptableObject.CreateInstance<Mark> ();
@@ -118,12 +76,11 @@ public class Part0Tests : EngineTest
 		// The ending step records that it ran and leads nowhere.
 		var ending = ScriptableObject.CreateInstance<ActionActionListEnding> ();
 		var after = ScriptableObject.CreateInstance<Mark> ();
-		after.Hits = hits;
 		var list = MakeList ("Ends", ending, after);
 		list.Interact ();
 		Engine.Frame ();
 		Assert.True (ending.hasRun);
-		Assert.Empty (hits);
+		Assert.Equal (0, after.Runs);
 		Assert.Empty (ending.GetAllOutputs (list.actions));
 	}
 
@@ -132,8 +89,8 @@ public class Part0Tests : EngineTest
 	{
 		SetGlobal (0, 3);
 		SetGlobal (1, 2);
-		Assert.Equal (2, RunBranch (ScriptableObject.CreateInstance<ActionDaySwitch> (), 6));
-		Assert.Equal (2, RunBranch (ScriptableObject.CreateInstance<ActionWeatherSwitch> (), 3));
+		Assert.Equal (2, Branch (ScriptableObject.CreateInstance<ActionDaySwitch> (), 6));
+		Assert.Equal (2, Branch (ScriptableObject.CreateInstance<ActionWeatherSwitch> (), 3));
 	}
 
 	[Fact]
@@ -149,16 +106,16 @@ public class Part0Tests : EngineTest
 		check.origin.Object = origin;
 		check.objectA.Object = a;
 		check.objectB.ConstantID = 77;
-		Assert.Equal (0, RunBranch (check));
+		Assert.Equal (0, Branch (check));
 
 		a.transform.position = new Vector3 (-4f, 0f, 0f);
-		Assert.Equal (1, RunBranch (check));
+		Assert.Equal (1, Branch (check));
 
 		// A missing object loses; A is checked first.
 		check.objectB = new ConstantGameObject ();
-		Assert.Equal (0, RunBranch (check));
+		Assert.Equal (0, Branch (check));
 		check.objectA = new ConstantGameObject ();
-		Assert.Equal (1, RunBranch (check));
+		Assert.Equal (1, Branch (check));
 	}
 
 	[Fact]
@@ -182,10 +139,10 @@ public class Part0Tests : EngineTest
 		list.Interact ();
 		Assert.Equal ("F", list.GetParameter (5).stringValue);
 
-		var log = CaptureLogs ();
+		var log = CaptureLog ();
 		call.MethodName = "NoSuchMethod";
 		list.Interact ();
-		Assert.Single (log, l => l.StartsWith ("Calling MoonSymbolDates.NoSuchMethod threw"));
+		Assert.Single (log, l => l.StartsWith ("Error: Calling MoonSymbolDates.NoSuchMethod threw"));
 
 		// Skipping the list calls the method too, unless the step ignores skips.
 		call.MethodName = "GetSymbolForDate";
@@ -201,25 +158,25 @@ public class Part0Tests : EngineTest
 	[Fact]
 	public void J_EnvBranch ()
 	{
-		Assert.Equal (2, RunBranch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
+		Assert.Equal (2, Branch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
 		Engine.ConnectJoystick ("Wireless Controller", new Guid ("cd9718bf-a87a-44bc-8716-60a0def28a9f"));
-		Assert.Equal (0, RunBranch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
+		Assert.Equal (0, Branch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
 		Engine.ConnectJoystick ("Pro Controller", new Guid ("7bf3154b-9db8-4d52-950f-cd0eed8a5819"));
-		Assert.Equal (1, RunBranch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
+		Assert.Equal (1, Branch (ScriptableObject.CreateInstance<ActionCheckControllerType> (), 3));
 
 		var input = ScriptableObject.CreateInstance<ActionInputMethodCheck> ();
-		Assert.Equal (0, RunBranch (input, 3));
+		Assert.Equal (0, Branch (input, 3));
 		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
-		Assert.Equal (1, RunBranch (input, 3));
+		Assert.Equal (1, Branch (input, 3));
 		KickStarter.settingsManager.inputMethod = InputMethod.TouchScreen;
-		Assert.Equal (2, RunBranch (input, 3));
+		Assert.Equal (2, Branch (input, 3));
 
 		KickStarter.speechManager.languages = new List<string> { "English", "German" };
 		var language = ScriptableObject.CreateInstance<ActionLanguageCheck> ();
 		language.expectedLanguageName = "german";
-		Assert.Equal (1, RunBranch (language));
+		Assert.Equal (1, Branch (language));
 		Options.SetLanguage (1);
-		Assert.Equal (0, RunBranch (language));
+		Assert.Equal (0, Branch (language));
 	}
 
 	[Fact]
@@ -232,14 +189,14 @@ public class Part0Tests : EngineTest
 		var check = ScriptableObject.CreateInstance<ActionCheckAnimation> ();
 		check.animChar = kathy;
 		check.animationName = "Walk";
-		Assert.Equal (0, RunBranch (check));
+		Assert.Equal (0, Branch (check));
 		check.animationName = "Run";
-		Assert.Equal (1, RunBranch (check));
+		Assert.Equal (1, Branch (check));
 
 		// The state name may come from a parameter.
 		check.stateParameterID = 4;
 		var parameters = new List<ActionParameter> { new ActionParameter (4) { parameterType = ParameterType.String, stringValue = "Walk" } };
-		Assert.Equal (0, RunBranch (check, 2, parameters));
+		Assert.Equal (0, Branch (check, 2, parameters));
 	}
 
 	[Fact]
@@ -257,22 +214,22 @@ public class Part0Tests : EngineTest
 			PersistentDataHandler.AchievementData3 = 0u;
 			var check = ScriptableObject.CreateInstance<ActionIsAchievementUnlocked> ();
 			check.achievement = 3;
-			Assert.Equal (0, RunBranch (check));
+			Assert.Equal (0, Branch (check));
 			check.achievement = 4;
-			Assert.Equal (1, RunBranch (check));
+			Assert.Equal (1, Branch (check));
 			// Achievements 32 to 63 live in the second word.
 			check.achievement = 40;
-			Assert.Equal (1, RunBranch (check));
+			Assert.Equal (1, Branch (check));
 			PersistentDataHandler.AchievementData2 = 1u << 8;
-			Assert.Equal (0, RunBranch (check));
+			Assert.Equal (0, Branch (check));
 
 			var unlock = ScriptableObject.CreateInstance<ActionUnlockAchievement> ();
 			unlock.Identifier = "2FinishDay2";
-			var log = CaptureLogs ();
+			var log = CaptureLog ();
 			MakeList ("Unlock", unlock, ScriptableObject.CreateInstance<ActionAchievementDisplay> ()).Interact ();
 			Assert.Equal ((1u << 3) | (1u << 1), PersistentDataHandler.AchievementData);
 			Assert.Equal (1, Engine.AchievementProgress ("2FinishDay2"));
-			Assert.Contains ("This platform has no achievements screen to show.", log);
+			Assert.Contains ("Log: This platform has no achievements screen to show.", log);
 
 			unlock.bResetUnlock = true;
 			MakeList ("Lock", unlock).Interact ();

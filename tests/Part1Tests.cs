@@ -81,13 +81,6 @@ public class Part1Tests : EngineTest
 		Assert.True (target.enabled);
 	}
 
-	static Sprite MakeSprite (string name)
-	{
-		var sprite = Sprite.Create (new Texture2D (4, 4) { name = name }, new Rect (0f, 0f, 4f, 4f), Vector2.zero);
-		sprite.name = name;
-		return sprite;
-	}
-
 	[Fact]
 	public void J_AnimCtrlSwitch ()
 	{

@@ -10,13 +10,6 @@ using Xunit;
 
 public class Part2BackTests : EngineTest
 {
-	static Sprite MakeSprite (string name)
-	{
-		var sprite = Sprite.Create (new Texture2D (4, 4), new Rect (0f, 0f, 4f, 4f), new Vector2 (0.5f, 0.5f));
-		sprite.name = name;
-		return sprite;
-	}
-
 	[Fact]
 	public void J_ExitArrow ()
 	{

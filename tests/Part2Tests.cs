@@ -83,13 +83,6 @@ public class Part2Tests : EngineTest
 		Assert.Equal (ControllerMappings.Controller.XboxOne, ControllerMappings.GetController ());
 	}
 
-	static Sprite MakeSprite (string name, int width = 4, int height = 4)
-	{
-		var sprite = Sprite.Create (new Texture2D (width, height) { name = name }, new Rect (0f, 0f, width, height), new Vector2 (0.5f, 0f));
-		sprite.name = name;
-		return sprite;
-	}
-
 	[Fact]
 	public void J_Cameras ()
 	{
@@ -236,7 +229,7 @@ public class Part2Tests : EngineTest
 			File.WriteAllBytes (Path.Combine (folder, "Door.png"), png);
 
 			var door = new GameObject ("Door").AddComponent<SpriteRenderer> ();
-			var original = MakeSprite ("Door", 32, 64);
+			var original = MakeSprite ("Door", 32, 64, 0f);
 			door.sprite = original;
 			var window = new GameObject ("Window").AddComponent<SpriteRenderer> ();
 			window.sprite = MakeSprite ("Window");

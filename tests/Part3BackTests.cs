@@ -727,13 +727,6 @@ public class Part3BackTests : EngineTest
 		Assert.True (back.IsVisible);
 	}
 
-	static Sprite MakeSprite (string name)
-	{
-		var sprite = Sprite.Create (new Texture2D (8, 8), new Rect (0f, 0f, 8f, 8f), new Vector2 (0.5f, 0.5f));
-		sprite.name = name;
-		return sprite;
-	}
-
 	[Fact]
 	public void J_HotspotInquiry ()
 	{
@@ -950,7 +943,9 @@ public class Part3BackTests : EngineTest
 		Assert.True (notes.CheckIfGreyedOut (eClue.DebraSinclair, 5));
 		notes.SetGreyedOut (eClue.DebraSinclair, 5, false);
 		Assert.False (notes.CheckIfGreyedOut (eClue.DebraSinclair, 5));
-		notes.Clear ();
+		notes.LoadSaveData (saved);
+		notes.LoadSaveData (null);
+		Assert.Empty (notes.GetSaveData ());
 	}
 
 	[Fact]

@@ -288,12 +288,12 @@ public class Part3Tests : EngineTest
 		Assert.False (new LockedMemory { StartTime = 0f, Duration = 0f }.IsExpired (30f));
 		Assert.True (new GameResolution (640, 360).SameSize (new GameResolution (640, 360)));
 
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var hp = new LogOnChange<int> ("hp");
 		hp.CheckChange (0);
 		hp.CheckChange (5);
 		hp.CheckChange (5);
-		Assert.Equal (new[] { "hp changed to 5" }, logs);
+		Assert.Equal (new[] { "Log: hp changed to 5" }, logs);
 	}
 
 	[Fact]
@@ -530,7 +530,7 @@ public class Part3Tests : EngineTest
 	public void J_LoadGame ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var variables = new GameObject ("SaveVars").AddComponent<Variables> ();
 		variables.vars.Add (new GVar (0) { label = "SaveError", type = VariableType.String });
 		var go = new GameObject ("LoadMenu");
@@ -607,7 +607,7 @@ public class Part3Tests : EngineTest
 	public void J_InputToVariable ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		KickStarter.variablesManager.vars.Add (new GVar (8) { label = "PlayerName", type = VariableType.String, textVal = "ann" });
 		GVar name = GlobalVariables.GetVariable (8);
 		var go = new GameObject ("NameInput");
@@ -634,52 +634,5 @@ public class Part3Tests : EngineTest
 		name.TextValue = "cy";
 		KickStarter.eventManager.Call_OnFinishLoading ();
 		Assert.Equal ("CY", input.text);
-	}
-
-	[Fact]
-	public void J_GreyedOutNotes ()
-	{
-		var notes = new GreyedOutNotes ();
-		notes.SetGreyedOut (eClue.JaneDoe, 5, false);
-		Assert.Empty (notes.GetSaveData ());
-		notes.SetGreyedOut (eClue.JaneDoe, 5, true);
-		Assert.True (notes.CheckIfGreyedOut (eClue.JaneDoe, 5));
-		Assert.False (notes.CheckIfGreyedOut (eClue.Soothsayer, 5));
-		Assert.False (notes.CheckIfGreyedOut (eClue.JaneDoe, 6));
-		Assert.Throws<Exception> (() => notes.SetGreyedOut (eClue.JaneDoe, -1, true));
-
-		var andrea = new GameObject ("Andrea");
-		andrea.AddComponent<ConstantID> ().constantID = 5;
-		var character = andrea.AddComponent<TelvoraChar> ();
-		var fallback = new bool[38];
-		Assert.True (notes.GetNoteStates (character, fallback)[(int)eClue.JaneDoe]);
-
-		var loaded = new GreyedOutNotes ();
-		loaded.LoadSaveData (notes.GetSaveData ());
-		Assert.True (loaded.CheckIfGreyedOut (eClue.JaneDoe, 5));
-		loaded.SetGreyedOut (eClue.JaneDoe, 5, false);
-		Assert.False (loaded.CheckIfGreyedOut (eClue.JaneDoe, 5));
-		loaded.LoadSaveData (null);
-		Assert.Empty (loaded.GetSaveData ());
-	}
-
-	[Fact]
-	public void J_GrassWind ()
-	{
-		var wind = new GameObject ("Wind").AddComponent<Wind> ();
-		wind.Speed = 2f;
-		wind.PositionMultiplier = new Vector4 (0.5f, 0.25f, 0f, 0f);
-		var go = new GameObject ("Grass");
-		var sprite = go.AddComponent<SpriteRenderer> ();
-		sprite.sharedMaterial = new Material (Shader.Find ("Grass"));
-		var grass = go.AddComponent<GrassWind> ();
-		Engine.Frame (0.5f);
-
-		Assert.Equal (0f, sprite.sharedMaterial.GetFloat ("_ShowWind"));
-		Assert.Equal (Time.time * 2f, sprite.sharedMaterial.GetFloat ("_GrassTime"), 4);
-		Assert.Equal (new Vector4 (0.5f, 0.25f, 0f, 0f), sprite.sharedMaterial.GetVector ("_PositionMultiplier"));
-		grass.ShowWind = true;
-		Engine.Frame (0.5f);
-		Assert.Equal (1f, sprite.sharedMaterial.GetFloat ("_ShowWind"));
 	}
 }

@@ -10,13 +10,6 @@ using Xunit;
 
 public class Part4BackTests : EngineTest
 {
-	static Sprite MakeSprite (string name, int width, int height)
-	{
-		var sprite = Sprite.Create (new Texture2D (width, height), new Rect (0f, 0f, width, height), new Vector2 (0.5f, 0.5f));
-		sprite.name = name;
-		return sprite;
-	}
-
 	// A scene ActionList that runs the given waitable script and waits for it.
 	static ActionList WaitableList (string name, WaitableScript script)
 	{
@@ -71,18 +64,6 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (1.3f, segments[2].SpriteRenderer.size.y, 3);
 	}
 
-	// A menu on its own canvas (inactive until the menu is on), with a UI Button named after each element.
-	static Menu MakeMenu (string title, Canvas canvas, params MenuElement[] elements)
-	{
-		foreach (MenuElement element in elements)
-		{
-			var ui = new GameObject (element.title, typeof (RectTransform));
-			ui.transform.SetParent (canvas.transform);
-			ui.AddComponent<Button> ().image = ui.AddComponent<Image> ();
-		}
-		return NewMenu (title, canvas, elements);
-	}
-
 	static Canvas MakeCanvas (string name)
 	{
 		var go = new GameObject (name, typeof (RectTransform));
@@ -109,11 +90,11 @@ public class Part4BackTests : EngineTest
 		Assert.True (animator.enabled);
 
 		// The inventory menu's canvas holds the exit arrow's state for the "ReturnArrow" menu.
-		Menu arrowMenu = MakeMenu ("ReturnArrow", MakeCanvas ("ReturnArrowCanvas"), Element<MenuButton> ("Arrow"));
+		Menu arrowMenu = MakeMenu ("ReturnArrow", Element<MenuButton> ("Arrow"));
 		Canvas inventoryCanvas = MakeCanvas ("InventoryCanvas");
 		var exit = inventoryCanvas.gameObject.AddComponent<ExitArrowMenu> ();
 		var rememberArrow = inventoryCanvas.gameObject.AddComponent<RememberExitArrowMenu> ();
-		Menu inventory = MakeMenu ("Inventory", inventoryCanvas);
+		Menu inventory = NewMenu ("Inventory", inventoryCanvas);
 		new GameObject ("ExitArrow").AddComponent<ExitArrowState> ();
 		inventory.TurnOn (false);
 		Assert.True (arrowMenu.IsOn ());
@@ -336,7 +317,7 @@ public class Part4BackTests : EngineTest
 	public void J_RecapGallery_StickClicksTheNeighbourButton ()
 	{
 		KickStarter.CreateGameEngine ();
-		MakeMenu ("Recap", MakeCanvas ("RecapCanvas"), Element<MenuButton> ("PolaroidButton1"), Element<MenuButton> ("PolaroidButton2")).TurnOn (false);
+		MakeMenu ("Recap", Element<MenuButton> ("PolaroidButton1"), Element<MenuButton> ("PolaroidButton2")).TurnOn (false);
 		var clicked = new List<string> ();
 		KickStarter.eventManager.OnMenuElementClick += (menu, element, slot, button) => clicked.Add (menu.title + "/" + element.title);
 		new GameObject ("Input").AddComponent<RewiredInputListener> ();
@@ -641,9 +622,9 @@ public class Part4BackTests : EngineTest
 	public void J_PausedBackground ()
 	{
 		KickStarter.CreateGameEngine ();
-		Menu pause = MakeMenu ("Pause", MakeCanvas ("PauseCanvas"));
+		Menu pause = MakeMenu ("Pause");
 		pause.pauseWhenEnabled = true;
-		Menu inGame = MakeMenu ("InGame", MakeCanvas ("InGameCanvas"));
+		Menu inGame = MakeMenu ("InGame");
 		var settings = new GameObject ("SceneSettings").AddComponent<SceneSettings> ();
 		var image = new GameObject ("Dim").AddComponent<Image> ();
 		image.color = new Color (0f, 0f, 0f, 0.6f);
@@ -881,7 +862,7 @@ public class Part4BackTests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		MenuElement[] buttons = { Element<MenuButton> ("Previous"), Element<MenuButton> ("Next") };
-		MakeMenu ("Newspaper", MakeCanvas ("NewspaperCanvas"), buttons).TurnOn (false);
+		MakeMenu ("Newspaper", buttons).TurnOn (false);
 		new GameObject ("Input").AddComponent<RewiredInputListener> ();
 		var reader = new GameObject ("Reader", typeof (RectTransform));
 		reader.SetActive (false);
@@ -977,7 +958,7 @@ public class Part4BackTests : EngineTest
 		var right = Element<MenuButton> ("ResolutionRight");
 		var apply = Element<MenuButton> ("ResolutionApply");
 		var fullscreen = Element<MenuToggle> ("Fullscreen");
-		Menu options = MakeMenu ("Options", MakeCanvas ("OptionsCanvas"), right, Element<MenuButton> ("ResolutionLeft"), apply, fullscreen);
+		Menu options = MakeMenu ("Options", right, Element<MenuButton> ("ResolutionLeft"), apply, fullscreen);
 		options.TurnOn (false);
 		var selection = new GameObject ("Resolution", typeof (RectTransform)).AddComponent<ResolutionSelection> ();
 		selection.Text = new GameObject ("ResolutionText").AddComponent<Text> ();
@@ -1029,7 +1010,7 @@ public class Part4BackTests : EngineTest
 			slider.sliderType = s.Item1;
 			return slider;
 		}).ToArray ();
-		Menu options = MakeMenu ("Options", MakeCanvas ("OptionsCanvas"), sliders.Concat (new MenuElement[] { defaults, vibration }).ToArray ());
+		Menu options = MakeMenu ("Options", sliders.Concat (new MenuElement[] { defaults, vibration }).ToArray ());
 		options.TurnOn (false);
 		var window = new GameObject ("OptionsWindow");
 		window.AddComponent<SetDefaults> ().WindowRoot = window;
@@ -1064,9 +1045,9 @@ public class Part4BackTests : EngineTest
 		KickStarter.speechManager.languages.Add ("German");
 		new GameObject ("Input").AddComponent<RewiredInputListener> ();
 		var store = Element<MenuButton> ("Store");
-		Menu demo = MakeMenu ("Demo", MakeCanvas ("DemoCanvas"), store);
+		Menu demo = MakeMenu ("Demo", store);
 		var otherStore = Element<MenuButton> ("Store");
-		Menu other = MakeMenu ("Extras", MakeCanvas ("ExtrasCanvas"), otherStore);
+		Menu other = MakeMenu ("Extras", otherStore);
 		var banner = new GameObject ("Banner");
 		banner.SetActive (false);
 		var image = banner.AddComponent<Image> ();
@@ -1206,7 +1187,7 @@ public class Part4BackTests : EngineTest
 		KickStarter.variablesManager.vars.Add (new GVar (1) { label = "Weather", type = VariableType.Integer, val = 1 });
 		var left = Element<MenuGraphic> ("PortraitLeft");
 		var right = Element<MenuGraphic> ("PortraitRight");
-		Menu menu = MakeMenu ("Portraits", MakeCanvas ("PortraitsCanvas"), left, right);
+		Menu menu = MakeMenu ("Portraits", left, right);
 		var eric = new GameObject ("Eric").AddComponent<Player> ();
 		Child (eric.gameObject, "Sprite").AddComponent<SpriteRenderer> ().color = new Color (0.5f, 0.6f, 0.7f, 1f);
 		eric.portraitIcon.texture = new Texture2D (4, 4) { name = "EricFace" };
@@ -1353,14 +1334,14 @@ public class Part4BackTests : EngineTest
 		slider.EndPosition = UI (canvas.transform, "SliderEnd").GetComponent<RectTransform> ();
 		inquiry.notebookSlider = slider;
 		canvas.gameObject.AddComponent<NotebookTabs> ();
-		MakeMenu ("Notebook", canvas).elements.AddRange (elements);
+		NewMenu ("Notebook", canvas).elements.AddRange (elements);
 
 		Canvas portraitsCanvas = MakeCanvas ("PortraitsCanvas");
 		var portraits = portraitsCanvas.gameObject.AddComponent<Portraits> ();
 		portraits.m_LeftPortraitRoot = UI (portraitsCanvas.transform, "Left").AddComponent<CanvasGroup> ();
 		portraits.m_RightPortraitRoot = UI (portraitsCanvas.transform, "Right").AddComponent<CanvasGroup> ();
-		MakeMenu ("Portraits", portraitsCanvas, Element<MenuGraphic> ("PortraitLeft"), Element<MenuGraphic> ("PortraitRight"));
-		MakeMenu ("Subtitles", MakeCanvas ("SubtitlesCanvas"));
+		NewMenu ("Portraits", portraitsCanvas, Element<MenuGraphic> ("PortraitLeft"), Element<MenuGraphic> ("PortraitRight"));
+		MakeMenu ("Subtitles");
 
 		var notebook = new GameObject ("GameEngine").AddComponent<Notebook> ();
 		notebook.normalColor = new Color (0.1f, 0.2f, 0.3f, 1f);
@@ -1630,7 +1611,7 @@ public class Part4BackTests : EngineTest
 		KickStarter.CreateGameEngine ();
 		var quit = Element<MenuLabel> ("QuitConfirmText");
 		var last = Element<MenuLabel> ("LastSaveTime");
-		MakeMenu ("Pause", MakeCanvas ("PauseCanvas"), quit, last).TurnOn (false);
+		MakeMenu ("Pause", quit, last).TurnOn (false);
 		var time = new GameObject ("SaveTime").AddComponent<Variables> ();
 		time.vars.Add (new GVar (0) { label = "HoursSinceSave", type = VariableType.Integer });
 		time.vars.Add (new GVar (1) { label = "MinutesSinceSave", type = VariableType.Integer });

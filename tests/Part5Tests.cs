@@ -614,7 +614,7 @@ public class Part5Tests : EngineTest
 	public void J_SmokeClick ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var smoke = new GameObject ("Smoke").AddComponent<SmokeHandler> ();
 		smoke.SmokeEndAL = LoggingList ("smoke ends");
 		smoke.enabled = false;
@@ -760,13 +760,6 @@ public class Part5Tests : EngineTest
 		Assert.False (go.GetComponent<Sound> ().IsPlaying ());
 	}
 
-	static Sprite MakeSprite (string name, float size = 8f)
-	{
-		var sprite = Sprite.Create (new Texture2D ((int)size, (int)size), new Rect (0f, 0f, size, size), new Vector2 (0.5f, 0f));
-		sprite.name = name;
-		return sprite;
-	}
-
 	[Fact]
 	public void J_WeatherVisuals ()
 	{
@@ -886,7 +879,7 @@ public class Part5Tests : EngineTest
 	public void J_ToggleHotspot ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var canvas = new GameObject ("DeskCanvas").AddComponent<Canvas> ();
 		var element = MakeElement<MenuToggle> ("Drawer");
 		var menu = NewMenu ("Desk", null, element);
@@ -918,7 +911,7 @@ public class Part5Tests : EngineTest
 	public void J_ToggleHotspot_ItemDroppedOnHighlightedToggle ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var drawer = new GameObject ("Drawer");
 		drawer.SetActive (false);
 		var toggle = drawer.AddComponent<CustomToggle> ();
@@ -945,7 +938,7 @@ public class Part5Tests : EngineTest
 	public void J_OpenSaveLoad ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		new GameObject ("SceneSettings").AddComponent<SceneSettings> ();
 		var saveLoad = NewMenu ("SaveLoad", null, MakeElement<MenuSavesList> ("SavesList"));
 		var pause = NewMenu ("Pause", null);
@@ -1017,7 +1010,7 @@ public class Part5Tests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		Engine.SetScreen (640, 360);
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var variables = SaveVariables ("Save");
 		var go = new GameObject ("SaveMenu");
 		go.SetActive (false);
@@ -1063,7 +1056,7 @@ public class Part5Tests : EngineTest
 	public void J_SaveSlotPanel ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var list = MakeElement<MenuSavesList> ("SavesList");
 		NewMenu ("SaveLoad", null, list);
 		var shot = new Texture2D (200, 100);
@@ -1286,10 +1279,10 @@ public class Part5Tests : EngineTest
 	{
 		var tasks = new Tasks ();
 		Assert.Equal (eNoteType.Task, tasks.GetNoteType ());
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		Debug.isDebugBuild = true;
 		tasks.DebugUnlockAll ();
-		Assert.Contains ("Unlocking all tasks!", logs);
+		Assert.Contains ("Log: Unlocking all tasks!", logs);
 	}
 
 	[Fact]
