@@ -1650,54 +1650,44 @@ public class Part1Tests : EngineTest
 	[Fact]
 	public void J_RememberSprites ()
 	{
-		string old = Engine.DataFolder;
-		Engine.DataFolder = System.IO.Path.Combine (System.IO.Path.GetTempPath (), "tests-a-" + Guid.NewGuid ().ToString ("N"));
-		try
+		string resources = System.IO.Path.Combine (Engine.DataFolder, "resources");
+		System.IO.Directory.CreateDirectory (resources);
+		foreach (string asset in new[] { "door.png", "kathy_face.png", "sign_en.png" })
 		{
-			string resources = System.IO.Path.Combine (Engine.DataFolder, "resources");
-			System.IO.Directory.CreateDirectory (resources);
-			foreach (string asset in new[] { "door.png", "kathy_face.png", "sign_en.png" })
-			{
-				System.IO.File.WriteAllBytes (System.IO.Path.Combine (resources, asset), new byte[24]);
-			}
-			KickStarter.CreateGameEngine ();
-			KickStarter.speechManager.languages = new List<string> { "English", "German" };
-
-			var door = new GameObject ("Door").AddComponent<RememberImage> ();
-			var image = door.GetComponent<Image> ();
-			image.sprite = MakeSprite ("door");
-			string saved = door.SaveData ();
-			image.sprite = MakeSprite ("wall");
-			door.LoadData (saved, true);
-			Assert.Equal ("door", image.sprite.name);
-			Assert.NotNull (image.sprite);
-
-			var kathy = new GameObject ("Kathy");
-			kathy.AddComponent<NPC> ().portraitIcon.texture = new Texture2D (8, 8) { name = "kathy_face" };
-			var portrait = kathy.AddComponent<RememberPortrait> ();
-			portrait.constantID = 21;
-			saved = portrait.SaveData ();
-			kathy.GetComponent<NPC> ().portraitIcon.texture = null;
-			portrait.LoadData (saved, true);
-			Assert.Equal ("kathy_face", kathy.GetComponent<NPC> ().portraitIcon.texture.name);
-
-			// Languages without a sprite are not saved.
-			var sign = new GameObject ("Sign");
-			var signImage = sign.AddComponent<Image> ();
-			var translated = sign.AddComponent<RememberTranslatedImage> ();
-			sign.GetComponent<TranslatedImage> ().Translations = new TranslationImages { Languages = new List<string> { "English", "German" }, Images = new List<Sprite> { MakeSprite ("sign_en"), null } };
-			saved = translated.SaveData ();
-			Assert.Contains ("\"Languages\":[\"English\"]", saved.Replace (" ", ""));
-			sign.GetComponent<TranslatedImage> ().Translations = new TranslationImages ();
-			signImage.sprite = null;
-			translated.LoadData (saved, true);
-			Assert.Equal ("sign_en", signImage.sprite.name);
-			Assert.Equal (new[] { "English" }, sign.GetComponent<TranslatedImage> ().Translations.Languages);
+			System.IO.File.WriteAllBytes (System.IO.Path.Combine (resources, asset), new byte[24]);
 		}
-		finally
-		{
-			System.IO.Directory.Delete (Engine.DataFolder, true);
-			Engine.DataFolder = old;
-		}
+		KickStarter.CreateGameEngine ();
+		KickStarter.speechManager.languages = new List<string> { "English", "German" };
+
+		var door = new GameObject ("Door").AddComponent<RememberImage> ();
+		var image = door.GetComponent<Image> ();
+		image.sprite = MakeSprite ("door");
+		string saved = door.SaveData ();
+		image.sprite = MakeSprite ("wall");
+		door.LoadData (saved, true);
+		Assert.Equal ("door", image.sprite.name);
+		Assert.NotNull (image.sprite);
+
+		var kathy = new GameObject ("Kathy");
+		kathy.AddComponent<NPC> ().portraitIcon.texture = new Texture2D (8, 8) { name = "kathy_face" };
+		var portrait = kathy.AddComponent<RememberPortrait> ();
+		portrait.constantID = 21;
+		saved = portrait.SaveData ();
+		kathy.GetComponent<NPC> ().portraitIcon.texture = null;
+		portrait.LoadData (saved, true);
+		Assert.Equal ("kathy_face", kathy.GetComponent<NPC> ().portraitIcon.texture.name);
+
+		// Languages without a sprite are not saved.
+		var sign = new GameObject ("Sign");
+		var signImage = sign.AddComponent<Image> ();
+		var translated = sign.AddComponent<RememberTranslatedImage> ();
+		sign.GetComponent<TranslatedImage> ().Translations = new TranslationImages { Languages = new List<string> { "English", "German" }, Images = new List<Sprite> { MakeSprite ("sign_en"), null } };
+		saved = translated.SaveData ();
+		Assert.Contains ("\"Languages\":[\"English\"]", saved.Replace (" ", ""));
+		sign.GetComponent<TranslatedImage> ().Translations = new TranslationImages ();
+		signImage.sprite = null;
+		translated.LoadData (saved, true);
+		Assert.Equal ("sign_en", signImage.sprite.name);
+		Assert.Equal (new[] { "English" }, sign.GetComponent<TranslatedImage> ().Translations.Languages);
 	}
 }

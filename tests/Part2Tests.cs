@@ -541,94 +541,63 @@ public class Part2Tests : EngineTest
 		Assert.Equal (140, minutes.val);
 	}
 
-	// Runs the body with the engine's data folder (saves, streaming assets) in a fresh temp folder.
-	static void InTempDataFolder (System.Action body)
-	{
-		string old = Engine.DataFolder;
-		Engine.DataFolder = Path.Combine (Path.GetTempPath (), "tests-a-" + Guid.NewGuid ().ToString ("N"));
-		try
-		{
-			body ();
-		}
-		finally
-		{
-			if (Directory.Exists (Engine.DataFolder))
-			{
-				Directory.Delete (Engine.DataFolder, true);
-			}
-			Engine.DataFolder = old;
-		}
-	}
-
 	[Fact]
 	public void J_FurySave ()
 	{
-		InTempDataFolder (() =>
-		{
-			KickStarter.CreateGameEngine ();
-			Engine.Frame ();
-			var handler = new SaveFileHandler_FurySdk ();
-			SaveSystem.SaveFileHandler = handler;
-			KickStarter.variablesManager.vars.Add (new GVar (5) { val = 7 });
-			var lamp = new GameObject ("Lamp");
-			var renderer = lamp.AddComponent<SpriteRenderer> ();
-			renderer.color = new Color (1f, 0f, 0f, 1f);
-			lamp.AddComponent<RememberTint> ().constantID = 40;
-			var saved = new List<SaveFile> ();
-			KickStarter.eventManager.OnFinishSaving += saved.Add;
-			var log = CaptureLog ();
+		KickStarter.CreateGameEngine ();
+		Engine.Frame ();
+		var handler = new SaveFileHandler_FurySdk ();
+		SaveSystem.SaveFileHandler = handler;
+		KickStarter.variablesManager.vars.Add (new GVar (5) { val = 7 });
+		var lamp = new GameObject ("Lamp");
+		var renderer = lamp.AddComponent<SpriteRenderer> ();
+		renderer.color = new Color (1f, 0f, 0f, 1f);
+		lamp.AddComponent<RememberTint> ().constantID = 40;
+		var saved = new List<SaveFile> ();
+		KickStarter.eventManager.OnFinishSaving += saved.Add;
+		var log = CaptureLog ();
 
-			SaveSystem.SaveGame (1);
-			try
-			{
-				Assert.Equal ("Save_1.save", Assert.Single (saved).fileName);
-				Assert.Contains ("Log: File written: Save_1.save", log);
-				Assert.Single (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
+		SaveSystem.SaveGame (1);
+		Assert.Equal ("Save_1.save", Assert.Single (saved).fileName);
+		Assert.Contains ("Log: File written: Save_1.save", log);
+		Assert.Single (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
 
-				GlobalVariables.SetIntegerValue (5, 0);
-				renderer.color = Color.white;
-				SaveSystem.LoadGame (1);
-				Engine.Frame ();
-				Assert.Equal (7, GlobalVariables.GetIntegerValue (5));
-				Assert.Equal (new Color (1f, 0f, 0f, 1f), renderer.color);
+		GlobalVariables.SetIntegerValue (5, 0);
+		renderer.color = Color.white;
+		SaveSystem.LoadGame (1);
+		Engine.Frame ();
+		Assert.Equal (7, GlobalVariables.GetIntegerValue (5));
+		Assert.Equal (new Color (1f, 0f, 0f, 1f), renderer.color);
 
-				var found = handler.GatherSaveFiles (0).Result;
-				Assert.Equal ("Save 1", Assert.Single (found).label);
-			}
-			finally
-			{
-				handler.Delete (saved[0]);
-			}
-			Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
-			Assert.Empty (handler.GatherSaveFiles (0).Result);
-		});
+		var found = handler.GatherSaveFiles (0).Result;
+		Assert.Equal ("Save 1", Assert.Single (found).label);
+		handler.Delete (saved[0]);
+		Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
+		Assert.Empty (handler.GatherSaveFiles (0).Result);
 	}
 
 	[Fact]
 	public void J_DeleteGame ()
 	{
-		InTempDataFolder (() =>
-		{
-			KickStarter.CreateGameEngine ();
-			Engine.Frame ();
-			SaveSystem.SaveFileHandler = new SaveFileHandler_FurySdk ();
-			SaveSystem.SaveGame (3);
-			var variables = new GameObject ("SaveMenu").AddComponent<Variables> ();
-			variables.vars.Add (new GVar (1) { label = "SelectedSaveSlot", val = 3 });
-			var deleting = new GVar (2) { label = "IsDeletingSave", type = VariableType.Boolean };
-			variables.vars.Add (deleting);
-			var delete = AddInactive<DeleteGame> ("Delete");
-			delete.Variables = variables;
-			bool wasDeleting = false;
-			KickStarter.eventManager.OnDeleteSave += () => wasDeleting = deleting.BooleanValue;
-			delete.gameObject.SetActive (true);
+		KickStarter.CreateGameEngine ();
+		Engine.Frame ();
+		SaveSystem.SaveFileHandler = new SaveFileHandler_FurySdk ();
+		SaveSystem.SaveGame (3);
+		var variables = new GameObject ("SaveMenu").AddComponent<Variables> ();
+		variables.vars.Add (new GVar (1) { label = "SelectedSaveSlot", val = 3 });
+		var deleting = new GVar (2) { label = "IsDeletingSave", type = VariableType.Boolean };
+		variables.vars.Add (deleting);
+		var delete = AddInactive<DeleteGame> ("Delete");
+		delete.Variables = variables;
+		bool wasDeleting = false;
+		KickStarter.eventManager.OnDeleteSave += () => wasDeleting = deleting.BooleanValue;
+		delete.gameObject.SetActive (true);
 
-			delete.DeleteSave ();
-			Assert.True (wasDeleting);
-			Assert.False (deleting.BooleanValue);
-			Assert.False (SaveSystem.DoesSaveExist (3));
-			Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_3.save", SearchOption.AllDirectories));
-		});
+		delete.DeleteSave ();
+		Assert.True (wasDeleting);
+		Assert.False (deleting.BooleanValue);
+		Assert.False (SaveSystem.DoesSaveExist (3));
+		Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_3.save", SearchOption.AllDirectories));
 	}
 
 	[Fact]

@@ -1550,7 +1550,6 @@ public class Part4BackTests : EngineTest
 		KickStarter.CreateGameEngine ();
 		SaveSystem.SaveFileHandler = new DrariRel.SaveFileHandler_FurySdk ();
 		string profile = System.IO.Path.Combine (Application.persistentDataPath, "FurySDK", "0", "profile.dat");
-		System.IO.File.Delete (profile);
 		var log = CaptureLog ();
 		new GameObject ("Persistent").AddComponent<PersistentDataHandler> ();
 		Engine.Frame ();

@@ -27,14 +27,15 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static bool booted;
+        static readonly string ownFolder = Path.Combine(Path.GetTempPath(), "game-engine-" + Environment.ProcessId);
 
         /// <summary>Raised once a frame after coroutines and before LateUpdate (tweens and other non-component work).</summary>
         internal static event System.Action Ticking;
         /// <summary>Raised by Reset: stand-ins clear their static state.</summary>
         internal static event System.Action Resetting;
 
-        /// <summary>Root folder for files (persistent data, streaming assets, resources, bundles).</summary>
-        public static string DataFolder { get; set; } = Path.Combine(Path.GetTempPath(), "game-engine");
+        /// <summary>Root folder for files (persistent data, streaming assets, resources, bundles): by default this process's own under the temp folder, emptied by Reset.</summary>
+        public static string DataFolder { get; set; } = ownFolder;
 
         /// <summary>Calls every [RuntimeInitializeOnLoadMethod] method of the game once.</summary>
         public static void Boot()
@@ -165,6 +166,11 @@ namespace UnityEngine
             Screen.refreshRate = 0;
             SceneManagement.SceneManager.Reset();
             Resetting?.Invoke();
+            DataFolder = ownFolder;
+            if (Directory.Exists(DataFolder))
+            {
+                Directory.Delete(DataFolder, true);
+            }
             booted = false;
         }
 
