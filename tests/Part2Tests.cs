@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using AC;
 using DrariRel;
 using PowerTools;
@@ -45,16 +44,17 @@ public class Part2Tests : EngineTest
 		var timer = new GameObject ("Timer").AddComponent<CountdownTimer> ();
 		timer.StartTime = "10:00:00";
 		timer.StopTime = "09:00:00";
-		var stopped = timer.gameObject.AddComponent<CountdownTimer> ();
-		stopped.StartTime = "10:00:00";
-		stopped.StopTime = "10:00:00";
 		Engine.Frame ();
+		FieldInfo lastFrame = typeof (CountdownTimer).GetField ("timeLastFrame", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		Thread.Sleep (1100);
+		// The clock runs down by the real time since the last update: 2.5 s.
+		lastFrame.SetValue (timer, DateTime.Now.AddSeconds (-2.5));
 		TimerData data = timer.UpdateTime ();
-		Assert.Equal (("09", "59", "58"), (data.Hours, data.Minutes, data.Seconds));
-		data = stopped.UpdateTime ();
-		Assert.Equal (("10", "00", "00"), (data.Hours, data.Minutes, data.Seconds));
+		Assert.Equal (("09", "59", "57"), (data.Hours, data.Minutes, data.Seconds));
+		// Two hours on, it stops at the stop time.
+		lastFrame.SetValue (timer, DateTime.Now.AddHours (-2));
+		data = timer.UpdateTime ();
+		Assert.Equal (("09", "00", "00"), (data.Hours, data.Minutes, data.Seconds));
 	}
 
 	[Fact]
