@@ -2,6 +2,8 @@
  * A PID controller: the output drives ProcessVariable towards SetPoint from the error, its
  * integral over time and its rate of change, clamped between the minimum and maximum output.
  */
+using UnityEngine;
+
 public class PidController
 {
 	private readonly float proportionalGain;
@@ -10,9 +12,8 @@ public class PidController
 	private readonly float outputMax;
 	private readonly float outputMin;
 
-	private float integralTerm;
-	private float lastProcessVariable;
-	private bool hasLastProcessVariable;
+	private float integral;
+	private float lastError;
 
 	public float SetPoint { get; set; }
 	public float ProcessVariable { get; set; }
@@ -29,19 +30,9 @@ public class PidController
 	public float ControlVariable(float timeSinceLastUpdate)
 	{
 		float error = SetPoint - ProcessVariable;
-
-		integralTerm = Clamp(integralTerm + integralGain * error * timeSinceLastUpdate);
-
-		// The derivative of the measurement rather than of the error, so a changed SetPoint gives no kick.
-		float derivative = hasLastProcessVariable && timeSinceLastUpdate > 0f ? (ProcessVariable - lastProcessVariable) / timeSinceLastUpdate : 0f;
-		lastProcessVariable = ProcessVariable;
-		hasLastProcessVariable = true;
-
-		return Clamp(proportionalGain * error + integralTerm - derivativeGain * derivative);
-	}
-
-	private float Clamp(float value)
-	{
-		return value > outputMax ? outputMax : (value < outputMin ? outputMin : value);
+		integral += error * timeSinceLastUpdate;
+		float derivative = timeSinceLastUpdate > 0f ? (error - lastError) / timeSinceLastUpdate : 0f;
+		lastError = error;
+		return Mathf.Clamp(proportionalGain * error + integralGain * integral + derivativeGain * derivative, outputMin, outputMax);
 	}
 }
