@@ -18,19 +18,12 @@ namespace UnityEngine
         public Color32 color;
         public Vector4 uv0;
         public Vector4 uv1;
-        public Vector4 uv2;
-        public Vector4 uv3;
-
-        public static UIVertex simpleVert
-        {
-            get { return new UIVertex { normal = new Vector3(0f, 0f, -1f), tangent = new Vector4(1f, 0f, 0f, -1f), color = new Color32(255, 255, 255, 255) }; }
-        }
     }
 }
 
 namespace UnityEngine.UI
 {
-    public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender, MaxUpdateValue }
+    public enum CanvasUpdate { PreRender }
 
     public interface IMeshModifier
     {
@@ -107,7 +100,6 @@ namespace UnityEngine.UI
         public virtual Material material { get { return m_Material != null ? m_Material : defaultMaterial; } set { if (m_Material != value) { m_Material = value; SetMaterialDirty(); } } }
         public virtual Material materialForRendering { get { return material; } }
         public virtual Texture mainTexture { get { return null; } }
-        public int depth { get { return canvasRenderer.absoluteDepth; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
@@ -184,10 +176,6 @@ namespace UnityEngine.UI
 
         public virtual void Rebuild(CanvasUpdate update)
         {
-            if (update != CanvasUpdate.PreRender)
-            {
-                return;
-            }
             if (m_VertsDirty)
             {
                 UpdateGeometry();
@@ -239,8 +227,6 @@ namespace UnityEngine.UI
         }
 
         public Rect GetPixelAdjustedRect() { return rectTransform.rect; }
-        public Vector2 PixelAdjustPoint(Vector2 point) { return point; }
-        public virtual void SetNativeSize() { }
 
         protected override void OnEnable()
         {
@@ -254,8 +240,6 @@ namespace UnityEngine.UI
             LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
             base.OnDisable();
         }
-
-        protected override void OnRectTransformDimensionsChange() { SetVerticesDirty(); }
 
         // False when a filter on the way up (CanvasGroup, Mask, RectMask2D, Image) rejects the point; a sorting-override Canvas ends the walk.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
@@ -352,46 +336,17 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract partial class MaskableGraphic : Graphic
-    {
-        [SerializeField] bool m_Maskable = true;
-
-        public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
-        public bool isMaskingGraphic { get; set; }
-        public virtual void RecalculateClipping() { }
-        public virtual void RecalculateMasking() { }
-    }
+    public abstract partial class MaskableGraphic : Graphic { }
 
     [RequireComponent(typeof(RectTransform))]
     public partial class Image : MaskableGraphic, ILayoutElement, ICanvasRaycastFilter
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public enum OriginHorizontal { Left, Right }
-        public enum OriginVertical { Bottom, Top }
-
         [SerializeField] Sprite m_Sprite;
         Sprite m_OverrideSprite;
-        [SerializeField] Type m_Type = Type.Simple;
-        [SerializeField] bool m_PreserveAspect;
-        [SerializeField] bool m_FillCenter = true;
-        [SerializeField] FillMethod m_FillMethod = FillMethod.Radial360;
-        [SerializeField] float m_FillAmount = 1f;
-        [SerializeField] bool m_FillClockwise = true;
-        [SerializeField] int m_FillOrigin;
 
         public Sprite sprite { get { return m_Sprite; } set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }
         public Sprite overrideSprite { get { return m_OverrideSprite != null ? m_OverrideSprite : sprite; } set { if (m_OverrideSprite != value) { m_OverrideSprite = value; SetAllDirty(); } } }
-        public Type type { get { return m_Type; } set { if (m_Type != value) { m_Type = value; SetVerticesDirty(); } } }
-        public bool preserveAspect { get { return m_PreserveAspect; } set { if (m_PreserveAspect != value) { m_PreserveAspect = value; SetVerticesDirty(); } } }
-        public bool fillCenter { get { return m_FillCenter; } set { m_FillCenter = value; SetVerticesDirty(); } }
-        public FillMethod fillMethod { get { return m_FillMethod; } set { if (m_FillMethod != value) { m_FillMethod = value; SetVerticesDirty(); m_FillOrigin = 0; } } }
-        public float fillAmount { get { return m_FillAmount; } set { float v = Mathf.Clamp01(value); if (m_FillAmount != v) { m_FillAmount = v; SetVerticesDirty(); } } }
-        public bool fillClockwise { get { return m_FillClockwise; } set { m_FillClockwise = value; SetVerticesDirty(); } }
-        public int fillOrigin { get { return m_FillOrigin; } set { m_FillOrigin = value; SetVerticesDirty(); } }
         public float alphaHitTestMinimumThreshold { get; set; }
-        public bool useSpriteMesh { get; set; }
-        public float pixelsPerUnitMultiplier { get; set; } = 1f;
         public override Texture mainTexture { get { return overrideSprite != null ? overrideSprite.texture : null; } }
 
         public float pixelsPerUnit
@@ -403,73 +358,6 @@ namespace UnityEngine.UI
                 float refPpu = c != null ? c.referencePixelsPerUnit : 100f;
                 return spritePpu / refPpu;
             }
-        }
-
-        public override void SetNativeSize()
-        {
-            Sprite s = overrideSprite;
-            if (s == null)
-            {
-                return;
-            }
-            rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = new Vector2(s.rect.width / pixelsPerUnit, s.rect.height / pixelsPerUnit);
-            SetAllDirty();
-        }
-
-        // Simple: the rect (fitted to the sprite's aspect when preserveAspect); Filled horizontal/vertical: cut by fillAmount from fillOrigin.
-        protected override void OnPopulateMesh(VertexHelper vh)
-        {
-            Sprite s = overrideSprite;
-            if (s == null)
-            {
-                base.OnPopulateMesh(vh);
-                return;
-            }
-            Rect r = GetPixelAdjustedRect();
-            if (m_PreserveAspect && s.rect.height > 0f && r.height > 0f)
-            {
-                float spriteRatio = s.rect.width / s.rect.height;
-                if (spriteRatio > r.width / r.height)
-                {
-                    float h = r.width / spriteRatio;
-                    r = new Rect(r.x, r.y + (r.height - h) * rectTransform.pivot.y, r.width, h);
-                }
-                else
-                {
-                    float w = r.height * spriteRatio;
-                    r = new Rect(r.x + (r.width - w) * rectTransform.pivot.x, r.y, w, r.height);
-                }
-            }
-            Vector4 uv = new Vector4(0f, 0f, 1f, 1f);
-            if (m_Type == Type.Filled && (m_FillMethod == FillMethod.Horizontal || m_FillMethod == FillMethod.Vertical))
-            {
-                if (m_FillAmount <= 0f)
-                {
-                    vh.Clear();
-                    return;
-                }
-                if (m_FillMethod == FillMethod.Horizontal)
-                {
-                    float w = r.width * m_FillAmount;
-                    r = m_FillOrigin == 1 ? new Rect(r.xMax - w, r.y, w, r.height) : new Rect(r.x, r.y, w, r.height);
-                    uv = m_FillOrigin == 1 ? new Vector4(1f - m_FillAmount, 0f, 1f, 1f) : new Vector4(0f, 0f, m_FillAmount, 1f);
-                }
-                else
-                {
-                    float h = r.height * m_FillAmount;
-                    r = m_FillOrigin == 1 ? new Rect(r.x, r.yMax - h, r.width, h) : new Rect(r.x, r.y, r.width, h);
-                    uv = m_FillOrigin == 1 ? new Vector4(0f, 1f - m_FillAmount, 1f, 1f) : new Vector4(0f, 0f, 1f, m_FillAmount);
-                }
-            }
-            Color32 c = color;
-            vh.Clear();
-            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(uv.x, uv.y));
-            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(uv.x, uv.w));
-            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(uv.z, uv.w));
-            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(uv.z, uv.y));
-            vh.AddTriangle(0, 1, 2);
-            vh.AddTriangle(2, 3, 0);
         }
 
         // Blank placeholder art has no pixels to test, so any threshold from 0 to 1 lets the hit through.
@@ -492,7 +380,7 @@ namespace UnityEngine.UI
                 {
                     return 0f;
                 }
-                return (m_Type == Type.Sliced || m_Type == Type.Tiled ? s.border.x + s.border.z : s.rect.width) / pixelsPerUnit;
+                return s.rect.width / pixelsPerUnit;
             }
         }
 
@@ -505,7 +393,7 @@ namespace UnityEngine.UI
                 {
                     return 0f;
                 }
-                return (m_Type == Type.Sliced || m_Type == Type.Tiled ? s.border.y + s.border.w : s.rect.height) / pixelsPerUnit;
+                return s.rect.height / pixelsPerUnit;
             }
         }
     }
@@ -519,16 +407,6 @@ namespace UnityEngine.UI
         public Texture texture { get { return m_Texture; } set { if (m_Texture != value) { m_Texture = value; SetVerticesDirty(); SetMaterialDirty(); } } }
         public Rect uvRect { get { return m_UVRect; } set { if (!m_UVRect.Equals(value)) { m_UVRect = value; SetVerticesDirty(); } } }
         public override Texture mainTexture { get { return m_Texture; } }
-
-        public override void SetNativeSize()
-        {
-            if (m_Texture == null)
-            {
-                return;
-            }
-            rectTransform.anchorMax = rectTransform.anchorMin;
-            rectTransform.sizeDelta = new Vector2(m_Texture.width * m_UVRect.width, m_Texture.height * m_UVRect.height);
-        }
 
         protected override void OnPopulateMesh(VertexHelper vh)
         {
@@ -548,12 +426,7 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public partial class Mask : UIBehaviour, ICanvasRaycastFilter
     {
-        [SerializeField] bool m_ShowMaskGraphic = true;
-
-        public bool showMaskGraphic { get { return m_ShowMaskGraphic; } set { m_ShowMaskGraphic = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
-        public Graphic graphic { get { return GetComponent<Graphic>(); } }
-        public virtual bool MaskEnabled() { return IsActive() && graphic != null; }
 
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
         {
@@ -564,7 +437,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public partial class RectMask2D : UIBehaviour, ICanvasRaycastFilter
     {
-        public Vector4 padding { get; set; }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         public virtual bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera)
@@ -579,7 +451,6 @@ namespace UnityEngine.UI
         readonly List<int> m_Indices = new List<int>();
 
         public int currentVertCount { get { return m_Verts.Count; } }
-        public int currentIndexCount { get { return m_Indices.Count; } }
 
         public void Clear()
         {
@@ -588,9 +459,6 @@ namespace UnityEngine.UI
         }
 
         public void Dispose() { Clear(); }
-        public void PopulateUIVertex(ref UIVertex vertex, int i) { vertex = m_Verts[i]; }
-        public void SetUIVertex(UIVertex vertex, int i) { m_Verts[i] = vertex; }
-        public void AddVert(UIVertex v) { m_Verts.Add(v); }
 
         public void AddVert(Vector3 position, Color32 color, Vector4 uv0, Vector4 uv1, Vector3 normal, Vector4 tangent)
         {
@@ -609,23 +477,6 @@ namespace UnityEngine.UI
             m_Indices.Add(idx0);
             m_Indices.Add(idx1);
             m_Indices.Add(idx2);
-        }
-
-        public void AddUIVertexQuad(UIVertex[] verts)
-        {
-            int start = currentVertCount;
-            m_Verts.AddRange(verts);
-            AddTriangle(start, start + 1, start + 2);
-            AddTriangle(start + 2, start + 3, start);
-        }
-
-        public void AddUIVertexStream(List<UIVertex> verts, List<int> indices)
-        {
-            m_Verts.AddRange(verts);
-            if (indices != null)
-            {
-                m_Indices.AddRange(indices);
-            }
         }
 
         public void AddUIVertexTriangleStream(List<UIVertex> verts)

@@ -408,8 +408,6 @@ namespace UnityEngine.UI
             LayoutRebuilder.MarkLayoutForRebuild(rectTransform);
             base.OnDisable();
         }
-
-        protected override void OnRectTransformDimensionsChange() { SetDirty(); }
     }
 
     // Children in a row (horizontal) or column (vertical) with spacing; sizes are the children's preferred sizes
@@ -722,6 +720,5 @@ namespace UnityEngine.UI
         }
 
         protected override void OnEnable() { base.OnEnable(); SetDirty(); }
-        protected override void OnRectTransformDimensionsChange() { SetDirty(); }
     }
 }
