@@ -241,14 +241,13 @@ namespace UnityEngine.UI
             base.OnDisable();
         }
 
-        // False when a filter on the way up (CanvasGroup, Mask, RectMask2D, Image) rejects the point; a sorting-override Canvas ends the walk.
+        // False when a filter on the way up (Mask, RectMask2D, Image) rejects the point; a sorting-override Canvas ends the walk.
         public virtual bool Raycast(Vector2 sp, Camera eventCamera)
         {
             if (!isActiveAndEnabled)
             {
                 return false;
             }
-            bool ignoreParentGroups = false;
             for (Transform t = transform; t != null;)
             {
                 bool continueTraversal = true;
@@ -258,25 +257,7 @@ namespace UnityEngine.UI
                     {
                         continueTraversal = false;
                     }
-                    if (!(c is ICanvasRaycastFilter filter))
-                    {
-                        continue;
-                    }
-                    bool valid = true;
-                    if (c is CanvasGroup group)
-                    {
-                        if (!group.enabled || ignoreParentGroups)
-                        {
-                            continue;
-                        }
-                        ignoreParentGroups = group.ignoreParentGroups;
-                        valid = filter.IsRaycastLocationValid(sp, eventCamera);
-                    }
-                    else
-                    {
-                        valid = filter.IsRaycastLocationValid(sp, eventCamera);
-                    }
-                    if (!valid)
+                    if (c is ICanvasRaycastFilter filter && !filter.IsRaycastLocationValid(sp, eventCamera))
                     {
                         return false;
                     }
