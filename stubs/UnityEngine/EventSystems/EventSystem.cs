@@ -11,10 +11,8 @@ namespace UnityEngine.EventSystems
         protected virtual void Start() { }
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnTransformParentChanged() { }
         protected virtual void OnCanvasGroupChanged() { }
         public virtual bool IsActive() { return isActiveAndEnabled; }
-        public bool IsDestroyed() { return this == null; }
 
         internal void CanvasGroupChanged() { OnCanvasGroupChanged(); }
     }
@@ -42,20 +40,16 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        [SerializeField] GameObject m_FirstSelected;
         [SerializeField] bool m_sendNavigationEvents = true;
         [SerializeField] int m_DragThreshold = 10;
         GameObject m_CurrentSelected;
         BaseInputModule m_CurrentInputModule;
 
-        public GameObject firstSelectedGameObject { get { return m_FirstSelected; } set { m_FirstSelected = value; } }
         public bool sendNavigationEvents { get { return m_sendNavigationEvents; } set { m_sendNavigationEvents = value; } }
         public int pixelDragThreshold { get { return m_DragThreshold; } set { m_DragThreshold = value; } }
         public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
         public GameObject lastSelectedGameObject { get; private set; }
         public bool alreadySelecting { get; private set; }
-        public bool isFocused { get; set; } = true;
-        public BaseInputModule currentInputModule { get { return m_CurrentInputModule; } }
 
         protected override void OnEnable()
         {
@@ -67,15 +61,6 @@ namespace UnityEngine.EventSystems
         {
             s_EventSystems.Remove(this);
             base.OnDisable();
-        }
-
-        protected override void Start()
-        {
-            base.Start();
-            if (m_CurrentSelected == null && m_FirstSelected != null)
-            {
-                SetSelectedGameObject(m_FirstSelected);
-            }
         }
 
         public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
@@ -125,15 +110,6 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
-
-        public bool IsPointerOverGameObject(int pointerId)
-        {
-            var results = new List<RaycastResult>();
-            RaycastAll(new PointerEventData(this) { position = Input.mousePosition }, results);
-            return results.Count > 0;
-        }
-
         public void UpdateModules()
         {
             m_CurrentInputModule = GetComponents<BaseInputModule>().FirstOrDefault(m => m.IsActive());
@@ -162,14 +138,9 @@ namespace UnityEngine.EventSystems
     // Moves the pointer from Input's mouse: enter/exit, down/up/click, drag and scroll; submit, cancel and move for the selection.
     public partial class StandaloneInputModule : BaseInputModule
     {
-        public string horizontalAxis = "Horizontal";
-        public string verticalAxis = "Vertical";
-        public string submitButton = "Submit";
-        public string cancelButton = "Cancel";
         // The stand-in's Input has keys, not named buttons: Submit is Return and Cancel is Escape, moves are the arrow keys.
         public KeyCode submitKey = KeyCode.Return;
         public KeyCode cancelKey = KeyCode.Escape;
-        public bool forceModuleActive;
 
         PointerEventData m_Pointer;
         Vector2 m_LastMousePosition;
