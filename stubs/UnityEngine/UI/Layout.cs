@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI layout: ILayoutElement and friends, LayoutElement, LayoutUtility, LayoutGroup, Horizontal/Vertical/Grid
-// layout groups, ContentSizeFitter, LayoutRebuilder and RectOffset (engine stand-in; see README).
+// layout groups, LayoutRebuilder and RectOffset (engine stand-in; see README).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,9 +10,6 @@ namespace UnityEngine
     [Serializable]
     public partial class RectOffset
     {
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-
         public int left { get; set; }
         public int right { get; set; }
         public int top { get; set; }
@@ -44,7 +41,6 @@ namespace UnityEngine.UI
     }
 
     public interface ILayoutGroup : ILayoutController { }
-    public interface ILayoutSelfController : ILayoutController { }
 
     public interface ILayoutIgnorer
     {
@@ -240,11 +236,7 @@ namespace UnityEngine.UI
                 return;
             }
             ILayoutController[] controllers = rect.GetComponents<ILayoutController>().Where(c => Enabled((Component)c)).ToArray();
-            foreach (ILayoutController c in controllers.Where(c => c is ILayoutSelfController))
-            {
-                action(c);
-            }
-            foreach (ILayoutController c in controllers.Where(c => !(c is ILayoutSelfController)))
+            foreach (ILayoutController c in controllers)
             {
                 action(c);
             }
@@ -300,7 +292,6 @@ namespace UnityEngine.UI
         public abstract void SetLayoutHorizontal();
         public abstract void SetLayoutVertical();
 
-        protected float GetTotalMinSize(int axis) { return axis == 0 ? m_TotalMin.x : m_TotalMin.y; }
         protected float GetTotalPreferredSize(int axis) { return axis == 0 ? m_TotalPreferred.x : m_TotalPreferred.y; }
         protected float GetTotalFlexibleSize(int axis) { return axis == 0 ? m_TotalFlexible.x : m_TotalFlexible.y; }
 
@@ -410,51 +401,29 @@ namespace UnityEngine.UI
         }
     }
 
-    // Children in a row (horizontal) or column (vertical) with spacing; sizes are the children's preferred sizes
-    // when childControl* is on (stretched to fill when childForceExpand* is on), else their own sizes.
+    // Children in a row (horizontal) or column (vertical) with spacing, at their preferred sizes stretched to fill
+    // (Unity's defaults: the group controls and force-expands its children).
     public abstract partial class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         [SerializeField] protected float m_Spacing;
-        [SerializeField] protected bool m_ChildForceExpandWidth = true;
-        [SerializeField] protected bool m_ChildForceExpandHeight = true;
-        [SerializeField] protected bool m_ChildControlWidth = true;
-        [SerializeField] protected bool m_ChildControlHeight = true;
-        [SerializeField] protected bool m_ReverseArrangement;
 
         public float spacing { get { return m_Spacing; } set { m_Spacing = value; SetDirty(); } }
-        public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { m_ChildForceExpandWidth = value; SetDirty(); } }
-        public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { m_ChildForceExpandHeight = value; SetDirty(); } }
-        public bool childControlWidth { get { return m_ChildControlWidth; } set { m_ChildControlWidth = value; SetDirty(); } }
-        public bool childControlHeight { get { return m_ChildControlHeight; } set { m_ChildControlHeight = value; SetDirty(); } }
-        public bool reverseArrangement { get { return m_ReverseArrangement; } set { m_ReverseArrangement = value; SetDirty(); } }
 
-        float ChildSize(RectTransform child, int axis, bool control, out float min, out float flexible)
+        float ChildSize(RectTransform child, int axis, out float min, out float flexible)
         {
-            if (control)
-            {
-                min = LayoutUtility.GetMinSize(child, axis);
-                flexible = LayoutUtility.GetFlexibleSize(child, axis);
-                return Mathf.Max(min, LayoutUtility.GetPreferredSize(child, axis));
-            }
-            min = At(child.sizeDelta, axis);
-            flexible = 0f;
-            return min;
+            min = LayoutUtility.GetMinSize(child, axis);
+            flexible = Mathf.Max(LayoutUtility.GetFlexibleSize(child, axis), 1f);
+            return Mathf.Max(min, LayoutUtility.GetPreferredSize(child, axis));
         }
 
         protected void CalcAlongAxis(int axis, bool isVertical)
         {
             float combinedPadding = axis == 0 ? m_Padding.horizontal : m_Padding.vertical;
-            bool control = axis == 0 ? m_ChildControlWidth : m_ChildControlHeight;
-            bool expand = axis == 0 ? m_ChildForceExpandWidth : m_ChildForceExpandHeight;
             bool alongOtherAxis = isVertical ^ (axis == 1);
             float totalMin = combinedPadding, totalPreferred = combinedPadding, totalFlexible = 0f;
             for (int i = 0; i < rectChildren.Count; i++)
             {
-                float preferred = ChildSize(rectChildren[i], axis, control, out float min, out float flexible);
-                if (expand)
-                {
-                    flexible = Mathf.Max(flexible, 1f);
-                }
+                float preferred = ChildSize(rectChildren[i], axis, out float min, out float flexible);
                 if (alongOtherAxis)
                 {
                     totalMin = Mathf.Max(min + combinedPadding, totalMin);
@@ -475,32 +444,15 @@ namespace UnityEngine.UI
         protected void SetChildrenAlongAxis(int axis, bool isVertical)
         {
             float size = axis == 0 ? rectTransform.rect.width : rectTransform.rect.height;
-            bool control = axis == 0 ? m_ChildControlWidth : m_ChildControlHeight;
-            bool expand = axis == 0 ? m_ChildForceExpandWidth : m_ChildForceExpandHeight;
-            float alignment = GetAlignmentOnAxis(axis);
             bool alongOtherAxis = isVertical ^ (axis == 1);
-            int count = rectChildren.Count;
             if (alongOtherAxis)
             {
                 float inner = size - (axis == 0 ? m_Padding.horizontal : m_Padding.vertical);
-                for (int i = 0; i < count; i++)
+                foreach (RectTransform child in rectChildren)
                 {
-                    RectTransform child = rectChildren[i];
-                    float preferred = ChildSize(child, axis, control, out float min, out float flexible);
-                    float required = Mathf.Clamp(inner, min, flexible > 0f || expand ? size : preferred);
-                    if (!control && !expand)
-                    {
-                        required = preferred;
-                    }
-                    float start = GetStartOffset(axis, required);
-                    if (control || expand)
-                    {
-                        SetChildAlongAxis(child, axis, start, required);
-                    }
-                    else
-                    {
-                        SetChildAlongAxis(child, axis, start);
-                    }
+                    ChildSize(child, axis, out float min, out float flexible);
+                    float required = Mathf.Clamp(inner, min, size);
+                    SetChildAlongAxis(child, axis, GetStartOffset(axis, required), required);
                 }
                 return;
             }
@@ -511,27 +463,14 @@ namespace UnityEngine.UI
             {
                 pos = GetStartOffset(axis, GetTotalPreferredSize(axis) - (axis == 0 ? m_Padding.horizontal : m_Padding.vertical));
             }
-            for (int n = 0; n < count; n++)
+            foreach (RectTransform child in rectChildren)
             {
-                RectTransform child = rectChildren[m_ReverseArrangement ? count - 1 - n : n];
-                float childSize = ChildSize(child, axis, control, out float min, out float flexible);
-                if (expand)
-                {
-                    flexible = Mathf.Max(flexible, 1f);
-                }
+                float childSize = ChildSize(child, axis, out float min, out float flexible);
                 if (surplus > 0f && flexibleTotal > 0f)
                 {
                     childSize += surplus * flexible / flexibleTotal;
                 }
-                if (control || expand)
-                {
-                    SetChildAlongAxis(child, axis, pos, childSize);
-                }
-                else
-                {
-                    SetChildAlongAxis(child, axis, pos);
-                    childSize = At(child.sizeDelta, axis);
-                }
+                SetChildAlongAxis(child, axis, pos, childSize);
                 pos += childSize + m_Spacing;
             }
         }
@@ -563,36 +502,19 @@ namespace UnityEngine.UI
         public override void SetLayoutVertical() { SetChildrenAlongAxis(1, true); }
     }
 
-    // Children in cells of cellSize with spacing, filled row by row (or column by column) from the start corner;
-    // the number of columns (rows) is the constraint count, or as many as fit.
+    // Children in cells of cellSize with spacing, filled row by row from the upper left, as many columns as fit.
     public partial class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft, UpperRight, LowerLeft, LowerRight }
-        public enum Axis { Horizontal, Vertical }
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
-
-        [SerializeField] protected Corner m_StartCorner = Corner.UpperLeft;
-        [SerializeField] protected Axis m_StartAxis = Axis.Horizontal;
         [SerializeField] protected Vector2 m_CellSize = new Vector2(100f, 100f);
         [SerializeField] protected Vector2 m_Spacing = Vector2.zero;
-        [SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
-        [SerializeField] protected int m_ConstraintCount = 2;
 
-        public Corner startCorner { get { return m_StartCorner; } set { m_StartCorner = value; SetDirty(); } }
-        public Axis startAxis { get { return m_StartAxis; } set { m_StartAxis = value; SetDirty(); } }
         public Vector2 cellSize { get { return m_CellSize; } set { if (m_CellSize != value) { m_CellSize = value; SetDirty(); } } }
         public Vector2 spacing { get { return m_Spacing; } set { if (m_Spacing != value) { m_Spacing = value; SetDirty(); } } }
-        public Constraint constraint { get { return m_Constraint; } set { m_Constraint = value; SetDirty(); } }
-        public int constraintCount { get { return m_ConstraintCount; } set { m_ConstraintCount = Mathf.Max(1, value); SetDirty(); } }
 
         public override void CalculateLayoutInputHorizontal()
         {
             base.CalculateLayoutInputHorizontal();
-            int n = rectChildren.Count;
-            int cols = m_Constraint == Constraint.FixedColumnCount ? m_ConstraintCount
-                : m_Constraint == Constraint.FixedRowCount ? Ceil(n / (float)m_ConstraintCount - 0.001f)
-                : Ceil((float)Math.Sqrt(n));
-            cols = Mathf.Max(1, cols);
+            int cols = Mathf.Max(1, Ceil((float)Math.Sqrt(rectChildren.Count)));
             float w = m_Padding.horizontal + (m_CellSize.x + m_Spacing.x) * cols - m_Spacing.x;
             SetLayoutInputForAxis(w, w, -1f, 0);
         }
@@ -606,35 +528,12 @@ namespace UnityEngine.UI
             SetLayoutInputForAxis(h, h, -1f, 1);
         }
 
-        // Columns when filling row by row: the constraint, or as many cells as fit the width.
+        // As many cells as fit the width.
         int CellsPerRow()
         {
             int n = Mathf.Max(1, rectChildren.Count);
-            if (m_Constraint == Constraint.FixedColumnCount)
-            {
-                return m_ConstraintCount;
-            }
-            if (m_Constraint == Constraint.FixedRowCount)
-            {
-                return Mathf.Max(1, Ceil(n / (float)m_ConstraintCount - 0.001f));
-            }
             float width = rectTransform.rect.width;
             return m_CellSize.x + m_Spacing.x <= 0f ? n : Mathf.Max(1, Mathf.FloorToInt((width - m_Padding.horizontal + m_Spacing.x + 0.001f) / (m_CellSize.x + m_Spacing.x)));
-        }
-
-        int CellsPerColumn()
-        {
-            int n = Mathf.Max(1, rectChildren.Count);
-            if (m_Constraint == Constraint.FixedRowCount)
-            {
-                return m_ConstraintCount;
-            }
-            if (m_Constraint == Constraint.FixedColumnCount)
-            {
-                return Mathf.Max(1, Ceil(n / (float)m_ConstraintCount - 0.001f));
-            }
-            float height = rectTransform.rect.height;
-            return m_CellSize.y + m_Spacing.y <= 0f ? n : Mathf.Max(1, Mathf.FloorToInt((height - m_Padding.vertical + m_Spacing.y + 0.001f) / (m_CellSize.y + m_Spacing.y)));
         }
 
         public override void SetLayoutHorizontal() { SetCells(0); }
@@ -643,82 +542,23 @@ namespace UnityEngine.UI
         void SetCells(int axis)
         {
             int n = rectChildren.Count;
-            int cols, rows;
-            if (m_StartAxis == Axis.Horizontal)
-            {
-                cols = Mathf.Min(CellsPerRow(), Mathf.Max(1, n));
-                rows = Mathf.Max(1, Ceil(n / (float)cols - 0.001f));
-            }
-            else
-            {
-                rows = Mathf.Min(CellsPerColumn(), Mathf.Max(1, n));
-                cols = Mathf.Max(1, Ceil(n / (float)rows - 0.001f));
-            }
-            int cornerX = (int)m_StartCorner % 2;
-            int cornerY = (int)m_StartCorner / 2;
+            int cols = Mathf.Min(CellsPerRow(), Mathf.Max(1, n));
+            int rows = Mathf.Max(1, Ceil(n / (float)cols - 0.001f));
             float usedW = cols * m_CellSize.x + (cols - 1) * m_Spacing.x;
             float usedH = rows * m_CellSize.y + (rows - 1) * m_Spacing.y;
             float startX = GetStartOffset(0, usedW);
             float startY = GetStartOffset(1, usedH);
             for (int i = 0; i < n; i++)
             {
-                int x = m_StartAxis == Axis.Horizontal ? i % cols : i / rows;
-                int y = m_StartAxis == Axis.Horizontal ? i / cols : i % rows;
-                if (cornerX == 1)
-                {
-                    x = cols - 1 - x;
-                }
-                if (cornerY == 1)
-                {
-                    y = rows - 1 - y;
-                }
                 if (axis == 0)
                 {
-                    SetChildAlongAxis(rectChildren[i], 0, startX + (m_CellSize.x + m_Spacing.x) * x, m_CellSize.x);
+                    SetChildAlongAxis(rectChildren[i], 0, startX + (m_CellSize.x + m_Spacing.x) * (i % cols), m_CellSize.x);
                 }
                 else
                 {
-                    SetChildAlongAxis(rectChildren[i], 1, startY + (m_CellSize.y + m_Spacing.y) * y, m_CellSize.y);
+                    SetChildAlongAxis(rectChildren[i], 1, startY + (m_CellSize.y + m_Spacing.y) * (i / cols), m_CellSize.y);
                 }
             }
         }
-    }
-
-    // Sizes its own rect to its layout's min or preferred size on each axis.
-    [RequireComponent(typeof(RectTransform))]
-    public partial class ContentSizeFitter : UIBehaviour, ILayoutSelfController
-    {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
-
-        [SerializeField] protected FitMode m_HorizontalFit = FitMode.Unconstrained;
-        [SerializeField] protected FitMode m_VerticalFit = FitMode.Unconstrained;
-
-        public FitMode horizontalFit { get { return m_HorizontalFit; } set { m_HorizontalFit = value; SetDirty(); } }
-        public FitMode verticalFit { get { return m_VerticalFit; } set { m_VerticalFit = value; SetDirty(); } }
-
-        public virtual void SetLayoutHorizontal() { Fit(0); }
-        public virtual void SetLayoutVertical() { Fit(1); }
-
-        void Fit(int axis)
-        {
-            FitMode mode = axis == 0 ? m_HorizontalFit : m_VerticalFit;
-            var rt = transform as RectTransform;
-            if (mode == FitMode.Unconstrained || rt == null)
-            {
-                return;
-            }
-            float size = mode == FitMode.MinSize ? LayoutUtility.GetMinSize(rt, axis) : LayoutUtility.GetPreferredSize(rt, axis);
-            rt.SetSizeWithCurrentAnchors((RectTransform.Axis)axis, size);
-        }
-
-        protected void SetDirty()
-        {
-            if (IsActive())
-            {
-                LayoutRebuilder.MarkLayoutForRebuild(transform as RectTransform);
-            }
-        }
-
-        protected override void OnEnable() { base.OnEnable(); SetDirty(); }
     }
 }
