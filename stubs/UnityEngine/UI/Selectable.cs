@@ -113,14 +113,10 @@ namespace UnityEngine.UI
         [SerializeField] Graphic m_TargetGraphic;
         bool m_GroupsAllowInteraction = true;
 
-        public static Selectable[] allSelectablesArray { get { return s_Selectables.ToArray(); } }
-        public static int allSelectableCount { get { return s_Selectables.Count; } }
-
         public Navigation navigation { get { return m_Navigation; } set { if (!m_Navigation.Equals(value)) { m_Navigation = value; OnSetProperty(); } } }
         public Transition transition { get { return m_Transition; } set { if (m_Transition != value) { m_Transition = value; OnSetProperty(); } } }
         public ColorBlock colors { get { return m_Colors; } set { if (!m_Colors.Equals(value)) { m_Colors = value; OnSetProperty(); } } }
         public SpriteState spriteState { get { return m_SpriteState; } set { if (!m_SpriteState.Equals(value)) { m_SpriteState = value; OnSetProperty(); } } }
-        public AnimationTriggers animationTriggers { get { return m_AnimationTriggers; } set { m_AnimationTriggers = value; OnSetProperty(); } }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { if (m_TargetGraphic != value) { m_TargetGraphic = value; OnSetProperty(); } } }
         public Image image { get { return m_TargetGraphic as Image; } set { targetGraphic = value; } }
 
@@ -304,7 +300,6 @@ namespace UnityEngine.UI
             }
         }
 
-        protected bool IsHighlighted() { return IsActive() && IsInteractable() && isPointerInside && !isPointerDown && !hasSelection; }
         protected bool IsPressed() { return IsActive() && IsInteractable() && isPointerDown; }
 
         public virtual void Select()
@@ -497,7 +492,7 @@ namespace UnityEngine.UI
         }
     }
 
-    // isOn flips on a left click or a submit; a group keeps one toggle on; the check graphic fades with the state.
+    // isOn flips on a left click or a submit; the check graphic fades with the state.
     public partial class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
     {
         public enum ToggleTransition { None, Fade }
@@ -506,80 +501,30 @@ namespace UnityEngine.UI
         public partial class ToggleEvent : UnityEvent<bool> { }
 
         [SerializeField] bool m_IsOn;
-        [SerializeField] ToggleGroup m_Group;
 
         public ToggleTransition toggleTransition = ToggleTransition.Fade;
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public ToggleGroup group
+        public bool isOn
         {
-            get { return m_Group; }
+            get { return m_IsOn; }
             set
             {
-                if (m_Group != null)
+                if (m_IsOn == value)
                 {
-                    m_Group.UnregisterToggle(this);
+                    return;
                 }
-                m_Group = value;
-                if (m_Group != null && IsActive())
-                {
-                    m_Group.RegisterToggle(this);
-                    if (isOn)
-                    {
-                        m_Group.NotifyToggleOn(this);
-                    }
-                }
+                m_IsOn = value;
+                PlayEffect(toggleTransition == ToggleTransition.None);
+                onValueChanged.Invoke(m_IsOn);
             }
         }
-
-        public bool isOn { get { return m_IsOn; } set { Set(value, true); } }
-
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
 
         protected override void OnEnable()
         {
             base.OnEnable();
-            if (m_Group != null)
-            {
-                m_Group.RegisterToggle(this);
-                if (m_IsOn)
-                {
-                    m_Group.NotifyToggleOn(this, false);
-                }
-            }
             PlayEffect(true);
-        }
-
-        protected override void OnDisable()
-        {
-            if (m_Group != null)
-            {
-                m_Group.UnregisterToggle(this);
-            }
-            base.OnDisable();
-        }
-
-        void Set(bool value, bool sendCallback)
-        {
-            if (m_IsOn == value)
-            {
-                return;
-            }
-            m_IsOn = value;
-            if (m_Group != null && IsActive())
-            {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
-                {
-                    m_IsOn = true;
-                    m_Group.NotifyToggleOn(this, sendCallback);
-                }
-            }
-            PlayEffect(toggleTransition == ToggleTransition.None);
-            if (sendCallback)
-            {
-                onValueChanged.Invoke(m_IsOn);
-            }
         }
 
         void PlayEffect(bool instant)
@@ -607,63 +552,5 @@ namespace UnityEngine.UI
         }
 
         public virtual void OnSubmit(BaseEventData eventData) { InternalToggle(); }
-    }
-
-    public partial class ToggleGroup : UIBehaviour
-    {
-        [SerializeField] bool m_AllowSwitchOff;
-        readonly List<Toggle> m_Toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
-
-        public void RegisterToggle(Toggle toggle)
-        {
-            if (!m_Toggles.Contains(toggle))
-            {
-                m_Toggles.Add(toggle);
-            }
-        }
-
-        public void UnregisterToggle(Toggle toggle) { m_Toggles.Remove(toggle); }
-
-        public void NotifyToggleOn(Toggle toggle, bool sendCallback = true)
-        {
-            foreach (Toggle t in m_Toggles.ToArray())
-            {
-                if (t != toggle)
-                {
-                    if (sendCallback)
-                    {
-                        t.isOn = false;
-                    }
-                    else
-                    {
-                        t.SetIsOnWithoutNotify(false);
-                    }
-                }
-            }
-        }
-
-        public bool AnyTogglesOn() { return m_Toggles.Any(t => t.isOn); }
-        public IEnumerable<Toggle> ActiveToggles() { return m_Toggles.Where(t => t.isOn); }
-        public Toggle GetFirstActiveToggle() { return ActiveToggles().FirstOrDefault(); }
-
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            bool old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
-            foreach (Toggle t in m_Toggles.ToArray())
-            {
-                if (sendCallback)
-                {
-                    t.isOn = false;
-                }
-                else
-                {
-                    t.SetIsOnWithoutNotify(false);
-                }
-            }
-            m_AllowSwitchOff = old;
-        }
     }
 }
