@@ -14,26 +14,20 @@ namespace UnityEngine.UI
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum InputType { Standard, AutoCorrect, Password }
         public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        public enum LineType { SingleLine, MultiLineNewline }
 
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
-
-        [Serializable]
-        public partial class SubmitEvent : UnityEvent<string> { }
 
         [Serializable]
         public partial class OnChangeEvent : UnityEvent<string> { }
 
         [SerializeField] protected Text m_TextComponent;
-        [SerializeField] protected Graphic m_Placeholder;
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] ContentType m_ContentType = ContentType.Standard;
         [SerializeField] InputType m_InputType = InputType.Standard;
         [SerializeField] CharacterValidation m_CharacterValidation = CharacterValidation.None;
         [SerializeField] LineType m_LineType = LineType.SingleLine;
         [SerializeField] int m_CharacterLimit;
-        [SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-        [SerializeField] SubmitEvent m_OnSubmit = new SubmitEvent();
         [SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
 
         protected int m_CaretPosition;
@@ -45,27 +39,16 @@ namespace UnityEngine.UI
         TextGenerator m_InputTextCache;
 
         public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; UpdateLabel(); } }
-        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; UpdateLabel(); } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
         public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public OnValidateInput onValidateInput { get; set; }
         public bool readOnly { get; set; }
         public char asteriskChar { get; set; } = '*';
         public bool shouldActivateOnSelect { get; set; } = true;
         public bool onFocusSelectAll { get; set; } = true;
-        public bool shouldHideMobileInput { get; set; }
-        public float caretBlinkRate { get; set; } = 0.85f;
-        public int caretWidth { get; set; } = 1;
-        public bool customCaretColor { get; set; }
-        public Color caretColor { get; set; } = new Color(50f / 255f, 50f / 255f, 50f / 255f, 1f);
-        public Color selectionColor { get; set; } = new Color(168f / 255f, 206f / 255f, 1f, 192f / 255f);
         public bool isFocused { get { return m_AllowInput; } }
-        public bool multiLine { get { return m_LineType != LineType.SingleLine; } }
         public bool wasCanceled { get; private set; }
 
-        public string text { get { return m_Text; } set { SetText(value, true); } }
-        public void SetTextWithoutNotify(string input) { SetText(input, false); }
+        public string text { get { return m_Text; } set { SetText(value); } }
 
         public int characterLimit
         {
@@ -75,7 +58,7 @@ namespace UnityEngine.UI
                 m_CharacterLimit = Math.Max(0, value);
                 if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit)
                 {
-                    SetText(m_Text, true);
+                    SetText(m_Text);
                 }
             }
         }
@@ -83,7 +66,6 @@ namespace UnityEngine.UI
         public ContentType contentType { get { return m_ContentType; } set { m_ContentType = value; EnforceContentType(); } }
         public LineType lineType { get { return m_LineType; } set { m_LineType = value; SetToCustomIfContentTypeIsNot(ContentType.Standard, ContentType.Autocorrected); } }
         public InputType inputType { get { return m_InputType; } set { m_InputType = value; SetToCustom(); } }
-        public CharacterValidation characterValidation { get { return m_CharacterValidation; } set { m_CharacterValidation = value; SetToCustom(); } }
 
         // The caret is the focus end of the selection; the anchor is its other end.
         public int caretPosition { get { return m_CaretSelectPosition; } set { selectionAnchorPosition = value; selectionFocusPosition = value; } }
@@ -93,7 +75,7 @@ namespace UnityEngine.UI
         protected int caretSelectPositionInternal { get { return m_CaretSelectPosition; } set { m_CaretSelectPosition = Mathf.Clamp(value, 0, m_Text.Length); } }
         protected TextGenerator cachedInputTextGenerator { get { return m_InputTextCache ?? (m_InputTextCache = new TextGenerator()); } }
 
-        void SetText(string value, bool sendCallback)
+        void SetText(string value)
         {
             value = value ?? "";
             if (m_CharacterValidation != CharacterValidation.None)
@@ -120,10 +102,7 @@ namespace UnityEngine.UI
             m_Text = value;
             m_CaretPosition = Mathf.Clamp(m_CaretPosition, 0, m_Text.Length);
             m_CaretSelectPosition = Mathf.Clamp(m_CaretSelectPosition, 0, m_Text.Length);
-            if (sendCallback)
-            {
-                m_OnValueChanged.Invoke(m_Text);
-            }
+            m_OnValueChanged.Invoke(m_Text);
             UpdateLabel();
         }
 
@@ -224,7 +203,6 @@ namespace UnityEngine.UI
                 return;
             }
             m_AllowInput = false;
-            m_OnEndEdit.Invoke(m_Text);
             UpdateLabel();
         }
 
@@ -306,7 +284,6 @@ namespace UnityEngine.UI
                 }
                 else
                 {
-                    m_OnSubmit.Invoke(m_Text);
                     DeactivateInputField();
                 }
             }
@@ -362,21 +339,6 @@ namespace UnityEngine.UI
                 return;
             }
             SendOnValueChangedAndUpdateLabel();
-        }
-
-        protected virtual void Append(string input)
-        {
-            if (readOnly)
-            {
-                return;
-            }
-            foreach (char c in input ?? "")
-            {
-                if (c >= ' ' || c == '\t' || c == '\n' || c == '\r')
-                {
-                    Append(c);
-                }
-            }
         }
 
         // Validates the character (onValidateInput first, else characterValidation) and inserts it at the caret, over a selection.
@@ -443,7 +405,6 @@ namespace UnityEngine.UI
         }
 
         public void MoveTextEnd(bool shift) { MoveTo(m_Text.Length, shift); }
-        public void MoveTextStart(bool shift) { MoveTo(0, shift); }
 
         void MoveTo(int position, bool shift)
         {
@@ -458,15 +419,9 @@ namespace UnityEngine.UI
             UpdateLabel();
         }
 
-        public void SelectAll()
-        {
-            caretPositionInternal = m_Text.Length;
-            caretSelectPositionInternal = 0;
-        }
-
         public void ForceLabelUpdate() { UpdateLabel(); }
 
-        // Shows the text (asterisks for a password) on the text component; the placeholder shows while the text is empty.
+        // Shows the text (asterisks for a password) on the text component.
         protected void UpdateLabel()
         {
             if (m_TextComponent == null)
@@ -477,10 +432,6 @@ namespace UnityEngine.UI
             m_TextComponent.text = shown;
             m_DrawStart = 0;
             m_DrawEnd = shown.Length;
-            if (m_Placeholder != null)
-            {
-                m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
-            }
         }
 
         // The index of the character nearest a point in the text component's local space (the fixed text measure).
