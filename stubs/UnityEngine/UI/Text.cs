@@ -2,8 +2,8 @@
 //
 // The fixed text measure: no glyphs are rendered, so every visible character is fontSize wide and every line is
 // fontSize × lineSpacing high (both times the settings' scaleFactor). Rich-text tags (<b>, <color=...>...) count
-// for nothing when richText is on. Lines break at '\n', and, when wrapping within a width, before the word that
-// would pass it (a word longer than the width is cut).
+// for nothing. Lines break at '\n', and, within a width, before the word that would pass it (a word longer than
+// the width is cut).
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -12,20 +12,13 @@ using UnityEngine.UI;
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
+    public enum FontStyle { Normal, Bold, Italic }
 
-    // A blank placeholder font: it has a name and a size, and every character that is not a control character.
+    // A blank placeholder font: it has a name, and every character that is not a control character.
     public partial class Font : Object
     {
         public Font() { }
         public Font(string name) { this.name = name; }
-
-        public int fontSize { get; set; } = 16;
-        public bool dynamic { get { return true; } }
-        public int lineHeight { get { return fontSize; } }
-        public Material material { get; set; }
 
         public bool HasCharacter(char c) { return !char.IsControl(c); }
     }
@@ -36,17 +29,13 @@ namespace UnityEngine
         public Color color;
         public int fontSize;
         public float lineSpacing;
-        public bool richText;
         public float scaleFactor;
-        public FontStyle fontStyle;
         public TextAnchor textAnchor;
         public bool alignByGeometry;
         public bool resizeTextForBestFit;
         public int resizeTextMinSize;
         public int resizeTextMaxSize;
         public bool updateBounds;
-        public VerticalWrapMode verticalOverflow;
-        public HorizontalWrapMode horizontalOverflow;
         public Vector2 generationExtents;
         public Vector2 pivot;
         public bool generateOutOfBounds;
@@ -63,7 +52,6 @@ namespace UnityEngine
         public int startCharIdx;
         public int height;
         public float topY;
-        public float leading;
     }
 
     // Lays text out with the fixed measure above, in pixels (rect units × scaleFactor) around the rect's pivot:
@@ -74,31 +62,28 @@ namespace UnityEngine
         readonly List<UILineInfo> m_Lines = new List<UILineInfo>();
 
         public TextGenerator() { }
-        public TextGenerator(int initialCapacity) { }
 
         public IList<UICharInfo> characters { get { return m_Chars; } }
         public IList<UILineInfo> lines { get { return m_Lines; } }
         public int characterCount { get { return m_Chars.Count; } }
-        public int characterCountVisible { get { return m_Chars.Count; } }
         public int lineCount { get { return m_Lines.Count; } }
         public Rect rectExtents { get; private set; }
         public int fontSizeUsedForBestFit { get; private set; }
 
-        internal static string Visible(string text, bool richText)
+        internal static string Visible(string text)
         {
-            text = text ?? "";
-            return richText ? Regex.Replace(text, "</?(b|i|size|color|material|quad)(=[^>]*)?>", "") : text;
+            return Regex.Replace(text ?? "", "</?(b|i|size|color|material|quad)(=[^>]*)?>", "");
         }
 
         static float CharSize(TextGenerationSettings s) { return s.fontSize * (s.scaleFactor > 0f ? s.scaleFactor : 1f); }
 
-        // Splits the visible text into lines, wrapping within maxWidth characters when wrap is on and maxWidth > 0.
+        // Splits the visible text into lines, wrapping within the width when it is above 0.
         internal static List<string> Lines(string text, TextGenerationSettings s, float width)
         {
             var result = new List<string>();
             // width is in rect units, like the font size.
-            int max = s.horizontalOverflow == HorizontalWrapMode.Wrap && width > 0f && s.fontSize > 0 ? Math.Max(1, (int)(width / s.fontSize + 0.0001f)) : int.MaxValue;
-            foreach (string para in Visible(text, s.richText).Split('\n'))
+            int max = width > 0f && s.fontSize > 0 ? Math.Max(1, (int)(width / s.fontSize + 0.0001f)) : int.MaxValue;
+            foreach (string para in Visible(text).Split('\n'))
             {
                 string line = "";
                 foreach (string word in para.Split(' '))
@@ -129,7 +114,7 @@ namespace UnityEngine
         public float GetPreferredWidth(string str, TextGenerationSettings settings)
         {
             int longest = 0;
-            foreach (string line in Visible(str, settings.richText).Split('\n'))
+            foreach (string line in Visible(str).Split('\n'))
             {
                 longest = Math.Max(longest, line.Length);
             }
@@ -186,9 +171,6 @@ namespace UnityEngine
         }
 
         public bool PopulateWithErrors(string str, TextGenerationSettings settings, GameObject context) { return Populate(str, settings); }
-        public void Invalidate() { m_Chars.Clear(); m_Lines.Clear(); }
-        public UICharInfo[] GetCharactersArray() { return m_Chars.ToArray(); }
-        public UILineInfo[] GetLinesArray() { return m_Lines.ToArray(); }
     }
 }
 
@@ -200,12 +182,8 @@ namespace UnityEngine.UI
         [SerializeField] protected string m_Text = string.Empty;
         [SerializeField] Font m_Font;
         [SerializeField] int m_FontSize = 14;
-        [SerializeField] FontStyle m_FontStyle;
         [SerializeField] float m_LineSpacing = 1f;
-        [SerializeField] bool m_RichText = true;
         [SerializeField] TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
-        [SerializeField] VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
         TextGenerator m_TextCache;
         TextGenerator m_TextCacheForLayout;
 
@@ -226,12 +204,8 @@ namespace UnityEngine.UI
 
         public Font font { get { return m_Font; } set { if (m_Font != value) { m_Font = value; SetAllDirty(); } } }
         public int fontSize { get { return m_FontSize; } set { if (m_FontSize != value) { m_FontSize = value; SetAllDirty(); } } }
-        public FontStyle fontStyle { get { return m_FontStyle; } set { if (m_FontStyle != value) { m_FontStyle = value; SetAllDirty(); } } }
         public float lineSpacing { get { return m_LineSpacing; } set { if (m_LineSpacing != value) { m_LineSpacing = value; SetAllDirty(); } } }
-        public bool supportRichText { get { return m_RichText; } set { if (m_RichText != value) { m_RichText = value; SetAllDirty(); } } }
         public TextAnchor alignment { get { return m_Alignment; } set { if (m_Alignment != value) { m_Alignment = value; SetAllDirty(); } } }
-        public HorizontalWrapMode horizontalOverflow { get { return m_HorizontalOverflow; } set { if (m_HorizontalOverflow != value) { m_HorizontalOverflow = value; SetAllDirty(); } } }
-        public VerticalWrapMode verticalOverflow { get { return m_VerticalOverflow; } set { if (m_VerticalOverflow != value) { m_VerticalOverflow = value; SetAllDirty(); } } }
         public bool alignByGeometry { get; set; }
         public bool resizeTextForBestFit { get; set; }
         public int resizeTextMinSize { get; set; } = 10;
@@ -257,28 +231,18 @@ namespace UnityEngine.UI
                 generationExtents = extents,
                 font = m_Font,
                 fontSize = m_FontSize,
-                fontStyle = m_FontStyle,
                 lineSpacing = m_LineSpacing,
-                richText = m_RichText,
                 textAnchor = m_Alignment,
                 alignByGeometry = alignByGeometry,
                 resizeTextForBestFit = resizeTextForBestFit,
                 resizeTextMinSize = resizeTextMinSize,
                 resizeTextMaxSize = resizeTextMaxSize,
-                horizontalOverflow = m_HorizontalOverflow,
-                verticalOverflow = m_VerticalOverflow,
                 color = color,
                 scaleFactor = pixelsPerUnit,
                 pivot = rectTransform != null ? rectTransform.pivot : new Vector2(0.5f, 0.5f),
                 updateBounds = false,
                 generateOutOfBounds = true
             };
-        }
-
-        public static Vector2 GetTextAnchorPivot(TextAnchor anchor)
-        {
-            int i = (int)anchor;
-            return new Vector2((i % 3) * 0.5f, 1f - (i / 3) * 0.5f);
         }
 
         // One quad per visible character, at its place in the layout.
