@@ -593,11 +593,11 @@ public class Part4BackTests : EngineTest
 		limiter.State = new GameObject ("State").AddComponent<Text> ();
 		limiter.FPS = new GameObject ("FPS").AddComponent<Text> ();
 		limiter.OnColor = Color.white;
-		limiter.OffColor = Color.clear;
+		limiter.OffColor = default (Color);
 		Engine.Frame ();
 		Assert.False (panel.activeSelf);
 		Assert.Equal ("Limiter is OFF (F8)", limiter.State.text);
-		Assert.Equal (Color.clear, limiter.State.color);
+		Assert.Equal (default (Color), limiter.State.color);
 
 		// The target only moves while the limiter is on.
 		Press ("DebugFPSIncrease");
@@ -821,7 +821,7 @@ public class Part4BackTests : EngineTest
 		var red = new Color (1f, 0f, 0f, 1f);
 		var blue = new Color (0f, 0f, 1f, 1f);
 		var swaps = ScriptableObject.CreateInstance<PaletteSwapGroupData> ();
-		swaps.Palettes.Add (new PaletteSwapData (new[] { new ColorSwap (red, blue), new ColorSwap (Color.white, Color.black) }));
+		swaps.Palettes.Add (new PaletteSwapData (new[] { new ColorSwap (red, blue), new ColorSwap (Color.white, new Color (0f, 0f, 0f, 1f)) }));
 		swaps.Palettes.Add (new PaletteSwapData (new[] { new ColorSwap (blue, red) }));
 		var go = new GameObject ("Passerby");
 		go.SetActive (false);
@@ -1209,7 +1209,7 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (new Color (0.55f, 0.66f, 0.77f, 1f), left.uiImage.color);
 
 		// Another speaker takes the right side at once; the weather's colour wins where the scene sets one.
-		new GameObject ("PortraitTint").AddComponent<PortraitColorOverride> ().Colors = new[] { Color.clear, new Color (0.2f, 0.3f, 0.4f, 0f), Color.clear };
+		new GameObject ("PortraitTint").AddComponent<PortraitColorOverride> ().Colors = new[] { default (Color), new Color (0.2f, 0.3f, 0.4f, 0f), default (Color) };
 		KickStarter.dialog.StartDialog (kathy, "Hey.");
 		Assert.Equal (0f, portraits.m_LeftPortraitRoot.alpha);
 		Assert.Equal ("KathyFace", portraits.CurrentRightPortraitName);

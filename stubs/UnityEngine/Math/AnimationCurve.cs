@@ -48,8 +48,6 @@ namespace UnityEngine
             }
         }
 
-        public int length => m_Keys.Count;
-
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
             float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);

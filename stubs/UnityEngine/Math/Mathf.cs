@@ -9,13 +9,11 @@ namespace UnityEngine
         public const float Epsilon = float.Epsilon;
 
         public static float Abs(float f) => System.Math.Abs(f);
-        public static int Abs(int v) => System.Math.Abs(v);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
         public static float Pow(float f, float p) => (float)System.Math.Pow(f, p);
-        public static float Log(float f) => (float)System.Math.Log(f);
         public static float Log(float f, float p) => (float)System.Math.Log(f, p);
         public static float Sin(float f) => (float)System.Math.Sin(f);
         public static float Cos(float f) => (float)System.Math.Cos(f);
