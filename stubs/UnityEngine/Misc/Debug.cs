@@ -4,7 +4,6 @@ namespace UnityEngine
     public enum LogType
     {
         Error = 0,
-        Assert = 1,
         Warning = 2,
         Log = 3,
         Exception = 4
@@ -27,7 +26,6 @@ namespace UnityEngine
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(System.Exception exception) => Write(LogType.Exception, exception);
-        public static void LogException(System.Exception exception, Object context) => Write(LogType.Exception, exception);
 
         private static void Write(LogType type, object message)
         {
