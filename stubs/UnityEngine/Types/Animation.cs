@@ -22,11 +22,9 @@ namespace UnityEngine
         List<AnimationEvent> clipEvents = new List<AnimationEvent>();
 
         public float length { get; internal set; }
-        public float frameRate { get; set; } = 60f;
         public bool isLooping { get; internal set; }
 
         public AnimationEvent[] events { get { return clipEvents.ToArray(); } set { clipEvents = new List<AnimationEvent>(value ?? new AnimationEvent[0]); } }
-        public void AddEvent(AnimationEvent evt) { clipEvents.Add(evt); }
 
         internal static AnimationClip Make(string name, float length, bool loop) { return new AnimationClip { name = name, length = length, isLooping = loop }; }
     }
@@ -92,7 +90,6 @@ namespace UnityEngine
         RuntimeAnimatorController controller;
         string state;
         float stateTime;
-        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
         readonly Dictionary<int, int> ints = new Dictionary<int, int>();
         readonly Dictionary<int, bool> bools = new Dictionary<int, bool>();
         readonly HashSet<int> triggers = new HashSet<int>();
@@ -260,12 +257,7 @@ namespace UnityEngine
             return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = c, weight = 1f } };
         }
 
-        public void SetFloat(string name, float value) { floats[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { floats[id] = value; }
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { return floats.TryGetValue(id, out float v) ? v : 0f; }
         public void SetInteger(string name, int value) { ints[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { ints[id] = value; }
         public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { return ints.TryGetValue(id, out int v) ? v : 0; }
         public void SetBool(string name, bool value) { bools[StringToHash(name)] = value; }
@@ -273,9 +265,7 @@ namespace UnityEngine
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
         public bool GetBool(int id) { return bools.TryGetValue(id, out bool v) ? v : triggers.Contains(id); }
         public void SetTrigger(string name) { triggers.Add(StringToHash(name)); }
-        public void SetTrigger(int id) { triggers.Add(id); }
         public void ResetTrigger(string name) { triggers.Remove(StringToHash(name)); }
-        public void ResetTrigger(int id) { triggers.Remove(id); }
     }
 }
 

@@ -6,12 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
     // Completes at once: yielding it waits one frame.
-    public partial class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get; internal set; } = true;
-        public float progress { get { return isDone ? 1f : 0f; } }
-        public bool allowSceneActivation { get; set; } = true;
-    }
+    public partial class AsyncOperation : YieldInstruction { }
 
     public partial class AssetBundleCreateRequest : AsyncOperation
     {
@@ -36,19 +31,10 @@ namespace UnityEngine
 
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
 
-        public void Unload(bool unloadAllLoadedObjects) { folder = null; }
-
-        public string[] GetAllAssetNames()
-        {
-            return folder == null || !Directory.Exists(folder) ? new string[0] : Directory.GetFiles(folder).Select(f => Path.GetFileName(f).ToLowerInvariant()).ToArray();
-        }
-
-        public bool Contains(string name) { return File(name) != null; }
-
         // A file whose name, with or without extension, matches (ignoring case, as Unity's bundle names do).
         string File(string name)
         {
-            if (folder == null || string.IsNullOrEmpty(name) || !Directory.Exists(folder))
+            if (string.IsNullOrEmpty(name) || !Directory.Exists(folder))
             {
                 return null;
             }
@@ -57,7 +43,6 @@ namespace UnityEngine
         }
 
         public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 
         public Object LoadAsset(string name, Type type)
         {

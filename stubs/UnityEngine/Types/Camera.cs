@@ -7,9 +7,7 @@ namespace UnityEngine
     {
         float? fixedAspect;
 
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public RenderTexture targetTexture { get; set; }
         public float nearClipPlane { get; set; } = 0.3f;
