@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using AC;
 using DrariRel;
 using PowerTools;
@@ -45,16 +44,17 @@ public class Part2Tests : EngineTest
 		var timer = new GameObject ("Timer").AddComponent<CountdownTimer> ();
 		timer.StartTime = "10:00:00";
 		timer.StopTime = "09:00:00";
-		var stopped = timer.gameObject.AddComponent<CountdownTimer> ();
-		stopped.StartTime = "10:00:00";
-		stopped.StopTime = "10:00:00";
 		Engine.Frame ();
+		FieldInfo lastFrame = typeof (CountdownTimer).GetField ("timeLastFrame", BindingFlags.Instance | BindingFlags.NonPublic);
 
-		Thread.Sleep (1100);
+		// The clock runs down by the real time since the last update: 2.5 s.
+		lastFrame.SetValue (timer, DateTime.Now.AddSeconds (-2.5));
 		TimerData data = timer.UpdateTime ();
-		Assert.Equal (("09", "59", "58"), (data.Hours, data.Minutes, data.Seconds));
-		data = stopped.UpdateTime ();
-		Assert.Equal (("10", "00", "00"), (data.Hours, data.Minutes, data.Seconds));
+		Assert.Equal (("09", "59", "57"), (data.Hours, data.Minutes, data.Seconds));
+		// Two hours on, it stops at the stop time.
+		lastFrame.SetValue (timer, DateTime.Now.AddHours (-2));
+		data = timer.UpdateTime ();
+		Assert.Equal (("09", "00", "00"), (data.Hours, data.Minutes, data.Seconds));
 	}
 
 	[Fact]
@@ -81,13 +81,6 @@ public class Part2Tests : EngineTest
 
 		Engine.SetAction ("Interact", true, ControllerType.Mouse);
 		Assert.Equal (ControllerMappings.Controller.XboxOne, ControllerMappings.GetController ());
-	}
-
-	static Sprite MakeSprite (string name, int width = 4, int height = 4)
-	{
-		var sprite = Sprite.Create (new Texture2D (width, height) { name = name }, new Rect (0f, 0f, width, height), new Vector2 (0.5f, 0f));
-		sprite.name = name;
-		return sprite;
 	}
 
 	[Fact]
@@ -236,7 +229,7 @@ public class Part2Tests : EngineTest
 			File.WriteAllBytes (Path.Combine (folder, "Door.png"), png);
 
 			var door = new GameObject ("Door").AddComponent<SpriteRenderer> ();
-			var original = MakeSprite ("Door", 32, 64);
+			var original = MakeSprite ("Door", 32, 64, 0f);
 			door.sprite = original;
 			var window = new GameObject ("Window").AddComponent<SpriteRenderer> ();
 			window.sprite = MakeSprite ("Window");
@@ -548,94 +541,63 @@ public class Part2Tests : EngineTest
 		Assert.Equal (140, minutes.val);
 	}
 
-	// Runs the body with the engine's data folder (saves, streaming assets) in a fresh temp folder.
-	static void InTempDataFolder (System.Action body)
-	{
-		string old = Engine.DataFolder;
-		Engine.DataFolder = Path.Combine (Path.GetTempPath (), "tests-a-" + Guid.NewGuid ().ToString ("N"));
-		try
-		{
-			body ();
-		}
-		finally
-		{
-			if (Directory.Exists (Engine.DataFolder))
-			{
-				Directory.Delete (Engine.DataFolder, true);
-			}
-			Engine.DataFolder = old;
-		}
-	}
-
 	[Fact]
 	public void J_FurySave ()
 	{
-		InTempDataFolder (() =>
-		{
-			KickStarter.CreateGameEngine ();
-			Engine.Frame ();
-			var handler = new SaveFileHandler_FurySdk ();
-			SaveSystem.SaveFileHandler = handler;
-			KickStarter.variablesManager.vars.Add (new GVar (5) { val = 7 });
-			var lamp = new GameObject ("Lamp");
-			var renderer = lamp.AddComponent<SpriteRenderer> ();
-			renderer.color = new Color (1f, 0f, 0f, 1f);
-			lamp.AddComponent<RememberTint> ().constantID = 40;
-			var saved = new List<SaveFile> ();
-			KickStarter.eventManager.OnFinishSaving += saved.Add;
-			var log = CaptureLog ();
+		KickStarter.CreateGameEngine ();
+		Engine.Frame ();
+		var handler = new SaveFileHandler_FurySdk ();
+		SaveSystem.SaveFileHandler = handler;
+		KickStarter.variablesManager.vars.Add (new GVar (5) { val = 7 });
+		var lamp = new GameObject ("Lamp");
+		var renderer = lamp.AddComponent<SpriteRenderer> ();
+		renderer.color = new Color (1f, 0f, 0f, 1f);
+		lamp.AddComponent<RememberTint> ().constantID = 40;
+		var saved = new List<SaveFile> ();
+		KickStarter.eventManager.OnFinishSaving += saved.Add;
+		var log = CaptureLog ();
 
-			SaveSystem.SaveGame (1);
-			try
-			{
-				Assert.Equal ("Save_1.save", Assert.Single (saved).fileName);
-				Assert.Contains ("Log: File written: Save_1.save", log);
-				Assert.Single (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
+		SaveSystem.SaveGame (1);
+		Assert.Equal ("Save_1.save", Assert.Single (saved).fileName);
+		Assert.Contains ("Log: File written: Save_1.save", log);
+		Assert.Single (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
 
-				GlobalVariables.SetIntegerValue (5, 0);
-				renderer.color = Color.white;
-				SaveSystem.LoadGame (1);
-				Engine.Frame ();
-				Assert.Equal (7, GlobalVariables.GetIntegerValue (5));
-				Assert.Equal (new Color (1f, 0f, 0f, 1f), renderer.color);
+		GlobalVariables.SetIntegerValue (5, 0);
+		renderer.color = Color.white;
+		SaveSystem.LoadGame (1);
+		Engine.Frame ();
+		Assert.Equal (7, GlobalVariables.GetIntegerValue (5));
+		Assert.Equal (new Color (1f, 0f, 0f, 1f), renderer.color);
 
-				var found = handler.GatherSaveFiles (0).Result;
-				Assert.Equal ("Save 1", Assert.Single (found).label);
-			}
-			finally
-			{
-				handler.Delete (saved[0]);
-			}
-			Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
-			Assert.Empty (handler.GatherSaveFiles (0).Result);
-		});
+		var found = handler.GatherSaveFiles (0).Result;
+		Assert.Equal ("Save 1", Assert.Single (found).label);
+		handler.Delete (saved[0]);
+		Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
+		Assert.Empty (handler.GatherSaveFiles (0).Result);
 	}
 
 	[Fact]
 	public void J_DeleteGame ()
 	{
-		InTempDataFolder (() =>
-		{
-			KickStarter.CreateGameEngine ();
-			Engine.Frame ();
-			SaveSystem.SaveFileHandler = new SaveFileHandler_FurySdk ();
-			SaveSystem.SaveGame (3);
-			var variables = new GameObject ("SaveMenu").AddComponent<Variables> ();
-			variables.vars.Add (new GVar (1) { label = "SelectedSaveSlot", val = 3 });
-			var deleting = new GVar (2) { label = "IsDeletingSave", type = VariableType.Boolean };
-			variables.vars.Add (deleting);
-			var delete = AddInactive<DeleteGame> ("Delete");
-			delete.Variables = variables;
-			bool wasDeleting = false;
-			KickStarter.eventManager.OnDeleteSave += () => wasDeleting = deleting.BooleanValue;
-			delete.gameObject.SetActive (true);
+		KickStarter.CreateGameEngine ();
+		Engine.Frame ();
+		SaveSystem.SaveFileHandler = new SaveFileHandler_FurySdk ();
+		SaveSystem.SaveGame (3);
+		var variables = new GameObject ("SaveMenu").AddComponent<Variables> ();
+		variables.vars.Add (new GVar (1) { label = "SelectedSaveSlot", val = 3 });
+		var deleting = new GVar (2) { label = "IsDeletingSave", type = VariableType.Boolean };
+		variables.vars.Add (deleting);
+		var delete = AddInactive<DeleteGame> ("Delete");
+		delete.Variables = variables;
+		bool wasDeleting = false;
+		KickStarter.eventManager.OnDeleteSave += () => wasDeleting = deleting.BooleanValue;
+		delete.gameObject.SetActive (true);
 
-			delete.DeleteSave ();
-			Assert.True (wasDeleting);
-			Assert.False (deleting.BooleanValue);
-			Assert.False (SaveSystem.DoesSaveExist (3));
-			Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_3.save", SearchOption.AllDirectories));
-		});
+		delete.DeleteSave ();
+		Assert.True (wasDeleting);
+		Assert.False (deleting.BooleanValue);
+		Assert.False (SaveSystem.DoesSaveExist (3));
+		Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_3.save", SearchOption.AllDirectories));
 	}
 
 	[Fact]

@@ -609,7 +609,7 @@ public class Part5Tests : EngineTest
 	public void J_SmokeClick ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var smoke = new GameObject ("Smoke").AddComponent<SmokeHandler> ();
 		smoke.SmokeEndAL = LoggingList ("smoke ends");
 		smoke.enabled = false;
@@ -755,13 +755,6 @@ public class Part5Tests : EngineTest
 		Assert.False (go.GetComponent<Sound> ().IsPlaying ());
 	}
 
-	static Sprite MakeSprite (string name, float size = 8f)
-	{
-		var sprite = Sprite.Create (new Texture2D ((int)size, (int)size), new Rect (0f, 0f, size, size), new Vector2 (0.5f, 0f));
-		sprite.name = name;
-		return sprite;
-	}
-
 	[Fact]
 	public void J_WeatherVisuals ()
 	{
@@ -881,7 +874,7 @@ public class Part5Tests : EngineTest
 	public void J_ToggleHotspot ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var canvas = new GameObject ("DeskCanvas").AddComponent<Canvas> ();
 		var element = MakeElement<MenuToggle> ("Drawer");
 		var menu = NewMenu ("Desk", null, element);
@@ -913,7 +906,7 @@ public class Part5Tests : EngineTest
 	public void J_ToggleHotspot_ItemDroppedOnHighlightedToggle ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var drawer = new GameObject ("Drawer");
 		drawer.SetActive (false);
 		var toggle = drawer.AddComponent<CustomToggle> ();
@@ -940,7 +933,7 @@ public class Part5Tests : EngineTest
 	public void J_OpenSaveLoad ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		new GameObject ("SceneSettings").AddComponent<SceneSettings> ();
 		var saveLoad = NewMenu ("SaveLoad", null, MakeElement<MenuSavesList> ("SavesList"));
 		var pause = NewMenu ("Pause", null);
@@ -1012,7 +1005,7 @@ public class Part5Tests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		Engine.SetScreen (640, 360);
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var variables = SaveVariables ("Save");
 		var go = new GameObject ("SaveMenu");
 		go.SetActive (false);
@@ -1058,7 +1051,7 @@ public class Part5Tests : EngineTest
 	public void J_SaveSlotPanel ()
 	{
 		KickStarter.CreateGameEngine ();
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		var list = MakeElement<MenuSavesList> ("SavesList");
 		NewMenu ("SaveLoad", null, list);
 		var shot = new Texture2D (200, 100);
@@ -1288,10 +1281,10 @@ public class Part5Tests : EngineTest
 	{
 		var tasks = new Tasks ();
 		Assert.Equal (eNoteType.Task, tasks.GetNoteType ());
-		var logs = CaptureLogs ();
+		var logs = CaptureLog ();
 		Debug.isDebugBuild = true;
 		tasks.DebugUnlockAll ();
-		Assert.Contains ("Unlocking all tasks!", logs);
+		Assert.Contains ("Log: Unlocking all tasks!", logs);
 	}
 
 	[Fact]
