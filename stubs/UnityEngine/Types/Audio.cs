@@ -3,12 +3,8 @@ using System;
 
 namespace UnityEngine
 {
-    public enum AudioReverbPreset
-    {
-        Off, Generic, PaddedCell, Room, Bathroom, Livingroom, Stoneroom, Auditorium, Concerthall, Cave, Arena, Hangar,
-        CarpetedHallway, Hallway, StoneCorridor, Alley, Forest, City, Mountains, Quarry, Plain, ParkingLot, SewerPipe,
-        Underwater, Drugged, Dizzy, Psychotic, User
-    }
+    // Unity's values.
+    public enum AudioReverbPreset { Off = 0, Cave = 9, Hallway = 13, User = 27 }
 
     public partial class AudioClip : Object
     {
@@ -66,18 +62,16 @@ namespace UnityEngine
     // Plays in real (unscaled) time, as Unity's audio does; isPlaying stays true until the clip's end unless it loops.
     public partial class AudioSource : Behaviour
     {
-        bool playing, paused;
-        float oneShotLeft;
+        bool playing;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool playOnAwake { get; set; } = true;
         public bool ignoreListenerPause { get; set; }
         public float time { get; set; }
-        public bool isPlaying { get { return (playing && !paused) || oneShotLeft > 0f; } }
+        public bool isPlaying { get { return playing; } }
 
         void OnEnable()
         {
@@ -95,13 +89,11 @@ namespace UnityEngine
             {
                 return;
             }
-            float dt = Time.unscaledDeltaTime * Math.Abs(pitch);
-            oneShotLeft = Math.Max(0f, oneShotLeft - dt);
-            if (!playing || paused)
+            if (!playing)
             {
                 return;
             }
-            time += dt;
+            time += Time.unscaledDeltaTime * Math.Abs(pitch);
             float len = clip != null ? clip.length : 0f;
             if (time >= len)
             {
@@ -124,21 +116,10 @@ namespace UnityEngine
                 return;
             }
             playing = true;
-            paused = false;
             time = 0f;
         }
 
-        public void Stop() { playing = paused = false; time = 0f; oneShotLeft = 0f; }
-        public void Pause() { paused = playing; }
-        public void UnPause() { paused = false; }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip != null)
-            {
-                oneShotLeft = Math.Max(oneShotLeft, clip.length);
-            }
-        }
+        public void Stop() { playing = false; time = 0f; }
     }
 
     public partial class AudioReverbFilter : Behaviour
