@@ -69,39 +69,19 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { props[Shader.PropertyToID(name)] = value; }
         public void SetFloat(int nameID, float value) { props[nameID] = value; }
         public float GetFloat(string name) { return Get<float>(Shader.PropertyToID(name)); }
-        public float GetFloat(int nameID) { return Get<float>(nameID); }
-        public void SetInt(string name, int value) { SetFloat(name, value); }
         public void SetInt(int nameID, int value) { SetFloat(nameID, value); }
         public int GetInt(string name) { return (int)GetFloat(name); }
-        public int GetInt(int nameID) { return (int)GetFloat(nameID); }
-        public void SetInteger(string name, int value) { props[Shader.PropertyToID(name)] = value; }
         public void SetInteger(int nameID, int value) { props[nameID] = value; }
         public int GetInteger(string name) { return Get<int>(Shader.PropertyToID(name)); }
-        public int GetInteger(int nameID) { return Get<int>(nameID); }
-        public void SetColor(string name, Color value) { props[Shader.PropertyToID(name)] = (Vector4)value; }
         public void SetColor(int nameID, Color value) { props[nameID] = (Vector4)value; }
-        public Color GetColor(string name) { return GetColor(Shader.PropertyToID(name)); }
         public Color GetColor(int nameID) { return props.ContainsKey(nameID) ? (Color)Get<Vector4>(nameID) : (nameID == ColorID ? Color.white : default); }
         public void SetVector(string name, Vector4 value) { props[Shader.PropertyToID(name)] = value; }
-        public void SetVector(int nameID, Vector4 value) { props[nameID] = value; }
         public Vector4 GetVector(string name) { return Get<Vector4>(Shader.PropertyToID(name)); }
-        public Vector4 GetVector(int nameID) { return Get<Vector4>(nameID); }
         public void SetTexture(string name, Texture value) { props[Shader.PropertyToID(name)] = value; }
-        public void SetTexture(int nameID, Texture value) { props[nameID] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name)); }
-        public Texture GetTexture(int nameID) { return Get<Texture>(nameID); }
         public void SetFloatArray(string name, List<float> values) { props[Shader.PropertyToID(name)] = values.ToArray(); }
-        public void SetFloatArray(int nameID, List<float> values) { props[nameID] = values.ToArray(); }
-        public void SetFloatArray(string name, float[] values) { props[Shader.PropertyToID(name)] = values.Clone(); }
         public void SetFloatArray(int nameID, float[] values) { props[nameID] = values.Clone(); }
         public float[] GetFloatArray(string name) { return Get<float[]>(Shader.PropertyToID(name)); }
-        public float[] GetFloatArray(int nameID) { return Get<float[]>(nameID); }
-        public void SetVectorArray(string name, List<Vector4> values) { props[Shader.PropertyToID(name)] = values.ToArray(); }
-        public void SetVectorArray(int nameID, List<Vector4> values) { props[nameID] = values.ToArray(); }
-        public void SetVectorArray(string name, Vector4[] values) { props[Shader.PropertyToID(name)] = values.Clone(); }
         public void SetVectorArray(int nameID, Vector4[] values) { props[nameID] = values.Clone(); }
         public Vector4[] GetVectorArray(string name) { return Get<Vector4[]>(Shader.PropertyToID(name)); }
-        public Vector4[] GetVectorArray(int nameID) { return Get<Vector4[]>(nameID); }
-        public bool HasProperty(string name) { return props.ContainsKey(Shader.PropertyToID(name)); }
     }
 }
