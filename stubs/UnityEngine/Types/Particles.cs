@@ -3,13 +3,13 @@ namespace UnityEngine
 {
     public enum ParticleSystemStopBehavior { StopEmittingAndClear, StopEmitting }
 
-    // Playing lasts while emitting (looping, or until duration), then until startLifetime after emission ends.
+    // Playing lasts while emitting (looping), then until startLifetime (Unity's default, 5 s) after emission ends.
     public partial class ParticleSystem : Component
     {
         bool playing, paused, emitting;
         float emitEnd;
-        bool playOnAwake = true, looping = true;
-        float startSize = 1f, startLifetime = 5f, duration = 5f, rateOverTimeMultiplier = 10f;
+        bool playOnAwake = true;
+        float startSize = 1f, startLifetime = 5f, rateOverTimeMultiplier = 10f;
         Sprite shapeSprite;
         Texture2D shapeTexture;
         Vector3 shapeScale = Vector3.one;
@@ -17,7 +17,6 @@ namespace UnityEngine
         public float time { get; set; }
         public bool isPlaying { get { return playing && !paused; } }
         public bool isPaused { get { return playing && paused; } }
-        public bool isStopped { get { return !playing; } }
         public bool isEmitting { get { return playing && emitting; } }
 
         public MainModule main { get { return new MainModule(this); } }
@@ -43,11 +42,6 @@ namespace UnityEngine
         void Advance(float dt)
         {
             time += dt;
-            if (emitting && !looping && time >= duration)
-            {
-                emitting = false;
-                emitEnd = duration;
-            }
             if (!emitting && time >= emitEnd + startLifetime)
             {
                 playing = false;
@@ -93,17 +87,6 @@ namespace UnityEngine
             }
         }
 
-        public void Clear(bool withChildren = true)
-        {
-            foreach (ParticleSystem ps in Systems(withChildren))
-            {
-                if (!ps.emitting)
-                {
-                    ps.playing = false;
-                }
-            }
-        }
-
         // Advances by t (from 0, emitting, when restart) and leaves the system paused, as Unity does.
         public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
         {
@@ -128,10 +111,7 @@ namespace UnityEngine
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
 
             public bool playOnAwake { get { return ps.playOnAwake; } set { ps.playOnAwake = value; } }
-            public bool loop { get { return ps.looping; } set { ps.looping = value; } }
-            public float duration { get { return ps.duration; } set { ps.duration = value; } }
             public float startSize { get { return ps.startSize; } set { ps.startSize = value; } }
-            public float startLifetime { get { return ps.startLifetime; } set { ps.startLifetime = value; } }
         }
 
         public partial struct EmissionModule
