@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
+    public enum SpriteMaskInteraction { None, VisibleInsideMask }
 
     public partial struct SortingLayer
     {
@@ -33,9 +33,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public int sortingLayerID { get; set; }
-        public string sortingLayerName { get { return SortingLayer.IDToName(sortingLayerID); } set { sortingLayerID = SortingLayer.NameToID(value); } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
         public Material sharedMaterial { get { return shared; } set { shared = value; } }
 
@@ -54,8 +51,6 @@ namespace UnityEngine
             }
             set { shared = instance = value; }
         }
-
-        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
     public partial class SpriteRenderer : Renderer
@@ -74,23 +69,6 @@ namespace UnityEngine
         {
             get { return drawSize ?? (current != null ? (Vector2)current.bounds.size : Vector2.zero); }
             set { drawSize = value; }
-        }
-
-        // World bounds of the sprite under this object's position and scale.
-        public override Bounds bounds
-        {
-            get
-            {
-                if (current == null)
-                {
-                    return base.bounds;
-                }
-                Bounds local = current.bounds;
-                Vector3 s = transform.lossyScale;
-                Vector3 c = Vector3.Scale(local.center, s);
-                Vector3 size = Vector3.Scale(local.size, s);
-                return new Bounds(transform.position + transform.rotation * c, new Vector3(Mathf.Abs(size.x), Mathf.Abs(size.y), Mathf.Abs(size.z)));
-            }
         }
     }
 

@@ -3,9 +3,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-    public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
+    public enum FilterMode { Point, Bilinear }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+    public enum RenderTextureFormat { ARGB32 = 0 }
     public enum SpriteMeshType { FullRect, Tight }
 
     public partial class Texture : Object
@@ -37,7 +37,6 @@ namespace UnityEngine
         }
 
         public void SetPixel(int x, int y, Color color) { Pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) { return Pixels[y * width + x]; }
         public void Apply() { }
 
         // The stand-in keeps sizes, not pixels: the bytes are a JPEG frame header (SOI, SOF0 with the sizes, EOI).
@@ -86,8 +85,6 @@ namespace UnityEngine
 
     public partial class RenderTexture : Texture
     {
-        bool created;
-
         internal RenderTexture() { }
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
@@ -95,9 +92,9 @@ namespace UnityEngine
         public int depth { get; set; }
         public bool autoGenerateMips { get; set; } = true;
 
-        public bool Create() { created = true; return true; }
-        public void Release() { created = false; }
-        public bool IsCreated() { return created; }
+        // Nothing is drawn, so there is nothing to make or free.
+        public bool Create() { return true; }
+        public void Release() { }
     }
 
     public partial class Sprite : Object
@@ -106,7 +103,6 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Vector4 border { get; private set; }
