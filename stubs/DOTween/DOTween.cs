@@ -18,7 +18,7 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, OutQuad, OutCubic, OutQuint
+        Linear, InSine, OutSine, OutQuad, OutCubic, OutQuint
     }
 
     public abstract partial class Tween

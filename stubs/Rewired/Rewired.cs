@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace Rewired
 {
-    public enum ControllerType { Keyboard, Mouse, Joystick, Custom }
+    public enum ControllerType { Keyboard, Mouse, Joystick }
 
     public partial class Controller
     {
