@@ -7,15 +7,10 @@ namespace AC
     [System.Serializable]
     public partial class Action : ScriptableObject
     {
-        public int id;
         public bool isDisplayed;
         public bool isEnabled = true;
-        public bool isBreakPoint;
-        public bool isAssetFile;
         public bool isRunning;
         public bool hasRun;
-        public string comment = "";
-        public string outputName = "";
         public int numSockets = 1;
         /** Where flow goes when no ending is set (endings[0] wins when present). */
         public ResultAction endAction = ResultAction.Continue;
@@ -79,7 +74,6 @@ namespace AC
         protected ActionEnd GenerateStopActionEnd() { return new ActionEnd { resultAction = ResultAction.Stop }; }
 
         protected void Log(string message, Object context = null) { ACDebug.Log((parentList != null ? parentList.name + ": " : "") + message, context); }
-        protected void LogWarning(string message, Object context = null) { ACDebug.LogWarning(message, context); }
 
         // ---- parameter helpers ----
 
@@ -113,34 +107,10 @@ namespace AC
             return field;
         }
 
-        protected int AssignInteger(List<ActionParameter> parameters, int parameterID, int field)
-        {
-            ActionParameter p = GetParameterWithID(parameters, parameterID);
-            return p != null && (p.parameterType == ParameterType.Integer || p.parameterType == ParameterType.Boolean) ? p.intValue : field;
-        }
-
-        protected BoolValue AssignBoolean(List<ActionParameter> parameters, int parameterID, BoolValue field)
-        {
-            ActionParameter p = GetParameterWithID(parameters, parameterID);
-            return p != null && p.parameterType == ParameterType.Boolean ? (p.intValue == 1 ? BoolValue.True : BoolValue.False) : field;
-        }
-
-        protected Vector3 AssignVector3(List<ActionParameter> parameters, int parameterID, Vector3 field)
-        {
-            ActionParameter p = GetParameterWithID(parameters, parameterID);
-            return p != null && p.parameterType == ParameterType.Vector3 ? p.vector3Value : field;
-        }
-
         protected int AssignInvItemID(List<ActionParameter> parameters, int parameterID, int field)
         {
             ActionParameter p = GetParameterWithID(parameters, parameterID);
             return p != null && p.parameterType == ParameterType.InventoryItem ? p.intValue : field;
-        }
-
-        protected int AssignVariableID(List<ActionParameter> parameters, int parameterID, int field)
-        {
-            ActionParameter p = GetParameterWithID(parameters, parameterID);
-            return p != null && (p.parameterType == ParameterType.GlobalVariable || p.parameterType == ParameterType.LocalVariable) ? p.intValue : field;
         }
 
         protected GVar AssignVariable(List<ActionParameter> parameters, int parameterID, GVar field)
@@ -151,11 +121,6 @@ namespace AC
             if (p.parameterType == ParameterType.LocalVariable) return LocalVariables.GetVariable(p.intValue);
             if (p.parameterType == ParameterType.ComponentVariable && p.variables != null) return p.variables.GetVariable(p.intValue);
             return field;
-        }
-
-        protected GameObject AssignGameObject(List<ActionParameter> parameters, int parameterID, GameObject field)
-        {
-            return AssignGameObjectStatic(parameters, parameterID, 0, field);
         }
 
         protected GameObject AssignGameObject(List<ActionParameter> parameters, int parameterID, int constantID, GameObject field)
@@ -291,7 +256,6 @@ namespace AC
         public string description = "";
 
         public ActionParameter(int id) { ID = id; label = "Parameter " + id; }
-        public ActionParameter(string label, int id) : this(id) { this.label = label; }
 
         public ActionParameter(ActionParameter source, bool alsoCopyValues)
         {
@@ -319,13 +283,9 @@ namespace AC
         }
 
         public void SetValue(int value) { intValue = value; }
-        public void SetValue(float value) { floatValue = value; }
         public void SetValue(string value) { stringValue = value; }
-        public void SetValue(string value, int lineID) { stringValue = value; stringLineID = lineID; }
-        public void SetValue(Vector3 value) { vector3Value = value; }
         public void SetValue(Object value) { objectValue = value; gameObject = value as GameObject; }
         public void SetValue(GameObject value) { gameObject = value; objectValue = value; }
-        public void SetValue(GameObject value, int constantID) { gameObject = value; intValue = constantID; }
 
         /** Game-added: sets the value that matches the given object's type. */
         public void SetValue(object value)
