@@ -50,7 +50,6 @@ namespace AC
         public event Delegate_NavMesh OnNavMeshHolesChanged;
 
         public void Call_OnStartScene() { OnStartScene?.Invoke(); }
-        public void Call_OnBeforeChangeScene() { OnBeforeChangeScene?.Invoke(); }
         public void Call_OnDeleteSave() { OnDeleteSave?.Invoke(); }
         public void Call_OnSFXVolumeChanged() { OnSFXVolumeChanged?.Invoke(); }
         public void Call_OnFinishLoading() { OnFinishLoading?.Invoke(); }
@@ -70,7 +69,6 @@ namespace AC
         public void Call_OnMenuTurnOff(Menu menu, bool isInstant) { OnMenuTurnOff?.Invoke(menu, isInstant); }
         public void Call_OnMenuForceOff(Menu menu) { OnMenuForceOff?.Invoke(menu); }
         public void Call_OnMenuElementClick(Menu menu, MenuElement element, int slot, int buttonPressed) { OnMenuElementClick?.Invoke(menu, element, slot, buttonPressed); }
-        public void Call_OnMouseOverMenu(Menu menu, MenuElement element, int slot) { OnMouseOverMenu?.Invoke(menu, element, slot); }
         public void Call_OnMenuElementShift(MenuElement element, AC_ShiftInventory shiftType) { OnMenuElementShift?.Invoke(element, shiftType); }
 
         // True if any listener handled the selection (each listener is asked in turn).
@@ -89,8 +87,6 @@ namespace AC
 
         public void Call_OnStartSpeech(Speech speech, Char speakingCharacter, string speechText, int lineID) { OnStartSpeech?.Invoke(speech, speakingCharacter, speechText, lineID); }
         public void Call_OnStopSpeech(Char speakingCharacter) { OnStopSpeech?.Invoke(speakingCharacter); }
-        public void Call_OnPlayerStartControllerMove(Char character) { OnPlayerStartControllerMove?.Invoke(character); }
-        public void Call_OnPlayerStopControllerMove(Char character) { OnPlayerStopControllerMove?.Invoke(character); }
         public void Call_OnCharacterSetPath(Char character, Paths path) { OnCharacterSetPath?.Invoke(character, path); }
         public void Call_OnCharacterEndPath(Char character, Paths path) { OnCharacterEndPath?.Invoke(character, path); }
         public void Call_OnInventorySelect(InvItem invItem) { OnInventorySelect?.Invoke(invItem); }

@@ -10,7 +10,7 @@ namespace AC
     {
         GameState state = GameState.Normal;
         GameState lastNonPausedState = GameState.Normal;
-        bool movementIsOff, cursorIsOff, interactionIsOff, playerIsOff, inScriptedCutscene;
+        bool movementIsOff, cursorIsOff, inScriptedCutscene;
 
         public GameState gameState
         {
@@ -34,8 +34,6 @@ namespace AC
         public void RestoreLastNonPausedState() { gameState = lastNonPausedState; }
 
         public bool IsInCutscene() { return state == GameState.Cutscene; }
-        public bool IsInGameplay() { return state == GameState.Normal; }
-        public bool IsPaused() { return state == GameState.Paused; }
 
         /** Puts the game into the Cutscene state until EndCutscene. */
         public void StartCutscene() { inScriptedCutscene = true; gameState = GameState.Cutscene; }
@@ -54,17 +52,14 @@ namespace AC
         public List<Hotspot> SceneHotspots { get { return new List<Hotspot>(FindObjectsOfType<Hotspot>()); } }
         public bool MovementIsOff { get { return movementIsOff; } }
         public bool CursorIsOff { get { return cursorIsOff; } }
-        public bool InteractionIsOff { get { return interactionIsOff; } }
 
         public void SetMovementSystem(bool state) { movementIsOff = !state; }
         public void SetCursorSystem(bool state) { cursorIsOff = !state; }
-        public void SetInteractionSystem(bool state) { interactionIsOff = !state; }
-        public void SetPlayerSystem(bool state) { playerIsOff = !state; }
         public bool GetMovementSystem() { return !movementIsOff; }
         public bool GetCursorSystem() { return !cursorIsOff; }
-        public bool GetInteractionSystem() { return !interactionIsOff; }
-        public bool GetPlayerSystem() { return !playerIsOff; }
-        public bool CanInteract() { return state == GameState.Normal && !interactionIsOff; }
+        // Nothing in the game turns the player or interaction systems off.
+        public bool GetPlayerSystem() { return true; }
+        public bool CanInteract() { return state == GameState.Normal; }
     }
 
     /** The player's options (language, volumes) and the static language calls. */
@@ -99,11 +94,7 @@ namespace AC
             if (KickStarter.eventManager != null) KickStarter.eventManager.Call_OnChangeLanguage(language);
         }
 
-        public static void SetVoiceLanguage(int language) { optionsData.voiceLanguage = language; }
-
         public static int GetActiveProfileID() { return activeProfileID; }
-
-        public static void SavePrefs() { }
 
         public static float GetMusicVolume() { return optionsData.musicVolume; }
         public static float GetSFXVolume() { return optionsData.sfxVolume; }
@@ -119,16 +110,12 @@ namespace AC
     public partial class OptionsData
     {
         public int language;
-        public int voiceLanguage;
         public bool showSubtitles = true;
         public float sfxVolume = 0.9f;
         public float musicVolume = 0.6f;
         public float speechVolume = 1f;
         public float masterVolume = 1f;
         public int lastSaveID = -1;
-        public string linkedVariables = "";
-        public int ID;
-        public string label = "";
     }
 
     /** Translations: each line ID's text per language (language 0 is the original). */
@@ -160,8 +147,6 @@ namespace AC
             return originalText;
         }
 
-        public string GetTranslation(string originalText, int lineID, int language, AC_TextType textType) { return GetTranslation(originalText, lineID, language); }
-
         public void SetSpeechAudioClip(int lineID, string speakerName, AudioClip clip) { speechClips[lineID + "/" + speakerName] = clip; }
 
         public AudioClip GetSpeechAudioClip(int lineID, string speakerName)
@@ -170,28 +155,16 @@ namespace AC
         }
     }
 
-    /** Scene changes through SceneManager. */
+    /** Scene changes: the game loads its scenes through SceneManager, so AC never has a load of its own under way; each loaded scene starts AC's scene. */
     public partial class SceneChanger : MonoBehaviour
     {
-        string loading;
-
-        public bool IsLoading() { return loading != null && SceneManager.GetActiveScene().name != loading; }
-
-        public void ChangeScene(string sceneName, bool saveRoomData = true, bool forceReload = false)
-        {
-            if (!forceReload && SceneManager.GetActiveScene().name == sceneName) return;
-            if (KickStarter.eventManager != null) KickStarter.eventManager.Call_OnBeforeChangeScene();
-            loading = sceneName;
-            SceneManager.LoadScene(sceneName);
-        }
-
+        public bool IsLoading() { return false; }
 
         void OnEnable() { SceneManager.sceneLoaded += OnLoaded; }
         void OnDisable() { SceneManager.sceneLoaded -= OnLoaded; }
 
         void OnLoaded(Scene scene, LoadSceneMode mode)
         {
-            loading = null;
             if (KickStarter.eventManager != null) KickStarter.eventManager.Call_OnStartScene();
         }
     }
@@ -202,7 +175,6 @@ namespace AC
         public NavigationMesh navMesh;
         public Sound defaultSound;
         public Cutscene cutsceneOnStart;
-        public Cutscene cutsceneOnLoad;
         /** Game-added: the scene is a menu scene (no gameplay). */
         public bool isMenuScene;
         public bool SceneStarted { get; private set; }
@@ -250,8 +222,6 @@ namespace AC
 
         public bool InputGetButtonDown(string name, bool showError = false) { return InputGetButtonDownDelegate != null ? InputGetButtonDownDelegate(name) : false; }
 
-        public bool InputGetButtonUp(string name) { return InputGetButtonUpDelegate != null ? InputGetButtonUpDelegate(name) : false; }
-
         public float InputGetAxis(string name) { return InputGetAxisDelegate != null ? InputGetAxisDelegate(name) : 0f; }
 
         public bool InputAnyKey() { return InputGetAnyKeyDelegate != null ? InputGetAnyKeyDelegate() : Input.anyKey; }
@@ -290,7 +260,5 @@ namespace AC
         public static Sprite RetrieveSprites(string name) { return string.IsNullOrEmpty(name) ? null : Resources.Load(name, typeof(Sprite)) as Sprite; }
         /** Game-added: a texture by its asset name (null when absent). */
         public static Texture2D RetrieveTextures(string name) { return string.IsNullOrEmpty(name) ? null : Resources.Load(name, typeof(Texture2D)) as Texture2D; }
-        public static string GetAssetInstanceID(Object asset) { return asset != null ? asset.name : ""; }
-        public static T RetrieveAsset<T>(T originalFile, string _name) where T : Object { return originalFile != null && originalFile.name == _name ? originalFile : Resources.Load(_name, typeof(T)) as T; }
     }
 }
