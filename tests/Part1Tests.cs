@@ -896,7 +896,7 @@ public class Part1Tests : EngineTest
 		var field = ScriptableObject.CreateInstance<MenuLabel> ();
 		field.title = "Answer1";
 		MakeMenu ("QuizForm", field).TurnOn (false);
-		var objective = new ObjectiveInstance { Objective = new Objective { ID = 1, Title = "Quiz1" }, CurrentState = new ObjectiveState { Label = "Correct" } };
+		var objective = new ObjectiveInstance { Objective = new Objective { Title = "Quiz1" }, CurrentState = new ObjectiveState { Label = "Correct" } };
 		KickStarter.runtimeObjectives.objectives.Add (objective);
 		var background = new GameObject ("Background").AddComponent<Image> ();
 		background.color = new Color (0.2f, 0.3f, 0.4f, 1f);

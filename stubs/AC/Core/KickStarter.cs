@@ -115,7 +115,6 @@ namespace AC
         public static StateHandler stateHandler { get { return OnEngine<StateHandler>(); } }
         public static RuntimeVariables runtimeVariables { get { return OnEngine<RuntimeVariables>(); } }
         public static RuntimeLanguages runtimeLanguages { get { return OnEngine<RuntimeLanguages>(); } }
-        public static Options options { get { return OnEngine<Options>(); } }
         public static PlayerInput playerInput { get { return OnEngine<PlayerInput>(); } }
         public static PlayerMenus playerMenus { get { return OnEngine<PlayerMenus>(); } }
         public static ActionListManager actionListManager { get { return OnEngine<ActionListManager>(); } }
@@ -129,14 +128,12 @@ namespace AC
         public static Dialog dialog { get { return OnEngine<Dialog>(); } }
         public static PlayerCursor playerCursor { get { return OnEngine<PlayerCursor>(); } }
         public static PlayerInteraction playerInteraction { get { return OnEngine<PlayerInteraction>(); } }
-        public static NavigationManager navigationManager { get { return OnEngine<NavigationManager>(); } }
 
         // Scene objects: found in the scene each time (the scene may change).
         public static SceneSettings sceneSettings { get { return FindObjectOfType<SceneSettings>(); } }
         public static LocalVariables localVariables { get { return FindObjectOfType<LocalVariables>(); } }
         public static Player player { get { return FindObjectOfType<Player>(); } }
         public static MainCamera mainCamera { get { return FindObjectOfType<MainCamera>(); } }
-        public static Camera CameraMain { get { return Camera.main; } }
     }
 
     /** AC's game settings asset (the fields the game reads or sets). */
@@ -155,8 +152,6 @@ namespace AC
         public string customSaveFormat = "MMMM dd, yyyy";
         public string saveFileName = "Save";
         public int maxSaves = 5;
-        public bool orderSavesByUpdateTime;
-        public bool useProfiles;
         public float defaultMasterVolume = 1f;
         public float defaultMusicVolume = 0.6f;
         public float defaultSfxVolume = 0.9f;
@@ -168,34 +163,29 @@ namespace AC
     [System.Serializable]
     public partial class PlayerPrefab
     {
-        public int ID;
         public Player playerOb;
-        public bool isDefault;
     }
 
     /** AC's actions asset (unused by the game beyond its presence). */
     public partial class ActionsManager : ScriptableObject { }
 
-    /** The objectives the player has been given, with their current states (looked up by title or ID). */
+    /** The objectives the player has been given, with their current states (looked up by title). */
     public partial class RuntimeObjectives : MonoBehaviour
     {
         public System.Collections.Generic.List<ObjectiveInstance> objectives = new System.Collections.Generic.List<ObjectiveInstance>();
 
         public ObjectiveInstance GetObjective(string title) { return objectives.Find(o => o.Objective != null && o.Objective.Title == title); }
-        public ObjectiveInstance GetObjective(int id) { return objectives.Find(o => o.Objective != null && o.Objective.ID == id); }
     }
 
     [System.Serializable]
     public partial class Objective
     {
-        public int ID;
         public string Title = "";
     }
 
     [System.Serializable]
     public partial class ObjectiveState
     {
-        public int ID;
         public string Label = "";
     }
 
