@@ -57,15 +57,6 @@ namespace AC
 
         /** Game-added: a save file known by its screenshot's file name. */
         public SaveFile(int saveID, int profileID, string label, string fileName, bool isAutoSave, string screenshotFilename, int updatedTime = 0) : this(saveID, profileID, label, fileName, isAutoSave, (Texture2D)null, screenshotFilename, updatedTime) { }
-
-        public SaveFile(SaveFile other) : this(other.saveID, other.profileID, other.label, other.fileName, other.isAutoSave, other.screenShot, other.screenshotFilename, other.updatedTime)
-        {
-            incompatibleVersion = other.incompatibleVersion;
-            dateTime = other.dateTime;
-            inGameDay = other.inGameDay;
-        }
-
-        public string GetSafeLabel() { return (label ?? "").Replace(":", " "); }
     }
 
     /** The text that one save holds. */
@@ -112,8 +103,6 @@ namespace AC
         public bool IsGatheringSaveFiles { get; private set; }
         public static bool HasLoadedSaveFiles { get; private set; }
         public static bool HasLoadedVariables { get; private set; }
-        SaveFile pendingSave;
-        string pendingData;
 
         static SaveSystem() { Engine.Resetting += () => { saveFileHandler = null; HasLoadedSaveFiles = false; HasLoadedVariables = false; }; }
 
@@ -194,8 +183,6 @@ namespace AC
             while (s.foundSaveFiles.Exists(f => f.saveID == id)) id++;
             s.DoSave(id, -1, overwriteLabel, newLabel, screenshot);
         }
-
-        public static void SaveAutoSave() { SaveGame(0); }
 
         void DoSave(int saveID, int profileID, bool overwriteLabel, string newLabel, Texture2D screenshot)
         {
@@ -325,7 +312,6 @@ namespace AC
     public partial class ConstantID : MonoBehaviour
     {
         public int constantID;
-        public bool retainInPrefab;
 
         public static T GetComponent<T>(int constantID) where T : Component
         {
@@ -355,7 +341,6 @@ namespace AC
         readonly List<ConstantID> registered = new List<ConstantID>();
 
         public void Register(ConstantID constantID) { if (constantID != null && !registered.Contains(constantID)) registered.Add(constantID); }
-        public void Unregister(ConstantID constantID) { registered.Remove(constantID); }
     }
 
     /** A component whose state goes into saves (SaveData) and comes back on load (LoadData). */
