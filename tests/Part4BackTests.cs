@@ -1738,9 +1738,11 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (new[] { new Vector2 (1f, 2f) }, pane.Glass.HitPositions);
 		Assert.Equal (new Vector3 (1f, 2f, 10f), pane.Glass.transform.GetChild (0).position);
 		Assert.Equal (new Vector3 (1f, 2f, 0f), pane.Hit.HitParticles.transform.position);
-		Assert.True (KickStarter.mainCamera.IsShaking ());
 		Assert.False (KickStarter.actionListManager.IsListRunning (pane.HitList));
-		Engine.Frames (15);
+		// The camera shakes off its place.
+		Engine.Frame ();
+		Assert.NotEqual (Vector3.zero, KickStarter.mainCamera.transform.position);
+		Engine.Frames (14);
 		Assert.Equal (0.5f, pane.Glass.BorderMask.color.a, 3);
 		Assert.False (KickStarter.actionListManager.IsListRunning (pane.BreakList));
 

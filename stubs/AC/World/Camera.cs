@@ -43,7 +43,6 @@ namespace AC
         public float[] constrainHorizontal = new float[2];
         public float[] constrainVertical = new float[2];
         public Vector2 afterOffset;
-        public Vector2 freedom;
         public float dampSpeed;
         public bool doSnapping;
         public float unitSnap = 0.1f;
@@ -111,10 +110,6 @@ namespace AC
         Vector3 shakeOffset;
 
         public Camera Camera { get { return GetComponent<Camera>(); } }
-
-        public void SetGameCamera(_Camera camera) { attachedCamera = camera; }
-
-        public bool IsShaking() { return shakeTime > 0f; }
 
         // Shakes for the duration, the offset shrinking from the intensity to nothing.
         public void Shake(float intensity, float duration)
