@@ -158,11 +158,6 @@ namespace AC
         {
             if (item != null) RunInventoryInteraction(item.id);
         }
-
-        public Vector3 GetIconPosition()
-        {
-            return customControllerIconPos != null ? customControllerIconPos.position : transform.position;
-        }
     }
 
     // Lights up a hotspot: on or off, with where its label goes.
@@ -173,12 +168,8 @@ namespace AC
         public Transform TextPositionTransform;
         bool isOn;
 
-        public bool IsOn() { return isOn; }
         public void HighlightOn() { isOn = true; }
         public void HighlightOff() { isOn = false; }
-        public void HighlightOnInstant() { isOn = true; }
-        public void HighlightOffInstant() { isOn = false; }
-        public float GetHighlightIntensity() { return isOn ? 1f : 0f; }
     }
 
     // The player's use of hotspots: the active (selected) one, walking to it first when its button says so, then running the interaction.
@@ -338,11 +329,6 @@ namespace AC
             Collider2D area = GetComponent<Collider2D>();
             if (area == null) return new Hotspot[0];
             return FindObjectsOfType<Hotspot>().Where(h => h.IsOn() && area.OverlapPoint(h.transform.position)).ToArray();
-        }
-
-        public bool IsDetected(Hotspot hotspot)
-        {
-            return GetAllDetectedHotspots().Contains(hotspot);
         }
     }
 }
