@@ -818,7 +818,7 @@ public class Part0ActionsTests : EngineTest
 		Assert.False (list.AreActionsRunning ());
 		Assert.False (hotspot.IsOn ());
 		Assert.Equal (9, KickStarter.runtimeInventory.SelectedItem.id);
-		Assert.Equal (SelectItemMode.Use, KickStarter.runtimeInventory.SelectItemMode);
+		Assert.Equal ("Use Seed on", KickStarter.runtimeInventory.GetHotspotPrefixLabel (null, "Seed", 0, true));
 		Assert.False (label.IsOn ());
 		Assert.False (KickStarter.runtimeInventory.IsCarryingItem (9));
 	}

@@ -71,7 +71,6 @@ namespace AC
         SelectItemMode selectItemMode = SelectItemMode.Use;
 
         public InvItem SelectedItem { get { return selectedItem; } }
-        public SelectItemMode SelectItemMode { get { return selectItemMode; } }
 
         public bool HasControllerSelectedInventory
         {
@@ -93,12 +92,6 @@ namespace AC
         public InvItem GetItem(int id) { return localItems.FirstOrDefault(i => i.id == id); }
 
         public bool IsCarryingItem(int id) { return GetItem(id) != null; }
-
-        public int GetCount(int id)
-        {
-            InvItem item = GetItem(id);
-            return item != null ? item.count : 0;
-        }
 
         // Adds the item of the inventory manager (an unknown ID adds nothing).
         public void Add(int id, int amount = 1, bool selectAfter = false, int playerID = -1, bool addToFront = false)
@@ -148,11 +141,6 @@ namespace AC
             {
                 KickStarter.eventManager.Call_OnInventoryRemove(item, removed);
             }
-        }
-
-        public void Remove(InvItem item)
-        {
-            if (item != null) Remove(item.id, item.count);
         }
 
         public void RemoveAll()
