@@ -51,7 +51,7 @@ namespace AC
             typeof(EventManager), typeof(StateHandler), typeof(RuntimeVariables), typeof(RuntimeLanguages), typeof(Options),
             typeof(PlayerInput), typeof(PlayerMenus), typeof(ActionListManager), typeof(ActionListAssetManager), typeof(SaveSystem),
             typeof(SceneChanger), typeof(ConstantIDManager), typeof(RuntimeObjectives), typeof(PlayerMovement),
-            typeof(RuntimeInventory), typeof(Dialog), typeof(PlayerCursor), typeof(PlayerInteraction), typeof(NavigationManager),
+            typeof(RuntimeInventory), typeof(Dialog), typeof(PlayerCursor), typeof(PlayerInteraction),
         };
 
         void Awake()

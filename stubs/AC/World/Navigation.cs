@@ -1,4 +1,4 @@
-// Stand-in for Adventure Creator's navigation: NavigationMesh (a walkable polygon with holes), NavigationManager, Paths, Marker and AC_Trigger (AC stand-in; see README).
+// Stand-in for Adventure Creator's navigation: NavigationMesh (a walkable polygon with holes), Paths, Marker and AC_Trigger (AC stand-in; see README).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -25,8 +25,6 @@ namespace AC
 
         void OnEnable() { if (active == null) active = this; }
         void OnDisable() { if (active == this) active = null; }
-
-        public void TurnOn() { active = this; }
 
         PolygonCollider2D Area { get { return GetComponent<PolygonCollider2D>(); } }
 
@@ -211,31 +209,14 @@ namespace AC
         }
     }
 
-    // Finds paths on the active navigation mesh.
-    public partial class NavigationManager : MonoBehaviour
-    {
-        public Vector3[] GetPointsArray(Vector3 start, Vector3 end)
-        {
-            NavigationMesh mesh = NavigationMesh.active != null ? NavigationMesh.active : FindObjectOfType<NavigationMesh>();
-            return mesh != null ? mesh.GetPointsArray(start, end) : new[] { end };
-        }
-    }
-
     // A set of points a character moves along.
     public partial class Paths : MonoBehaviour
     {
         public List<Vector3> nodes = new List<Vector3>();
-        public float nodePause;
-
-        public Vector3 GetNode(int i) { return nodes[i]; }
     }
 
-    // A position (and facing) in the scene.
-    public partial class Marker : MonoBehaviour
-    {
-        public Vector3 Position { get { return transform.position; } }
-        public Quaternion Rotation { get { return transform.rotation; } }
-    }
+    // A place in the scene: its transform.
+    public partial class Marker : MonoBehaviour { }
 
     // Raises OnRunTrigger when a detected object's position enters (triggerType 0), stays in (1) or leaves (2) its Collider2D.
     public partial class AC_Trigger : MonoBehaviour
