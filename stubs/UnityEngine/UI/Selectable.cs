@@ -1,4 +1,4 @@
-// Stand-in for Unity's UI Selectable, Navigation, ColorBlock, SpriteState, Button, Toggle and ToggleGroup (engine stand-in; see README).
+// Stand-in for Unity's UI Selectable, Navigation, ColorBlock, SpriteState, Button and Toggle (engine stand-in; see README).
 using System;
 using System.Collections;
 using System.Collections.Generic;
