@@ -87,9 +87,8 @@ public abstract class EngineTest : IDisposable
 	// A CallAL that runs a scene list of one counting step, with an integer parameter 0.
 	protected static CallAL MakeCall (string name, out Count step)
 	{
-		var list = new GameObject (name + "List").AddComponent<Cutscene> ();
 		step = ScriptableObject.CreateInstance<Count> ();
-		list.actions.Add (step);
+		var list = MakeList (name + "List", step);
 		list.useParameters = true;
 		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.Integer });
 		var call = new GameObject (name).AddComponent<CallAL> ();
