@@ -994,7 +994,8 @@ public class Part1Tests : EngineTest
 		menu.TurnOn (false);
 		var drawer = element.uiButton.gameObject;
 		drawer.SetActive (false);
-		UnityEngine.Object.DestroyImmediate (element.uiButton);
+		UnityEngine.Object.Destroy (element.uiButton);
+		Engine.Frame ();
 		drawer.AddComponent<CustomButton> ();
 		var hotspot = drawer.AddComponent<Hotspot> ();
 		hotspot.useButtons.Add (new AC.Button { interaction = use });

@@ -58,7 +58,8 @@ public class Part3Tests : EngineTest
 		Assert.Same (f, own.font);
 		Assert.NotSame (f, label.font);
 
-		UnityEngine.Object.DestroyImmediate (own);
+		UnityEngine.Object.Destroy (own);
+		Engine.Frame ();
 		var other = button.AddComponent<Text> ();
 		font.CurrentFont = f;
 		Assert.Same (f, other.font);
