@@ -1034,7 +1034,7 @@ public class Part4BackTests : EngineTest
 		Assert.True (vibration.isOn);
 		Assert.True (GlobalVariables.GetBooleanValue (5));
 		Assert.Equal (5, Assert.Single (uploaded).id);
-		Assert.Equal (new[] { 0.8f, 0.7f, 0.6f, 0.5f }, sliders.Select (s => s.GetValue ()));
+		Assert.Equal (new[] { 0.8f, 0.7f, 0.6f, 0.5f }, sliders.Select (s => s.amount));
 		Assert.Equal (new[] { 0.8f, 0.7f, 0.6f, 0.5f }, new[] { Options.GetMasterVolume (), Options.GetSpeechVolume (), Options.GetMusicVolume (), Options.GetSFXVolume () });
 	}
 

@@ -1067,7 +1067,6 @@ public class Part5Tests : EngineTest
 		Assert.Equal ("Old save", variables.GetVariable ("SaveName").TextValue);
 		Assert.Equal (2, variables.GetVariable ("SaveDay").IntegerValue);
 		Assert.NotEqual ("", variables.GetVariable ("SaveDateTime").TextValue);
-		Assert.Equal (0, list.GetSelected ());
 		Assert.Same (shot, panel.SaveGameScreenshot.Image.texture);
 		Assert.Equal (new Vector2 (100f, 50f), panel.SaveGameScreenshot.Border.GetComponent<RectTransform> ().sizeDelta);
 		Assert.Contains (logs, l => l.Contains ("texts changed"));
@@ -1076,8 +1075,6 @@ public class Part5Tests : EngineTest
 		Assert.Equal (-1, variables.GetVariable ("SelectedSaveSlot").IntegerValue);
 		Assert.Equal ("", variables.GetVariable ("SaveName").TextValue);
 		Assert.Null (panel.SaveGameScreenshot.Image.texture);
-		panel.DeselectSaves ();
-		Assert.Equal (-1, list.GetSelected ());
 	}
 
 	[Fact]

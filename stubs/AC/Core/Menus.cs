@@ -53,9 +53,8 @@ namespace AC
         /** Game-added: portrait tint is ignored (while set through IgnorePortraitTint). */
         public static bool IgnorePortraitTint;
         public static bool ShouldIgnorePortraitTint() { return IgnorePortraitTint; }
-        static bool sceneHighlightsHidden;
 
-        static PlayerMenus() { Engine.Resetting += () => { overrideExitArrow = false; IgnorePortraitTint = false; sceneHighlightsHidden = false; }; }
+        static PlayerMenus() { Engine.Resetting += () => { overrideExitArrow = false; IgnorePortraitTint = false; }; }
 
         public EventSystem EventSystem { get { return EventSystem.current; } }
 
@@ -85,8 +84,6 @@ namespace AC
 
         public static Menu GetMenuWithName(string menuName) { return GetMenus().Find(m => m.title == menuName); }
 
-        public static Menu GetMenuWithID(int id) { return GetMenus().Find(m => m.id == id); }
-
         public static MenuElement GetElementWithName(string menuName, string elementName)
         {
             Menu m = GetMenuWithName(menuName);
@@ -103,12 +100,10 @@ namespace AC
         }
 
         /** Game-added: the scene's hotspot highlights are hidden by an open menu that hides them. */
-        public static bool AreSceneHighlightsHidden() { return sceneHighlightsHidden || GetMenus().Exists(m => m.hidesRoomHotspotHighlights && m.IsEnabled()); }
-        public static void SetSceneHighlightsHidden(bool hidden) { sceneHighlightsHidden = hidden; }
+        public static bool AreSceneHighlightsHidden() { return GetMenus().Exists(m => m.hidesRoomHotspotHighlights && m.IsEnabled()); }
 
         public bool ArePauseMenusOn() { return Menus.Exists(m => m.pauseWhenEnabled && m.IsEnabled()); }
 
-        public bool IsEventSystemSelectingObject() { return EventSystem.current != null && EventSystem.current.currentSelectedGameObject != null; }
         public bool IsEventSystemSelectingObject(GameObject g) { return EventSystem.current != null && g != null && EventSystem.current.currentSelectedGameObject == g; }
 
         public void SelectUIElement(GameObject g) { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(g); }
@@ -171,13 +166,10 @@ namespace AC
     public partial class Menu : ScriptableObject
     {
         public string title = "";
-        public int id;
-        public MenuSource menuSource = MenuSource.UnityUiPrefab;
         public AppearType appearType = AppearType.Manual;
         public bool pauseWhenEnabled;
         public bool isLocked;
         public float fadeSpeed;
-        public UITransition uiTransitionType = UITransition.None;
         public bool ignoreMouseClicks;
         public bool hidesRoomHotspotHighlights;
         public int navigationOrder;
@@ -217,7 +209,6 @@ namespace AC
         }
 
         public MenuElement GetElementWithName(string elementName) { return elements.Find(e => e.title == elementName); }
-        public MenuElement GetElementWithID(int elementID) { return elements.Find(e => e.ID == elementID); }
 
         /** Turns the menu on (fading over fadeSpeed seconds when asked); false if it is locked or already on. */
         public bool TurnOn(bool doFade, float fadeTime) { if (fadeTime > 0f) fadeSpeed = fadeTime; return TurnOn(doFade && fadeTime > 0f); }
@@ -288,14 +279,11 @@ namespace AC
         public bool IsEnabled() { return isOn; }
         public bool IsVisible() { return isOn && visibility > 0f; }
         public bool IsFading() { return fadeDirection != 0; }
-        public bool IsFadingIn() { return fadeDirection > 0; }
         public bool IsFadingOut() { return fadeDirection < 0; }
-        public bool IsBlocking() { return pauseWhenEnabled; }
 
         /** The speech a subtitles menu shows (null: none). */
         public Speech speech;
         public void SetSpeech(Speech _speech) { speech = _speech; }
-        public float GetFadeProgress() { return visibility; }
 
         /** The object the event system should select: the last one selected, else the first selectable element's. */
         public GameObject GetObjectToSelect()
@@ -327,8 +315,6 @@ namespace AC
         {
             return isInverted ? new Vector2(screenPos.x, Screen.height - screenPos.y) : screenPos;
         }
-
-        public static Vector2 ConvertUIPosToScreenPos(Vector2 uiPos) { return new Vector2(uiPos.x, Screen.height - uiPos.y); }
     }
 
     /** An element of a menu, linked to a UI object on the menu's canvas. */
@@ -339,12 +325,9 @@ namespace AC
         public int lineID = -1;
         public bool isVisible = true;
         public bool isClickable;
-        public bool isEditing;
         public int numSlots = 1;
         public int linkedUiID;
         public UISelectableHideStyle uiSelectableHideStyle = UISelectableHideStyle.DisableObject;
-        public AudioClip clickSound;
-        public AudioClip hoverSound;
         public bool changeCursor;
         public int cursorID;
         public float fadeTime;
@@ -355,8 +338,6 @@ namespace AC
         [System.NonSerialized] public Menu parentMenu;
         protected int lastSelectedSlot = -1;
         protected bool isFading;
-        protected bool waitForTransitionFinish;
-        readonly Dictionary<int, Selectable> savedNavigation = new Dictionary<int, Selectable>();
         float fadeLeft, fadeLength;
         int fadeTarget;
 
@@ -458,7 +439,6 @@ namespace AC
         public virtual Selectable GetSelectable(int slotIndex = 0) { return null; }
         public virtual bool IsSelectable(int slotIndex) { return isClickable; }
         public virtual RectTransform GetRectTransform(int slot = 0) { Selectable s = GetSelectable(slot); return s != null ? s.GetComponent<RectTransform>() : null; }
-        public virtual bool IsSelectedByEventSystem(int slotIndex) { Selectable s = GetSelectable(slotIndex); return s != null && EventSystem.current != null && EventSystem.current.currentSelectedGameObject == s.gameObject; }
         public virtual void RecalculateSize(MenuSource source) { }
         public virtual int GetNumSlots() { return numSlots; }
 
@@ -547,18 +527,13 @@ namespace AC
             }
         }
 
-        public bool IsFading() { return isFading; }
-
         public virtual void HandleTransition() { }
 
         /** Game-added: sets several elements' visibility at once. */
         public static void BulkSetVisibility(List<MenuElement> elements, bool visible) { foreach (MenuElement e in elements) if (e != null) e.IsVisible = visible; }
 
-        /** Game-added: the selectable this slot's navigation was saved to, if any. */
-        public Selectable GetSavedNavigationSelectable(int slot) { return savedNavigation.TryGetValue(slot, out Selectable s) ? s : null; }
-        public int? GetSavedNavigation(int slot) { return savedNavigation.ContainsKey(slot) ? (int?)slot : null; }
-        public void SaveNavigation(int slot, Selectable target) { savedNavigation[slot] = target; }
-        public void ClearSavedNavigation() { savedNavigation.Clear(); }
+        /** Game-added: the slot's navigation saved in AC's editor, which isn't here: no slot has one. */
+        public int? GetSavedNavigation(int slot) { return null; }
 
         /** Game-added: tints the element's graphic. */
         public virtual void SetColor(Color color)
@@ -567,8 +542,6 @@ namespace AC
             Graphic g = s != null ? s.targetGraphic : null;
             if (g != null) g.color = color;
         }
-
-        public void UpdateLabel(string label) { }
 
         /** The size set for the element (AC-drawn menus only; kept). */
         public Vector2 slotSize;
@@ -584,7 +557,6 @@ namespace AC
         public int hotspotLabelID = -1;
         public AC_ButtonClickType buttonClickType = AC_ButtonClickType.RunActionList;
         public ActionListAsset actionList;
-        public string inputAxis = "";
         public bool doFade;
         public string switchMenuTitle = "";
         public int shiftAmount = 1;
@@ -642,8 +614,6 @@ namespace AC
             }
         }
 
-        public void SetLabel(string newLabel, int newLineID = -1) { label = newLabel; lineID = newLineID; PreDisplay(0, Options.GetLanguage(), false); }
-
         /** Game-added: a button tints its text. */
         public override void SetColor(Color color) { TextColor = color; }
 
@@ -661,7 +631,6 @@ namespace AC
         public string label = "";
         public AC_LabelType labelType = AC_LabelType.Normal;
         public int variableID;
-        public TextEffects textEffects;
         /** Values put into the label's {0}, {1}... */
         public string[] labelVariables;
         public TextAnchor defaultAlignment = TextAnchor.UpperLeft;
@@ -701,9 +670,6 @@ namespace AC
             }
             return text;
         }
-
-        public void OverrideLabel(string newLabel, int _lineID = -1) { label = newLabel; lineID = _lineID; PreDisplay(0, Options.GetLanguage(), false); }
-        public void SetLabel(string newLabel, int _lineID = -1) { OverrideLabel(newLabel, _lineID); }
     }
 
     /** A toggle element: on/off state on a UI Toggle. */
@@ -711,7 +677,6 @@ namespace AC
     {
         public Toggle uiToggle;
         public bool isOn;
-        public string label = "";
         public AC_ToggleType toggleType = AC_ToggleType.CustomScript;
         public int varID;
         public ActionListAsset actionListOnClick;
@@ -754,7 +719,6 @@ namespace AC
         public float amount = 1f;
         public float minValue;
         public float maxValue = 1f;
-        public string label = "";
         public AC_SliderType sliderType = AC_SliderType.CustomScript;
         public int varID;
         public ActionListAsset actionListOnChange;
@@ -771,8 +735,6 @@ namespace AC
         }
 
         public override Selectable GetSelectable(int slotIndex = 0) { return uiSlider; }
-
-        public float GetValue() { return amount; }
 
         /** Sets the amount and passes it on (volume, variable), raising the click event. */
         public void SetValue(float newValue)
@@ -812,9 +774,6 @@ namespace AC
     {
         public InputField uiInput;
         public string label = "";
-        public AC_InputType inputType = AC_InputType.AlphaNumeric;
-        public int characterLimit = 10;
-        public string linkedButton = "";
 
         public override void LoadUnityUI(Menu _menu, Canvas canvas)
         {
@@ -824,8 +783,6 @@ namespace AC
 
         public override Selectable GetSelectable(int slotIndex = 0) { return uiInput; }
 
-        public string GetContents() { return uiInput != null ? uiInput.text : label; }
-
         public void SetLabel(string text) { label = text; if (uiInput != null) uiInput.text = text; }
     }
 
@@ -833,9 +790,6 @@ namespace AC
     public partial class MenuGraphic : MenuElement
     {
         public Image uiImage;
-        public AC_GraphicType graphicType = AC_GraphicType.Normal;
-        public Texture2D texture;
-        public Sprite sprite;
         public CursorIconBase graphic;
 
         public override void Declare() { base.Declare(); isClickable = false; }
@@ -848,9 +802,6 @@ namespace AC
 
         protected override IEnumerable<GameObject> UIObjects() { if (uiImage != null) yield return uiImage.gameObject; }
 
-        public void SetNormalGraphicTexture(Texture2D newTexture) { texture = newTexture; }
-        public void SetSprite(Sprite newSprite) { sprite = newSprite; if (uiImage != null) uiImage.sprite = newSprite; }
-
         public override void SetColor(Color color) { if (uiImage != null) uiImage.color = color; }
     }
 
@@ -858,7 +809,6 @@ namespace AC
     public partial class MenuCycle : MenuElement
     {
         public UnityEngine.UI.Button uiButton;
-        public string label = "";
         public string[] optionsArray = new string[0];
         public int selected;
         public AC_CycleType cycleType = AC_CycleType.CustomScript;
@@ -881,9 +831,6 @@ namespace AC
             if (cycleType == AC_CycleType.Variable) GlobalVariables.SetIntegerValue(varID, selected);
             base.ProcessClick(_menu, _slot, _mouseState);
         }
-
-        public int GetCurrentOption() { return selected; }
-        public void SetCurrentOption(int index) { selected = index; }
     }
 
     /** One UI slot of a multi-slot element (inventory box, saves list, slot collection). */
@@ -894,10 +841,7 @@ namespace AC
         public int uiButtonID;
         public Text uiText;
         public Image uiImage;
-        public RawImage uiRawImage;
         public Sprite sprite;
-        public Sprite hoverSprite;
-        Color originalColour = Color.white;
 
         public void LinkUIElements(Canvas canvas, LinkUIGraphic linkUIGraphic, Texture2D emptySlotTexture = null)
         {
@@ -912,7 +856,6 @@ namespace AC
             {
                 if (uiText == null) uiText = uiButton.GetComponentInChildren<Text>();
                 if (uiImage == null) uiImage = uiButton.GetComponentInChildren<Image>();
-                if (uiImage != null) originalColour = uiImage.color;
             }
         }
 
@@ -920,9 +863,6 @@ namespace AC
         public RectTransform GetRectTransform() { return uiButton != null ? uiButton.GetComponent<RectTransform>() : null; }
         public void SetText(string text) { if (uiText != null) uiText.text = text; }
         public void SetImage(Sprite s) { sprite = s; if (uiImage != null) uiImage.sprite = s; }
-        public void SetImageAsSprite(Sprite s) { SetImage(s); }
-        public void RestoreColour() { if (uiImage != null) uiImage.color = originalColour; }
-        public void SetColour(Color c) { if (uiImage != null) uiImage.color = c; }
         public void SetInteractable(bool state) { if (uiButton != null) uiButton.interactable = state; }
         public void ShowUIElement(UIHideStyle hideStyle) { ShowUIElement(UISelectableHideStyle.DisableObject); }
         public void HideUIElement(UIHideStyle hideStyle)
@@ -1001,7 +941,6 @@ namespace AC
         }
 
         public InvItem GetItem(int _slot) { int i = _slot + offset; return i >= 0 && i < items.Count ? items[i] : null; }
-        public int GetItemSlot(int itemID) { return items.FindIndex(x => x != null && x.id == itemID) - offset; }
         public bool CanBeShifted(AC_ShiftInventory shiftType) { return shiftType == AC_ShiftInventory.ShiftPrevious ? offset > 0 : offset + maxSlots < items.Count; }
 
         public void Shift(AC_ShiftInventory shiftType, int amount)
@@ -1019,11 +958,7 @@ namespace AC
     public partial class MenuSavesList : MenuElement
     {
         public UISlot[] uiSlots = new UISlot[0];
-        public AC_SaveListType saveListType = AC_SaveListType.Load;
         public int maxSlots = 5;
-        public bool fixedOption;
-        public int optionToShow;
-        public ActionListAsset actionListOnSave;
         protected int offset;
         int selectedSlot = -1;
         /** The slot last clicked. */
@@ -1066,7 +1001,6 @@ namespace AC
         }
 
         public void SetSelected(int slot) { selectedSlot = slot; }
-        public int GetSelected() { return selectedSlot; }
         public int GetOffset() { return offset; }
     }
 }
