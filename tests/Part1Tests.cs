@@ -631,7 +631,7 @@ public class Part1Tests : EngineTest
 		asset.actions.Add (hold);
 		var call = new GameObject ("Bell").AddComponent<CallAL> ();
 		call.ALToRun = asset;
-		int Running () => KickStarter.actionListAssetManager.activeLists.FindAll (a => a.actionListAsset == asset && a.IsRunning ()).Count;
+		int Running () => KickStarter.actionListAssetManager.activeLists.FindAll (a => a.actionListAsset == asset && a.actionList.AreActionsRunning ()).Count;
 
 		call.Call ();
 		call.Call ();

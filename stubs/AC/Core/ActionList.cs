@@ -24,7 +24,6 @@ namespace AC
         public bool runWhilePaused;
         public bool runAsDuplicate;
         public bool isDuplicateCopy;
-        public float triggerTime;
         public Conversation conversation;
         [System.NonSerialized] public bool isSkipping;
 
@@ -73,8 +72,6 @@ namespace AC
             if (p != null) p.SetValue(value);
             Interact();
         }
-
-        public void RunFromIndex(int index) { Interact(index, true); }
 
         IEnumerator RunFrom(Action action)
         {
@@ -255,18 +252,10 @@ namespace AC
 
         public bool AreActionsRunning() { return isRunningList; }
 
-        public bool IsSkippable() { return isSkippable && actionListType == ActionListType.PauseGameplay; }
-
         public ActionParameter GetParameter(int id)
         {
             List<ActionParameter> ps = source == ActionListSource.AssetFile && assetFile != null ? assetFile.parameters : parameters;
             return ps != null ? ps.Find(p => p.ID == id) : null;
-        }
-
-        public ActionParameter GetParameter(string label)
-        {
-            List<ActionParameter> ps = source == ActionListSource.AssetFile && assetFile != null ? assetFile.parameters : parameters;
-            return ps != null ? ps.Find(p => p.label == label) : null;
         }
 
         void OnDestroy() { Kill(); }
@@ -313,9 +302,7 @@ namespace AC
         public bool runWhilePaused;
         public bool useParameters;
         public List<ActionParameter> parameters = new List<ActionParameter>();
-        public List<ActionParameter> defaultParameters = new List<ActionParameter>();
         public bool canRunMultipleInstances;
-        public string tagID = "";
 
         public List<Action> Actions { get { return actions; } }
         public bool UsesParametersActual { get { return useParameters; } }
@@ -323,7 +310,6 @@ namespace AC
         internal List<ActionParameter> GetParameters() { return useParameters ? parameters : null; }
 
         public RuntimeActionList Interact() { return AdvGame.RunActionListAsset(this); }
-        public RuntimeActionList Interact(int parameterID, int parameterValue) { return AdvGame.RunActionListAsset(this, parameterID, parameterValue); }
 
         /** Game-added: runs with the string parameter of the given ID set. */
         public RuntimeActionList Interact(int parameterID, string parameterValue)
@@ -333,12 +319,9 @@ namespace AC
             return AdvGame.RunActionListAsset(this);
         }
 
-        public RuntimeActionList RunFromIndex(int index) { return AdvGame.RunActionListAsset(this, index, true); }
-
         public void KillAllInstances() { KickStarter.actionListAssetManager.EndAssetList(this); }
 
         public ActionParameter GetParameter(int id) { return parameters.Find(p => p.ID == id); }
-        public ActionParameter GetParameter(string label) { return parameters.Find(p => p.label == label); }
     }
 
     /** A running list as the managers record it. */
@@ -355,9 +338,6 @@ namespace AC
 
         public bool IsFor(ActionList list) { return list != null && actionList == list; }
         public bool IsFor(ActionListAsset asset) { return asset != null && actionListAsset == asset; }
-        public bool IsRunning() { return actionList != null && actionList.AreActionsRunning(); }
-        public bool CanSkip() { return actionList != null && actionList.IsSkippable(); }
-        public void Skip() { if (actionList != null) actionList.Skip(); }
     }
 
     /** Keeps the scene lists that are running, and tells whether one blocks gameplay. */
@@ -403,25 +383,6 @@ namespace AC
         {
             return lists.Exists(a => a.actionList != null && a.actionList.actionListType == ActionListType.PauseGameplay);
         }
-
-        public bool IsGameplayBlockedAndUnfrozen() { return IsGameplayBlocked(); }
-
-        public void SkipCurrentList() { foreach (ActiveList a in AllSkippable()) a.Skip(); }
-
-        List<ActiveList> AllSkippable()
-        {
-            List<ActiveList> all = activeLists.FindAll(a => a.CanSkip());
-            all.AddRange(KickStarter.actionListAssetManager.activeLists.FindAll(a => a.CanSkip()));
-            return all;
-        }
-
-        public void KillAllLists()
-        {
-            foreach (ActiveList a in new List<ActiveList>(activeLists)) if (a.actionList != null) a.actionList.Kill();
-            activeLists.Clear();
-        }
-
-        public void EndCutscene() { SkipCurrentList(); }
     }
 
     /** Keeps the asset lists that are running. */
@@ -449,14 +410,6 @@ namespace AC
             }
             activeLists.RemoveAll(x => x.actionListAsset == asset);
         }
-
-        public void EndAssetList(RuntimeActionList list) { if (list != null) list.Kill(); }
-
-        public RuntimeActionList GetRuntimeActionList(ActionListAsset asset)
-        {
-            ActiveList a = activeLists.Find(x => x.actionListAsset == asset);
-            return a != null ? a.actionList as RuntimeActionList : null;
-        }
     }
 
     /** AC's static helpers (running assets, tokens, directions...). */
@@ -473,10 +426,6 @@ namespace AC
             }
             return RunActionListAsset(asset, null, 0, false, true);
         }
-
-        public static RuntimeActionList RunActionListAsset(ActionListAsset asset, int i, bool addToSkipQueue) { return RunActionListAsset(asset, null, i, false, addToSkipQueue); }
-
-        public static RuntimeActionList RunActionListAsset(ActionListAsset asset, Conversation endConversation) { return RunActionListAsset(asset, endConversation, 0, false, true); }
 
         public static RuntimeActionList RunActionListAsset(ActionListAsset asset, Conversation endConversation, int i, bool doSkip, bool addToSkipQueue)
         {
@@ -498,13 +447,9 @@ namespace AC
 
         public static RuntimeActionList SkipActionListAsset(ActionListAsset asset) { return RunActionListAsset(asset, null, 0, true, false); }
 
-        public static RuntimeActionList SkipActionListAsset(ActionListAsset asset, int i) { return RunActionListAsset(asset, null, i, true, false); }
-
         public static References GetReferences() { return References.instance; }
 
         /** Replaces [var:ID], [localvar:ID], [param:ID] and [compvar:ConstantID:ID] (that object's Variables) tokens with their values. */
-        public static string ConvertTokens(string text) { return ConvertTokens(text, Options.GetLanguage(), null, null); }
-
         public static string ConvertTokens(string text, int languageNumber, LocalVariables localVariables = null, List<ActionParameter> parameters = null)
         {
             if (string.IsNullOrEmpty(text) || text.IndexOf('[') < 0)
@@ -547,12 +492,6 @@ namespace AC
     {
         internal static References instance { get { return new References(); } }
 
-        public SettingsManager settingsManager { get { return KickStarter.settingsManager; } }
         public SpeechManager speechManager { get { return KickStarter.speechManager; } }
-        public MenuManager menuManager { get { return KickStarter.menuManager; } }
-        public VariablesManager variablesManager { get { return KickStarter.variablesManager; } }
-        public InventoryManager inventoryManager { get { return KickStarter.inventoryManager; } }
-        public CursorManager cursorManager { get { return KickStarter.cursorManager; } }
-        public ActionsManager actionsManager { get { return KickStarter.actionsManager; } }
     }
 }
