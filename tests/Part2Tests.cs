@@ -607,7 +607,7 @@ public class Part2Tests : EngineTest
 		var danger = WithList (new GameObject ("Danger").AddComponent<DangerHandling> (), out Count step);
 		KickStarter.variablesManager.vars.Add (new GVar (9) { label = "g_bDanger", type = VariableType.Boolean });
 		Assert.False (danger.IsInDanger);
-		GlobalVariables.SetBooleanValue ("g_bDanger", true);
+		GlobalVariables.SetBooleanValue (9, true);
 		Assert.True (danger.IsInDanger);
 
 		danger.RunDangerInteraction ();

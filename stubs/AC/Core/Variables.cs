@@ -49,7 +49,6 @@ namespace AC
         public bool BooleanValue { get { return val == 1; } set { SetValue(value ? 1 : 0); } }
         public float FloatValue { get { return floatVal; } set { SetFloatValue(value); } }
         public string TextValue { get { return textVal; } set { SetStringValue(value); } }
-        public Vector3 Vector3Value { get { return vector3Val; } set { SetVector3Value(value); } }
 
         public void SetValue(int newValue)
         {
@@ -81,13 +80,6 @@ namespace AC
             string old = textVal;
             textVal = newValue;
             textValLineID = lineID;
-            if (old != newValue) Changed();
-        }
-
-        public void SetVector3Value(Vector3 newValue)
-        {
-            Vector3 old = vector3Val;
-            vector3Val = newValue;
             if (old != newValue) Changed();
         }
 
@@ -188,8 +180,6 @@ namespace AC
             return vars;
         }
 
-        public static void SetAllVars(List<GVar> newVars) { vars = newVars; }
-
         public static GVar GetVariable(int id, bool synchronise = false)
         {
             GVar v = GetAllVars().Find(x => x.id == id);
@@ -205,18 +195,12 @@ namespace AC
         }
 
         public static int GetIntegerValue(int id, bool synchronise = true) { GVar v = GetVariable(id, synchronise); return v != null ? v.val : 0; }
-        public static int GetIntegerValue(string label, bool synchronise = true) { GVar v = GetVariable(label, synchronise); return v != null ? v.val : 0; }
         public static bool GetBooleanValue(int id, bool synchronise = true) { GVar v = GetVariable(id, synchronise); return v != null && v.val == 1; }
         public static bool GetBooleanValue(string label, bool synchronise = true) { GVar v = GetVariable(label, synchronise); return v != null && v.val == 1; }
-        public static float GetFloatValue(int id, bool synchronise = true) { GVar v = GetVariable(id, synchronise); return v != null ? v.floatVal : 0f; }
-        public static string GetStringValue(int id, bool synchronise = true, int languageNumber = 0) { GVar v = GetVariable(id, synchronise); return v != null ? v.GetValue(languageNumber) : ""; }
 
         public static void SetIntegerValue(int id, int value, bool synchronise = true) { Set(GetVariable(id), v => v.SetValue(value), synchronise); }
-        public static void SetIntegerValue(string label, int value, bool synchronise = true) { Set(GetVariable(label), v => v.SetValue(value), synchronise); }
         public static void SetBooleanValue(int id, bool value, bool synchronise = true) { Set(GetVariable(id), v => v.SetValue(value ? 1 : 0), synchronise); }
-        public static void SetBooleanValue(string label, bool value, bool synchronise = true) { Set(GetVariable(label), v => v.SetValue(value ? 1 : 0), synchronise); }
         public static void SetFloatValue(int id, float value, bool synchronise = true) { Set(GetVariable(id), v => v.SetFloatValue(value), synchronise); }
-        public static void SetStringValue(int id, string value, bool synchronise = true) { Set(GetVariable(id), v => v.SetStringValue(value), synchronise); }
 
         static void Set(GVar v, System.Action<GVar> set, bool synchronise)
         {
@@ -233,8 +217,6 @@ namespace AC
 
         static LocalVariables Scene { get { return KickStarter.localVariables; } }
 
-        public static List<GVar> GetAllVars() { return Scene != null ? Scene.localVars : new List<GVar>(); }
-
         public static GVar GetVariable(int id, LocalVariables localVariables = null)
         {
             LocalVariables lv = localVariables != null ? localVariables : Scene;
@@ -247,15 +229,9 @@ namespace AC
             return lv != null ? lv.localVars.Find(x => x.label == label) : null;
         }
 
-        public static int GetIntegerValue(int id) { GVar v = GetVariable(id); return v != null ? v.val : 0; }
         public static int GetIntegerValue(string label) { GVar v = GetVariable(label); return v != null ? v.val : 0; }
-        public static bool GetBooleanValue(int id) { GVar v = GetVariable(id); return v != null && v.val == 1; }
-        public static string GetStringValue(int id) { GVar v = GetVariable(id); return v != null ? v.textVal : ""; }
-        public static void SetIntegerValue(int id, int value) { GVar v = GetVariable(id); if (v != null) v.SetValue(value); }
         public static void SetIntegerValue(string label, int value) { GVar v = GetVariable(label); if (v != null) v.SetValue(value); }
-        public static void SetBooleanValue(int id, bool value) { GVar v = GetVariable(id); if (v != null) v.SetValue(value ? 1 : 0); }
         public static void SetStringValue(int id, string value) { GVar v = GetVariable(id); if (v != null) v.SetStringValue(value); }
-        public static void SetStringValue(string label, string value) { GVar v = GetVariable(label); if (v != null) v.SetStringValue(value); }
 
         public string GetTranslatableString(int index) { return localVars[index].GetTranslatableString(index); }
         public int GetTranslationID(int index) { return localVars[index].GetTranslationID(index); }
@@ -267,7 +243,6 @@ namespace AC
         public string fullText;
         public string speakerName;
         public int lineID;
-        public string textWithRichTextTags;
     }
 
     /** Runtime variable data: the speech log. */
@@ -276,15 +251,11 @@ namespace AC
         readonly List<SpeechLog> speechLog = new List<SpeechLog>();
 
         public void AddToSpeechLog(SpeechLog log) { speechLog.Add(log); }
-        public SpeechLog[] GetSpeechLog() { return speechLog.ToArray(); }
-        public void ClearSpeechLog() { speechLog.Clear(); }
     }
 
     /** AC's variables asset: the global variables' starting values. */
     public partial class VariablesManager : ScriptableObject
     {
         public List<GVar> vars = new List<GVar>();
-
-        public GVar GetVariable(int id) { return vars.Find(x => x.id == id); }
     }
 }
