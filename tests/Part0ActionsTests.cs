@@ -665,7 +665,7 @@ public class Part0ActionsTests : EngineTest
 		var convo = new GameObject ("DefaultConversation").AddComponent<Conversation> ();
 		for (int i = 1; i <= 6; i++)
 		{
-			convo.options.Add (new ButtonDialog (i, "Old" + i));
+			convo.options.Add (new ButtonDialog { ID = i, label = "Old" + i });
 		}
 		var menu = NewMenu ("Conversation", null);
 		var said = Said ();

@@ -447,8 +447,8 @@ public class Part1Tests : EngineTest
 		var manager = ScriptableObject.CreateInstance<SpeechManagerCustom> ();
 		manager.AutoSpeechFolder = "Speech/";
 
-		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndNameOverride (new SpeechLine (12, "CharKathy", "Hello"), ""));
-		Assert.Equal ("", manager.GetAutoAssetPathAndNameOverride (new SpeechLine (3, "", "Narration"), ""));
+		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndNameOverride (new SpeechLine { lineID = 12, owner = "CharKathy" }, ""));
+		Assert.Equal ("", manager.GetAutoAssetPathAndNameOverride (new SpeechLine { lineID = 3 }, ""));
 	}
 
 	[Fact]

@@ -382,7 +382,7 @@ public class Part2Tests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		var conversation = new GameObject ("DefaultConversation").AddComponent<Conversation> ();
-		conversation.options.AddRange (new[] { new ButtonDialog (1, "Yes"), new ButtonDialog (2, "No"), new ButtonDialog (3, "Bye") });
+		conversation.options.AddRange (new[] { new ButtonDialog { ID = 1, label = "Yes" }, new ButtonDialog { ID = 2, label = "No" }, new ButtonDialog { ID = 3, label = "Bye" } });
 		conversation.Interact ();
 		var menuCanvas = new GameObject ("ConversationCanvas", typeof (RectTransform)).AddComponent<Canvas> ();
 		var menu = ScriptableObject.CreateInstance<Menu> ();

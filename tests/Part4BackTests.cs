@@ -448,14 +448,14 @@ public class Part4BackTests : EngineTest
 		Engine.Frame ();
 		Assert.Equal (GameState.Cutscene, KickStarter.stateHandler.gameState);
 		Assert.True (LocalVariables.GetVariable ("IsPerformingPoem").BooleanValue);
-		Assert.Same (eric, KickStarter.dialog.GetLatestSpeech ().speaker);
-		Assert.Equal ("Human line Nonconform line\\n", KickStarter.dialog.GetLatestSpeech ().text);
+		Assert.Same (eric, KickStarter.dialog.speechList[^1].speaker);
+		Assert.Equal ("Human line Nonconform line\\n", KickStarter.dialog.speechList[^1].text);
 		Engine.Frames (80);
-		Assert.Equal ("Struggle line None line Human line.", KickStarter.dialog.GetLatestSpeech ().text);
+		Assert.Equal ("Struggle line None line Human line.", KickStarter.dialog.speechList[^1].text);
 		Assert.True (Engine.RunUntil (() => KickStarter.stateHandler.gameState == GameState.Normal, 120));
 		Assert.InRange (Time.time - start, 3f, 3.2f);
 		Assert.False (LocalVariables.GetVariable ("IsPerformingPoem").BooleanValue);
-		Assert.False (KickStarter.dialog.CharacterIsSpeaking (eric));
+		Assert.DoesNotContain (KickStarter.dialog.speechList, s => s.speaker == eric);
 		Engine.Frame ();
 		Assert.Same (reader, Assert.Single (Object.FindObjectsOfType<PoemRead> ()).gameObject);
 
@@ -465,7 +465,7 @@ public class Part4BackTests : EngineTest
 		lines.CancelPerformance ();
 		Assert.Equal (GameState.Normal, KickStarter.stateHandler.gameState);
 		Assert.False (LocalVariables.GetVariable ("IsPerformingPoem").BooleanValue);
-		Assert.False (KickStarter.dialog.CharacterIsSpeaking (eric));
+		Assert.DoesNotContain (KickStarter.dialog.speechList, s => s.speaker == eric);
 	}
 
 	[Fact]

@@ -676,7 +676,7 @@ public class Part5BackTests : EngineTest
 		var list = new GameObject ("Talk").AddComponent<Cutscene> ();
 		list.actions.Add (talk);
 		list.Interact ();
-		Assert.Equal ("Andrea_Furious", KickStarter.dialog.GetLatestSpeech ().GetActivePortrait ().texture.name);
+		Assert.Equal ("Andrea_Furious", KickStarter.dialog.speechList[^1].GetActivePortrait ().texture.name);
 
 		// Only the first pair that changes the line applies.
 		Assert.Equal ("[expression:Furious]No.[expression:Happy]", telvora.ProcessSpeech ("[expression:Cross]No.[expression:Happy]"));

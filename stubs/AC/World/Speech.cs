@@ -11,7 +11,6 @@ namespace AC
         public bool noAnimation;
         public bool preventSkipping;
         public bool displayForever;
-        public AudioClip audioOverride;
     }
 
     // One line being spoken: it lives for a time from its text length (speech manager's screenTimeFactor, at least minimumDisplayTime) unless shown forever, until ended.
@@ -59,8 +58,6 @@ namespace AC
         {
             return speaker != null ? speaker.GetPortrait() : null;
         }
-
-        public string FullText { get { return text; } }
 
         public bool HasExpired { get { return !displayForever && elapsed >= displayDuration; } }
 
@@ -148,16 +145,6 @@ namespace AC
             return speechList.Count > 0 ? speechList[speechList.Count - 1].speaker : null;
         }
 
-        public bool CharacterIsSpeaking(Char character)
-        {
-            return speechList.Exists(s => s.speaker == character);
-        }
-
-        public Speech GetLatestSpeech()
-        {
-            return speechList.Count > 0 ? speechList[speechList.Count - 1] : null;
-        }
-
         void Update()
         {
             foreach (Speech speech in speechList.ToArray())
@@ -177,10 +164,6 @@ namespace AC
         public int lineID;
         public string owner = "";
         public string text = "";
-        public AC_TextType textType = AC_TextType.Speech;
-
-        public SpeechLine() { }
-        public SpeechLine(int lineID, string owner, string text) { this.lineID = lineID; this.owner = owner; this.text = text; }
     }
 
     public partial class SpeechManager : ScriptableObject
@@ -198,11 +181,6 @@ namespace AC
 
         public string AutoSpeechFolder { get { return autoSpeechFolder; } set { autoSpeechFolder = value; } }
 
-        public SpeechLine GetLine(int lineID)
-        {
-            return lines.Find(l => l.lineID == lineID);
-        }
-
         // The line whose text is the given text.
         public SpeechLine GetLine(string text)
         {
@@ -218,9 +196,6 @@ namespace AC
         public int lineID = -1;
         public bool isOn = true;
         public bool hasBeenChosen;
-
-        public ButtonDialog() { }
-        public ButtonDialog(int id, string label = "", bool isOn = true) { ID = id; this.label = label; this.isOn = isOn; }
     }
 
     // A set of dialogue options (IDs from 1); Interact shows them, RunOption picks one by its index.
@@ -236,8 +211,6 @@ namespace AC
         }
 
         public bool IsActive(bool includeResponses = false) { return active; }
-
-        public void TurnOff() { active = false; }
 
         ButtonDialog GetOption(int id) { return options.Find(o => o.ID == id); }
 
