@@ -600,6 +600,7 @@ public class Part0ActionsTests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		var kathy = MakeChar ("Kathy", out var anim);
+		kathy.shadow = new GameObject ("Shadow");
 		var sprite = anim.GetComponent<SpriteRenderer> ();
 		var wave = Engine.Clip ("Wave", 1f, false);
 		var play = ScriptableObject.CreateInstance<ActionPlayCharAnim> ();
@@ -619,16 +620,16 @@ public class Part0ActionsTests : EngineTest
 		Assert.True (Engine.RunUntil (() => anim.IsPlaying (wave), 60));
 		Assert.Equal (CharState.Custom, kathy.charState);
 		Assert.True (sprite.flipX);
-		Assert.False (kathy.IsShadowVisible);
+		Assert.False (kathy.shadow.activeSelf);
 
 		// At its end: facing left, idle at once, unflipped, the shadow back.
 		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 90));
-		Assert.Equal (Vector3.left, kathy.GetLookDirection ());
+		Assert.Equal ("L", kathy.GetSpriteDirectionSuffix ());
 		Assert.Null (anim.GetCurrentAnimation ());
 		Assert.Equal (CharState.Idle, kathy.charState);
 		Assert.True (kathy.GetAnimEngine ().IsIdle ());
 		Assert.False (sprite.flipX);
-		Assert.True (kathy.IsShadowVisible);
+		Assert.True (kathy.shadow.activeSelf);
 	}
 
 	[Fact]
@@ -652,7 +653,7 @@ public class Part0ActionsTests : EngineTest
 
 		list.Interact ();
 		Assert.Null (anim.GetCurrentAnimation ());
-		Assert.Equal (Vector3.right, kathy.GetLookDirection ());
+		Assert.Equal ("R", kathy.GetSpriteDirectionSuffix ());
 		Assert.Equal (CharState.Idle, kathy.charState);
 		Assert.True (kathy.GetAnimEngine ().IsIdle ());
 		Assert.False (sprite.flipX);

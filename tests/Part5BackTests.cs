@@ -658,7 +658,7 @@ public class Part5BackTests : EngineTest
 		string[] labels = { "Neutral", "Happy", "Cross", "Sad", "Tired", "Furious" };
 		for (int i = 0; i < labels.Length; i++)
 		{
-			var expression = new Expression (i, labels[i]);
+			var expression = new Expression { ID = i, label = labels[i] };
 			expression.portraitIcon.texture = new Texture2D (8, 8) { name = "Andrea_" + labels[i] };
 			andrea.expressions.Add (expression);
 		}

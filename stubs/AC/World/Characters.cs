@@ -4,11 +4,9 @@ using UnityEngine;
 
 namespace AC
 {
-    // A character: speech label and colour, facing, expressions, and movement to a point or along points at its speed each frame.
+    // A character: facing, expressions, and movement to a point or along points at its speed each frame.
     public partial class Char : MonoBehaviour
     {
-        public string speechLabel = "";
-        public Color speechColor = Color.white;
         public float walkSpeedScale = 2f;
         public float runSpeedScale = 6f;
         public bool isRunning;
@@ -33,15 +31,12 @@ namespace AC
         protected Vector3 originalScale = Vector3.one;
         Paths ownPath;
         Expression currentExpression;
-        bool shadowVisible = true;
         Char followTarget;
         bool followPlayer;
         float followFrequency, followDistance, followDistanceMax, followTimer;
         IdleNavmeshCheck idleNavmeshCheck;
 
         public bool IsPlayer { get { return this is Player; } }
-        public Expression CurrentExpression { get { return currentExpression; } }
-        public bool IsShadowVisible { get { return shadowVisible; } }
 
         public AnimEngine GetAnimEngine()
         {
@@ -60,7 +55,6 @@ namespace AC
 
         public void SetShadowVisibility(bool visible)
         {
-            shadowVisible = visible;
             if (shadow != null)
             {
                 shadow.SetActive(visible);
@@ -105,8 +99,6 @@ namespace AC
             }
         }
 
-        public Vector3 GetLookDirection() { return lookDirection; }
-
         // 0 = down, 90 = left, 180 = up, 270 = right.
         public float GetSpriteAngle()
         {
@@ -122,7 +114,6 @@ namespace AC
         public bool IsTurning() { return false; }
 
         // Movement
-        public Paths GetPath() { return activePath; }
         public bool IsMovingAlongPath() { return activePath != null && pathNodes.Count > 0; }
         public bool IsPathfinding() { return pathfinding && pathNodes.Count > 0; }
         public float GetMoveSpeed() { return charState == CharState.Move ? moveSpeed : 0f; }
@@ -321,7 +312,6 @@ namespace AC
         public bool UseCurve;
         public MovementSpeedCurves movementSpeedCurves;
         public GameObject associatedNPCPrefab;
-        public int ID;
 
         // With UseCurve, the walk speed is scaled by the curve of the current facing at the time spent moving.
         public override float GetTargetSpeed()
@@ -345,9 +335,6 @@ namespace AC
         public int ID;
         public string label = "";
         public CursorIconBase portraitIcon = new CursorIconBase();
-
-        public Expression() { }
-        public Expression(int id, string label) { ID = id; this.label = label; }
     }
 
     // Which sprite directions a character has, and the suffix for an angle (0 = down, 90 = left, 180 = up, 270 = right).
@@ -384,20 +371,18 @@ namespace AC
         public float exitIdleDuration = 0.5f;
         IdleState idleState;
         float idleTimer;
-        bool allowIdleDuringCutscene;
 
         public bool IsIdle() { return idleState == IdleState.Idle; }
         public bool IsEnteringIdle() { return idleState == IdleState.Entering; }
         public bool IsExitingIdle() { return idleState == IdleState.Exiting; }
-        public bool IdleAllowedDuringCutscene { get { return allowIdleDuringCutscene; } }
 
-        public void AllowIdleDuringCutscene() { allowIdleDuringCutscene = true; }
+        // Idle is not held back in cutscenes here, so there is nothing to allow.
+        public void AllowIdleDuringCutscene() { }
 
         public void Reset()
         {
             idleState = IdleState.None;
             idleTimer = 0f;
-            allowIdleDuringCutscene = false;
         }
 
         public void PlayEntryIdle(bool force)
@@ -481,8 +466,6 @@ namespace AC
     {
         float startAlpha, endAlpha, duration, elapsed;
         bool fading;
-
-        public bool IsFading() { return fading; }
 
         public float GetAlpha()
         {
