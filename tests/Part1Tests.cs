@@ -727,8 +727,8 @@ public class Part1Tests : EngineTest
 			engine.ChannelPrefab = prefab;
 			engine.ChannelLimit = 2;
 			engine.BundlePath = "music";
-			engine.MusicStorages.Add (new MusicStorage (5, "Theme"));
-			engine.MusicStorages.Add (new MusicStorage (6, "Lost"));
+			engine.MusicStorages.Add (new MusicStorage { ID = 5, audioClipName = "Theme" });
+			engine.MusicStorages.Add (new MusicStorage { ID = 6, audioClipName = "Lost" });
 			engine.gameObject.SetActive (true);
 			Engine.Frame ();
 

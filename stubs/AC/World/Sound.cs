@@ -1,4 +1,4 @@
-// Stand-in for Adventure Creator's audio: Sound, Soundtrack (a music channel over MusicStorage tracks), Music, MusicStorage, SoundtrackData (AC stand-in; see README).
+// Stand-in for Adventure Creator's audio: Sound, Soundtrack (a music channel over MusicStorage tracks), MusicStorage, SoundtrackData (AC stand-in; see README).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -163,10 +163,6 @@ namespace AC
         public int ID;
         public AudioClip audioClip;
         public string audioClipName = "";
-        public float relativeVolume = 1f;
-
-        public MusicStorage() { }
-        public MusicStorage(int id, string audioClipName) { ID = id; this.audioClipName = audioClipName; }
     }
 
     // What a channel saves: the track playing, where, whether it loops, the queue left and the volume.
@@ -199,8 +195,6 @@ namespace AC
 
         public void SetAssetBundle(AssetBundle bundle) { assetBundle = bundle; }
         public void SetStorages(List<MusicStorage> newStorages) { storages = newStorages ?? new List<MusicStorage>(); }
-
-        public int CurrentTrackID { get { return IsPlaying() ? currentTrackID : -1; } }
 
         MusicStorage GetStorage(int trackID)
         {
@@ -357,10 +351,6 @@ namespace AC
                 StartTrack(next.Key, next.Value, 0f, false, 0f);
             }
         }
-    }
-
-    public partial class Music : Soundtrack
-    {
     }
 
     public enum SoundAction { Play, FadeIn, FadeOut, Stop }
