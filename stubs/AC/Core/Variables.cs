@@ -16,11 +16,7 @@ namespace AC
         public string textVal = "";
         public Vector3 vector3Val;
         public string[] popUps = new string[0];
-        public string description = "";
-        public VarLink link = VarLink.None;
-        public string pmVar = "";
         public bool updateLinkOnStart;
-        public bool canTranslate = true;
         public int textValLineID = -1;
         [System.NonSerialized] public string[] runtimeTranslations;
 
@@ -37,11 +33,7 @@ namespace AC
             textVal = assetVar.textVal;
             vector3Val = assetVar.vector3Val;
             popUps = assetVar.popUps;
-            description = assetVar.description;
-            link = assetVar.link;
-            pmVar = assetVar.pmVar;
             updateLinkOnStart = assetVar.updateLinkOnStart;
-            canTranslate = assetVar.canTranslate;
             textValLineID = assetVar.textValLineID;
         }
 
