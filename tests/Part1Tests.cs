@@ -447,8 +447,8 @@ public class Part1Tests : EngineTest
 		var manager = ScriptableObject.CreateInstance<SpeechManagerCustom> ();
 		manager.AutoSpeechFolder = "Speech/";
 
-		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndNameOverride (new SpeechLine (12, "CharKathy", "Hello"), ""));
-		Assert.Equal ("", manager.GetAutoAssetPathAndNameOverride (new SpeechLine (3, "", "Narration"), ""));
+		Assert.Equal ("Speech/Kathy/Kathy12", manager.GetAutoAssetPathAndNameOverride (new SpeechLine { lineID = 12, owner = "CharKathy" }, ""));
+		Assert.Equal ("", manager.GetAutoAssetPathAndNameOverride (new SpeechLine { lineID = 3 }, ""));
 	}
 
 	[Fact]
@@ -631,7 +631,7 @@ public class Part1Tests : EngineTest
 		asset.actions.Add (hold);
 		var call = new GameObject ("Bell").AddComponent<CallAL> ();
 		call.ALToRun = asset;
-		int Running () => KickStarter.actionListAssetManager.activeLists.FindAll (a => a.actionListAsset == asset && a.IsRunning ()).Count;
+		int Running () => KickStarter.actionListAssetManager.activeLists.FindAll (a => a.actionListAsset == asset && a.actionList.AreActionsRunning ()).Count;
 
 		call.Call ();
 		call.Call ();
@@ -727,8 +727,8 @@ public class Part1Tests : EngineTest
 			engine.ChannelPrefab = prefab;
 			engine.ChannelLimit = 2;
 			engine.BundlePath = "music";
-			engine.MusicStorages.Add (new MusicStorage (5, "Theme"));
-			engine.MusicStorages.Add (new MusicStorage (6, "Lost"));
+			engine.MusicStorages.Add (new MusicStorage { ID = 5, audioClipName = "Theme" });
+			engine.MusicStorages.Add (new MusicStorage { ID = 6, audioClipName = "Lost" });
 			engine.gameObject.SetActive (true);
 			Engine.Frame ();
 
@@ -994,7 +994,8 @@ public class Part1Tests : EngineTest
 		menu.TurnOn (false);
 		var drawer = element.uiButton.gameObject;
 		drawer.SetActive (false);
-		UnityEngine.Object.DestroyImmediate (element.uiButton);
+		UnityEngine.Object.Destroy (element.uiButton);
+		Engine.Frame ();
 		drawer.AddComponent<CustomButton> ();
 		var hotspot = drawer.AddComponent<Hotspot> ();
 		hotspot.useButtons.Add (new AC.Button { interaction = use });
