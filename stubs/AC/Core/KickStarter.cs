@@ -13,7 +13,6 @@ namespace AC
         static InventoryManager _inventoryManager;
         static VariablesManager _variablesManager;
         static CursorManager _cursorManager;
-        static ActionsManager _actionsManager;
 
         static KickStarter()
         {
@@ -29,7 +28,6 @@ namespace AC
             _inventoryManager = null;
             _variablesManager = null;
             _cursorManager = null;
-            _actionsManager = null;
             GlobalVariables.Clear();
         }
 
@@ -108,7 +106,6 @@ namespace AC
         public static InventoryManager inventoryManager { get { return Asset(ref _inventoryManager); } set { _inventoryManager = value; } }
         public static VariablesManager variablesManager { get { return Asset(ref _variablesManager); } set { _variablesManager = value; } }
         public static CursorManager cursorManager { get { return Asset(ref _cursorManager); } set { _cursorManager = value; } }
-        public static ActionsManager actionsManager { get { return Asset(ref _actionsManager); } set { _actionsManager = value; } }
 
         // Runtime managers on the engine object.
         public static EventManager eventManager { get { return OnEngine<EventManager>(); } }
@@ -167,7 +164,6 @@ namespace AC
     }
 
     /** AC's actions asset (unused by the game beyond its presence). */
-    public partial class ActionsManager : ScriptableObject { }
 
     /** The objectives the player has been given, with their current states (looked up by title). */
     public partial class RuntimeObjectives : MonoBehaviour

@@ -1,4 +1,4 @@
-// The host side of the engine stand-in: boots, runs frames (lifecycle, coroutines, invokes, destroys, scene loads), sets input and screen state, resets. Nothing in src/ calls it.
+// The host side of the engine stand-in: boots, runs frames (lifecycle, coroutines, destroys, scene loads), sets input and screen state, resets. Nothing in src/ calls it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,16 +10,8 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        internal class Invocation
-        {
-            public MonoBehaviour owner;
-            public string method;
-            public float at, repeat;
-        }
-
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Object> assets = new List<Object>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         static readonly HashSet<Component> awoken = new HashSet<Component>();
@@ -64,13 +56,12 @@ namespace UnityEngine
                     started.Add(c);
                     if (Call(c, "Start") is IEnumerator routine && c is MonoBehaviour mb)
                     {
-                        StartCoroutine(mb, routine, null);
+                        StartCoroutine(mb, routine);
                     }
                 }
             }
             CallAll("FixedUpdate");
             CallAll("Update");
-            RunInvokes();
             RunCoroutines(false);
             Ticking?.Invoke();
             CallAll("LateUpdate");
@@ -152,7 +143,6 @@ namespace UnityEngine
             }
             assets.Clear();
             resources.Clear();
-            invokes.Clear();
             coroutines.Clear();
             pendingDestroys.Clear();
             awoken.Clear();
@@ -321,7 +311,6 @@ namespace UnityEngine
                 Call(c, "OnDestroy");
             }
             StopCoroutines(r => r.owner == c);
-            invokes.RemoveAll(i => i.owner == c);
             c.destroyed = true;
         }
 
@@ -451,9 +440,9 @@ namespace UnityEngine
             }
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            var co = new Coroutine { owner = owner, routine = routine };
             co.stack.Push(routine);
             coroutines.Add(co);
             Step(co);
@@ -532,25 +521,6 @@ namespace UnityEngine
             co.done = true;
             coroutines.Remove(co);
         }
-
-        static void RunInvokes()
-        {
-            foreach (Invocation i in invokes.Where(i => i.at <= Time.time).ToList())
-            {
-                if (i.repeat > 0f)
-                {
-                    i.at += i.repeat;
-                }
-                else
-                {
-                    invokes.Remove(i);
-                }
-                if (!i.owner.destroyed && i.owner.gameObject.activeInHierarchy)
-                {
-                    Call(i.owner, i.method);
-                }
-            }
-        }
     }
 
     public static class Time
@@ -585,7 +555,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object current;
         internal float since;
