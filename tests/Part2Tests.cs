@@ -983,17 +983,18 @@ public class Part2Tests : EngineTest
 		laptop.TurnOn (false);
 		Engine.Frame ();
 
-		Assert.True (KickStarter.eventManager.Call_OnSelectMenuElement ());
+		Assert.True (KickStarter.playerMenus.FindFirstSelectedElement ());
 		Assert.Equal ("Start", events.currentSelectedGameObject.name);
 		shown.val = 0;
-		Assert.True (KickStarter.eventManager.Call_OnSelectMenuElement ());
+		Assert.True (KickStarter.playerMenus.FindFirstSelectedElement ());
 		Assert.Equal ("Open", events.currentSelectedGameObject.name);
 
-		// Another menu has the focus: nothing is chosen.
+		// Another menu has the focus: AC picks the first open menu's element.
 		var other = MakeMenu ("Pause");
 		other.navigationOrder = 5;
 		other.TurnOn (false);
-		Assert.False (KickStarter.eventManager.Call_OnSelectMenuElement ());
+		Assert.True (KickStarter.playerMenus.FindFirstSelectedElement ());
+		Assert.Equal ("Start", events.currentSelectedGameObject.name);
 	}
 
 	[Fact]

@@ -108,9 +108,10 @@ namespace AC
 
         public void SelectUIElement(GameObject g) { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(g); }
 
-        /** Selects the first selectable element of an open menu; false when there is none. */
+        /** Selects the first selectable element of an open menu, unless a listener of OnSelectMenuElement (game-added) chose one; false when there is none. */
         public bool FindFirstSelectedElement(Menu menuToIgnore = null)
         {
+            if (KickStarter.eventManager.Call_OnSelectMenuElement()) return true;
             foreach (Menu m in Menus)
             {
                 if (m == menuToIgnore || !m.IsEnabled()) continue;
