@@ -1063,6 +1063,8 @@ public class Part1Tests : EngineTest
 	public void J_AnimEvents ()
 	{
 		KickStarter.CreateGameEngine ();
+		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
+		new GameObject ("Input").AddComponent<RewiredInputListener> ();
 		var kathy = new GameObject ("Kathy").AddComponent<Player> ();
 		var sfx = new GameObject ("SFX");
 		sfx.transform.SetParent (kathy.transform);
@@ -1091,6 +1093,17 @@ public class Part1Tests : EngineTest
 		KickStarter.eventManager.Call_OnEnterGameState (GameState.Cutscene);
 		events.RandomDelay ("0.5-1.5");
 		Assert.Equal (1f, animator.speed);
+		// Nor while walking with a controller; they come back once the stick is let go.
+		KickStarter.eventManager.Call_OnEnterGameState (GameState.Normal);
+		Engine.SetActionAxis ("Horizontal", 1f);
+		Engine.Frame ();
+		Assert.True (kathy.transform.position.x > 0f);
+		events.RandomDelay ("0.5-1.5");
+		Assert.Equal (1f, animator.speed);
+		Engine.SetActionAxis ("Horizontal", 0f);
+		Engine.Frame ();
+		events.RandomDelay ("0.5-1.5");
+		Assert.Equal (0f, animator.speed);
 
 		// Volume 0 means full volume, times the clip's entry in the volume table.
 		var zippo = AudioClip.Create ("aZippo_lighter", 4410, 1, 44100, false);

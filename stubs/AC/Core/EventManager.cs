@@ -89,6 +89,8 @@ namespace AC
         public void Call_OnStopSpeech(Char speakingCharacter) { OnStopSpeech?.Invoke(speakingCharacter); }
         public void Call_OnCharacterSetPath(Char character, Paths path) { OnCharacterSetPath?.Invoke(character, path); }
         public void Call_OnCharacterEndPath(Char character, Paths path) { OnCharacterEndPath?.Invoke(character, path); }
+        public void Call_OnPlayerStartControllerMove(Char player) { OnPlayerStartControllerMove?.Invoke(player); }
+        public void Call_OnPlayerStopControllerMove(Char player) { OnPlayerStopControllerMove?.Invoke(player); }
         public void Call_OnInventorySelect(InvItem invItem) { OnInventorySelect?.Invoke(invItem); }
         public void Call_OnInventoryDeselect(InvItem invItem) { OnInventoryDeselect?.Invoke(invItem); }
         public void Call_OnInventoryAdd(InvItem invItem, int count) { OnInventoryAdd?.Invoke(invItem, count); }

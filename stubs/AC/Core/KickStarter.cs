@@ -191,9 +191,30 @@ namespace AC
         public ObjectiveState CurrentState;
     }
 
-    /** Player movement through input (only stopping is used). */
+    /** Player movement through input: with direct movement (a controller) the player walks along the Horizontal/Vertical axes in normal play, and starting and stopping raise OnPlayerStart/StopControllerMove. */
     public partial class PlayerMovement : MonoBehaviour
     {
+        bool controllerMoving;
+
         public void StopPlayerMovement() { if (KickStarter.player != null) KickStarter.player.Halt(); }
+
+        void Update()
+        {
+            Player player = KickStarter.player;
+            Vector3 input = new Vector3(KickStarter.playerInput.InputGetAxis("Horizontal"), KickStarter.playerInput.InputGetAxis("Vertical"), 0f);
+            bool moving = player != null && input != Vector3.zero && KickStarter.settingsManager.movementMethod == MovementMethod.Direct
+                && KickStarter.stateHandler.gameState == GameState.Normal && !KickStarter.stateHandler.MovementIsOff;
+            if (moving)
+            {
+                player.SetLookDirection(input, false);
+                player.transform.position += input.normalized * player.GetTargetSpeed() * Time.deltaTime;
+            }
+            if (moving != controllerMoving && player != null)
+            {
+                controllerMoving = moving;
+                if (moving) KickStarter.eventManager.Call_OnPlayerStartControllerMove(player);
+                else KickStarter.eventManager.Call_OnPlayerStopControllerMove(player);
+            }
+        }
     }
 }
