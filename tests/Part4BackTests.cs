@@ -1447,6 +1447,12 @@ public class Part4BackTests : EngineTest
 		Assert.Contains (KickStarter.runtimeInventory.localItems, i => i.id == 0);
 		notebook.Show (eNoteType.Contact, kathy);
 		Assert.True (menu.IsOn ());
+
+		// A new room cancels any pop-up.
+		notebook.CancelPopupActionList = LoggingList ("Pop-up cancelled");
+		var log = CaptureLog ();
+		KickStarter.sceneChanger.ChangeScene ("Motel");
+		Assert.Contains ("Log: : Pop-up cancelled", log);
 	}
 
 	[Fact]

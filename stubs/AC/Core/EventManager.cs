@@ -87,6 +87,7 @@ namespace AC
 
         public void Call_OnStartSpeech(Speech speech, Char speakingCharacter, string speechText, int lineID) { OnStartSpeech?.Invoke(speech, speakingCharacter, speechText, lineID); }
         public void Call_OnStopSpeech(Char speakingCharacter) { OnStopSpeech?.Invoke(speakingCharacter); }
+        public void Call_OnBeforeChangeScene() { OnBeforeChangeScene?.Invoke(); }
         public void Call_OnCharacterSetPath(Char character, Paths path) { OnCharacterSetPath?.Invoke(character, path); }
         public void Call_OnCharacterEndPath(Char character, Paths path) { OnCharacterEndPath?.Invoke(character, path); }
         public void Call_OnPlayerStartControllerMove(Char player) { OnPlayerStartControllerMove?.Invoke(player); }

@@ -155,16 +155,26 @@ namespace AC
         }
     }
 
-    /** Scene changes: the game loads its scenes through SceneManager, so AC never has a load of its own under way; each loaded scene starts AC's scene. */
+    /** Scene changes: AC's scene switch (an action in the scenes' data) raises OnBeforeChangeScene and loads through SceneManager; each loaded scene starts AC's scene. */
     public partial class SceneChanger : MonoBehaviour
     {
-        public bool IsLoading() { return false; }
+        string loading;
+
+        public bool IsLoading() { return loading != null; }
+
+        public void ChangeScene(string sceneName)
+        {
+            KickStarter.eventManager.Call_OnBeforeChangeScene();
+            loading = sceneName;
+            SceneManager.LoadScene(sceneName);
+        }
 
         void OnEnable() { SceneManager.sceneLoaded += OnLoaded; }
         void OnDisable() { SceneManager.sceneLoaded -= OnLoaded; }
 
         void OnLoaded(Scene scene, LoadSceneMode mode)
         {
+            loading = null;
             if (KickStarter.eventManager != null) KickStarter.eventManager.Call_OnStartScene();
         }
     }
