@@ -90,7 +90,7 @@ public class Part4BackTests : EngineTest
 		Assert.True (animator.enabled);
 
 		// The inventory menu's canvas holds the exit arrow's state for the "ReturnArrow" menu.
-		Menu arrowMenu = MakeMenu ("ReturnArrow", Element<MenuButton> ("Arrow"));
+		Menu arrowMenu = MakeMenu ("ReturnArrow", MakeElement<MenuButton> ("Arrow"));
 		Canvas inventoryCanvas = MakeCanvas ("InventoryCanvas");
 		var exit = inventoryCanvas.gameObject.AddComponent<ExitArrowMenu> ();
 		var rememberArrow = inventoryCanvas.gameObject.AddComponent<RememberExitArrowMenu> ();
@@ -317,7 +317,7 @@ public class Part4BackTests : EngineTest
 	public void J_RecapGallery_StickClicksTheNeighbourButton ()
 	{
 		KickStarter.CreateGameEngine ();
-		MakeMenu ("Recap", Element<MenuButton> ("PolaroidButton1"), Element<MenuButton> ("PolaroidButton2")).TurnOn (false);
+		MakeMenu ("Recap", MakeElement<MenuButton> ("PolaroidButton1"), MakeElement<MenuButton> ("PolaroidButton2")).TurnOn (false);
 		var clicked = new List<string> ();
 		KickStarter.eventManager.OnMenuElementClick += (menu, element, slot, button) => clicked.Add (menu.title + "/" + element.title);
 		new GameObject ("Input").AddComponent<RewiredInputListener> ();
@@ -861,7 +861,7 @@ public class Part4BackTests : EngineTest
 	public void J_Newspapers ()
 	{
 		KickStarter.CreateGameEngine ();
-		MenuElement[] buttons = { Element<MenuButton> ("Previous"), Element<MenuButton> ("Next") };
+		MenuElement[] buttons = { MakeElement<MenuButton> ("Previous"), MakeElement<MenuButton> ("Next") };
 		MakeMenu ("Newspaper", buttons).TurnOn (false);
 		new GameObject ("Input").AddComponent<RewiredInputListener> ();
 		var reader = new GameObject ("Reader", typeof (RectTransform));
@@ -939,14 +939,6 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (22f, body.anchoredPosition.y, 3);
 	}
 
-	static T Element<T> (string title) where T : MenuElement
-	{
-		var element = ScriptableObject.CreateInstance<T> ();
-		element.Declare ();
-		element.title = title;
-		return element;
-	}
-
 	[Fact]
 	public void J_ResolutionSelection ()
 	{
@@ -955,10 +947,10 @@ public class Part4BackTests : EngineTest
 		// The display's modes, lowest first as Unity lists them.
 		Engine.SetResolutions (new Resolution { width = 1280, height = 720, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 }, new Resolution { width = 1920, height = 1080, refreshRate = 144 });
 		Screen.fullScreen = true;
-		var right = Element<MenuButton> ("ResolutionRight");
-		var apply = Element<MenuButton> ("ResolutionApply");
-		var fullscreen = Element<MenuToggle> ("Fullscreen");
-		Menu options = MakeMenu ("Options", right, Element<MenuButton> ("ResolutionLeft"), apply, fullscreen);
+		var right = MakeElement<MenuButton> ("ResolutionRight");
+		var apply = MakeElement<MenuButton> ("ResolutionApply");
+		var fullscreen = MakeElement<MenuToggle> ("Fullscreen");
+		Menu options = MakeMenu ("Options", right, MakeElement<MenuButton> ("ResolutionLeft"), apply, fullscreen);
 		options.TurnOn (false);
 		var selection = new GameObject ("Resolution", typeof (RectTransform)).AddComponent<ResolutionSelection> ();
 		selection.Text = new GameObject ("ResolutionText").AddComponent<Text> ();
@@ -1002,11 +994,11 @@ public class Part4BackTests : EngineTest
 		KickStarter.variablesManager.vars.Add (new GVar (5) { label = "Vibration", type = VariableType.Boolean });
 		var uploaded = new List<GVar> ();
 		KickStarter.eventManager.OnUploadVariable += (variable, variables) => uploaded.Add (variable);
-		var defaults = Element<MenuButton> ("Defaults");
-		var vibration = Element<MenuToggle> ("VibrationToggle");
+		var defaults = MakeElement<MenuButton> ("Defaults");
+		var vibration = MakeElement<MenuToggle> ("VibrationToggle");
 		var sliders = new[] { (AC_SliderType.Master, "MasterSlider"), (AC_SliderType.Speech, "SpeechSlider"), (AC_SliderType.Music, "MusicSlider"), (AC_SliderType.SFX, "SFXSlider") }.Select (s =>
 		{
-			var slider = Element<MenuSlider> (s.Item2);
+			var slider = MakeElement<MenuSlider> (s.Item2);
 			slider.sliderType = s.Item1;
 			return slider;
 		}).ToArray ();
@@ -1044,9 +1036,9 @@ public class Part4BackTests : EngineTest
 		KickStarter.CreateGameEngine ();
 		KickStarter.speechManager.languages.Add ("German");
 		new GameObject ("Input").AddComponent<RewiredInputListener> ();
-		var store = Element<MenuButton> ("Store");
+		var store = MakeElement<MenuButton> ("Store");
 		Menu demo = MakeMenu ("Demo", store);
-		var otherStore = Element<MenuButton> ("Store");
+		var otherStore = MakeElement<MenuButton> ("Store");
 		Menu other = MakeMenu ("Extras", otherStore);
 		var banner = new GameObject ("Banner");
 		banner.SetActive (false);
@@ -1185,8 +1177,8 @@ public class Part4BackTests : EngineTest
 	{
 		KickStarter.CreateGameEngine ();
 		KickStarter.variablesManager.vars.Add (new GVar (1) { label = "Weather", type = VariableType.Integer, val = 1 });
-		var left = Element<MenuGraphic> ("PortraitLeft");
-		var right = Element<MenuGraphic> ("PortraitRight");
+		var left = MakeElement<MenuGraphic> ("PortraitLeft");
+		var right = MakeElement<MenuGraphic> ("PortraitRight");
 		Menu menu = MakeMenu ("Portraits", left, right);
 		var eric = new GameObject ("Eric").AddComponent<Player> ();
 		Child (eric.gameObject, "Sprite").AddComponent<SpriteRenderer> ().color = new Color (0.5f, 0.6f, 0.7f, 1f);
@@ -1287,7 +1279,7 @@ public class Part4BackTests : EngineTest
 		var elements = new List<MenuElement> ();
 		void Add<T> (string title, System.Type button) where T : MenuElement
 		{
-			elements.Add (Element<T> (title));
+			elements.Add (MakeElement<T> (title));
 			UI (canvas.transform, title, button);
 		}
 		Add<MenuButton> ("btnNote1", typeof (NotebookButton));
@@ -1340,7 +1332,7 @@ public class Part4BackTests : EngineTest
 		var portraits = portraitsCanvas.gameObject.AddComponent<Portraits> ();
 		portraits.m_LeftPortraitRoot = UI (portraitsCanvas.transform, "Left").AddComponent<CanvasGroup> ();
 		portraits.m_RightPortraitRoot = UI (portraitsCanvas.transform, "Right").AddComponent<CanvasGroup> ();
-		NewMenu ("Portraits", portraitsCanvas, Element<MenuGraphic> ("PortraitLeft"), Element<MenuGraphic> ("PortraitRight"));
+		NewMenu ("Portraits", portraitsCanvas, MakeElement<MenuGraphic> ("PortraitLeft"), MakeElement<MenuGraphic> ("PortraitRight"));
 		MakeMenu ("Subtitles");
 
 		var notebook = new GameObject ("GameEngine").AddComponent<Notebook> ();
@@ -1614,8 +1606,8 @@ public class Part4BackTests : EngineTest
 	static (MenuLabel quit, MenuLabel last, QuitConfirmText text) OpenPauseMenu (GameState before, System.TimeSpan age)
 	{
 		KickStarter.CreateGameEngine ();
-		var quit = Element<MenuLabel> ("QuitConfirmText");
-		var last = Element<MenuLabel> ("LastSaveTime");
+		var quit = MakeElement<MenuLabel> ("QuitConfirmText");
+		var last = MakeElement<MenuLabel> ("LastSaveTime");
 		var menu = MakeMenu ("Pause", quit, last);
 		menu.pauseWhenEnabled = true;
 		var time = new GameObject ("SaveTime").AddComponent<Variables> ();
