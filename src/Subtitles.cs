@@ -85,7 +85,7 @@ public class Subtitles : MonoBehaviour
     {
 	    if (!isActiveAndEnabled || speakingCharacter != character) return;
 	    
-	    StartCoroutine(DisableSubtitlesDelayed(character.IsPlayer));
+	    StartCoroutine(DisableSubtitlesDelayed(character == AC.KickStarter.player));
     }
 
     IEnumerator DisableSubtitlesDelayed(bool disableLeft)

@@ -672,6 +672,12 @@ public class Part5Tests : EngineTest
 		Assert.Equal (0f, panels.LeftSubtitle.alpha);
 		Engine.Frame (0.05f);
 		Assert.Equal (0.4f, panels.RightSubtitle.alpha, 4);
+
+		// A narrator's line (no speaker) ends: its right panel fades out.
+		KickStarter.dialog.StartDialog (null, "Later.");
+		KickStarter.dialog.EndSpeechByCharacter (null);
+		Engine.Frames (3, 0.05f);
+		Assert.Equal (0.3f, panels.RightSubtitle.alpha, 4);
 	}
 
 	[Fact]
