@@ -169,7 +169,7 @@ public class LanguageKeyboards
 
     public Keyboard GetKeyboard()
     {
-        Keyboard keyboard = GetDictionaryData()[Options.GetLanguageName()];
+        GetDictionaryData().TryGetValue(Options.GetLanguageName(), out Keyboard keyboard);
 
         if (keyboard != null)
         {

@@ -241,7 +241,7 @@ public class Part5BackTests : EngineTest
 	public void J_VirtualKeyboard ()
 	{
 		KickStarter.CreateGameEngine ();
-		KickStarter.speechManager.languages = new List<string> { "English", "German" };
+		KickStarter.speechManager.languages = new List<string> { "English", "German", "Japanese" };
 		KickStarter.settingsManager.inputMethod = InputMethod.KeyboardOrController;
 		new GameObject ("EventSystem").AddComponent<EventSystem> ();
 		var held = new HashSet<string> ();
@@ -297,6 +297,11 @@ public class Part5BackTests : EngineTest
 		Assert.True (german.gameObject.activeSelf);
 		Assert.Same (german.FocusKey, EventSystem.current.currentSelectedGameObject);
 		Assert.Same (input, german.GetComponent<HeathenEngineering.UIX.KeyboardOutputManager> ().InputTarget);
+		// A language with no keyboard of its own gets the English one.
+		Options.SetLanguage (2);
+		Assert.True (english.gameObject.activeSelf);
+		Assert.False (german.gameObject.activeSelf);
+		Options.SetLanguage (1);
 
 		// A held shortcut presses once, again after 0.5 s, then every 0.11 s.
 		held.Add ("KeyboardBackspace");
