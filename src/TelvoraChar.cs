@@ -79,7 +79,7 @@ public class TelvoraChar : MonoBehaviour
 	void OnTeleport()
 	{
 		var cam = KickStarter.mainCamera.GetComponent<AC.CustomCamera2D>();
-		if(this == KickStarter.player && cam.targetIsPlayer)
+		if(GetComponent<Char>() == KickStarter.player && cam.targetIsPlayer)
 		{
 			cam.MoveCameraInstant();
 			cam.MoveCameraInstant();
