@@ -91,9 +91,12 @@ public class ToggleInv : MonoBehaviour
     public static void ResetInvLock()
     {
         var inv = GetInstance();
-        var wasInvForceKeptUp = inv.inventoryState.ForceKeepUp;
+        var wasInvForceKeptUp = inv && inv.inventoryState.ForceKeepUp;
 
-        inv.inventoryState.ForceKeepUp = false;
+        if (inv)
+        {
+            inv.inventoryState.ForceKeepUp = false;
+        }
 
         if (wasInvForceKeptUp && KickStarter.stateHandler.gameState != GameState.Normal)
         {
