@@ -50,7 +50,7 @@ public class WriteTextAnimation : WaitableScript
     {
         get
         {
-            return Mathf.Clamp01(1f - (showEndTime - Time.time) / TotalTime);
+            return TotalTime > 0f ? Mathf.Clamp01(1f - (showEndTime - Time.time) / TotalTime) : 1f;
         }
     }
 
