@@ -76,6 +76,8 @@ public class WaterReflection : MonoBehaviour
         if (renderTexture != null)
         {
             renderTexture.Release();
+            Destroy(renderTexture);
+            Destroy(texture2D);
         }
     }
 
