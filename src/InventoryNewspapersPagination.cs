@@ -32,7 +32,7 @@ public class InventoryNewspapersPagination : NewspaperPagination
 
     public override void ShowPage()
     {
-        PageNumberVariable.IntegerValue = 1;
+        PageNumberVariable.IntegerValue = 0;
     }
 
     public override GameObject GetNewspaperData()
@@ -71,7 +71,7 @@ public class InventoryNewspapersPagination : NewspaperPagination
             int availableIndex = GetAvailableArticleIndex(change, currentIndex);
             if (availableIndex != currentIndex)
             {
-                pageNumber = change > 0 ? 0 : 1;
+                pageNumber = change > 0 || Newspapers[availableIndex].PaperPage2 == null ? 0 : 1;
                 currentIndex = availableIndex;
             }
         }
@@ -114,22 +114,22 @@ public class InventoryNewspapersPagination : NewspaperPagination
         foreach (InventoryNewspaper paper in Newspapers)
         {
             paper.PaperPage1.SetActive(false);
-            paper.PaperPage2.SetActive(false);
+            if (paper.PaperPage2 != null) paper.PaperPage2.SetActive(false);
         }        
     }
 
     public override bool CanChangeToPrevious()
     {
         int currentIndex = GetCurrentIndex();
-        return PageNumberVariable.IntegerValue == 0
-               || GetAvailableArticleIndex(1, currentIndex) != currentIndex;
+        return PageNumberVariable.IntegerValue == 1
+               || GetAvailableArticleIndex(-1, currentIndex) != currentIndex;
     }
 
     public override bool CanChangeToNext()
     {
         int currentIndex = GetCurrentIndex();
-        return PageNumberVariable.IntegerValue == 1
-               || GetAvailableArticleIndex(-1, currentIndex) != currentIndex;
+        return PageNumberVariable.IntegerValue == 0
+               || GetAvailableArticleIndex(1, currentIndex) != currentIndex;
     }
 
     private InventoryNewspaper GetNewspaperData(int inventoryID)

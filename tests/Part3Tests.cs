@@ -426,13 +426,24 @@ public class Part3Tests : EngineTest
 		};
 		KickStarter.runtimeInventory.localItems.Add (new InvItem (103, "Article C"));
 
+		pages.ShowPage ();
 		Assert.Equal ("A1", pages.GetNewspaperData ().name);
+		Assert.False (pages.CanChangeToPrevious ());
+		Assert.True (pages.CanChangeToNext ());
 		pages.ChangePage (1, pages.GetNewspaperData ());
 		Assert.Equal ("A2", pages.GetNewspaperData ().name);
 		pages.ChangePage (1, pages.GetNewspaperData ());
 		Assert.Equal ("C1", pages.GetNewspaperData ().name);
 		pages.ChangePage (-1, pages.GetNewspaperData ());
 		Assert.Equal ("C1", pages.GetNewspaperData ().name);
+
+		// An article without a second page: all still close, and paging back opens its first page.
+		pages.Newspapers[0].PaperPage2 = null;
+		pages.DeactivateNewspapers ();
+		Assert.False (pages.Newspapers[2].PaperPage2.activeSelf);
+		KickStarter.runtimeInventory.localItems.Add (new InvItem (101, "Article A"));
+		pages.ChangePage (-1, pages.GetNewspaperData ());
+		Assert.Equal ("A1", pages.GetNewspaperData ().name);
 
 		variables.GetVariable ("ArticleInventoryID").IntegerValue = 999;
 		Assert.Throws<Exception> (() => pages.GetNewspaperData ());
