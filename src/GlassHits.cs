@@ -30,6 +30,11 @@ public class GlassHits : MonoBehaviour
     /// </summary>
     private float CrackProgress => (float)hits.Count / ActualHitsToBreak;
 
+    private void Awake()
+    {
+        ActualHitsToBreak = NumberOfHitsToBreak;
+    }
+
     private void Start()
     {
         Cracks.material.SetTexture("_Heatmap", Heatmap);

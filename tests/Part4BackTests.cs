@@ -1718,8 +1718,6 @@ public class Part4BackTests : EngineTest
 		pane.HitList = WaitableList ("HitList", pane.Hit);
 		pane.BreakList = WaitableList ("BreakList", pane.Break);
 		pane.Glass.BreakGlass.SceneALToRun = pane.BreakList;
-		// The threshold takes NumberOfHitsToBreak when the pane is cleared.
-		pane.Glass.ClearHits ();
 		return pane;
 	}
 
