@@ -45,8 +45,10 @@ public class HighlightsPresentation
     public void Remove(Hotspot hotspot)
     {
         All.Remove(hotspot);
-        // Clears Selected whichever hotspot was removed.
-        Selected = null;
+        if (Selected == hotspot)
+        {
+            Selected = null;
+        }
     }
 
     private bool Equals(HighlightsPresentation other)
@@ -71,7 +73,7 @@ public class HighlightsPresentation
         // unchecked lets the multiply-by-397 and xor wrap on overflow rather than throw.
         unchecked
         {
-            return ((All != null ? All.GetHashCode() : 0) * 397 ^ (Selected != null ? Selected.GetHashCode() : 0)) * 397
+            return ((All != null ? All.Count : 0) * 397 ^ (Selected != null ? Selected.GetHashCode() : 0)) * 397
                    ^ Instant.GetHashCode();
         }
     }

@@ -909,6 +909,11 @@ public class Part3BackTests : EngineTest
 		KickStarter.playerInteraction.SetActiveHotspot (door);
 		switcher.ShowAll ();
 		Assert.True (Marker (markers, door).GetComponent<Canvas> ().overrideSorting);
+		// Hiding another hotspot keeps the door selected when the last highlights come back.
+		switcher.Hide (desk);
+		KickStarter.eventManager.Call_OnInventoryDeselect (null);
+		Engine.Frame ();
+		Assert.True (Marker (markers, door).GetComponent<Canvas> ().overrideSorting);
 
 		KickStarter.stateHandler.gameState = GameState.Paused;
 		Assert.False (markers.GetChild (0).gameObject.activeSelf);
