@@ -187,7 +187,7 @@ public class MirrorReflection : MonoBehaviour
         Vector3 closestPoint = ClosestPointOnLine(a, b, point);
         closestPoint = UndoReflectionRotation(closestPoint);
 
-        float t = Mathf.Clamp(Mathf.Abs(closestPoint.y), 0.0f, 1.0f);
+        float t = Mathf.InverseLerp(0.0f, effect.EndDistance, closestPoint.y);
 
         return Mathf.Lerp(effect.StartValue, effect.EndValue, t);
     }

@@ -251,6 +251,10 @@ public class Part3BackTests : EngineTest
 		Assert.True (mirrored.GetCurrentAnimatorStateInfo (0).IsName ("Walk_U"));
 		Assert.Equal (0.4f, image.color.a, 4);
 		Assert.Equal (new Vector3 (0f, 1f, 0f), reflection.transform.position);
+		// Half way to a farther end distance gives half the effect.
+		mirror.AlphaEffect.EndDistance = 4f;
+		Engine.Frame ();
+		Assert.Equal (0.6f, image.color.a, 4);
 	}
 
 	[Fact]
