@@ -52,7 +52,7 @@ public class HotspotSelector {
 
         SpaceOut();
 
-        var closest = this.angles.OrderBy(x => x.AngleDiffTo(inputAngle)).FirstOrDefault();
+        var closest = this.angles.Where(x => x.AngleDiffTo(inputAngle) <= this.maxDistanceInDegrees).OrderBy(x => x.AngleDiffTo(inputAngle)).FirstOrDefault();
         return closest?.hotspot;
     }
 
