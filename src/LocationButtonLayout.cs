@@ -131,7 +131,7 @@ public class LocationButtonLayout : MonoBehaviour {
 
     void OnDisable() {
         // Stop fading coroutine if travel screen is switched out
-        if (fadeInCoroutine != null) {
+        if (bFadingSprites && fadeInCoroutine != null) {
             StopCoroutine(fadeInCoroutine);
             fadeInCoroutine = null;
             KickStarter.stateHandler.EndCutscene();
