@@ -717,6 +717,34 @@ public class Part0ActionsTests : EngineTest
 	}
 
 	[Fact]
+	public void J_SpeechMultiple_SpeakerByParameterOrNone ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.settingsManager.playerSwitching = PlayerSwitching.Allow;
+		var kathy = new GameObject ("Kathy").AddComponent<Player> ();
+		var said = Said ();
+		var talk = ScriptableObject.CreateInstance<ActionSpeechMultiple> ();
+		talk.nLines = 2;
+		talk.parameterID = 0;
+		talk.messageText[0] = "Hi.";
+		talk.messageText[1] = "Bye.";
+		var list = MakeList ("Talk", talk);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.GameObject, gameObject = kathy.gameObject });
+		list.Interact ();
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 300));
+		Assert.Equal (new[] { "Kathy: Hi.", "Kathy: Bye." }, said.ConvertAll (x => x.line));
+
+		// No speaker: narration; skipping it stops the line.
+		talk.parameterID = -1;
+		list.Interact ();
+		Assert.Equal (": Hi.", said[2].line);
+		list.Skip ();
+		Assert.False (list.AreActionsRunning ());
+		Assert.Empty (KickStarter.dialog.speechList);
+	}
+
+	[Fact]
 	public void J_Narration ()
 	{
 		KickStarter.CreateGameEngine ();

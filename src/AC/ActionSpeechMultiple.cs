@@ -52,7 +52,7 @@ namespace AC
 				runtimeSpeaker[i] = AssignComponent<Char> (parameters, parameterID, constantID, speaker[i]);
 				if (runtimeSpeaker[i] != null && runtimeSpeaker[i] is Player && KickStarter.settingsManager.playerSwitching == PlayerSwitching.Allow && KickStarter.player != null)
 				{
-					ConstantID runtimeConstantID = speaker[i].GetComponent <ConstantID>();
+					ConstantID runtimeConstantID = runtimeSpeaker[i].GetComponent <ConstantID>();
 					ConstantID playerConstantID = KickStarter.player.GetComponent <ConstantID>();
 					if ((runtimeConstantID == null && playerConstantID != null) || (runtimeConstantID != null && playerConstantID == null) || (runtimeConstantID != null && playerConstantID != null && runtimeConstantID.constantID != playerConstantID.constantID))
 					{
@@ -101,7 +101,7 @@ namespace AC
 
 		public override float Run ()
 		{
-			if (bBackground)
+			if (bBackground && KickStarter.speechManager != null)
 			{
 				KickStarter.speechManager.allowGameplaySpeechSkipping = bSkippable;
 			}
@@ -119,7 +119,7 @@ namespace AC
 					// Assigned throughout Run() in case openning an asset file project file where component scene IDs have changed
 					for (int i = 0; i < nLines; i++)
 					{
-						runtimeSpeaker[i] = AssignComponent<Char> (null, -1, -1, speaker[i]);
+						runtimeSpeaker[i] = AssignComponent<Char> (ownParameters, parameterID, constantID, speaker[i]);
 					}
 
 					stopAction = false;
@@ -191,7 +191,7 @@ namespace AC
 				// We're only interested in the speaker thumbnail, so we can cheat and just grab the last line
 				int i = nLines - 1;
 
-				Char _speaker = AssignComponent<Char> (null, -1, -1, speaker[i]);
+				Char _speaker = AssignComponent<Char> (ownParameters, parameterID, constantID, speaker[i]);
 				string _messageText = messageText[i];
 				
 				if (_speaker != null)
@@ -216,7 +216,7 @@ namespace AC
 				log = new SpeechLog ();
 				log.lineID = lineID[i];
 				log.fullText = messageText[i];
-				log.speakerName = speaker[i].name;
+				log.speakerName = runtimeSpeaker[i] ? runtimeSpeaker[i].name : "";
 				KickStarter.runtimeVariables.AddToSpeechLog (log);
 			}
 		}
@@ -264,10 +264,10 @@ namespace AC
 				// Swap out tokens
 				_messageText = AdvGame.ConvertTokens (_messageText, languageNumber, localVariables, ownParameters);
 
-				GameObject _speakingCharacter = GameObject.Find (runtimeSpeaker[_index].name);
-				if (_speakingCharacter != null)
+				GameObject _speakingCharacter = runtimeSpeaker[_index] ? GameObject.Find (runtimeSpeaker[_index].name) : null;
+				if (_speakingCharacter != null || runtimeSpeaker[_index] == null)
 				{
-					Char _runtimeSpeaker = _speakingCharacter.GetComponent <Char>();
+					Char _runtimeSpeaker = _speakingCharacter ? _speakingCharacter.GetComponent <Char>() : null;
 					speech = KickStarter.dialog.StartDialog (_runtimeSpeaker, _messageText, _lineID, new SpeechOptions { isBackground = bBackground, preventSkipping = true });
 				}
 			}
