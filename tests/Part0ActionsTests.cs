@@ -690,6 +690,16 @@ public class Part0ActionsTests : EngineTest
 		Assert.True (list.AreActionsRunning ());
 		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 120));
 		Assert.Equal (new[] { 0, 1 }, marks.ConvertAll (m => m.Runs));
+
+		// The speaker from a parameter; skipped at the options: the default option.
+		ask.speaker = null;
+		ask.parameterID = 0;
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.GameObject, gameObject = kathy.gameObject });
+		list.Interact ();
+		Assert.True (Engine.RunUntil (() => KickStarter.stateHandler.gameState == GameState.DialogOptions, 60));
+		list.Skip ();
+		Assert.Equal (new[] { 1, 1 }, marks.ConvertAll (m => m.Runs));
 	}
 
 	[Fact]

@@ -308,7 +308,7 @@ namespace AC
                 //PortraitMenu
                 Menu portraitMenu = PlayerMenus.GetMenuWithName ("Portraits");
 
-                Portraits baked = portraitMenu ? portraitMenu.LoadedRuntimeCanvas.GetComponent<Portraits>() : null;
+                Portraits baked = portraitMenu && portraitMenu.LoadedRuntimeCanvas ? portraitMenu.LoadedRuntimeCanvas.GetComponent<Portraits>() : null;
                 if (baked)
                 {
                     baked.HidePortraits(true);
@@ -323,7 +323,7 @@ namespace AC
                 SpeechLog log = new SpeechLog ();
                 log.lineID = lLineIDs[currentOption];
                 log.fullText = lMessageTexts[currentOption];
-                log.speakerName = speaker.name;
+                log.speakerName = runtimeSpeaker ? runtimeSpeaker.name : "";
                 KickStarter.runtimeVariables.AddToSpeechLog(log);
             }
 		}
