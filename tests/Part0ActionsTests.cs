@@ -854,6 +854,14 @@ public class Part0ActionsTests : EngineTest
 		Assert.Equal ("Use Seed on", KickStarter.runtimeInventory.GetHotspotPrefixLabel (null, "Seed", 0, true));
 		Assert.False (label.IsOn ());
 		Assert.False (KickStarter.runtimeInventory.IsCarryingItem (9));
+
+		// An item number past the category's items selects nothing.
+		KickStarter.runtimeInventory.SetNull ();
+		pot.GetComponent<ItemInHotspot> ().itemID = 3;
+		list.Interact ();
+		Engine.Frames (18);
+		Assert.False (list.AreActionsRunning ());
+		Assert.Null (KickStarter.runtimeInventory.SelectedItem);
 	}
 
 	[Fact]

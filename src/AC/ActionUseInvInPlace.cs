@@ -61,7 +61,8 @@ namespace AC
 				ItemInHotspot _itemInHotspot = runtimeHotspot.GetComponentInParent <ItemInHotspot>();
 				if (_itemInHotspot != null)
 				{
-					InvItem _item = KickStarter.inventoryManager.GetItemsInCategory (1)[_itemInHotspot.itemID];
+					InvItem[] _items = KickStarter.inventoryManager.GetItemsInCategory (1);
+					InvItem _item = (_itemInHotspot.itemID < _items.Length) ? _items[_itemInHotspot.itemID] : null;
 					if (_item != null)
 					{
 						// Emulate hotspot click
