@@ -188,7 +188,8 @@ public class Part0ActionsTests : EngineTest
 		// The edge is more than 0.8 away: stay where it is.
 		Assert.Equal (new Vector3 (-4f, 0f, 0f), ControllerNavigationValidator.GetValidNavMeshPosition (mesh, new Vector3 (-4f, 0f, 0f), new Vector3 (2f, 0f, 0f)));
 
-		// No hole: the mesh's closest point.
+		// No hole (an empty slot is passed over): the mesh's closest point.
+		mesh.polygonColliderHoles.Add (null);
 		var outside = ControllerNavigationValidator.GetValidNavMeshPosition (mesh, Vector3.zero, new Vector3 (7f, 2f, 0f));
 		Assert.Equal (5f, outside.x, 2);
 		Assert.Equal (2f, outside.y, 4);

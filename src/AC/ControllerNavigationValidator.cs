@@ -20,7 +20,7 @@ namespace AC
             var closest = navMesh.ClosestPoint(targetPosition).Position;
             foreach (var polyCollider in navMesh.polygonColliderHoles)
             {
-                var isCorrectType = polyCollider.GetComponent<AdditiveHole>();
+                var isCorrectType = polyCollider != null && polyCollider.GetComponent<AdditiveHole>();
                 if (!isCorrectType)
                 {
                     continue;
