@@ -825,6 +825,13 @@ public class Part0ActionsTests : EngineTest
 		Assert.Equal ("Key", item.altLabel);
 		Assert.Equal (31, item.lineID);
 		Assert.False (item.ForceAltLabelUntilSettingNextLineID);
+
+		// Made by the factory with its translation; an item not carried is left alone.
+		MakeList ("Made", ActionInventoryRelabel.CreateNew_Relabel (4, "Pin", 32)).Interact ();
+		Assert.Equal (32, item.lineID);
+		var lost = MakeList ("Lost", ActionInventoryRelabel.CreateNew_Relabel (7, "Cup"), ScriptableObject.CreateInstance<Mark> ());
+		lost.Interact ();
+		Assert.Equal (1, ((Mark)lost.actions[1]).Runs);
 	}
 
 	[Fact]

@@ -47,6 +47,7 @@ namespace AC
 			if (KickStarter.runtimeInventory)
 			{
 				InvItem item = KickStarter.runtimeInventory.GetItem (invID);
+				if (item == null) return 0f;
 				item.altLabel = newLabel;
 				item.lineID = newLabelLineID;
 				item.ForceAltLabelUntilSettingNextLineID = false;
@@ -61,6 +62,7 @@ namespace AC
 			ActionInventoryRelabel newAction = (ActionInventoryRelabel) ScriptableObject.CreateInstance <ActionInventoryRelabel>();
 			newAction.invID = itemID;
 			newAction.newLabel = newLabel;
+			newAction.newLabelLineID = translationID;
 			return newAction;
 		}
 
