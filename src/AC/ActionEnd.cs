@@ -55,6 +55,7 @@ namespace AC
 			skipActionActual = _actionEnd.skipActionActual;
 			linkedCutscene = _actionEnd.linkedCutscene;
 			linkedAsset = _actionEnd.linkedAsset;
+			enabled = _actionEnd.enabled;
 		}
 		
 		

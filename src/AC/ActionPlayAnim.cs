@@ -143,7 +143,7 @@ namespace AC
             if (runtimeAnimator.gameObject.activeSelf && runtimeAnimator.gameObject.activeInHierarchy)
             {
                 runtimeAnimator.Play(clip, 1.0f);
-                if (willWait.Value && !clip.isLooping)
+                if (willWait.Value && clip && !clip.isLooping)
                 {
                     runtimeAnimator.SetNormalizedTime(1.0f);
                 }

@@ -210,7 +210,7 @@ namespace AC
 			}
 			m_ActualRuntimeChar.SetShadowVisibility (!m_bDisableShadow);
 
-			if (manualSprite && clip == null)
+			if (manualSprite)
 			{
 				spriteAnimator.SetManualSprite (manualSprite);
 				return;
