@@ -188,7 +188,8 @@ public class Part0ActionsTests : EngineTest
 		// The edge is more than 0.8 away: stay where it is.
 		Assert.Equal (new Vector3 (-4f, 0f, 0f), ControllerNavigationValidator.GetValidNavMeshPosition (mesh, new Vector3 (-4f, 0f, 0f), new Vector3 (2f, 0f, 0f)));
 
-		// No hole: the mesh's closest point.
+		// No hole (an empty slot is passed over): the mesh's closest point.
+		mesh.polygonColliderHoles.Add (null);
 		var outside = ControllerNavigationValidator.GetValidNavMeshPosition (mesh, Vector3.zero, new Vector3 (7f, 2f, 0f));
 		Assert.Equal (5f, outside.x, 2);
 		Assert.Equal (2f, outside.y, 4);
@@ -690,6 +691,16 @@ public class Part0ActionsTests : EngineTest
 		Assert.True (list.AreActionsRunning ());
 		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 120));
 		Assert.Equal (new[] { 0, 1 }, marks.ConvertAll (m => m.Runs));
+
+		// The speaker from a parameter; skipped at the options: the default option.
+		ask.speaker = null;
+		ask.parameterID = 0;
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.GameObject, gameObject = kathy.gameObject });
+		list.Interact ();
+		Assert.True (Engine.RunUntil (() => KickStarter.stateHandler.gameState == GameState.DialogOptions, 60));
+		list.Skip ();
+		Assert.Equal (new[] { 1, 1 }, marks.ConvertAll (m => m.Runs));
 	}
 
 	[Fact]
@@ -714,6 +725,34 @@ public class Part0ActionsTests : EngineTest
 		// Each line lasts its minimum second; then the half second after the first.
 		Assert.InRange (said[1].at - said[0].at, 1.5f, 1.7f);
 		Assert.InRange (Time.time - said[1].at, 1f, 1.2f);
+	}
+
+	[Fact]
+	public void J_SpeechMultiple_SpeakerByParameterOrNone ()
+	{
+		KickStarter.CreateGameEngine ();
+		KickStarter.settingsManager.playerSwitching = PlayerSwitching.Allow;
+		var kathy = new GameObject ("Kathy").AddComponent<Player> ();
+		var said = Said ();
+		var talk = ScriptableObject.CreateInstance<ActionSpeechMultiple> ();
+		talk.nLines = 2;
+		talk.parameterID = 0;
+		talk.messageText[0] = "Hi.";
+		talk.messageText[1] = "Bye.";
+		var list = MakeList ("Talk", talk);
+		list.useParameters = true;
+		list.parameters.Add (new ActionParameter (0) { parameterType = ParameterType.GameObject, gameObject = kathy.gameObject });
+		list.Interact ();
+		Assert.True (Engine.RunUntil (() => !list.AreActionsRunning (), 300));
+		Assert.Equal (new[] { "Kathy: Hi.", "Kathy: Bye." }, said.ConvertAll (x => x.line));
+
+		// No speaker: narration; skipping it stops the line.
+		talk.parameterID = -1;
+		list.Interact ();
+		Assert.Equal (": Hi.", said[2].line);
+		list.Skip ();
+		Assert.False (list.AreActionsRunning ());
+		Assert.Empty (KickStarter.dialog.speechList);
 	}
 
 	[Fact]
@@ -786,6 +825,13 @@ public class Part0ActionsTests : EngineTest
 		Assert.Equal ("Key", item.altLabel);
 		Assert.Equal (31, item.lineID);
 		Assert.False (item.ForceAltLabelUntilSettingNextLineID);
+
+		// Made by the factory with its translation; an item not carried is left alone.
+		MakeList ("Made", ActionInventoryRelabel.CreateNew_Relabel (4, "Pin", 32)).Interact ();
+		Assert.Equal (32, item.lineID);
+		var lost = MakeList ("Lost", ActionInventoryRelabel.CreateNew_Relabel (7, "Cup"), ScriptableObject.CreateInstance<Mark> ());
+		lost.Interact ();
+		Assert.Equal (1, ((Mark)lost.actions[1]).Runs);
 	}
 
 	[Fact]
@@ -816,6 +862,14 @@ public class Part0ActionsTests : EngineTest
 		Assert.Equal ("Use Seed on", KickStarter.runtimeInventory.GetHotspotPrefixLabel (null, "Seed", 0, true));
 		Assert.False (label.IsOn ());
 		Assert.False (KickStarter.runtimeInventory.IsCarryingItem (9));
+
+		// An item number past the category's items selects nothing.
+		KickStarter.runtimeInventory.SetNull ();
+		pot.GetComponent<ItemInHotspot> ().itemID = 3;
+		list.Interact ();
+		Engine.Frames (18);
+		Assert.False (list.AreActionsRunning ());
+		Assert.Null (KickStarter.runtimeInventory.SelectedItem);
 	}
 
 	[Fact]
