@@ -10,7 +10,7 @@ public class BystanderGroup : MonoBehaviour
     private List<GameObject> bystanders;
     private List<GameObject> placements;
 
-    public int MaxCount => bystanders.Count;
+    public int MaxCount => Mathf.Min(bystanders.Count, placements.Count);
 
     private void OnEnable()
     {
@@ -34,7 +34,7 @@ public class BystanderGroup : MonoBehaviour
 
     public bool ShowBystander()
     {
-        if (bystanders.Count == 0)
+        if (bystanders.Count == 0 || placements.Count == 0)
         {
             return false;
         }

@@ -20,7 +20,8 @@ public class BystandersRandomization : MonoBehaviour
 
     private void RandomizeBystanders()
     {
-        int bystandersLeft = Random.Range(MinBystanders, BystanderGroups.Sum(x => x.MaxCount));
+        int capacity = BystanderGroups.Sum(x => x.MaxCount);
+        int bystandersLeft = Random.Range(Mathf.Min(MinBystanders, capacity), capacity);
 
         while (bystandersLeft > 0)
         {

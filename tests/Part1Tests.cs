@@ -1060,6 +1060,29 @@ public class Part1Tests : EngineTest
 	}
 
 	[Fact]
+	public void J_Bystanders_FewPlacements ()
+	{
+		KickStarter.CreateGameEngine ();
+		var people = new GameObject ("Bystanders");
+		var spots = new GameObject ("Placements");
+		new GameObject ("Spot").transform.SetParent (spots.transform);
+		new GameObject ("Ann").transform.SetParent (people.transform);
+		new GameObject ("Bob").transform.SetParent (people.transform);
+		var group = AddInactive<BystanderGroup> ("Group");
+		group.BystandersParent = people;
+		group.PlacementsParent = spots;
+		group.gameObject.SetActive (true);
+		var random = new GameObject ("Randomizer").AddComponent<BystandersRandomization> ();
+		random.MinBystanders = 3;
+		random.BystanderGroups.Add (group);
+
+		// One placement: one bystander is shown, though three are asked for.
+		KickStarter.eventManager.Call_OnStartScene ();
+		Assert.Single (people.GetChildren ().FindAll (p => p.activeSelf));
+		Assert.False (group.ShowBystander ());
+	}
+
+	[Fact]
 	public void J_AnimEvents ()
 	{
 		KickStarter.CreateGameEngine ();
