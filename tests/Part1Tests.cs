@@ -673,6 +673,12 @@ public class Part1Tests : EngineTest
 		andrea.transform.position = new Vector3 (3.5f, 0f, 0f);
 		list.Interact ();
 		Assert.True (andrea.GetAnimEngine ().IsIdle ());
+
+		// Facing right there is no check point, so idling is allowed even at the edge.
+		rest.m_CharDir = CharDirection.Right;
+		andrea.transform.position = new Vector3 (4.5f, 0f, 0f);
+		list.Interact ();
+		Assert.True (andrea.GetAnimEngine ().IsIdle ());
 	}
 
 	[Fact]

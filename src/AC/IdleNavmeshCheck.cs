@@ -58,8 +58,8 @@ namespace AC
 			
 			bool positionOkay = true;
 
-			// Each suffix the character reports needs a key here, or the indexer throws.
-			foreach (var pointTransform in directionCollisionChecks[direction])
+			// A facing without check points of its name allows idling.
+			foreach (var pointTransform in directionCollisionChecks.GetValueOrDefault(direction) ?? Enumerable.Empty<Transform>())
 			{
 				// Only the x scale is used, so localPosition (0.5,0,0) at scale 2 gives a point 1
 				// unit right.
