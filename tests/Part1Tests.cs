@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using AC;
 using PowerTools;
@@ -1629,7 +1630,11 @@ public class Part1Tests : EngineTest
 			DisplayTime = 1f,
 			FadeTime = 0.2f,
 		};
+		// A player whose locale writes decimals with a comma still gets the half-second pause.
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
 		typewriter.Show ();
+		CultureInfo.CurrentCulture = culture;
 		Assert.True (menu.IsEnabled ());
 		Assert.Equal ("H", label.uiText.text);
 		Assert.Equal ("Typewriter", label.uiText.font.name);

@@ -85,7 +85,7 @@ namespace AC
 
                 var endIndex = translatedText.IndexOf("]", index, System.StringComparison.Ordinal);
 
-                var length = float.Parse(translatedText.Substring(index + DELAY.Length, endIndex - (index + DELAY.Length)));
+                var length = float.Parse(translatedText.Substring(index + DELAY.Length, endIndex - (index + DELAY.Length)), System.Globalization.CultureInfo.InvariantCulture);
 
                 yield return new WritingDelay(index, length);
 
