@@ -279,6 +279,15 @@ public class Part1Tests : EngineTest
 		fader.Fade (FadeType.fadeOut, 0f);
 		Assert.Equal (0f, image.color.a);
 		Assert.Equal (0f, glow.color.a);
+
+		// Unforced fades go on from a part-way alpha.
+		fader.SetAlpha (0.5f);
+		fader.Fade (FadeType.fadeIn, 1f, false);
+		Engine.Frame (0.1f);
+		Assert.Equal (0.6f, image.color.a, 2);
+		fader.Fade (FadeType.fadeOut, 1f, false);
+		Engine.Frame (0.2f);
+		Assert.Equal (0.4f, image.color.a, 2);
 	}
 
 	[Fact]

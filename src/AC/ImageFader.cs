@@ -96,11 +96,11 @@ namespace AC
 
 			if (fadeType == FadeType.fadeOut)
 			{
-				fadeStartTime = Time.unscaledTime - (currentAlpha * fadeTime);
+				fadeStartTime = Time.unscaledTime - ((2f - currentAlpha) * fadeTime);
 			}
 			else
 			{
-				fadeStartTime = Time.unscaledTime - ((1f - currentAlpha) * fadeTime);
+				fadeStartTime = Time.unscaledTime - ((1f + currentAlpha) * fadeTime);
 			}
 
 			if (temporaryTexture)
