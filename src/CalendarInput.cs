@@ -33,7 +33,7 @@ public class CalendarInput : CallAL
             calendarDate.button.onClick.RemoveAllListeners();
             var dayValue = i - firstDayInWeek + StartDay;
 
-            if (i >= firstDayInWeek && i < daysInCurrentMonth + firstDayInWeek)
+            if (i >= firstDayInWeek && dayValue <= daysInCurrentMonth)
             {
                 SetDayButton(calendarDate.button, calendarDate.dayText, dayValue, LocalizeClickDates);
             }

@@ -1604,6 +1604,13 @@ public class Part1Tests : EngineTest
 		calendar.GenerateCalendar ();
 		cells[13].button.onClick.Invoke ();
 		Assert.Equal ("14.02.1998", list.GetParameter (0).stringValue);
+
+		// From the 15th (a Sunday) the month ends in cell 13.
+		variables.GetVariable ("StartDay").IntegerValue = 15;
+		calendar.GenerateCalendar ();
+		Assert.Equal ("28", cells[13].dayText.text);
+		Assert.Equal ("", cells[14].dayText.text);
+		Assert.False (cells[14].button.enabled);
 	}
 
 	// The "DisplayBottom" menu as its prefab holds it: the "TextBottom" label, the animator, a typewriter sound source.
