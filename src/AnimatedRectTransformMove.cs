@@ -47,7 +47,14 @@ public class AnimatedRectTransformMove : MonoBehaviour
 		target = EndPosition.anchoredPosition;
 
 		StopMove();
-		moveRoutine = StartCoroutine(Move());
+		if (isActiveAndEnabled)
+		{
+			moveRoutine = StartCoroutine(Move());
+		}
+		else
+		{
+			MoveOutInstant();
+		}
 	}
 
 	public void MoveOutInstant()

@@ -1356,6 +1356,8 @@ public class Part1Tests : EngineTest
 		slide.MoveOutInstant ();
 		slide.MoveIn ();
 		Assert.Equal (Vector2.zero, panel.anchoredPosition);
+		slide.MoveOut (1f);
+		Assert.Equal (new Vector2 (100f, 0f), panel.anchoredPosition);
 	}
 
 	[Fact]
