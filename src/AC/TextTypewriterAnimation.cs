@@ -148,7 +148,7 @@ namespace AC
             menu.TurnOff(true, FadeTime);
 
             // Restore fixed pixel shift from above.
-            rectTransform.anchoredPosition = new Vector3(originalOffset - pixelShift, rectTransform.anchoredPosition.y);
+            rectTransform.anchoredPosition = new Vector3(originalOffset, rectTransform.anchoredPosition.y);
         }
     }
 }
