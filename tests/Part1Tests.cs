@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using AC;
 using PowerTools;
@@ -278,6 +279,15 @@ public class Part1Tests : EngineTest
 		fader.Fade (FadeType.fadeOut, 0f);
 		Assert.Equal (0f, image.color.a);
 		Assert.Equal (0f, glow.color.a);
+
+		// Unforced fades go on from a part-way alpha.
+		fader.SetAlpha (0.5f);
+		fader.Fade (FadeType.fadeIn, 1f, false);
+		Engine.Frame (0.1f);
+		Assert.Equal (0.6f, image.color.a, 2);
+		fader.Fade (FadeType.fadeOut, 1f, false);
+		Engine.Frame (0.2f);
+		Assert.Equal (0.4f, image.color.a, 2);
 	}
 
 	[Fact]
@@ -673,6 +683,12 @@ public class Part1Tests : EngineTest
 		andrea.transform.position = new Vector3 (3.5f, 0f, 0f);
 		list.Interact ();
 		Assert.True (andrea.GetAnimEngine ().IsIdle ());
+
+		// Facing right there is no check point, so idling is allowed even at the edge.
+		rest.m_CharDir = CharDirection.Right;
+		andrea.transform.position = new Vector3 (4.5f, 0f, 0f);
+		list.Interact ();
+		Assert.True (andrea.GetAnimEngine ().IsIdle ());
 	}
 
 	[Fact]
@@ -1060,6 +1076,29 @@ public class Part1Tests : EngineTest
 	}
 
 	[Fact]
+	public void J_Bystanders_FewPlacements ()
+	{
+		KickStarter.CreateGameEngine ();
+		var people = new GameObject ("Bystanders");
+		var spots = new GameObject ("Placements");
+		new GameObject ("Spot").transform.SetParent (spots.transform);
+		new GameObject ("Ann").transform.SetParent (people.transform);
+		new GameObject ("Bob").transform.SetParent (people.transform);
+		var group = AddInactive<BystanderGroup> ("Group");
+		group.BystandersParent = people;
+		group.PlacementsParent = spots;
+		group.gameObject.SetActive (true);
+		var random = new GameObject ("Randomizer").AddComponent<BystandersRandomization> ();
+		random.MinBystanders = 3;
+		random.BystanderGroups.Add (group);
+
+		// One placement: one bystander is shown, though three are asked for.
+		KickStarter.eventManager.Call_OnStartScene ();
+		Assert.Single (people.GetChildren ().FindAll (p => p.activeSelf));
+		Assert.False (group.ShowBystander ());
+	}
+
+	[Fact]
 	public void J_AnimEvents ()
 	{
 		KickStarter.CreateGameEngine ();
@@ -1317,6 +1356,8 @@ public class Part1Tests : EngineTest
 		slide.MoveOutInstant ();
 		slide.MoveIn ();
 		Assert.Equal (Vector2.zero, panel.anchoredPosition);
+		slide.MoveOut (1f);
+		Assert.Equal (new Vector2 (100f, 0f), panel.anchoredPosition);
 	}
 
 	[Fact]
@@ -1565,6 +1606,13 @@ public class Part1Tests : EngineTest
 		calendar.GenerateCalendar ();
 		cells[13].button.onClick.Invoke ();
 		Assert.Equal ("14.02.1998", list.GetParameter (0).stringValue);
+
+		// From the 15th (a Sunday) the month ends in cell 13.
+		variables.GetVariable ("StartDay").IntegerValue = 15;
+		calendar.GenerateCalendar ();
+		Assert.Equal ("28", cells[13].dayText.text);
+		Assert.Equal ("", cells[14].dayText.text);
+		Assert.False (cells[14].button.enabled);
 	}
 
 	// The "DisplayBottom" menu as its prefab holds it: the "TextBottom" label, the animator, a typewriter sound source.
@@ -1600,7 +1648,11 @@ public class Part1Tests : EngineTest
 			DisplayTime = 1f,
 			FadeTime = 0.2f,
 		};
+		// A player whose locale writes decimals with a comma still gets the half-second pause.
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
 		typewriter.Show ();
+		CultureInfo.CurrentCulture = culture;
 		Assert.True (menu.IsEnabled ());
 		Assert.Equal ("H", label.uiText.text);
 		Assert.Equal ("Typewriter", label.uiText.font.name);

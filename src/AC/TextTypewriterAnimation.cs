@@ -85,7 +85,7 @@ namespace AC
 
                 var endIndex = translatedText.IndexOf("]", index, System.StringComparison.Ordinal);
 
-                var length = float.Parse(translatedText.Substring(index + DELAY.Length, endIndex - (index + DELAY.Length)));
+                var length = float.Parse(translatedText.Substring(index + DELAY.Length, endIndex - (index + DELAY.Length)), System.Globalization.CultureInfo.InvariantCulture);
 
                 yield return new WritingDelay(index, length);
 
@@ -148,7 +148,7 @@ namespace AC
             menu.TurnOff(true, FadeTime);
 
             // Restore fixed pixel shift from above.
-            rectTransform.anchoredPosition = new Vector3(originalOffset - pixelShift, rectTransform.anchoredPosition.y);
+            rectTransform.anchoredPosition = new Vector3(originalOffset, rectTransform.anchoredPosition.y);
         }
     }
 }
