@@ -168,10 +168,10 @@ public class PersistentDataHandler : MonoBehaviour
             {
                 foreach (eAchievement prerequisite in linkedAchievement.Prerequisites)
                 {
-                    if (prerequisite == _Achievement && CheckPrequisite(linkedAchievement))
+                    if (!_bResetUnlock && prerequisite == _Achievement && CheckPrequisite(linkedAchievement))
                     {
-                        saveSuccess = false;
-                        // If required prequisite count has been met we start the effect that will eventually save data anyway. This avoids potential duplicate invokes of OnAchievementUnlocked
+                        saveSuccess &= IsAchievementAchieved((int)linkedAchievement.Unlock);
+                        // If required prequisite count has been met we start the effect that will eventually save data anyway (unless it is already unlocked, then nothing changes and we save here). This avoids potential duplicate invokes of OnAchievementUnlocked
                         OnAchievementChange(linkedAchievement.Unlock.GetEnumDesc(), false);
                         break;
                     }

@@ -567,6 +567,9 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (0, Engine.AchievementProgress ("1FinishDay1"));
 		Assert.StartsWith ("70|", System.IO.File.ReadAllText (profile));
 		Assert.Equal (3, shown.Runs);
+		// Met again while the game stays finished: still saved.
+		PersistentDataHandler.OnAchievementChange ("1FinishDay1", false);
+		Assert.StartsWith ("71|", System.IO.File.ReadAllText (profile));
 		var log = CaptureLog ();
 		PersistentDataHandler.OnAchievementChange ("Nope", false);
 		Assert.Equal (new[] { "Warning: ERROR: Could not find achievement \"Nope\" in enum list?" }, log);
