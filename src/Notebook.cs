@@ -846,8 +846,9 @@ public class Notebook : MonoBehaviour, ITranslatable
 
 	public void Show (eNoteType page, Char dialogChar, bool onlyShowActivePage = false)
 	{
-		Participant = NotebookParticipant.TelvoraCharacter;
+		Participant = dialogChar == null || dialogChar.GetComponent<TelvoraChar>() ? NotebookParticipant.TelvoraCharacter : NotebookParticipant.Character;
         m_DialogChar = dialogChar != null ? dialogChar : KickStarter.player;
+		activeHotspot = m_DialogChar.GetComponentInChildren<Hotspot>();
 		OnlyShowActivePage = onlyShowActivePage || m_DialogChar != KickStarter.player;
         CurrentPage = page;
 

@@ -1486,6 +1486,19 @@ public class Part4BackTests : EngineTest
 	}
 
 	[Fact]
+	public void J_NotebookUI_PlainCharacterClueRunsItsHotspotNote ()
+	{
+		Notebook notebook = MakeNotebook ();
+		Menu menu = PlayerMenus.GetMenuWithName ("Notebook");
+		Notebook.Clues.Add (eClue.Soothsayer);
+		var bob = new GameObject ("Bob").AddComponent<NPC> ();
+		bob.gameObject.AddComponent<Hotspot> ().noteInteractions.Add (new AC.Button { noteName = "Soothsayer", assetFile = AssetWithText (out Count asked) });
+		notebook.Show (eNoteType.Clue, bob);
+		((MenuButton) menu.GetElementWithName ("btnNote1")).ProcessClick (menu, 0, MouseState.SingleClick);
+		Assert.Equal (1, asked.Runs);
+	}
+
+	[Fact]
 	public void J_NotebookEdit ()
 	{
 		Notebook notebook = MakeNotebook ();
