@@ -45,7 +45,7 @@ public class Pager : Remember
 
     private void UpdateDisplay()
     {
-        Display.text = Numbers[index];
+        Display.text = index < 0 ? "" : Numbers[index];
     }
 
     [System.Serializable]

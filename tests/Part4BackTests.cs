@@ -688,6 +688,12 @@ public class Part4BackTests : EngineTest
 		pager.LoadData (saved, true);
 		Assert.Equal (new[] { "111", "222" }, pager.Numbers);
 		Assert.Equal ("111", pager.Display.text);
+
+		// A pager with no numbers yet shows none.
+		go.SetActive (false);
+		pager.Numbers.Clear ();
+		go.SetActive (true);
+		Assert.Equal ("", pager.Display.text);
 	}
 
 	[Fact]
