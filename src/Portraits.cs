@@ -131,7 +131,7 @@ public class Portraits : MonoBehaviour
 
 		if (!leftPortrait || !rightPortrait) return;
 
-		if (instant || !gameObject.activeSelf && !gameObject.activeInHierarchy)
+		if (instant || !gameObject.activeSelf || !gameObject.activeInHierarchy)
 		{
 			LeftPortraitEnabled = false;
 			RightPortraitEnabled = false;

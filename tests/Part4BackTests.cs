@@ -1227,6 +1227,16 @@ public class Part4BackTests : EngineTest
 		Assert.True (menu.IsOn ());
 		Assert.True (Engine.RunUntil (() => menu.IsOff (), 14));
 		Assert.Equal (0f, portraits.m_RightPortraitRoot.alpha);
+
+		// Hidden while its parent is off, they go at once.
+		var parent = new GameObject ("PortraitsParent");
+		portraits.transform.SetParent (parent.transform);
+		portraits.ShowPortraits ();
+		Engine.Frames (8);
+		parent.SetActive (false);
+		portraits.HidePortraits ();
+		Assert.False (portraits.LeftPortraitEnabled);
+		Assert.Equal (0f, portraits.m_LeftPortraitRoot.alpha);
 	}
 
 	[Fact]
