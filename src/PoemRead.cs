@@ -99,7 +99,7 @@ public class PoemRead : MonoBehaviour
         {
             currentLine.Add(texts[i], separators[i]);
 
-            if (!separators[i].Contains("\\n"))
+            if (!separators[i].Contains("\n"))
                 continue;
             
             lines.Add(currentLine);

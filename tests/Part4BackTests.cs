@@ -394,7 +394,7 @@ public class Part4BackTests : EngineTest
 		var eric = new GameObject ("Eric").AddComponent<Player> ();
 		var lines = new GameObject ("Poem").AddComponent<PoemLines> ();
 		lines.PoemOptions.Add (MakePoemBlank ("Blank0", " ", 10, "Human", "Struggle"));
-		lines.PoemOptions.Add (MakePoemBlank ("Blank1", "\\n", 20, "Nonconform"));
+		lines.PoemOptions.Add (MakePoemBlank ("Blank1", "\n", 20, "Nonconform"));
 		lines.PoemOptions.Add (MakePoemBlank ("Blank2", " ", 30, "Struggle"));
 		lines.PoemOptions.Add (MakePoemBlank ("Blank3", " ", 40, "None"));
 		lines.PoemOptions.Add (MakePoemBlank ("Blank4", ".", 50, "Human"));
@@ -431,6 +431,8 @@ public class Part4BackTests : EngineTest
 		{
 			blank.SelectionChanged (0);
 		}
+		// The line's end shows inline on its blank.
+		Assert.Equal ("Nonconform line", lines.PoemOptions[1].GetComponentInChildren<Text> ().text);
 		lines.UpdatePoemVariables ();
 		Assert.Equal (new[] { 0, 2, 3, 0, 1 }, new[] { "Poem1A", "Poem2A", "Poem2B", "Poem3A", "AllPoemOptionsSet" }.Select (l => LocalVariables.GetVariable (l).IntegerValue));
 
@@ -449,7 +451,7 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (GameState.Cutscene, KickStarter.stateHandler.gameState);
 		Assert.True (LocalVariables.GetVariable ("IsPerformingPoem").BooleanValue);
 		Assert.Same (eric, KickStarter.dialog.speechList[^1].speaker);
-		Assert.Equal ("Human line Nonconform line\\n", KickStarter.dialog.speechList[^1].text);
+		Assert.Equal ("Human line Nonconform line", KickStarter.dialog.speechList[^1].text);
 		Engine.Frames (80);
 		Assert.Equal ("Struggle line None line Human line.", KickStarter.dialog.speechList[^1].text);
 		Assert.True (Engine.RunUntil (() => KickStarter.stateHandler.gameState == GameState.Normal, 120));
