@@ -8,11 +8,11 @@ public class NotebookButton : Button, IDragHandler, IBeginDragHandler, IEndDragH
 {
 	protected override void DoStateTransition(Selectable.SelectionState state, bool instant)
 	{
-		base.DoStateTransition(state, instant);
 		if (KickStarter.stateHandler != null && (KickStarter.stateHandler.gameState == GameState.Cutscene || KickStarter.stateHandler.gameState == GameState.Paused))
 		{
 			state = SelectionState.Normal;
 		}
+		base.DoStateTransition(state, instant);
 		if (KickStarter.settingsManager.inputMethod == InputMethod.TouchScreen)
 		{
 			ColorBlock colors = base.colors;
