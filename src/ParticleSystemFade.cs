@@ -30,6 +30,7 @@ public class ParticleSystemFade : MonoBehaviour
 
     private void OnDestroy()
     {
+        particleRenderer.sharedMaterial.DOKill();
         Destroy(particleRenderer.sharedMaterial);
     }
 
@@ -54,6 +55,7 @@ public class ParticleSystemFade : MonoBehaviour
     {
         if (fadeRoutine != null)
         {
+            particleRenderer.sharedMaterial.DOKill();
             StopCoroutine(fadeRoutine);
             fadeRoutine = null;
         }

@@ -76,6 +76,11 @@ namespace DG.Tweening
             return TweenManager.KillTarget(target, complete);
         }
 
+        public static int DOKill(this Material target, bool complete = false)
+        {
+            return TweenManager.KillTarget(target, complete);
+        }
+
         private static Color WithAlpha(Color c, float a)
         {
             c.a = a;
