@@ -46,6 +46,8 @@ public class RunGlassBreak : WaitableScript
 
     public override void Skip()
     {
+        if (breakRoutine != null) StopCoroutine(breakRoutine);
+        breakRoutine = null;
         GlassHits.HideAll();
     }
 
