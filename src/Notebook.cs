@@ -1037,7 +1037,7 @@ public class Notebook : MonoBehaviour, ITranslatable
 	{
 		if (KickStarter.stateHandler.gameState == GameState.Normal)
 		{
-			if (KickStarter.playerInput.InputGetButtonDown("UICancel", false) && !KickStarter.runtimeInventory.HasControllerSelectedInventory)
+			if (KickStarter.playerInput.InputGetButtonDown("UICancel", false) && !KickStarter.runtimeInventory.HasControllerSelectedInventory && (IsNotebookVisible() || WaitingToOpenNotebook))
 			{
 				Hide();
 			}
@@ -1483,7 +1483,7 @@ public class Notebook : MonoBehaviour, ITranslatable
 		}
 		else
         {
-            CursorIconBase _tempIcon = _character.GetPortraitIcon(_leftPortraitName);
+            CursorIconBase _tempIcon = KickStarter.player.GetPortraitIcon(_leftPortraitName);
 			m_Portraits.ShowPortraits (_tempIcon, null);
 		}
 	}
