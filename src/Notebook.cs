@@ -846,8 +846,9 @@ public class Notebook : MonoBehaviour, ITranslatable
 
 	public void Show (eNoteType page, Char dialogChar, bool onlyShowActivePage = false)
 	{
-		Participant = NotebookParticipant.TelvoraCharacter;
+		Participant = dialogChar == null || dialogChar.GetComponent<TelvoraChar>() ? NotebookParticipant.TelvoraCharacter : NotebookParticipant.Character;
         m_DialogChar = dialogChar != null ? dialogChar : KickStarter.player;
+		activeHotspot = m_DialogChar.GetComponentInChildren<Hotspot>();
 		OnlyShowActivePage = onlyShowActivePage || m_DialogChar != KickStarter.player;
         CurrentPage = page;
 
@@ -1036,7 +1037,7 @@ public class Notebook : MonoBehaviour, ITranslatable
 	{
 		if (KickStarter.stateHandler.gameState == GameState.Normal)
 		{
-			if (KickStarter.playerInput.InputGetButtonDown("UICancel", false) && !KickStarter.runtimeInventory.HasControllerSelectedInventory)
+			if (KickStarter.playerInput.InputGetButtonDown("UICancel", false) && !KickStarter.runtimeInventory.HasControllerSelectedInventory && (IsNotebookVisible() || WaitingToOpenNotebook))
 			{
 				Hide();
 			}
@@ -1482,7 +1483,7 @@ public class Notebook : MonoBehaviour, ITranslatable
 		}
 		else
         {
-            CursorIconBase _tempIcon = _character.GetPortraitIcon(_leftPortraitName);
+            CursorIconBase _tempIcon = KickStarter.player.GetPortraitIcon(_leftPortraitName);
 			m_Portraits.ShowPortraits (_tempIcon, null);
 		}
 	}

@@ -394,7 +394,7 @@ public class Part4BackTests : EngineTest
 		var eric = new GameObject ("Eric").AddComponent<Player> ();
 		var lines = new GameObject ("Poem").AddComponent<PoemLines> ();
 		lines.PoemOptions.Add (MakePoemBlank ("Blank0", " ", 10, "Human", "Struggle"));
-		lines.PoemOptions.Add (MakePoemBlank ("Blank1", "\\n", 20, "Nonconform"));
+		lines.PoemOptions.Add (MakePoemBlank ("Blank1", "\n", 20, "Nonconform"));
 		lines.PoemOptions.Add (MakePoemBlank ("Blank2", " ", 30, "Struggle"));
 		lines.PoemOptions.Add (MakePoemBlank ("Blank3", " ", 40, "None"));
 		lines.PoemOptions.Add (MakePoemBlank ("Blank4", ".", 50, "Human"));
@@ -431,6 +431,8 @@ public class Part4BackTests : EngineTest
 		{
 			blank.SelectionChanged (0);
 		}
+		// The line's end shows inline on its blank.
+		Assert.Equal ("Nonconform line", lines.PoemOptions[1].GetComponentInChildren<Text> ().text);
 		lines.UpdatePoemVariables ();
 		Assert.Equal (new[] { 0, 2, 3, 0, 1 }, new[] { "Poem1A", "Poem2A", "Poem2B", "Poem3A", "AllPoemOptionsSet" }.Select (l => LocalVariables.GetVariable (l).IntegerValue));
 
@@ -449,7 +451,7 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (GameState.Cutscene, KickStarter.stateHandler.gameState);
 		Assert.True (LocalVariables.GetVariable ("IsPerformingPoem").BooleanValue);
 		Assert.Same (eric, KickStarter.dialog.speechList[^1].speaker);
-		Assert.Equal ("Human line Nonconform line\\n", KickStarter.dialog.speechList[^1].text);
+		Assert.Equal ("Human line Nonconform line", KickStarter.dialog.speechList[^1].text);
 		Engine.Frames (80);
 		Assert.Equal ("Struggle line None line Human line.", KickStarter.dialog.speechList[^1].text);
 		Assert.True (Engine.RunUntil (() => KickStarter.stateHandler.gameState == GameState.Normal, 120));
@@ -567,6 +569,9 @@ public class Part4BackTests : EngineTest
 		Assert.Equal (0, Engine.AchievementProgress ("1FinishDay1"));
 		Assert.StartsWith ("70|", System.IO.File.ReadAllText (profile));
 		Assert.Equal (3, shown.Runs);
+		// Met again while the game stays finished: still saved.
+		PersistentDataHandler.OnAchievementChange ("1FinishDay1", false);
+		Assert.StartsWith ("71|", System.IO.File.ReadAllText (profile));
 		var log = CaptureLog ();
 		PersistentDataHandler.OnAchievementChange ("Nope", false);
 		Assert.Equal (new[] { "Warning: ERROR: Could not find achievement \"Nope\" in enum list?" }, log);
@@ -685,6 +690,12 @@ public class Part4BackTests : EngineTest
 		pager.LoadData (saved, true);
 		Assert.Equal (new[] { "111", "222" }, pager.Numbers);
 		Assert.Equal ("111", pager.Display.text);
+
+		// A pager with no numbers yet shows none.
+		go.SetActive (false);
+		pager.Numbers.Clear ();
+		go.SetActive (true);
+		Assert.Equal ("", pager.Display.text);
 	}
 
 	[Fact]
@@ -1218,6 +1229,16 @@ public class Part4BackTests : EngineTest
 		Assert.True (menu.IsOn ());
 		Assert.True (Engine.RunUntil (() => menu.IsOff (), 14));
 		Assert.Equal (0f, portraits.m_RightPortraitRoot.alpha);
+
+		// Hidden while its parent is off, they go at once.
+		var parent = new GameObject ("PortraitsParent");
+		portraits.transform.SetParent (parent.transform);
+		portraits.ShowPortraits ();
+		Engine.Frames (8);
+		parent.SetActive (false);
+		portraits.HidePortraits ();
+		Assert.False (portraits.LeftPortraitEnabled);
+		Assert.Equal (0f, portraits.m_LeftPortraitRoot.alpha);
 	}
 
 	[Fact]
@@ -1480,6 +1501,19 @@ public class Part4BackTests : EngineTest
 
 		notebook.Hide ();
 		Assert.Equal (1, ended.Runs);
+	}
+
+	[Fact]
+	public void J_NotebookUI_PlainCharacterClueRunsItsHotspotNote ()
+	{
+		Notebook notebook = MakeNotebook ();
+		Menu menu = PlayerMenus.GetMenuWithName ("Notebook");
+		Notebook.Clues.Add (eClue.Soothsayer);
+		var bob = new GameObject ("Bob").AddComponent<NPC> ();
+		bob.gameObject.AddComponent<Hotspot> ().noteInteractions.Add (new AC.Button { noteName = "Soothsayer", assetFile = AssetWithText (out Count asked) });
+		notebook.Show (eNoteType.Clue, bob);
+		((MenuButton) menu.GetElementWithName ("btnNote1")).ProcessClick (menu, 0, MouseState.SingleClick);
+		Assert.Equal (1, asked.Runs);
 	}
 
 	[Fact]
