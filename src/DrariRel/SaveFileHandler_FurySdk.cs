@@ -35,9 +35,9 @@ namespace DrariRel
 		/// Deletes all save game files which use the current save path and filename settings.
 		/// </summary>
 		/// <param name="profileID">The current profile ID</param>
-		public void DeleteAll(int profileID)
+		public async void DeleteAll(int profileID)
 		{
-			var saveFiles = GatherSaveFiles(profileID).Result;
+			var saveFiles = await GatherSaveFiles(profileID);
 			
 			foreach (SaveFile saveFile in saveFiles) {
 				Delete(saveFile);
