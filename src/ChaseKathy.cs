@@ -135,6 +135,7 @@ public class ChaseKathy : MonoBehaviour
         if (punchGlassRoutine != null)
         {
             StopCoroutine(punchGlassRoutine);
+            punchGlassRoutine = null;
         }
 
         anim.Deactivate();

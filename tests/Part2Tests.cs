@@ -717,6 +717,15 @@ public class Part2Tests : EngineTest
 		Engine.Frames (20, 0.05f);
 		Assert.Equal (CharState.Idle, npc.charState);
 		Assert.Null (anim.CurrentClip);
+
+		// Stopped mid-punch and started again: the chase goes on.
+		kathy.transform.position = new Vector3 (0.3f, 0f, 0f);
+		Engine.Frame ();
+		chase.StopFollowing ();
+		chase.StartFollowing ();
+		kathy.transform.position = new Vector3 (5f, 0f, 0f);
+		Engine.Frame ();
+		Assert.Same (kathy, npc.GetFollowTarget ());
 	}
 
 	[Fact]
