@@ -574,6 +574,12 @@ public class Part2Tests : EngineTest
 		handler.Delete (saved[0]);
 		Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
 		Assert.Empty (handler.GatherSaveFiles (0).Result);
+
+		// Each profile lists its own save of a slot.
+		SaveSystem.SaveGame (1);
+		SaveSystem.SaveGame (1, 1);
+		_ = KickStarter.saveSystem.GatherSaveFiles ();
+		Assert.Equal ("Save_1.save", Assert.Single (KickStarter.saveSystem.foundSaveFiles).fileName);
 	}
 
 	[Fact]

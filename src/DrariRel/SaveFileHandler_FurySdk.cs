@@ -236,13 +236,13 @@ namespace DrariRel
 		/// <returns>List of save files</returns>
 		protected async _System.Threading.Tasks.Task<List<SaveFile>> GatherSaveFiles(int profileID, bool isImport, int boolID, string separateProductName, string separateFilePrefix)
 		{
-			List<SaveFile> gatheredFiles = new List<SaveFile>(SaveFileCache.Values);
 			string filePrefix = isImport ? separateFilePrefix : KickStarter.settingsManager.SavePrefix;
+			List<SaveFile> gatheredFiles = SaveFileCache.Values.Where(x => x.fileName == filePrefix + KickStarter.saveSystem.GenerateSaveSuffix(x.saveID, profileID) + KickStarter.saveSystem.GetSaveExtension()).ToList();
 			IList<string> files = await ListFilesAsync(profileID, false);
 			
 			for (int i = 0; i < KickStarter.settingsManager.maxSaves; i++)
 			{
-				if (!SaveFileCache.ContainsKey(i)) {
+				if (!gatheredFiles.Exists(x => x.saveID == i)) {
 					string endPath = filePrefix + KickStarter.saveSystem.GenerateSaveSuffix (i, profileID);
 					string filenameWithExtension = endPath + KickStarter.saveSystem.GetSaveExtension();
 					if (files.SingleOrDefault(x => x.Contains(filenameWithExtension)) != null) {
@@ -281,7 +281,7 @@ namespace DrariRel
 		
 		private async _System.Threading.Tasks.Task ReadMetaData(List<SaveFile> saveFiles)
 		{
-			List<SaveFile> filteredSaves = saveFiles.Where(x => SaveFileCache.ContainsKey(x.saveID) == false).ToList();
+			List<SaveFile> filteredSaves = saveFiles.Where(x => SaveFileCache.ContainsValue(x) == false).ToList();
 			if (filteredSaves.Count == 0) return;
 
 			try
