@@ -14,12 +14,13 @@ using UnityEngine;
 public class ExitArrowState : MonoBehaviour {
     private Menu arrowMenu;
     private List<ExitArrowMenu> activeMenus = new List<ExitArrowMenu>();
+    private ExitArrowMenu clickedMenu;
 
     public event Action ExitArrowClicked;
     public static ExitArrowState Instance { get; private set; }
 
     public bool IsTopMostMenu(ExitArrowMenu thisMenu) {
-        return activeMenus.Count > 0 && activeMenus[0] == thisMenu;
+        return clickedMenu == thisMenu;
     }
 
 
@@ -40,6 +41,7 @@ public class ExitArrowState : MonoBehaviour {
         if (_menu != arrowMenu)
             return;
 
+        clickedMenu = activeMenus.FirstOrDefault();
         ExitArrowClicked?.Invoke();
     }
 

@@ -62,6 +62,13 @@ public class Part2BackTests : EngineTest
 		cancel = false;
 		Assert.False (inventory.IsOn ());
 		Assert.False (arrow.IsOn ());
+
+		// The top menu listens first: still only it closes.
+		journal.TurnOn (false);
+		inventory.TurnOn (false);
+		button.onClick.Invoke ();
+		Assert.False (journal.IsOn ());
+		Assert.True (inventory.IsOn ());
 	}
 
 	[Fact]
