@@ -152,7 +152,7 @@ public class CreditsPresenter : WaitableScript, IMenuDynamicText, ITranslatable
         menuLabel.Declare();
 
         menuLabel.label = label;
-        menuLabel.lineID = TranslationIDs[Credits.TranslatableStrings.IndexOf(label)];
+        menuLabel.lineID = GetTranslationID(Credits.TranslatableStrings.IndexOf(label));
         menuLabel.uiText = uiText;
         menuLabel.defaultAlignment = TextAnchor.MiddleCenter;
         menuLabel.PreDisplay(0, Options.GetLanguage(), true);
@@ -180,7 +180,7 @@ public class CreditsPresenter : WaitableScript, IMenuDynamicText, ITranslatable
 
     public int GetTranslationID(int index)
     {
-        if (index >= TranslationIDs.Length)
+        if (index < 0 || index >= TranslationIDs.Length)
         {
             Debug.Log($"Missing translation ID {index} for credits! Make sure you've gathered after updating credits.");
             return -1;

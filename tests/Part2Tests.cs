@@ -1087,8 +1087,12 @@ public class Part2Tests : EngineTest
 		RunFor (20);
 		Assert.Equal (1f, group.alpha);
 		Assert.Equal (0f, panel.transform.localPosition.y, 3);
+		// Credits edited without gathering again: names with no ID get none.
+		credits.TranslationIDs = new[] { 10, 11, 12 };
+		credits.Credits.TranslatableStrings.Remove ("Cy");
 		RunFor (48);
 		Assert.Equal (new[] { "Music", "Bob", "Cy" }, menu.elements.ConvertAll (e => ((MenuLabel) e).label));
+		Assert.Equal (new[] { 12, -1, -1 }, menu.elements.ConvertAll (e => e.lineID));
 		Assert.False (credits.IsFinished ());
 
 		// A click skips the section.
