@@ -20,6 +20,7 @@ public class Clock : LateEnabledBehaviour
     {
         startClock = System.DateTime.Parse(StartClockTime);
         endClock = System.DateTime.Parse(EndClockTime);
+        if (endClock < startClock) endClock = endClock.AddHours(12);
         minutesElapsedVariable = Variables.GetVariable("MinutesElapsed");
         UpdateTime();
         base.Start();

@@ -523,12 +523,17 @@ public class Part2Tests : EngineTest
 		var variables = new GameObject ("Vars").AddComponent<Variables> ();
 		var minutes = new GVar (1) { label = "MinutesElapsed", val = 30 };
 		variables.vars.Add (minutes);
-		var clock = AddInactive<Clock> ("Clock");
-		clock.ClockText = text;
-		clock.Variables = variables;
-		clock.StartClockTime = "9:00";
-		clock.EndClockTime = "12:00";
-		clock.gameObject.SetActive (true);
+		Clock StartClock (string start, string end)
+		{
+			var started = AddInactive<Clock> ("Clock");
+			started.ClockText = text;
+			started.Variables = variables;
+			started.StartClockTime = start;
+			started.EndClockTime = end;
+			started.gameObject.SetActive (true);
+			return started;
+		}
+		var clock = StartClock ("9:00", "12:00");
 		Engine.Frame ();
 		Assert.Equal ("9:30", text.text);
 		Assert.Equal (30, minutes.val);
@@ -539,6 +544,14 @@ public class Part2Tests : EngineTest
 		Engine.Frame ();
 		Assert.Equal ("11:20", text.text);
 		Assert.Equal (140, minutes.val);
+
+		// 12-hour times across noon: "2:00" ends in the afternoon.
+		clock.gameObject.SetActive (false);
+		minutes.val = 30;
+		StartClock ("11:00", "2:00");
+		Engine.Frame ();
+		Assert.Equal ("11:30", text.text);
+		Assert.Equal (30, minutes.val);
 	}
 
 	[Fact]
