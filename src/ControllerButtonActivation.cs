@@ -17,7 +17,7 @@ public class ControllerButtonActivation : MonoBehaviour
         if (AC.KickStarter.playerInput.InputGetButtonDown(ButtonName, false))
         {
             bool isPaused = AC.KickStarter.stateHandler.gameState == AC.GameState.Paused;
-            if (ActivateWhenPaused || !isPaused)
+            if ((ActivateWhenPaused || !isPaused) && button.IsInteractable())
             {
                 button.onClick.Invoke();
             }

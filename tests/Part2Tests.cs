@@ -806,6 +806,11 @@ public class Part2Tests : EngineTest
 		Engine.Frame ();
 		Assert.Equal (1, clicks);
 		KickStarter.stateHandler.gameState = GameState.Normal;
+		button.interactable = false;
+		Engine.Frame ();
+		Assert.Equal (1, clicks);
+		button.interactable = true;
+		KickStarter.stateHandler.gameState = GameState.Normal;
 		down.Clear ();
 
 		var left = MakeElement<MenuButton> ("PrevPage");
