@@ -45,11 +45,11 @@ public class CopyParentSize : MonoBehaviour {
 	{
 		if (CopyWidth)
 		{
-			layoutElement.preferredWidth = parentRect.sizeDelta.x;
+			layoutElement.preferredWidth = parentRect.rect.width;
 		}
 		if (CopyHeight)
 		{
-			layoutElement.preferredHeight = parentRect.sizeDelta.y;
+			layoutElement.preferredHeight = parentRect.rect.height;
 		}
 	}
 
@@ -59,11 +59,11 @@ public class CopyParentSize : MonoBehaviour {
 		var newHeight = thisRect.sizeDelta.y;
 		if (CopyWidth)
 		{
-			newWidth = parentRect.sizeDelta.x;
+			newWidth = parentRect.rect.width;
 		}
 		if (CopyHeight)
 		{
-			newHeight = parentRect.sizeDelta.y;
+			newHeight = parentRect.rect.height;
 		}
 		thisRect.sizeDelta = new Vector2(newWidth, newHeight);
 	}

@@ -193,7 +193,13 @@ public class Part2Tests : EngineTest
 		echo.target = label;
 
 		var parent = new GameObject ("Panel", typeof (RectTransform)).GetComponent<RectTransform> ();
-		parent.sizeDelta = new Vector2 (300f, 200f);
+		// A full-size panel: stretched anchors, its size from the root's.
+		var root = new GameObject ("Root", typeof (RectTransform)).GetComponent<RectTransform> ();
+		root.sizeDelta = new Vector2 (400f, 200f);
+		parent.SetParent (root);
+		parent.anchorMin = Vector2.zero;
+		parent.anchorMax = Vector2.one;
+		parent.sizeDelta = new Vector2 (-100f, 0f);
 		var background = new GameObject ("Background", typeof (RectTransform));
 		background.transform.SetParent (parent);
 		background.GetComponent<RectTransform> ().sizeDelta = new Vector2 (10f, 20f);
