@@ -38,7 +38,7 @@ public class CharacterSpriteScalingLevels : ScriptableObject
 
         List<float> levels = GetScalingLevels(sprite);
         float closestLevel = levels[0];
-        float minDistance = 1f;
+        float minDistance = float.MaxValue;
         if (scale < closestLevel)
         {
             return scale;
@@ -71,8 +71,8 @@ public class CharacterSpriteScalingLevels : ScriptableObject
 
     public LevelsComparison CompareLevels(Sprite a, Sprite b)
     {
-        List<float> levelsA = GetScalingLevels(a);
-        List<float> levelsB = GetScalingLevels(b);
+        List<float> levelsA = GetScalingLevels(a) ?? new List<float>();
+        List<float> levelsB = GetScalingLevels(b) ?? new List<float>();
 
         LevelsComparison result = new LevelsComparison();
 

@@ -35,6 +35,6 @@ public class CompressedAudioFilters : MonoBehaviour
 	private void AddFilterIfMissing<T>() where T : Behaviour
 	{
 		if(!behavioursSwitch.Behaviours.Any(x => x is T)) 
-			behavioursSwitch.Behaviours.Add(gameObject.AddComponent<T>());
+			behavioursSwitch.Behaviours.Add(AddBehaviourIfMissing<T>());
 	}
 }

@@ -13,6 +13,7 @@ public class CustomToggle : Toggle
         if (isHighlighted)
         {
             KickStarter.playerMenus.overrideElementOverCursorID = -1;
+            isHighlighted = false;
         }
         base.OnDisable();
     }

@@ -53,7 +53,7 @@ public class DormComputerMemory : MonoBehaviour
         float steps = Mathf.Floor(safeTime / TickRate);
         float deltaElapsed = steps - lastElapsedSteps;
         for(int i = 0; i < deltaElapsed; i++) {
-            float elapsedTime = safeTime + i * TickRate;
+            float elapsedTime = (lastElapsedSteps + i + 1) * TickRate;
 
             UpdateLockedMemory(elapsedTime);
             RandomlyUpdate();
