@@ -193,7 +193,13 @@ public class Part2Tests : EngineTest
 		echo.target = label;
 
 		var parent = new GameObject ("Panel", typeof (RectTransform)).GetComponent<RectTransform> ();
-		parent.sizeDelta = new Vector2 (300f, 200f);
+		// A full-size panel: stretched anchors, its size from the root's.
+		var root = new GameObject ("Root", typeof (RectTransform)).GetComponent<RectTransform> ();
+		root.sizeDelta = new Vector2 (400f, 200f);
+		parent.SetParent (root);
+		parent.anchorMin = Vector2.zero;
+		parent.anchorMax = Vector2.one;
+		parent.sizeDelta = new Vector2 (-100f, 0f);
 		var background = new GameObject ("Background", typeof (RectTransform));
 		background.transform.SetParent (parent);
 		background.GetComponent<RectTransform> ().sizeDelta = new Vector2 (10f, 20f);
@@ -523,12 +529,17 @@ public class Part2Tests : EngineTest
 		var variables = new GameObject ("Vars").AddComponent<Variables> ();
 		var minutes = new GVar (1) { label = "MinutesElapsed", val = 30 };
 		variables.vars.Add (minutes);
-		var clock = AddInactive<Clock> ("Clock");
-		clock.ClockText = text;
-		clock.Variables = variables;
-		clock.StartClockTime = "9:00";
-		clock.EndClockTime = "12:00";
-		clock.gameObject.SetActive (true);
+		Clock StartClock (string start, string end)
+		{
+			var started = AddInactive<Clock> ("Clock");
+			started.ClockText = text;
+			started.Variables = variables;
+			started.StartClockTime = start;
+			started.EndClockTime = end;
+			started.gameObject.SetActive (true);
+			return started;
+		}
+		var clock = StartClock ("9:00", "12:00");
 		Engine.Frame ();
 		Assert.Equal ("9:30", text.text);
 		Assert.Equal (30, minutes.val);
@@ -539,6 +550,14 @@ public class Part2Tests : EngineTest
 		Engine.Frame ();
 		Assert.Equal ("11:20", text.text);
 		Assert.Equal (140, minutes.val);
+
+		// 12-hour times across noon: "2:00" ends in the afternoon.
+		clock.gameObject.SetActive (false);
+		minutes.val = 30;
+		StartClock ("11:00", "2:00");
+		Engine.Frame ();
+		Assert.Equal ("11:30", text.text);
+		Assert.Equal (30, minutes.val);
 	}
 
 	[Fact]
@@ -574,6 +593,12 @@ public class Part2Tests : EngineTest
 		handler.Delete (saved[0]);
 		Assert.Empty (Directory.GetFiles (Engine.DataFolder, "Save_1.save", SearchOption.AllDirectories));
 		Assert.Empty (handler.GatherSaveFiles (0).Result);
+
+		// Each profile lists its own save of a slot.
+		SaveSystem.SaveGame (1);
+		SaveSystem.SaveGame (1, 1);
+		_ = KickStarter.saveSystem.GatherSaveFiles ();
+		Assert.Equal ("Save_1.save", Assert.Single (KickStarter.saveSystem.foundSaveFiles).fileName);
 	}
 
 	[Fact]
@@ -717,6 +742,15 @@ public class Part2Tests : EngineTest
 		Engine.Frames (20, 0.05f);
 		Assert.Equal (CharState.Idle, npc.charState);
 		Assert.Null (anim.CurrentClip);
+
+		// Stopped mid-punch and started again: the chase goes on.
+		kathy.transform.position = new Vector3 (0.3f, 0f, 0f);
+		Engine.Frame ();
+		chase.StopFollowing ();
+		chase.StartFollowing ();
+		kathy.transform.position = new Vector3 (5f, 0f, 0f);
+		Engine.Frame ();
+		Assert.Same (kathy, npc.GetFollowTarget ());
 	}
 
 	[Fact]
@@ -777,6 +811,11 @@ public class Part2Tests : EngineTest
 		KickStarter.stateHandler.gameState = GameState.Paused;
 		Engine.Frame ();
 		Assert.Equal (1, clicks);
+		KickStarter.stateHandler.gameState = GameState.Normal;
+		button.interactable = false;
+		Engine.Frame ();
+		Assert.Equal (1, clicks);
+		button.interactable = true;
 		KickStarter.stateHandler.gameState = GameState.Normal;
 		down.Clear ();
 
@@ -1072,8 +1111,12 @@ public class Part2Tests : EngineTest
 		RunFor (20);
 		Assert.Equal (1f, group.alpha);
 		Assert.Equal (0f, panel.transform.localPosition.y, 3);
+		// Credits edited without gathering again: names with no ID get none.
+		credits.TranslationIDs = new[] { 10, 11, 12 };
+		credits.Credits.TranslatableStrings.Remove ("Cy");
 		RunFor (48);
 		Assert.Equal (new[] { "Music", "Bob", "Cy" }, menu.elements.ConvertAll (e => ((MenuLabel) e).label));
+		Assert.Equal (new[] { 12, -1, -1 }, menu.elements.ConvertAll (e => e.lineID));
 		Assert.False (credits.IsFinished ());
 
 		// A click skips the section.
