@@ -35,7 +35,8 @@ namespace UnityEngine
             float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y));
             Vector3 world = transform.rotation * Vector3.Scale(new Vector3(p.x, p.y, 0f), s);
             return world.x * world.x + world.y * world.y <= r * r;
-        }    }
+        }
+    }
 
     public partial class PolygonCollider2D : Collider2D
     {
