@@ -30,22 +30,20 @@ public class GreyedOutNotes
 		{
             throw new Exception("Invalid ConstantID");
         }
-		bool flag = false;
+		bool found = false;
 		foreach (SerializableTuple<int, bool[]> greyedOutClue in GreyedOutClues)
 		{
 			if (_ConstantID == greyedOutClue.Item1)
 			{
 				greyedOutClue.Item2[(int)clue] = _bGreyedState;
-				flag = true;
+				found = true;
 				break;
 			}
 		}
-		if (!flag && _bGreyedState)
+		if (!found && _bGreyedState)
 		{
 			GreyedOutClues.Add(new SerializableTuple<int, bool[]>(_ConstantID, new bool[38]));
-			List<SerializableTuple<int, bool[]>> greyedOutClues = GreyedOutClues;
-			int index = greyedOutClues.Count - 1;
-			greyedOutClues[index].Item2[(int)clue] = true;
+			GreyedOutClues[GreyedOutClues.Count - 1].Item2[(int)clue] = true;
 		}
 	}
 
