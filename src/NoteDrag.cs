@@ -38,8 +38,7 @@ public class NoteDrag : MonoBehaviour
 		hotspotMenu = PlayerMenus.GetMenuWithName("Hotspot_MUSTBELAST");
 		notebookMenu = PlayerMenus.GetMenuWithName("Notebook");
 		noteFader = DragNote.GetComponent<CanvasFader>();
-		RectTransform component = DragNote.Find("CursorPoint").GetComponent<RectTransform>();
-		cursorOffset = component.anchoredPosition;
+		cursorOffset = DragNote.Find("CursorPoint").GetComponent<RectTransform>().anchoredPosition;
 		KickStarter.eventManager.OnExitGameState += OnStateChanged;
 	}
 
@@ -101,7 +100,7 @@ public class NoteDrag : MonoBehaviour
 		Notebook instance = Notebook.GetInstance();
 		instance.DragEnded();
 		Hotspot activeHotspot = KickStarter.playerInteraction.GetActiveHotspot();
-		if ((bool)activeHotspot)
+		if (activeHotspot)
 		{
 			instance.HandleHotspotInteraction(activeHotspot, (eClue)note.noteID);
 			waitingForCutsceneToFinish = true;
@@ -135,11 +134,10 @@ public class NoteDrag : MonoBehaviour
 		{
 			return;
 		}
-		Vector2 uIPos = Menu.ConvertScreenPosToUIPos(KickStarter.playerInput.GetInvertedMouse(), true);
-		DragNote.anchoredPosition = uIPos - cursorOffset;
+		DragNote.anchoredPosition = Menu.ConvertScreenPosToUIPos(KickStarter.playerInput.GetInvertedMouse(), true) - cursorOffset;
 		KickStarter.hotspotHighlights.ShowAll();
 		Hotspot activeHotspot = KickStarter.playerInteraction.GetActiveHotspot();
-		if ((bool)activeHotspot)
+		if (activeHotspot)
 		{
 			HotspotText.text = activeHotspot.GetName(Options.GetLanguage()) ?? "";
 		}
