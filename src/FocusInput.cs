@@ -14,10 +14,10 @@ public class FocusInput : MonoBehaviour
 
 	private void SetInputFocus()
 	{
-		StartCoroutine(SetInputFocusAfterOneFrame());
+		StartCoroutine(SetInputFocusAfterDelay());
 	}
 
-	private IEnumerator SetInputFocusAfterOneFrame()
+	private IEnumerator SetInputFocusAfterDelay()
 	{
 		yield return new WaitForSecondsRealtime(0.5f);
 		if (KickStarter.settingsManager.inputMethod != InputMethod.KeyboardOrController)
