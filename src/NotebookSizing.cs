@@ -50,96 +50,95 @@ public class NotebookSizing : MonoBehaviour
 
 	public void RefreshUISize()
 	{
-		Canvas obj = ((bool)notebookUI ? notebookUI.LoadedRuntimeCanvas : null);
-		if (!obj)
+		Canvas canvas = (notebookUI ? notebookUI.LoadedRuntimeCanvas : null);
+		if (!canvas)
 		{
 			return;
 		}
-		GridLayoutGroup componentInChildren = obj.GetComponentInChildren<GridLayoutGroup>();
-		if ((bool)componentInChildren)
+		GridLayoutGroup noteGrid = canvas.GetComponentInChildren<GridLayoutGroup>();
+		if (noteGrid)
 		{
-			Image component = componentInChildren.transform.parent.GetComponent<Image>();
-			if ((bool)component)
+			Image noteBackground = noteGrid.transform.parent.GetComponent<Image>();
+			if (noteBackground)
 			{
-				component.sprite = (ShowBigNotebook ? noteBGBig : noteBGRegular);
-				component.rectTransform.sizeDelta = new Vector2(component.sprite.rect.width, component.sprite.rect.height);
-				component.rectTransform.ForceUpdateRectTransforms();
+				noteBackground.sprite = (ShowBigNotebook ? noteBGBig : noteBGRegular);
+				noteBackground.rectTransform.sizeDelta = new Vector2(noteBackground.sprite.rect.width, noteBackground.sprite.rect.height);
+				noteBackground.rectTransform.ForceUpdateRectTransforms();
 			}
-			componentInChildren.cellSize = (ShowBigNotebook ? noteCellSizeBig : noteCellSizeRegular);
-			RectTransform component2 = componentInChildren.GetComponent<RectTransform>();
-			component2.anchoredPosition = new Vector2(component2.anchoredPosition.x, GetOffsetY());
-			component2.ForceUpdateRectTransforms();
-			VOText[] componentsInChildren = componentInChildren.GetComponentsInChildren<VOText>();
-			foreach (VOText obj2 in componentsInChildren)
+			noteGrid.cellSize = (ShowBigNotebook ? noteCellSizeBig : noteCellSizeRegular);
+			RectTransform noteGridRect = noteGrid.GetComponent<RectTransform>();
+			noteGridRect.anchoredPosition = new Vector2(noteGridRect.anchoredPosition.x, GetOffsetY());
+			noteGridRect.ForceUpdateRectTransforms();
+			foreach (VOText noteText in noteGrid.GetComponentsInChildren<VOText>())
 			{
 				if (Options.GetLanguageName() != "Chinese")
 				{
-					obj2.font = (Utility.IsDevicePhoneSize ? fontBig : fontRegular);
+					noteText.font = (Utility.IsDevicePhoneSize ? fontBig : fontRegular);
 				}
 			}
 		}
-		if (leftButton && (bool)leftButton.uiButton)
+		if (leftButton && leftButton.uiButton)
 		{
-			Button button = leftButton.uiButton;
-			RectTransform component3 = button.GetComponent<RectTransform>();
-			Image component4 = button.GetComponentsInChildren<Image>()[1];
-			RectTransform component5 = component4.GetComponent<RectTransform>();
+			Button leftUIButton = leftButton.uiButton;
+			RectTransform leftButtonRect = leftUIButton.GetComponent<RectTransform>();
+			Image leftArrow = leftUIButton.GetComponentsInChildren<Image>()[1];
+			RectTransform leftArrowRect = leftArrow.GetComponent<RectTransform>();
 			if (ShowBigNotebook)
 			{
-				component4.sprite = arrowSpriteBig;
+				leftArrow.sprite = arrowSpriteBig;
 			}
 			else
 			{
-				component4.sprite = arrowSpriteRegular;
+				leftArrow.sprite = arrowSpriteRegular;
 			}
-			component5.sizeDelta = new Vector2(component4.sprite.texture.width, component4.sprite.texture.height);
-			component3.sizeDelta = new Vector2(component3.sizeDelta.x, component5.sizeDelta.y);
+			leftArrowRect.sizeDelta = new Vector2(leftArrow.sprite.texture.width, leftArrow.sprite.texture.height);
+			leftButtonRect.sizeDelta = new Vector2(leftButtonRect.sizeDelta.x, leftArrowRect.sizeDelta.y);
 		}
-		if (rightButton && (bool)rightButton.uiButton)
+		if (rightButton && rightButton.uiButton)
 		{
-			Button button2 = rightButton.uiButton;
-			RectTransform component6 = button2.GetComponent<RectTransform>();
-			Image component7 = button2.GetComponentsInChildren<Image>()[1];
-			RectTransform component8 = component7.GetComponent<RectTransform>();
+			Button rightUIButton = rightButton.uiButton;
+			RectTransform rightButtonRect = rightUIButton.GetComponent<RectTransform>();
+			Image rightArrow = rightUIButton.GetComponentsInChildren<Image>()[1];
+			RectTransform rightArrowRect = rightArrow.GetComponent<RectTransform>();
 			if (ShowBigNotebook)
 			{
-				component7.sprite = arrowSpriteBig;
+				rightArrow.sprite = arrowSpriteBig;
 			}
 			else
 			{
-				component7.sprite = arrowSpriteRegular;
+				rightArrow.sprite = arrowSpriteRegular;
 			}
-			component8.sizeDelta = new Vector2(component7.sprite.texture.width, component7.sprite.texture.height);
-			component6.sizeDelta = new Vector2(component6.sizeDelta.x, component8.sizeDelta.y);
+			rightArrowRect.sizeDelta = new Vector2(rightArrow.sprite.texture.width, rightArrow.sprite.texture.height);
+			rightButtonRect.sizeDelta = new Vector2(rightButtonRect.sizeDelta.x, rightArrowRect.sizeDelta.y);
 		}
-		if (closeButton && (bool)closeButton.uiButton)
+		if (closeButton && closeButton.uiButton)
 		{
-			Button button3 = closeButton.uiButton;
-			Image component9 = closeButton.uiButton.GetComponent<Image>();
-			RectTransform component10 = component9.GetComponent<RectTransform>();
+			Button closeUIButton = closeButton.uiButton;
+			Image closeImage = closeButton.uiButton.GetComponent<Image>();
+			RectTransform closeImageRect = closeImage.GetComponent<RectTransform>();
 			if (ShowBigNotebook)
 			{
-				component9.sprite = xSpriteBig;
+				closeImage.sprite = xSpriteBig;
 				if (Options.GetLanguageName() == "Chinese" && !Utility.IsDevicePhoneSize)
 				{
-					button3.transition = Selectable.Transition.ColorTint;
-					component9.color = new Color(1f, 1f, 1f, 0.9f);
+					closeUIButton.transition = Selectable.Transition.ColorTint;
+					closeImage.color = new Color(1f, 1f, 1f, 0.9f);
 				}
 				else
 				{
-					button3.transition = Selectable.Transition.None;
-					component9.color = new Color(1f, 1f, 1f, 0.9f);
-					button3.gameObject.SetActive(false);
-					button3.gameObject.SetActive(true);
+					closeUIButton.transition = Selectable.Transition.None;
+					closeImage.color = new Color(1f, 1f, 1f, 0.9f);
+					closeUIButton.gameObject.SetActive(false);
+					closeUIButton.gameObject.SetActive(true);
 				}
 			}
 			else
 			{
-				component9.sprite = xSpriteRegular;
-				component9.color = new Color(1f, 1f, 1f, 0.9f);
-				button3.transition = Selectable.Transition.ColorTint;
+				closeImage.sprite = xSpriteRegular;
+				closeImage.color = new Color(1f, 1f, 1f, 0.9f);
+				closeUIButton.transition = Selectable.Transition.ColorTint;
 			}
-			component10.sizeDelta = new Vector2(component9.sprite.texture.width, component9.sprite.texture.height);
+			closeImageRect.sizeDelta = new Vector2(closeImage.sprite.texture.width, closeImage.sprite.texture.height);
 		}
 	}
 
