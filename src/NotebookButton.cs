@@ -21,8 +21,7 @@ public class NotebookButton : Button, IDragHandler, IBeginDragHandler, IEndDragH
 			if (base.transition == Transition.SpriteSwap)
 			{
 				SpriteState spriteState = base.spriteState;
-				Sprite highlightedSprite = (spriteState.pressedSprite = null);
-				spriteState.highlightedSprite = highlightedSprite;
+				spriteState.highlightedSprite = (spriteState.pressedSprite = null);
 				base.spriteState = spriteState;
 			}
 		}
