@@ -1492,13 +1492,13 @@ public class Notebook : MonoBehaviour, ITranslatable
 
 	public string GetTranslatableString(int index)
 	{
-		if (index >= 44)
+		if (index >= (int)eClue.TOTAL_NUM_CLUES + (int)ePhoneNumber.TOTAL_NUM_NUMBERS)
 		{
-			return Utility.GetEnumText((eTask)(index - 38 - 6));
+			return Utility.GetEnumText((eTask)(index - (int)eClue.TOTAL_NUM_CLUES - (int)ePhoneNumber.TOTAL_NUM_NUMBERS));
 		} 
-		else if (index >= 38)
+		else if (index >= (int)eClue.TOTAL_NUM_CLUES)
 		{
-			return Utility.GetEnumText((ePhoneNumber)(index - 38));
+			return Utility.GetEnumText((ePhoneNumber)(index - (int)eClue.TOTAL_NUM_CLUES));
 		}
 		else
 		{

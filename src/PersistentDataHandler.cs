@@ -67,7 +67,7 @@ public class PersistentDataHandler : MonoBehaviour
             AchievementData2 = Convert.ToUInt32(values[1]);
             AchievementData3 = Convert.ToUInt32(values[2]);
             ACDebug.Log($"PersistentDataHandler: Successfully loaded data: {AchievementData}, {AchievementData2}, {AchievementData3}");
-            for (int i = 0; i < 65; i++)
+            for (int i = 0; i < (int)eAchievement.ACHIEVEMENT_COUNT; i++)
             {
                 if (IsAchievementAchieved(i))
                 {
@@ -113,7 +113,7 @@ public class PersistentDataHandler : MonoBehaviour
     private static int AchievementNameToID(string _Achievement)
     {
         int id = -1;
-        for (int i = 0; i < 65; i++)
+        for (int i = 0; i < (int)eAchievement.ACHIEVEMENT_COUNT; i++)
         {
             if (_Achievement.Equals(((eAchievement)i).GetEnumDesc()))
             {
@@ -198,7 +198,7 @@ public class PersistentDataHandler : MonoBehaviour
     {
         if (Debug.isDebugBuild)
         {
-            for (int i = 0; i < 65; i++)
+            for (int i = 0; i < (int)eAchievement.ACHIEVEMENT_COUNT; i++)
             {
                 OnAchievementChange(((eAchievement)i).GetEnumDesc(), false);
             }
@@ -213,7 +213,7 @@ public class PersistentDataHandler : MonoBehaviour
     {
         if (Debug.isDebugBuild)
         {
-            for (int i = 0; i < 65; i++)
+            for (int i = 0; i < (int)eAchievement.ACHIEVEMENT_COUNT; i++)
             {
                 OnAchievementChange(((eAchievement)i).GetEnumDesc(), true);
             }

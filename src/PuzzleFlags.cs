@@ -9,7 +9,7 @@ public static class PuzzleFlags
     public static List<string> GetLabels()
     {
         List<string> values = new List<string>();
-        for (int i = 0; i < 1; i++)
+        for (int i = 0; i < (int)ePuzzleFlag.TOTAL_PUZZLE_FLAGS; i++)
         {
             values.Add(((ePuzzleFlag)i).GetEnumDesc());
         }
