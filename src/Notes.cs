@@ -95,10 +95,10 @@ public abstract class Notes<T> : INotes where T : Enum, IConvertible
         var enumList = Enum.GetValues(typeof(T));
         for (var i = 0; i < enumList.Length - 1; i++)
         {
-            var clue = (T)enumList.GetValue(i);
-            var name = Utility.GetEnumVariable(clue);
-            if (All.Contains(clue) || name != null) continue;
-            All.Add(clue);
+            var note = (T)enumList.GetValue(i);
+            var name = Utility.GetEnumVariable(note);
+            if (All.Contains(note) || name != null) continue;
+            All.Add(note);
         }
     }
 }
