@@ -119,7 +119,7 @@ public class AnimatedObjectsPool : MonoBehaviour
 
     private IEnumerator PauseBetween()
     {
-        while (MostProgress() < MinProgressBeforeNextAnimation)
+        while (LeastProgress() < MinProgressBeforeNextAnimation)
         {
             yield return null;
         }
@@ -138,19 +138,19 @@ public class AnimatedObjectsPool : MonoBehaviour
         return counter;
     }
 
-    private float MostProgress()
+    private float LeastProgress()
     {
-        float most = float.MaxValue;
+        float least = float.MaxValue;
         foreach (IAnimatedObject animatedObject in animatedObjects)
         {
             if (animatedObject.IsAnimating || MinProgressBeforeNextAnimation > 1)
             {
-                if (animatedObject.ElapsedNormalized < most)
+                if (animatedObject.ElapsedNormalized < least)
                 {
-                    most = animatedObject.ElapsedNormalized;
+                    least = animatedObject.ElapsedNormalized;
                 }
             }
         }
-        return most;
+        return least;
     }
 }
