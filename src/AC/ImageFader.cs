@@ -18,7 +18,7 @@ namespace AC
 		[HideInInspector]
 		public FadeType fadeType;
 
-		private Image[] spriteRenderers = null;
+		private Image[] childImages = null;
 
 		private Coroutine currentFadeRoutine;
 
@@ -28,18 +28,18 @@ namespace AC
 
 			if (affectChildren)
 			{
-				spriteRenderers = image.GetComponentsInChildren<Image>();
+				childImages = image.GetComponentsInChildren<Image>();
 			}
 		}
 
 
 		public void SetAlpha (float _alpha)
 		{
-			if (affectChildren && spriteRenderers != null)
+			if (affectChildren && childImages != null)
 			{
-				foreach (Image spriteRenderer in spriteRenderers)
+				foreach (Image childImage in childImages)
 				{
-					SetSpriteAlpha (spriteRenderer, _alpha);
+					SetSpriteAlpha (childImage, _alpha);
 				}
 			}
 			else
@@ -158,11 +158,11 @@ namespace AC
 		{
 			image.enabled = value;
 
-			if (affectChildren && spriteRenderers != null)
+			if (affectChildren && childImages != null)
 			{
-				foreach (Image spriteRenderer in spriteRenderers)
+				foreach (Image childImage in childImages)
 				{
-					spriteRenderer.enabled = value;
+					childImage.enabled = value;
 				}
 			}
 		}
