@@ -9,16 +9,16 @@ namespace AC
     {
         public override string SaveData()
         {
-            ImageData testData = new ImageData();
-            testData.objectID = constantID;
-            testData.savePrevented = savePrevented;
+            ImageData imageData = new ImageData();
+            imageData.objectID = constantID;
+            imageData.savePrevented = savePrevented;
 
             var image = GetComponent<Image>();
             if (image.sprite != null)
             {
-                testData.ImageName = image.sprite.name;
+                imageData.ImageName = image.sprite.name;
             }
-            return Serializer.SaveScriptData<ImageData>(testData);
+            return Serializer.SaveScriptData<ImageData>(imageData);
         }
 
         public override void LoadData(string stringData, bool restoringSaveFile)

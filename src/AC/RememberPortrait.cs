@@ -10,16 +10,16 @@ namespace AC
     {
         public override string SaveData()
         {
-            PortraitData testData = new PortraitData();
-            testData.objectID = constantID;
-            testData.savePrevented = savePrevented;
+            PortraitData portraitData = new PortraitData();
+            portraitData.objectID = constantID;
+            portraitData.savePrevented = savePrevented;
 
             var texture = ConstantID.GetComponent<Char>(GetComponent<ConstantID>().constantID).portraitIcon?.texture;
             if (texture != null)
             {
-                testData.PortraitImageName = texture.name;
+                portraitData.PortraitImageName = texture.name;
             }
-            return Serializer.SaveScriptData<PortraitData>(testData);
+            return Serializer.SaveScriptData<PortraitData>(portraitData);
         }
 
         public override void LoadData(string stringData, bool restoringSaveFile)

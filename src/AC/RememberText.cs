@@ -12,30 +12,30 @@ namespace AC
 
         public override string SaveData()
         {
-            TextData testData = new TextData();
-            testData.objectID = constantID;
-            testData.savePrevented = savePrevented;
+            TextData textData = new TextData();
+            textData.objectID = constantID;
+            textData.savePrevented = savePrevented;
 
             var element = PlayerMenus.GetElementWithName(MenuName, LabelName);
             switch (element)
             {
                 case MenuLabel label:
                 {
-                    testData.text = label.label;
-                    testData.lineID = label.lineID;
+                    textData.text = label.label;
+                    textData.lineID = label.lineID;
                     if (label.uiText != null)
                     {
-                        SaveColor(label.uiText.color, testData);
+                        SaveColor(label.uiText.color, textData);
                     }
                     break;
                 }
                 case MenuButton button:
                 {
-                    testData.text = button.label;
-                    testData.lineID = button.lineID;
+                    textData.text = button.label;
+                    textData.lineID = button.lineID;
                     if (button.uiText != null)
                     {
-                        SaveColor(button.TextColor, testData);                        
+                        SaveColor(button.TextColor, textData);                        
                     }
                     break;
                 }
@@ -46,15 +46,15 @@ namespace AC
                 }
             }
 
-            return Serializer.SaveScriptData<TextData>(testData);
+            return Serializer.SaveScriptData<TextData>(textData);
         }
 
-        private void SaveColor(Color color, TextData nameData)
+        private void SaveColor(Color color, TextData textData)
         {
-            nameData.r = color.r;
-            nameData.g = color.g;
-            nameData.b = color.b;
-            nameData.a = color.a;
+            textData.r = color.r;
+            textData.g = color.g;
+            textData.b = color.b;
+            textData.a = color.a;
         }
 
         public override void LoadData(string stringData)

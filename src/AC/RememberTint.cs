@@ -7,17 +7,17 @@ namespace AC
     {
         public override string SaveData()
         {
-            TintData testData = new TintData();
-            testData.objectID = constantID;
-            testData.savePrevented = savePrevented;
+            TintData tintData = new TintData();
+            tintData.objectID = constantID;
+            tintData.savePrevented = savePrevented;
             var spriteRenderer = GetComponent<SpriteRenderer>();
-            testData.r = spriteRenderer.color.r;
-            testData.g = spriteRenderer.color.g;
-            testData.b = spriteRenderer.color.b;
-            testData.a = spriteRenderer.color.a;
-            var shadow = GetComponent<FollowTintMap>();
-            testData.bTintMapActive = shadow && shadow.enabled;
-            return Serializer.SaveScriptData<TintData>(testData);
+            tintData.r = spriteRenderer.color.r;
+            tintData.g = spriteRenderer.color.g;
+            tintData.b = spriteRenderer.color.b;
+            tintData.a = spriteRenderer.color.a;
+            var followTintMap = GetComponent<FollowTintMap>();
+            tintData.bTintMapActive = followTintMap && followTintMap.enabled;
+            return Serializer.SaveScriptData<TintData>(tintData);
         }
 
         public override void LoadData(string stringData)
@@ -36,10 +36,10 @@ namespace AC
 
             var spriteRenderer = GetComponent<SpriteRenderer>();
             spriteRenderer.color = new Color(data.r, data.g, data.b, data.a);
-            var shadow = GetComponent<FollowTintMap>();
-            if (shadow)
+            var followTintMap = GetComponent<FollowTintMap>();
+            if (followTintMap)
             {
-                shadow.enabled = data.bTintMapActive;
+                followTintMap.enabled = data.bTintMapActive;
             }
         }
     }
