@@ -158,19 +158,19 @@ public class AnimEvents : MonoBehaviour
 
     public void ActionList(UnityEngine.Object _AL)
     {
-	    AC.ActionListAsset activeList = _AL as AC.ActionListAsset;
-	    if (activeList)
+	    AC.ActionListAsset actionListAsset = _AL as AC.ActionListAsset;
+	    if (actionListAsset)
 	    {
-		    activeList.Interact();
+		    actionListAsset.Interact();
 	    }
     }
 
     public void Cutscene(string _AL)
     {
-	    GameObject activeList = GameObject.Find(_AL);
-	    if (activeList)
+	    GameObject cutsceneObject = GameObject.Find(_AL);
+	    if (cutsceneObject)
 	    {
-		    AC.Cutscene cutscene = activeList.GetComponent<AC.Cutscene>();
+		    AC.Cutscene cutscene = cutsceneObject.GetComponent<AC.Cutscene>();
 		    if (cutscene)
 		    {
 			    cutscene.Interact();
