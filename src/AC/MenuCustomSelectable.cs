@@ -24,12 +24,12 @@ namespace AC
         {
             MenuCustomSelectable newElement = CreateInstance<MenuCustomSelectable>();
             newElement.Declare();
-            newElement.CopyPanel(this);
+            newElement.CopySelectable(this);
             return newElement;
         }
 
         
-        private void CopyPanel(MenuCustomSelectable _element)
+        private void CopySelectable(MenuCustomSelectable _element)
         {
             selectable = _element.selectable;
             Copy(_element);
