@@ -86,8 +86,7 @@ public class ActionsTree
         if (!AllTreeActions.ContainsKey(Initial.Action))
             throw new Exception($"Action {Initial.Action} not found in tree.");
 
-        var all = Initial.FindChildren(filter).ToList();
-        return all;
+        return Initial.FindChildren(filter).ToList();
     }
 
     public static ActionsTree GenerateTree(ActionList actionList)
