@@ -34,8 +34,7 @@ namespace AC
 			
 			foreach (var spriteDirection in character.IdleCollisionChecks.GetChildren().GroupBy(x => x.name))
 			{
-				var lstTransform = spriteDirection.Select(x => x.transform).ToList();
-				directionCollisionChecks.Add(spriteDirection.Key, lstTransform);
+				directionCollisionChecks.Add(spriteDirection.Key, spriteDirection.Select(x => x.transform).ToList());
 			}
 		}
 
