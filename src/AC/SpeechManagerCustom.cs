@@ -13,8 +13,7 @@ namespace AC
             }
 
             var ownerNoChar = speechLine.owner.Replace("Char", "");
-            var lineId = speechLine.lineID;
-            var fileName = ownerNoChar + lineId;
+            var fileName = ownerNoChar + speechLine.lineID;
                 
             return AutoSpeechFolder + ownerNoChar + "/" + fileName;
         }
