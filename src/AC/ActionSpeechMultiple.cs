@@ -11,11 +11,11 @@ namespace AC
 		public int constantID, parameterID =  -1, messageParameterID = -1;
 
 		public int nLines = 1;
-		public Char[] speaker = new Char[32];
-		public string[] messageText = new string[32];
-		public int[] lineID = new int[32];
-		public float[] lWaitTimes = new float[32]; // Time to wait after each line.
-		protected Char[] runtimeSpeaker = new Char[32];
+		public Char[] speaker = new Char[MAX_LINES];
+		public string[] messageText = new string[MAX_LINES];
+		public int[] lineID = new int[MAX_LINES];
+		public float[] lWaitTimes = new float[MAX_LINES]; // Time to wait after each line.
+		protected Char[] runtimeSpeaker = new Char[MAX_LINES];
 
 		private int currentLine = 0;
 		public float waitTimeOffset = 0;
