@@ -37,10 +37,10 @@ namespace AC
         public override ActionEnd End(System.Collections.Generic.List<Action> actions)
         {
             Aspects whichGroup = Aspects.aspNarrower16by9;
-            if (AspectHelper.IsAspect(4f / 3)) whichGroup = Aspects.asp4by3;
-            else if (AspectHelper.IsAspect(16f / 10)) whichGroup = Aspects.asp16by10;
-            else if (AspectHelper.IsAspect(16f / 9)) whichGroup = Aspects.asp16by9;
-            else if (AspectHelper.IsAspect(21f / 9)) whichGroup = Aspects.asp21by9;
+            if (AspectHelper.IsAspect(AspectHelper.Aspect4by3)) whichGroup = Aspects.asp4by3;
+            else if (AspectHelper.IsAspect(AspectHelper.Aspect16by10)) whichGroup = Aspects.asp16by10;
+            else if (AspectHelper.IsAspect(AspectHelper.Aspect16by9)) whichGroup = Aspects.asp16by9;
+            else if (AspectHelper.IsAspect(AspectHelper.Aspect21by9)) whichGroup = Aspects.asp21by9;
             else if(CustomCamera2D.IsAspectWiderThan16by9()) whichGroup = Aspects.aspWider16by9;
             return ProcessResult((int)whichGroup, actions);
         }

@@ -10,7 +10,7 @@ namespace AC
         public SpriteRenderer Bounds;
         private int m_ScreenWidth = 0;
         private int m_ScreenHeight = 0;
-        private static float AspectRatio = 16f / 9f;
+        private static float AspectRatio = AspectHelper.Aspect16by9;
         public bool OnlyMoveYOnXChange;
 
         public static int ReferenceResolutionX
@@ -51,12 +51,12 @@ namespace AC
         // 16:9
         public static bool IsAspectWiderThan16by9()
         {
-            return AspectRatio > 16f / 9f; 
+            return AspectRatio > AspectHelper.Aspect16by9; 
         }
 
         public static bool IsAspectNarrowerThan16by9()
         {
-            return AspectRatio < 16f / 9f;
+            return AspectRatio < AspectHelper.Aspect16by9;
         }
 
         protected override void Start()
