@@ -29,38 +29,38 @@ namespace AC
 
 		public override float Run ()
 		{
-			Menu notebook = PlayerMenus.GetMenuWithName ("Notebook");
+			Menu notebookMenu = PlayerMenus.GetMenuWithName ("Notebook");
 			if (!hasStarted)
 			{
-				Notebook note = Notebook.GetInstance ();
-				if (note != null)
+				Notebook notebook = Notebook.GetInstance ();
+				if (notebook != null)
 				{
-					bool skipAnim = (notebook.IsOn () && !Notebook.OnlyShowActivePage);
+					bool skipAnim = (notebookMenu.IsOn () && !Notebook.OnlyShowActivePage);
 					if (m_bOpenLast)
 					{
-						note.ShowLast ();
+						notebook.ShowLast ();
 					}
 					else if (m_bShowContacts)
 					{
-						note.Show (eNoteType.Contact, null, !skipAnim);
+						notebook.Show (eNoteType.Contact, null, !skipAnim);
                     }
 					else if (m_bShowNotes)
 					{
-						note.Show (eNoteType.Clue, null, !skipAnim);
+						notebook.Show (eNoteType.Clue, null, !skipAnim);
                     }
 					else if (m_bShowTasks)
 					{
-						note.Show (eNoteType.Task, null, !skipAnim);
+						notebook.Show (eNoteType.Task, null, !skipAnim);
                     }
 					else
 					{
-						note.Show (eNoteType.Clue, DialogChar.LoadRuntime(null, false), false);
+						notebook.Show (eNoteType.Clue, DialogChar.LoadRuntime(null, false), false);
                     }
 				}
 				hasStarted = true;
 			}
 
-			isRunning = willWait.Value && !notebook.IsOn ();
+			isRunning = willWait.Value && !notebookMenu.IsOn ();
 			
 			if (isRunning)
 			{
