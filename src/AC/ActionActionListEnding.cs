@@ -39,8 +39,7 @@ namespace AC {
 		}
 
 		override public IEnumerable<ActionEnd> GetAllOutputs(List<Action> actions) {
-			List<ActionEnd> ends = new List<ActionEnd>();
-			return ends;
+			return new List<ActionEnd>();
 		}
 	}
 }

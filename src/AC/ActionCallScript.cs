@@ -74,14 +74,13 @@ namespace AC
                 if (parameters != null && call.LinkedParameterID != -1)
                 {
 					ActionParameter linkedAP = parameters.SingleOrDefault(x => x.ID == call.LinkedParameterID);
-					string myName = name;
 					if (linkedAP != null)
 					{
 						call.LocalParameter.CopyValues(linkedAP);
 					}
 					else
 					{
-						Debug.LogError($"{myName} could not find parameter in AL with ID {call.LinkedParameterID}");
+						Debug.LogError($"{name} could not find parameter in AL with ID {call.LinkedParameterID}");
 					}
 				}
             }

@@ -59,7 +59,7 @@ namespace AC
 
 		public static ActionInventoryRelabel CreateNew_Relabel (int itemID, string newLabel, int translationID = -1)
 		{
-			ActionInventoryRelabel newAction = (ActionInventoryRelabel) ScriptableObject.CreateInstance <ActionInventoryRelabel>();
+			ActionInventoryRelabel newAction = ScriptableObject.CreateInstance <ActionInventoryRelabel>();
 			newAction.invID = itemID;
 			newAction.newLabel = newLabel;
 			newAction.newLabelLineID = translationID;

@@ -115,7 +115,6 @@ namespace AC
 				GameObject playerOb = GameObject.Find (KickStarter.player.name);
 				if (playerOb != null)
 				{
-					Char speakingChar = playerOb.GetComponent <Char>();
 					speech = KickStarter.dialog.StartDialog (null, text, lineID, new SpeechOptions());
 				}
 			}

@@ -73,8 +73,7 @@ namespace AC
 
 				format[i] = AssignString (parameters, formatStringParameterID[i], format[i]);
 
-				int componentID = componentVariablesID[i];
-				componentVariables[i] = AssignComponent <Variables> (componentID, componentVariables[i]);
+				componentVariables[i] = AssignComponent <Variables> (componentVariablesID[i], componentVariables[i]);
 			}
 			base.AssignValues (parameters);
 		}

@@ -11,14 +11,12 @@ namespace AC
         {
             if (Input.GetKeyDown(KeyCode.A))
             {
-                Vector3 vec = markerA.position;
-                KickStarter.player.MoveToPoint(vec);
+                KickStarter.player.MoveToPoint(markerA.position);
             }
 
             if (Input.GetKeyDown(KeyCode.Q))
             {
-                Vector3 vec = markerQ.position;
-                KickStarter.player.MoveToPoint(vec);
+                KickStarter.player.MoveToPoint(markerQ.position);
             }
         }
     }
