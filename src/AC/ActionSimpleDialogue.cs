@@ -89,11 +89,10 @@ namespace AC
 			if (!string.IsNullOrEmpty (lineText))
 			{
 				lineText = AdvGame.ConvertTokens (lineText, languageNumber, localVariables, ownParameters);
-                Char runtimeCharacter;
-                runtimeCharacter = GameObject.Find(runtimeSpeaker.name).GetComponent<Char>();
-                SpeechOptions o = new SpeechOptions();
-                o.noAnimation = true;
-                speech = KickStarter.dialog.StartDialog(runtimeCharacter, lineText, lineID, o);
+                Char runtimeCharacter = GameObject.Find(runtimeSpeaker.name).GetComponent<Char>();
+                SpeechOptions speechOptions = new SpeechOptions();
+                speechOptions.noAnimation = true;
+                speech = KickStarter.dialog.StartDialog(runtimeCharacter, lineText, lineID, speechOptions);
 			}
 		}
 		
@@ -154,26 +153,26 @@ namespace AC
                     {
 						Menu portraitMenu = PlayerMenus.GetMenuWithName ("Portraits");
 						
-						Portraits baked = null;
+						Portraits portraits = null;
 						if (portraitMenu != null)
 						{
-							baked = portraitMenu.LoadedRuntimeCanvas ? portraitMenu.LoadedRuntimeCanvas.gameObject.GetComponent<Portraits>() : null;
+							portraits = portraitMenu.LoadedRuntimeCanvas ? portraitMenu.LoadedRuntimeCanvas.gameObject.GetComponent<Portraits>() : null;
 						}
 
-						if (baked != null)
+						if (portraits != null)
 						{
 							if (runtimeSpeakee != null)
 							{
-								baked.SetRightPortrait (convo ? runtimeSpeakee.portraitIcon : runtimeSpeakee.GetPortrait ());
+								portraits.SetRightPortrait (convo ? runtimeSpeakee.portraitIcon : runtimeSpeakee.GetPortrait ());
 							}
 
 							if (!string.IsNullOrEmpty (playerExpression))
 							{
 								runtimeSpeaker.SetExpression (runtimeSpeaker.GetExpressionID (playerExpression));
 							}
-							baked.SetLeftPortrait (convo ? runtimeSpeaker.portraitIcon : runtimeSpeaker.GetPortrait ());
+							portraits.SetLeftPortrait (convo ? runtimeSpeaker.portraitIcon : runtimeSpeaker.GetPortrait ());
 
-							baked.ShowPortraits ();
+							portraits.ShowPortraits ();
 						}
 					}
 					return 0.2f;
@@ -308,10 +307,10 @@ namespace AC
                 //PortraitMenu
                 Menu portraitMenu = PlayerMenus.GetMenuWithName ("Portraits");
 
-                Portraits baked = portraitMenu && portraitMenu.LoadedRuntimeCanvas ? portraitMenu.LoadedRuntimeCanvas.GetComponent<Portraits>() : null;
-                if (baked)
+                Portraits portraits = portraitMenu && portraitMenu.LoadedRuntimeCanvas ? portraitMenu.LoadedRuntimeCanvas.GetComponent<Portraits>() : null;
+                if (portraits)
                 {
-                    baked.HidePortraits(true);
+                    portraits.HidePortraits(true);
                 }
             }
 
