@@ -49,10 +49,10 @@ namespace AC
 				SpriteRenderer spriteRenderer = runtimeObj.GetComponentInChildren <SpriteRenderer>();
 				if (spriteRenderer)
 				{
-					FollowTintMap _script = spriteRenderer.GetComponent <FollowTintMap>();
-					if (_script)
+					FollowTintMap followTintMap = spriteRenderer.GetComponent <FollowTintMap>();
+					if (followTintMap)
 					{
-						_script.enabled = false;
+						followTintMap.enabled = false;
 					}
 
 					spriteRenderer.color = tintColor;

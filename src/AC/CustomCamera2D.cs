@@ -158,15 +158,15 @@ namespace AC
 
             // from the bounds work out camera limits
             Bounds bounds = Bounds.sprite.bounds;
-            Vector2 boundsExtents = Bounds.transform.position;
+            Vector2 boundsPosition = Bounds.transform.position;
 
             // constrain Horizontally
             if (bounds.size.x > gameResolution.x && Bounds.sprite.texture.width > ReferenceResolutionX && Bounds.enabled)
             {
                 lockHorizontal = false;
                 limitHorizontal = true;
-                constrainHorizontal[0] = bounds.min.x + boundsExtents.x + (gameResolution.x / 2f) + extraResolution.x;
-                constrainHorizontal[1] = bounds.max.x + boundsExtents.x - (gameResolution.x / 2f) + extraResolution.x;
+                constrainHorizontal[0] = bounds.min.x + boundsPosition.x + (gameResolution.x / 2f) + extraResolution.x;
+                constrainHorizontal[1] = bounds.max.x + boundsPosition.x - (gameResolution.x / 2f) + extraResolution.x;
 
                 if (forceInsideBounds)
                 {
@@ -205,8 +205,8 @@ namespace AC
             {
                 lockVertical = false;
                 limitVertical = true;
-                constrainVertical[0] = bounds.min.y + boundsExtents.y + (gameResolution.y / 2f) + extraResolution.y;
-                constrainVertical[1] = bounds.max.y + boundsExtents.y - (gameResolution.y / 2f) + extraResolution.y;
+                constrainVertical[0] = bounds.min.y + boundsPosition.y + (gameResolution.y / 2f) + extraResolution.y;
+                constrainVertical[1] = bounds.max.y + boundsPosition.y - (gameResolution.y / 2f) + extraResolution.y;
 
                 if (forceInsideBounds)
                 {
