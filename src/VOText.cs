@@ -31,11 +31,11 @@ public class VOText : Text
 			else
 			{
 				bool CaseFound = false;
-				int charDisplayStrVal = value.IndexOf(' ');
+				int spaceIndex = value.IndexOf(' ');
 
-				if ((value.IndexOf(' ') < charDisplayStrVal) && !CaseFound)
+				if ((value.IndexOf(' ') < spaceIndex) && !CaseFound)
 				{
-					value = value.Substring(charDisplayStrVal + 1);
+					value = value.Substring(spaceIndex + 1);
 				}
 
 				// Input say \"hi\" becomes say "hi", with Prefix in front.
