@@ -45,10 +45,10 @@ public class WeatherEffect : MonoBehaviour
 
     public void SetupWeather()
     {
-        GVar var = GlobalVariables.GetVariable(1, false);
+        GVar weatherVar = GlobalVariables.GetVariable(1, false);
 
         // A missing variable counts as no match, so the effect is cancelled.
-        if (var != null && var.IntegerValue == (int)weatherCondition)
+        if (weatherVar != null && weatherVar.IntegerValue == (int)weatherCondition)
         {
             PlayEffect();
         }
