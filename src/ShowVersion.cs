@@ -7,10 +7,10 @@ public class ShowVersion : MonoBehaviour
 
 	void Start()
 	{
-		string testString = Application.version;
-		if (testString.Contains("#") == false) { testString = "#0000"; } //If no build number add zeros.
+		string version = Application.version;
+		if (version.Contains("#") == false) { version = "#0000"; } //If no build number add zeros.
 		versionText = GetComponent<Text>();
-		versionText.text = "v. " + "1.0.3" + "." + testString.Split('#')[1] + " " + GetDemoText();
+		versionText.text = "v. " + "1.0.3" + "." + version.Split('#')[1] + " " + GetDemoText();
 		versionText.enabled = false;
 	}
 
