@@ -55,9 +55,9 @@ public class ShowSaveGame : MonoBehaviour
         KickStarter.saveSystem.CreateScreenshot(SetCreatedScreenshot);
     }
 
-    void SetCreatedScreenshot(Texture2D x)
+    void SetCreatedScreenshot(Texture2D screenshot)
     {
-        lastScreenshot = x;
+        lastScreenshot = screenshot;
         LoadGeneratedScreenshot();
     }
 
@@ -103,8 +103,7 @@ public class ShowSaveGame : MonoBehaviour
             System.DateTime saveTime = SaveSystem.GetSaveSlotDateTime(id);
             Variables.GetVariable("SaveDateTime").SetStringValue(Utility.GetTimeInLanguageFormat(saveTime));
 
-            Texture2D tex = SaveSystem.GetSaveSlotScreenshot(id);
-            SaveGameScreenshot.SetScreenshot(tex);
+            SaveGameScreenshot.SetScreenshot(SaveSystem.GetSaveSlotScreenshot(id));
 
             menu.SetSelected(id);
         }
