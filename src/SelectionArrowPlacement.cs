@@ -13,14 +13,14 @@ public class SelectionArrowPlacement : MonoBehaviour
 
 	public void Show()
 	{
-		RightArrow.gameObject.SetActive(value: true);
+		RightArrow.gameObject.SetActive(true);
 		RightArrow.rectTransform.anchoredPosition = new Vector3(-OffsetFromText, 1f);
 		startTime = Time.time;
 	}
 
 	public void Hide()
 	{
-		RightArrow.gameObject.SetActive(value: false);
+		RightArrow.gameObject.SetActive(false);
 	}
 
 	public void SetColor(Color color)
