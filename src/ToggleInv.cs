@@ -485,8 +485,7 @@ public class ToggleInv : MonoBehaviour
         thisButton.image.sprite = newStateSprite;
 
         bool isDisabled = newStateSprite == sprBagDisabled;
-        var newColorBlock = isDisabled ? DisabledBlock : NormalBlock;
-        thisButton.colors = newColorBlock;
+        thisButton.colors = isDisabled ? DisabledBlock : NormalBlock;
 
         selectedInventory.IsEnabled = !isDisabled;
 

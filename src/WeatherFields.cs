@@ -21,8 +21,7 @@ public abstract class WeatherFields<T> : WeatherCheck where T : class {
         {
             // Unity's == also reports unassigned or destroyed objects as null, which the plain
             // null check misses.
-            T setValue = weatherField != null && !(weatherField is Object unityObject && unityObject == null) ? weatherField : Default;
-            SetWeather(setValue);
+            SetWeather(weatherField != null && !(weatherField is Object unityObject && unityObject == null) ? weatherField : Default);
         }
 
         switch (weather) {
