@@ -74,11 +74,11 @@ public class ComputerSearch : MonoBehaviour
             if (i < results.Count)
             {
                 var key = results[i];
-                var text2 = SearchResults.GetTranslation(key);
+                var resultText = SearchResults.GetTranslation(key);
 
-                if (text2 != null)
+                if (resultText != null)
                 {
-                    resultLines[i].SetLineInfo(text2);
+                    resultLines[i].SetLineInfo(resultText);
                     resultLines[i].gameObject.SetActive(true);
                 }
                 else
