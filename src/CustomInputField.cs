@@ -275,9 +275,9 @@ public class CustomInputField : InputField
         EventSystem.current.SetSelectedGameObject(gameObject, eventData);
         base.OnPointerDown(eventData);
 
-        Vector2 vector;
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(this.textComponent.rectTransform, eventData.pointerPressRaycast.screenPosition, Cameras.GetCamRender(), out vector);
-        this.caretSelectPositionInternal = (this.caretPositionInternal = this.GetCharacterIndexFromPosition(vector) + this.m_DrawStart);
+        Vector2 localMousePos;
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(this.textComponent.rectTransform, eventData.pointerPressRaycast.screenPosition, Cameras.GetCamRender(), out localMousePos);
+        this.caretSelectPositionInternal = this.caretPositionInternal = this.GetCharacterIndexFromPosition(localMousePos) + this.m_DrawStart;
         this.UpdateLabel();
 
         eventData.Use();
