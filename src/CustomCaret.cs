@@ -10,7 +10,7 @@ public class CustomCaret : MonoBehaviour
     private RectTransform CaretRectTransform;
     private Text Text;
     private CustomInputField InputField;
-    private float _blinkStartRate;
+    private float _blinkStartTime;
     private bool _refocus;
     private List<RectTransform> caretChildren = new List<RectTransform>();
     [SerializeField][Range(0f, 4f)] public float CaretBlinkRate = 0.85f;
@@ -60,7 +60,7 @@ public class CustomCaret : MonoBehaviour
 
         if (_refocus)
         {
-            _blinkStartRate = Time.unscaledTime;
+            _blinkStartTime = Time.unscaledTime;
             _refocus = false;
         }
 
@@ -77,7 +77,7 @@ public class CustomCaret : MonoBehaviour
         if (CaretBlinkRate > 0)
         {
             var delay = 1 / CaretBlinkRate;
-            var showCaret = ((Time.unscaledTime - _blinkStartRate) % delay) < delay / 2;
+            var showCaret = ((Time.unscaledTime - _blinkStartTime) % delay) < delay / 2;
             if (Caret.activeSelf != showCaret)
                 Caret.SetActive(showCaret);
         }
