@@ -71,7 +71,7 @@ public class CallALOnTimer : CallAL
 		
 		if(conv != null)
 		{
-			var lastOption = conv ? (conv).lastOption : -1;
+			var lastOption = conv ? conv.lastOption : -1;
 			// With no recorded option, or with options on screen, the last option is used: four
 			// options give index 3.
 			if(lastOption == -1 || AC.KickStarter.stateHandler.gameState == AC.GameState.DialogOptions)
