@@ -57,14 +57,14 @@ public class CanvasFader : MonoBehaviour
         }
     }
 
-    private float TimePercentage(ref (float startTime, float alreadyElapsed, CanvasFader canvasFader) tuple)
+    private float TimePercentage(ref (float startTime, float alreadyElapsed) tuple)
     {
         return (Time.time - tuple.startTime + tuple.alreadyElapsed)/FadeTime;
     }
 
     private IEnumerator Fade()
     {
-        var tuple = (startTime: 0f, alreadyElapsed: 0f, canvasFader: this);
+        var tuple = (startTime: 0f, alreadyElapsed: 0f);
         //This is the crux of the solution
         tuple.alreadyElapsed = (canvasGroup.alpha - start) / (target - start) * FadeTime;
         tuple.startTime = Time.time;
