@@ -64,11 +64,11 @@ public class DebugTextureReload : MonoBehaviour
             Destroy(reloadedSprite);
 
         var bytes = File.ReadAllBytes(path);
-        var texName = " (Disk)";
+        var nameSuffix = " (Disk)";
 
         reloadedTexture = new Texture2D(originalTexture.width, originalTexture.height, TextureFormat.RGBA32, false);
         reloadedTexture.filterMode = FilterMode.Point;
-        reloadedTexture.name = originalTexture.name + texName;
+        reloadedTexture.name = originalTexture.name + nameSuffix;
 
         reloadedTexture.LoadImage(bytes);
 
@@ -76,7 +76,7 @@ public class DebugTextureReload : MonoBehaviour
         // Sprite.pivot is in pixels but Sprite.Create takes a normalized pivot, so a pivot of
         // (16,0) over a 32x64 rect gives (0.5,0).
         reloadedSprite = Sprite.Create(reloadedTexture, originalSprite.rect, originalSprite.pivot / originalSprite.rect.size, originalSprite.pixelsPerUnit);
-        reloadedSprite.name = originalSprite.name + texName;
+        reloadedSprite.name = originalSprite.name + nameSuffix;
 
         sprRend.sprite = reloadedSprite;
     }
