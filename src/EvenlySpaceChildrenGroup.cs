@@ -45,13 +45,13 @@ public class EvenlySpaceChildrenGroup : GridLayoutGroup
 
 	public float CalculateLargestChildSize(Func<RectTransform, float> getSize)
 	{
-		var maxPrefedSize = 0f;
+		var maxPreferredSize = 0f;
 		for (int child = 0; child < rectTransform.childCount; ++child)
 		{
-			RectTransform childLayoutGroup = rectTransform.GetChild(child) as RectTransform;
-			float childPreferredSize = getSize(childLayoutGroup);
-			maxPrefedSize = Mathf.Max(maxPrefedSize, childPreferredSize);
+			RectTransform childRect = rectTransform.GetChild(child) as RectTransform;
+			float childPreferredSize = getSize(childRect);
+			maxPreferredSize = Mathf.Max(maxPreferredSize, childPreferredSize);
 		}
-		return maxPrefedSize;
+		return maxPreferredSize;
 	}
 }
