@@ -80,8 +80,7 @@ public static class ControllerMappings
 
     public static string GetPlatform()
     {
-        var mapping = GetMapping();
-        return mapping.Platform.ToString();
+        return GetMapping().Platform.ToString();
     }
 
     public static Controller GetController()
