@@ -69,15 +69,15 @@ public static class PuzzleFlags
         bool solved;
         if (puzzleFlag < 31)
         {
-            solved = (System.Convert.ToInt32(puzzleFlags1) & (1 << puzzleFlag)) > 0;
+            solved = (puzzleFlags1 & (1 << puzzleFlag)) > 0;
         }
         else if (puzzleFlag < 62)
         {
-            solved = (System.Convert.ToInt32(puzzleFlags2) & (1 << puzzleFlag - 31)) > 0;
+            solved = (puzzleFlags2 & (1 << puzzleFlag - 31)) > 0;
         }
         else
         {
-            solved = (System.Convert.ToInt32(puzzleFlags3) & (1 << puzzleFlag - 62)) > 0;
+            solved = (puzzleFlags3 & (1 << puzzleFlag - 62)) > 0;
         }
         return solved;
     }
