@@ -17,7 +17,7 @@ public class ExitArrowMenu : MonoBehaviour {
     private OverrideSpriteStates originalSpriteState;
     private Menu thisMenu;
 
-    bool HasFinishedLoadingUI { get { return !(thisMenu == null) && !thisMenu.IsLoadingUI; } }
+    bool HasFinishedLoadingUI { get { return thisMenu != null && !thisMenu.IsLoadingUI; } }
 
 
     bool isSubscribedClickEvent = false;
