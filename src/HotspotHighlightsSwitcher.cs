@@ -81,7 +81,7 @@ public class HotspotHighlightsSwitcher : MonoBehaviour {
         Show(activePresentation);
     }
 
-    void ItemDeselected(InvItem _int) {
+    void ItemDeselected(InvItem invItem) {
         StartCoroutine(ShowLast());
     }
 

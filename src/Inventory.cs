@@ -242,7 +242,7 @@ public class Inventory : MonoBehaviour
         }
     }
 
-    public void OnInventorySelect(InvItem _int)
+    public void OnInventorySelect(InvItem invItem)
     {
         m_Timer = 0f;
     }

@@ -510,22 +510,22 @@ public class ToggleInv : MonoBehaviour
         controllerButton.OverrideAlpha(alpha);
     }
 
-    private void OnInventorySelect(InvItem _int)
+    private void OnInventorySelect(InvItem invItem)
     {
-        if (_int.useCustomDragVisuals) { return; }
+        if (invItem.useCustomDragVisuals) { return; }
         if (KickStarter.stateHandler.gameState != GameState.Cutscene)
         {
             SetBagState(sprBagOpen);
         }
         if (IsUsingController)
         {
-            selectedInventory.Show(_int);
+            selectedInventory.Show(invItem);
         }
     }
 
-    private void OnInventoryDeselect(InvItem _int)
+    private void OnInventoryDeselect(InvItem invItem)
     {
-        if (_int.useCustomDragVisuals) { return; }
+        if (invItem.useCustomDragVisuals) { return; }
 
         if (GetInventoryMenu().IsOff())
         {
